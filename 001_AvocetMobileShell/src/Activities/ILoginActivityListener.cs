@@ -1,0 +1,9 @@
+namespace AvocetMobile.Shell.Activities
+{
+    public interface ILoginActivityListener
+    {
+        bool PopulateScreen();
+
+        void SetUseViewPagerOption(bool value);
+    }
+}

@@ -1,0 +1,10 @@
+using Android.Views;
+using AvocetMobile.Shell.DataModels;
+
+namespace AvocetMobile.Shell.Adapters
+{
+    public interface IRefreshClickListner
+    {
+        void onItemRefreshClickListner(ScreenModel CurrentScreenModel, bool slim, View itemView);
+    }
+}

@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace AvocetMobile.Shell.Fragments
+{
+    public interface IRecordDetailsDeleteListener
+    {
+        Task DeleteRecordAsync();
+    }
+}

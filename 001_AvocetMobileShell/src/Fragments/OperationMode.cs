@@ -1,0 +1,8 @@
+namespace AvocetMobile.Shell.Fragments
+{
+    public enum OperationMode : int
+    {
+        Add,
+        Update
+    }
+}

@@ -1,0 +1,18 @@
+namespace AvocetMobile.Shell.Fragments
+{
+    using Velroren.AvocetVM.Client.Mobile.ScreenUtils;
+    using Velroren.AvocetVM.Client.Mobile.TransactionHelpers;
+    using static Velroren.AvocetVM.Utilities.Enums;
+
+    /// <summary>
+    /// Navigation arguments for RecordDetailsFragment. The fragment mutates them after a create so
+    /// that later view rebuilds reload the same row.
+    /// </summary>
+    public class RecordDetailsFragmentBundle : FragmentBundle
+    {
+        public ScreenParams SelectedScreenParam { get; set; }
+        public TransactionKey TransactionRowKey { get; set; }
+        public bool CanCreateNewRecord { get; set; }
+        public OperationMode OperationMode { get; set; }
+    }
+}

@@ -1,0 +1,4 @@
+namespace Velroren.AvocetVM.Client.Shell.Core
+{
+    public enum NavigatorTraversalRequest { Forward, Backward}
+}

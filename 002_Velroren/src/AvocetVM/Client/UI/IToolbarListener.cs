@@ -1,0 +1,17 @@
+using System;
+using ValueChangedEventArgs = Velroren.AvocetVM.Client.Shell.Core.Tools.ValueChangedEventArgs;
+
+namespace Velroren.AvocetVM.Client.UI
+{
+    /// <summary>
+    /// Receives toolbar clicks and control changes; the Before and After calls bracket each change.
+    /// </summary>
+    public interface IToolbarListener
+    {
+        void OnToolbarButtonClick (Object sender, OnToolbarButtonClickArgs e);
+        void OnToolbarMenuClick (Object sender, OnToolbarMenuClickArgs e);
+
+        void BeforeToolbarControlChange (Object sender, BeforeToolbarControlChangeArgs e);
+        void AfterToolbarControlChange(Object sender, AfterToolbarControlChangeArgs e);
+    }
+}

@@ -1,0 +1,16 @@
+using Velroren.AvocetVM.Client.Utilities;
+using Velroren.AvocetVM.Portable.Media;
+
+namespace Velroren.AvocetVM.Client.UI
+{
+	/// <summary>
+	/// Converts a color name to a Color through MiscUtils.GetColorFromName.
+	/// </summary>
+	public class ColorConverter
+	{
+		public static Color ConvertFromString(string expression)
+		{
+			return MiscUtils.GetColorFromName(expression);
+		}
+	}
+}

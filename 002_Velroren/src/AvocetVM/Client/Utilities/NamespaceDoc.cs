@@ -1,0 +1,7 @@
+namespace Velroren.AvocetVM.Client.Utilities
+{
+	/// <summary>
+	/// Declaring namespace.
+	/// </summary>
+	internal class NamespaceDoc {}
+}

@@ -1,0 +1,12 @@
+namespace MobileClientObjectsShared.Controls
+{
+	/// <summary>
+	/// Sets which parts of a date and time an editor shows.
+	/// </summary>
+	public enum DateTimeEditorMode
+	{
+		Date,
+		Time,
+		DateAndTime
+	}
+}

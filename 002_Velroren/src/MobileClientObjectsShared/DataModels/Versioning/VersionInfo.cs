@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace MobileClientObjectsShared.DataModels.Versioning
+{
+    public class VersionInfo
+    {
+        public List<AppInfo> AppInfoList { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Velroren.AvocetVM.Enums
+{
+    /// <summary>
+    /// Velroren.AvocetVM.Enums (shared constant values)
+    /// </summary>
+    internal class NamespaceDoc
+    {
+    }
+}

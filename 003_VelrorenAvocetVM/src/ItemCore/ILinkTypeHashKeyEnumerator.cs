@@ -1,0 +1,14 @@
+namespace Velroren.AvocetVM.ItemCore
+{
+    /// <summary>
+    /// Call MoveNext before reading Current.
+    /// </summary>
+    public interface ILinkTypeHashKeyEnumerator
+    {
+        LinkTypeHashKey Current { get; }
+
+        bool MoveNext();
+
+        void Reset();
+    }
+}

@@ -1,0 +1,93 @@
+using System;
+using System.Runtime.Serialization;
+using System.Xml.Serialization;
+
+namespace Velroren.AvocetVM.ItemCore
+{
+    /// <summary>
+    /// Details of an item link, meta-data in other words.
+    /// </summary>
+    [Serializable]
+    [DataContract]
+    public class TransactionLinkDef
+    {
+        // ICMDB
+        [XmlAttribute, DataMember]
+        public string Type { get; set; }
+
+        // ICMDB
+        [XmlAttribute, DataMember]
+        public string FromType { get; set; }
+
+        // ICMDB
+        [XmlAttribute, DataMember]
+        public string FromTypeClass { get; set; }
+
+        // ICMDB
+        [XmlAttribute, DataMember]
+        public string FromCardinality { get; set; }
+
+        // ICMDB
+        [XmlAttribute, DataMember]
+        public string ToType { get; set; }
+
+        // ICMDB
+        [XmlAttribute, DataMember]
+        public string ToTypeClass { get; set; }
+
+        // ICMDB
+        [XmlAttribute, DataMember]
+        public string ToCardinality { get; set; }
+
+        // ICMDB
+        [XmlAttribute, DataMember]
+        public bool Mandatory { get; set; }
+
+        // ICMDB
+        [XmlAttribute, DataMember]
+        public bool System { get; set; }
+
+        // ICMDB
+        [XmlAttribute, DataMember]
+        public bool Hidden { get; set; }
+
+        [XmlIgnore]
+        private bool? _isInUse;
+
+        [XmlIgnore, DataMember]
+        public bool IsInUse
+        {
+            // A missing flag counts as in use, so transaction links deserialized without the value
+            // stay active.
+            get { return _isInUse == null || _isInUse.Value; }
+            set { _isInUse = value; }
+        }
+
+
+        public TransactionLinkDef()
+        {
+        }
+
+        public TransactionLinkDef(string ptype, string pfromType, string pfromTypeClass, string pfromCardinality,
+            string ptoType, string ptoTypeClass, string ptoCardinality,
+            bool pmandatory, bool psystem, bool phidden, bool inUse)
+        {
+            // The arguments are stored as given, and null strings remain null.
+            Type = ptype;
+            FromType = pfromType;
+            FromTypeClass = pfromTypeClass;
+            FromCardinality = pfromCardinality;
+            ToType = ptoType;
+            ToTypeClass = ptoTypeClass;
+            ToCardinality = ptoCardinality;
+            Mandatory = pmandatory;
+            System = psystem;
+            Hidden = phidden;
+            IsInUse = inUse;
+        }
+        public override string ToString()
+        {
+            return Type;
+        }
+    }
+}

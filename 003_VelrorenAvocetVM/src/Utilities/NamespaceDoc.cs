@@ -1,0 +1,9 @@
+namespace Velroren.AvocetVM.Utilities
+{
+    /// <summary>
+    /// Holds namespace-level documentation. It has no members.
+    /// </summary>
+    class NamespaceDoc
+    {
+    }
+}
