@@ -397,7 +397,7 @@ namespace AvocetMobile.Shell.Activities
 
         /// <summary>
         /// The indicator opens the pending-changes list only when there are pending saves. It stays
-        /// unclickable afterwards, because nothing shown here sets Clickable back to true.
+        /// unclickable until that list closes.
         /// </summary>
         private void NetworkIndicatorButtonClick(object sender, EventArgs e)
         {

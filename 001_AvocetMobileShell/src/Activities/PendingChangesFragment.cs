@@ -221,8 +221,8 @@ namespace AvocetMobile.Shell.Activities
 
     public override void OnDestroyView()
     {
-      // The activity's back button is made clickable again when this view goes away.
-      var btn = Activity.FindViewById<Button>(Resource.Id.backButton);
+      // The network status button, disabled while this list is open, is made clickable again.
+      var btn = Activity.FindViewById<Button>(Resource.Id.network_status_indicator);
       btn.Clickable = true;
       _deleteButton.Click -= DeleteButton_Click;
       base.OnDestroyView();

@@ -112,7 +112,7 @@ namespace AvocetMobile.Shell.Adapters
             var mainActivity = (Activity)_context;
             // Only rows attached at this moment are disabled; rows bound later during the await
             // stay clickable.
-            var mRecyclerView = mainActivity.FindViewById<RecyclerView>(Resource.Id.rvStops);
+            var mRecyclerView = mainActivity.FindViewById<RecyclerView>(Resource.Id.stops_recycler_view);
 
             var selectedStop = _stops[position];
 

@@ -85,7 +85,7 @@ namespace AvocetMobile.Shell.Fragments
             View view = inflater.Inflate(Resource.Layout.search_fragment_layout, container, false);
             // The search box is looked up on the host activity, not in this fragment's layout, so
             // it must exist in the activity's layout.
-            _searchView = Activity.FindViewById<SearchView>(Resource.Id.SearchView);
+            _searchView = Activity.FindViewById<SearchView>(Resource.Id.searchView);
             _searchRecyclerView = view.FindViewById<RecyclerView>(Resource.Id.rv_searchList);
 
             LinearLayoutManager linearLayoutManager = new LinearLayoutManager(Activity);
