@@ -8,7 +8,7 @@ using Caliburn.Micro;
 using Microsoft.IdentityModel.Clients.ActiveDirectory;
 using Velroren.Avocet.Android.ClientObjects;
 using Velroren.Avocet.Android.ClientObjects.Utilities;
-using Velroren.Avocet.Android.ClientObjects.Versioning;
+using VersionManager = Velroren.Avocet.Android.ClientObjects.Versioning.VersionManager;
 using Velroren.AvocetVM.Client;
 using Velroren.AvocetVM.Client.Mobile;
 using Velroren.AvocetVM.Client.Mobile.Network;

@@ -1,17 +1,11 @@
 using System;
 using System.Reflection;
 using System.Text;
-using Velroren.AvocetVM.Exceptions;
 using Velroren.AvocetVM.Resources;
 using Velroren.AvocetVM.Utilities;
 
 namespace Velroren.AvocetVM
 {
-    /// <summary>
-    /// Unknown is the starting tier. Setting it stores the value and wires no factories.
-    /// </summary>
-    public enum TierEnum { Unknown, Client, Server };
-
 	public class FactoryXRef
 	{
 		public string FactoryAssemblyName = "";

@@ -101,8 +101,8 @@ namespace AvocetMobile.Shell.Activities
       try
       {
         // The client type and tier are set before any data access, so the loads below use them.
-        DataConfig.ClientType = ClientTypeEnum.CLIENT_MOBILE;
-        FactoryContext.Tier = TierEnum.CLIENT_API;
+        DataConfig.ClientType = ClientTypeEnum.Mobile;
+        FactoryContext.Tier = TierEnum.Client;
 
         //Force Database Caching for getting config and admin data
         DataConfig.DynamicCachingEnabled = true;
@@ -110,7 +110,7 @@ namespace AvocetMobile.Shell.Activities
         //Force WebApi to be refreshed
         await TinyIoCContainer.Current.Resolve<IVersionManager>().SetWebAPIVersionTask;
         // Application IDs are loaded only after the Web API version task has completed.
-        await MobileCacheManager.LoadApplicationIds(MobileCachePriority.BackgroundRefresh);
+        await MobileCacheManager.LoadApplicationIds(MobileCachePriority.Server);
 
         return true;
       }

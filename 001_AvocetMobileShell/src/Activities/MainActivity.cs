@@ -19,7 +19,6 @@ using Android.Util;
 using Android.Views;
 using Android.Views.Animations;
 using Android.Widget;
-using Velroren.AvocetVM.Client.Calculations;
 using Velroren.AvocetVM.Client.Mobile;
 using Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager;
 using Velroren.AvocetVM.Client.Mobile.Caching;
@@ -35,9 +34,8 @@ using Velroren.AvocetVM.Client.UI;
 using Velroren.AvocetVM.Data;
 using AvocetMobile.Shell.DataModels;
 using Velroren.AvocetVM.Client.Mobile.Routes;
-using Velroren.AvocetVM.Client.Mobile.Display;
-using Velroren.AvocetVM.Client.Mobile.RoutesAndStops.ViewModels;
 using Caliburn.Micro;
+using TinyIoC;
 using AvocetMobile.Shell.Fragments;
 using AvocetMobile.Shell.Utilities;
 using Velroren.Avocet.Android.ClientObjects.Controls;
@@ -45,9 +43,7 @@ using Velroren.Avocet.Android.ClientObjects.UI;
 using static AvocetMobile.Shell.Fragments.EquipmentListFragment;
 using Android.Net;
 using AvocetMobile.Shell.Adapters;
-using Velroren.AvocetVM.Client.Mobile.Manager;
 using Velroren.Avocet.Android.ClientObjects.Utilities;
-using Velroren.AvocetVM.Client.DefaultOperators;
 using MobileClientObjectsShared.Routes;
 using Velroren.AvocetVM.Client;
 using Toolbar = Android.Support.V7.Widget.Toolbar;
@@ -74,7 +70,7 @@ namespace AvocetMobile.Shell.Activities
         private DateTime _fromDate;
         private DateTime _toDate;
         private List<Route> _routes;
-        private MessageBoxWrapper messageBox;
+        private MessageBoxWrapperAndroid messageBox;
         private Button _networkIndicatorButton;
         private TextView _networkStatusImage;
         private bool hideToolbarOption;
@@ -95,13 +91,13 @@ namespace AvocetMobile.Shell.Activities
         MyStopsFragment _myStopsFragment;
 
         /// <summary>
-        /// False when no MINIMUM_PUSH background manager is registered.
+        /// True while the stop data background process is running.
         /// </summary>
         bool IsSyncing
         {
             get
             {
-                return TinyIoCContainer.Current.Resolve<IBackgroundManager>(BackgroundProcessTypes.MINIMUM_PUSH.ToString())?.IsRunning ?? false;
+                return TinyIoCContainer.Current.Resolve<IBackgroundManager>(BackgroundProcessTypes.StopDataProcess.ToString())?.IsRunning ?? false;
             }
         }
 
@@ -144,7 +140,7 @@ namespace AvocetMobile.Shell.Activities
         private void SetNetWorkStatusTextColor()
         {
             Color networkStatusColor;
-            // Red when offline; yellow when online and the minimum-push background process is
+            // Red when offline; yellow when online and the stop data background process is
             // running; green otherwise.
             networkStatusColor = IsConnected ? ((IsSyncing) ? ThemeColorsAndroid.GetSingleton().VelrorenYellowColor : ThemeColorsAndroid.GetSingleton().VelrorenGreenColor) : ThemeColorsAndroid.GetSingleton().VelrorenRedColor;
 
@@ -189,9 +185,9 @@ namespace AvocetMobile.Shell.Activities
                 SetContentView(Resource.Layout.activity_main);
 
                 _asOfDate = _applicationData.SettingsService.AsOfDate;
-                // Fills _fromDate and _toDate from the as-of date; LastApplicationId.Value throws
+                // Fills _fromDate and _toDate from the as-of date; LastApplicationId.Key throws
                 // if no application id has been stored.
-                ScreenCoordinator.GetChangeInterval(_asOfDate, "EVENT", _applicationData.SettingsService.LastApplicationId.Value, out _fromDate, out _toDate);
+                ScreenCoordinator.GetChangeInterval(_asOfDate, "EVENT", _applicationData.SettingsService.LastApplicationId.Key, out _fromDate, out _toDate);
 
                 toolbar = FindViewById<Toolbar>(Resource.Id.toolbar);
                 toolbar.Focusable = false;
@@ -213,7 +209,7 @@ namespace AvocetMobile.Shell.Activities
 
                 // With no routes the screen cannot show anything, so the user is told and the
                 // activity closes.
-                if (!_routes.Any())
+                if (_routes == null || !_routes.Any())
                 {
                     await messageBox.ShowAsync(ResMgr.GetString("MOBILE.NoRoutesDefined", "No routes defined. Please use Avocet Dekstop to add some routes and stops for this user."));
                     Finish();
@@ -268,7 +264,7 @@ namespace AvocetMobile.Shell.Activities
                 throw;
             }
         }
-        public void NavigateToEquipmentFragment(bool downloadData, string stopItemId = null, bool isNavigatedFromSearch = false)
+        public void NavigateToEquipmentFragment(bool downloadData = false, string stopItemId = null, bool isNavigatedFromSearch = false)
         {
             var navigationContext = NavigationContext.Default();
             var equipmentListFragmentBundle = new EquipmentListFragmentBundle
@@ -432,9 +428,9 @@ namespace AvocetMobile.Shell.Activities
 
         void IHandle<BackgroundTaskStatusMessage>.Handle(BackgroundTaskStatusMessage message)
         {
-            // Only the minimum-push process affects the status color, since IsSyncing checks only
+            // Only the stop data process affects the status color, since IsSyncing checks only
             // that process.
-            if (!message.ProcessType.Equals(BackgroundProcessManager.BackgroundProcessTypes.MINIMUM_PUSH))
+            if (!message.ProcessType.Equals(BackgroundProcessTypes.StopDataProcess))
             {
                 return;
             }
@@ -533,13 +529,13 @@ namespace AvocetMobile.Shell.Activities
         /// </summary>
         private async void signOutMenu_Click()
         {
-            var result = await messageBox.ShowAsync(ResMgr.GetString("MOBILE.SignOutAlertTitle", "Are you sure you want to Sign Out?"), string.Empty, DialogButtonActionList.OkCancel);
-            if (result == DialogButtonAction.btCancel) { return; }
+            var result = await messageBox.ShowAsync(ResMgr.GetString("MOBILE.SignOutAlertTitle", "Are you sure you want to Sign Out?"), string.Empty, DialogButtonActionList.OKCancel);
+            if (result == DialogButtonAction.Cancel) { return; }
 
             _offlineSavingService = TinyIoCContainer.Current.Resolve<IOfflineSavingService>();
             _offlineSavingService.PauseProcess(true);
 
-            RoutesHelper.StopAllBackgroundTasks(doCancel: false);
+            RoutesHelper.StopAllBackgroundTasks(false);
             ScreenCoordinator.ClearAllScreenCaches();
 
             OnClearApplicationData();
@@ -645,7 +641,7 @@ namespace AvocetMobile.Shell.Activities
             }
             else
             {
-                if (await messageBox.ShowAsync(ResMgr.GetString("MOBILE.InvalidReportServerURL", "SSRS ReportServer URL is not valid"), string.Empty, DialogButtonActionList.Ok) == DialogButtonAction.btOK)
+                if (await messageBox.ShowAsync(ResMgr.GetString("MOBILE.InvalidReportServerURL", "SSRS ReportServer URL is not valid"), string.Empty, DialogButtonActionList.OK) == DialogButtonAction.OK)
                 {
                     SetDefaultMenuSelection();
                 }
@@ -656,7 +652,7 @@ namespace AvocetMobile.Shell.Activities
         private async Task ShowNetworkErrorMessageOnReportLaunchAsync()
         {
             var messageTitle = ResMgr.GetString("MOBILE.LaunchReport", "Launch Report");
-            if (await messageBox.ShowAsync(NetworkConnectionRequiredMessageBox.GetNetworkConnectionRequiredMessage(messageTitle), messageTitle, DialogButtonActionList.Ok) == DialogButtonAction.btOK)
+            if (await messageBox.ShowAsync(NetworkConnectionRequiredMessageBox.GetNetworkConnectionRequiredMessage(messageTitle), messageTitle, DialogButtonActionList.OK) == DialogButtonAction.OK)
             {
                 SetDefaultMenuSelection();
             }
@@ -665,7 +661,7 @@ namespace AvocetMobile.Shell.Activities
         private async Task ShowNetworkErrorMessageOnRouteSwitchAsync()
         {
             var messageTitle = ResMgr.GetString("MOBILE.RouteSelection", "Route Selection");
-            if (await messageBox.ShowAsync(NetworkConnectionRequiredMessageBox.GetNetworkConnectionRequiredMessage(messageTitle), messageTitle, DialogButtonActionList.Ok) == DialogButtonAction.btOK)
+            if (await messageBox.ShowAsync(NetworkConnectionRequiredMessageBox.GetNetworkConnectionRequiredMessage(messageTitle), messageTitle, DialogButtonActionList.OK) == DialogButtonAction.OK)
             {
                 SetDefaultMenuSelection();
             }
@@ -1155,7 +1151,7 @@ namespace AvocetMobile.Shell.Activities
                 var previouslySelectedRoute = routes.FirstOrDefault(r => r.Id == previouslySelectedRouteID);
 
                 _customProgressDialog = new CustomProgressDialog(this);
-                _customProgressDialog.ShowProgressDialog(ResMgr.GetString("MOBILE.GettingRouteHistory", "Getting route history..."), string.Empty, shouldIncludeProgessBar: false);
+                _customProgressDialog.ShowProgressDialog(ResMgr.GetString("MOBILE.GettingRouteHistory", "Getting route history..."), string.Empty, false);
 
                 var routeChangeWasSuccessful = false;
                 try
@@ -1172,7 +1168,7 @@ namespace AvocetMobile.Shell.Activities
                     var firstStop = newRoute.Stops.FirstOrDefault(s => s.Id == _applicationData.SettingsService.LastSelectedStopId);
                     // Background loading of stop data is started but not awaited, so the stops
                     // list is shown while data is still arriving.
-                    await RoutesHelper.StartBackgroundTasksForStopData(newRoute, firstStop, doWaitForComplete: false);
+                    await RoutesHelper.StartBackgroundTasksForStopData(newRoute, firstStop);
                     routeChangeWasSuccessful = true;
 
                     var fragment = new MyStopsFragment();

@@ -187,7 +187,7 @@ namespace AvocetMobile.Shell.Activities
       // the title.
       var title = $"{ResMgr.GetString("MOBILE.ErrorSaving", "Error saving")}{transaction.TransactionContext.ScreenTitle}";
       var message = transaction.TransactionContext.ErrorMessage;
-      _ = new MessageBoxWrapperAndroid(Activity).ShowAsync(title, message);
+      _ = new MessageBoxWrapperAndroid(Activity).ShowAsync(message, title);
     }
 
     private void UpdatePendingChanges()

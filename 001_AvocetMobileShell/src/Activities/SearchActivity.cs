@@ -114,9 +114,9 @@ namespace AvocetMobile.Shell.Activities
       // results.
       _searchView.SetQuery(string.Empty, true);
       OnQueryTextChange(string.Empty); //Clear data when tab is switched
-      // Only a tab whose text equals "Stop" gets the stop hint; every other tab gets the wellsite
+      // Only a tab whose text equals "Stop" gets the stop hint; every other tab gets the equipment
       // hint. This comparison must match the tab title text.
-      _searchView.QueryHint = SearchHelper.GetSearchTextPlaceHolder(tab.Text.Equals("Stop") ? SearchType.Stop : SearchType.Wellsite);
+      _searchView.QueryHint = SearchHelper.GetSearchTextPlaceHolder(tab.Text.Equals("Stop") ? SearchType.Stop : SearchType.Equipment);
     }
 
     /// <summary>
@@ -168,9 +168,9 @@ namespace AvocetMobile.Shell.Activities
 
       for (var i = 0; i < _tabLayout.TabCount; i++)
       {
-        // Tab 0 is stop search and every later tab is wellsite search, matching the hint logic in
+        // Tab 0 is stop search and every later tab is equipment search, matching the hint logic in
         // OnTabSelected.
-        var searchType = i == 0 ? SearchType.Stop : SearchType.Wellsite;
+        var searchType = i == 0 ? SearchType.Stop : SearchType.Equipment;
         _tabLayout.GetTabAt(i).SetCustomView(_adapter.GetTabView(i)).SetText(SearchHelper.GetTabTitle(searchType));
       }
       _tabLayout.SetOnTabSelectedListener(this);

@@ -18,8 +18,6 @@ using Velroren.AvocetVM.Client.Shell.ClientCache;
 using Velroren.AvocetVM.Client.UI;
 using Velroren.AvocetVM.Utilities;
 using Velroren.AvocetVM.Web;
-using Velroren.Mobile.Common;
-using Velroren.Mobile.Common.Utils;
 using Android.Support.V7.App;
 using MobileClientObjectsShared.Versioning;
 using Android.Runtime;
@@ -97,7 +95,7 @@ namespace AvocetMobile.Shell.Activities
         {
             var userChoice = await messageBox.ShowAsync(AppResources.UPDATE_URL_WARNING,
                                               AppResources.WARNING,
-                                              DialogButtonActionList.OkCancel);
+                                              DialogButtonActionList.OKCancel);
             if (userChoice == DialogButtonAction.Cancel)
             {
                 return;
@@ -160,7 +158,7 @@ namespace AvocetMobile.Shell.Activities
             {
                 await messageBox.ShowAsync(AppResources.ENTER_URL_PROMPT,
                                       AppResources.ALERT,
-                                      DialogButtonActionList.Ok);
+                                      DialogButtonActionList.OK);
                 return;
             }
             submitUrlButton.Enabled = false;
@@ -172,7 +170,7 @@ namespace AvocetMobile.Shell.Activities
                 if (!_networkConnectionService.IsNetworkConnected)
                 {
                     await messageBox.ShowAsync(
-                        string.Format(AppResources.MOBILE_WorkOfflineEnabledAlert, AppResources.VERIFY_URL_ALERT), AppResources.VERIFY_URL_ALERT, DialogButtonActionList.Ok);
+                        string.Format(AppResources.MOBILE_WorkOfflineEnabledAlert, AppResources.VERIFY_URL_ALERT), AppResources.VERIFY_URL_ALERT, DialogButtonActionList.OK);
                     submitUrlButton.Enabled = true;
                     return;
                 }
@@ -222,7 +220,7 @@ namespace AvocetMobile.Shell.Activities
                 {
                     var errorMessage = string.Format(AppResources.INVALID_SERVER_URL_ERROR_MESSAGE, Environment.NewLine,
                         Environment.NewLine, ex.Message);
-                    await messageBox.ShowAsync(errorMessage, AppResources.SERVER_ERROR, DialogButtonActionList.Ok);
+                    await messageBox.ShowAsync(errorMessage, AppResources.SERVER_ERROR, DialogButtonActionList.OK);
                     HideProgressDialog();
                     submitUrlButton.Enabled = true;
 

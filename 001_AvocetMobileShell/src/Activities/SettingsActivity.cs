@@ -10,7 +10,6 @@ using AvocetMobile.Shell.Utilities;
 using MobileClientObjectsShared.Utilities;
 using Velroren.AvocetVM.Client.Mobile.Settings;
 using Velroren.AvocetVM.Client.Resources;
-using Velroren.AvocetVM.Client.Shell.Device;
 using Velroren.AvocetVM.Utilities;
 using System;
 using System.Collections.Generic;

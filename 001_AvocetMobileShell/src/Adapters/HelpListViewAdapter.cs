@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Android.App;
 using Android.Views;
 using Android.Widget;
-using Velroren.AvocetVM.Client;
+using Resources = Velroren.AvocetVM.Client.Resources;
 using AvocetMobile.Shell.DataModels;
 
 namespace AvocetMobile.Shell.Adapters

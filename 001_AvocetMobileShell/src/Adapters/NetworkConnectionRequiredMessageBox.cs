@@ -3,7 +3,7 @@ using Android.App;
 using Android.Content;
 using Velroren.AvocetVM.Client.Mobile.Settings;
 using TinyIoC;
-using Velroren.AvocetVM.Client;
+using Resources = Velroren.AvocetVM.Client.Resources;
 using Velroren.AvocetVM.Client.UI;
 using System;
 
@@ -39,7 +39,7 @@ namespace AvocetMobile.Shell.Adapters
             activity.RunOnUiThread(async () =>
             {
                 await
-                _messageBox.ShowAsync(message, Title, DialogButtonActionList.OK, MessageBoxWrapperImage.ErrorYield);
+                _messageBox.ShowAsync(message, Title, DialogButtonActionList.OK, MessageBoxWrapperImage.Error);
             });
         }
 

@@ -74,7 +74,7 @@ namespace AvocetMobile.Shell.Adapters
             navigationData.CanCreateNewRecord = false;
             navigationData.OperationMode = OperationMode.Update;
 
-            navigationContext.Data.PutObject(FragmentData.DataKey, navigationData);
+            navigationContext.Data.PutObject(FragmentBase.EXTRA_DATA, navigationData);
 
             (_context as MainActivity).Redirect<RecordDetailsFragment>(navigationContext, false);
         }

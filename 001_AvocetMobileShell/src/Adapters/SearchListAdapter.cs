@@ -9,7 +9,7 @@ using Android.App;
 using Android.Support.V7.Widget;
 using Android.Widget;
 
-using Velroren.AvocetVM.Client;
+using Resources = Velroren.AvocetVM.Client.Resources;
 using Velroren.Avocet.Android.ClientObjects.Helpers;
 using Velroren.Avocet.Android.ClientObjects.Utilities.Search;
 

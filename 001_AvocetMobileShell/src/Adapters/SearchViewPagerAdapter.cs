@@ -1,13 +1,11 @@
 using System.Collections.Generic;
-using Android.App;
+using Activity = Android.App.Activity;
 using Android.Support.V4.App;
 using Android.Views;
 using Android.Widget;
-using Velroren.AvocetVM.Client;
+using Resources = Velroren.AvocetVM.Client.Resources;
 using AvocetMobile.Shell.Fragments;
-using Velroren.AvocetVM.Client.Mobile.DataModels.MapInfo;
 using Velroren.Avocet.Android.ClientObjects.UI;
-using static Velroren.AvocetVM.Client.Mobile.DataModels.MapInfo.MapData;
 using MobileClientObjectsShared.DataModels.Search;
 
 namespace AvocetMobile.Shell.Adapters

@@ -233,7 +233,7 @@ namespace AvocetMobile.Shell.Adapters
                 // Restores the stop id taken before the click began.
                 _settingsService.LastSelectedStopId = selectedStopId;
                 messageBox = new MessageBoxWrapperAndroid(_context);
-                await messageBox.ShowAsync(ResMgr.GetString("MOBILE.UnableToNavigateToStop", "Unable to navigate to stop"), string.Empty, DialogButtonActionList.Ok);
+                await messageBox.ShowAsync(ResMgr.GetString("MOBILE.UnableToNavigateToStop", "Unable to navigate to stop"), string.Empty, DialogButtonActionList.OK);
             }
             finally
             {
@@ -265,7 +265,7 @@ namespace AvocetMobile.Shell.Adapters
             {
                 messageBox = new MessageBoxWrapperAndroid(_context);
                 // Not awaited; the dialog stays open while the method returns.
-                messageBox.ShowAsync(ResMgr.GetString("MOBILE.StopDataDownloadFailed", "Not able to load data successfully for this equipment. Please logout and  log in again."), string.Empty, DialogButtonActionList.Ok);
+                messageBox.ShowAsync(ResMgr.GetString("MOBILE.StopDataDownloadFailed", "Not able to load data successfully for this equipment. Please logout and  log in again."), string.Empty, DialogButtonActionList.OK);
                 return;
             }
 

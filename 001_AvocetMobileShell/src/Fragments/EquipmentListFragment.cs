@@ -229,7 +229,7 @@ namespace AvocetMobile.Shell.Fragments
             var refreshImageView = itemView?.FindViewById<ImageView>(Resource.Id.equipment_item_refresh_image);
             _messageBox = new MessageBoxWrapperAndroid(this.FramgmentActivity);
             string refreshText = ResMgr.GetString("MOBILE.Refresh", "Refresh");
-            if (!ew.IsOnline)
+            if (!_networkConnectionService.IsOnline)
             {
                 DialogButtonAction alert = await _messageBox.ShowAsync(NetworkConnectionRequiredMessageBox.GetNetworkConnectionRequiredMessage(refreshText, false), refreshText);
                 if (alert == DialogButtonAction.Cancel)
@@ -240,10 +240,10 @@ namespace AvocetMobile.Shell.Fragments
                 }
             }
 
-            DialogButtonAction result = await _messageBox.ShowAsync(ResMgr.GetString("MOBILE.RefreshConfirmationAlert", "If you refresh, you will lose your unsaved changes for this screen. Do you want to continue?"), refreshText, DialogButtonActionList.OkCancel);
+            DialogButtonAction result = await _messageBox.ShowAsync(ResMgr.GetString("MOBILE.RefreshConfirmationAlert", "If you refresh, you will lose your unsaved changes for this screen. Do you want to continue?"), refreshText, DialogButtonActionList.OKCancel);
             switch (result)
             {
-                case DialogButtonAction.Ok:
+                case DialogButtonAction.OK:
                     await RefreshDataAsync(currentScreenModel, slim, itemView);
                     break;
                 case DialogButtonAction.Cancel:

@@ -13,7 +13,6 @@ using Velroren.Avocet.Android.ClientObjects.Controls;
 using Velroren.Avocet.Android.ClientObjects.Utilities;
 using Velroren.AvocetVM.Client.Resources;
 using Velroren.AvocetVM.Client.Mobile.Caching;
-using Velroren.AvocetVM.Client.Mobile.Messages;
 using Velroren.AvocetVM.Client.Mobile.Network;
 using Velroren.AvocetVM.Client.Mobile.Offline;
 using Velroren.AvocetVM.Client.Mobile.ScreenControllers;
@@ -66,7 +65,7 @@ namespace AvocetMobile.Shell.Fragments
             _networkConnectionService = TinyIoCContainer.Current.Resolve<INetworkConnectionService>();
 
             // The allowed picker interval is fixed once, at construction, from the settings' as-of
-            // date and last application id; LastApplicationId.Value throws if it has no value.
+            // date and last application id; LastApplicationId.Key throws if it has no value.
             SetFromDateAndToDate();
 
             TinyIoCContainer.Current.Resolve<IEventAggregator>().Subscribe(this);
@@ -80,7 +79,7 @@ namespace AvocetMobile.Shell.Fragments
         protected virtual void SetFromDateAndToDate()
         {
             // Start date
-            ScreenCoordinator.GetChangeInterval(_settingsService.AsOfDate, EPWConstant.EVENT, _settingsService.LastApplicationId.Value, ref _fromDate, ref _toDate);
+            ScreenCoordinator.GetChangeInterval(_settingsService.AsOfDate, EPWConstant.EVENT, _settingsService.LastApplicationId.Key, out _fromDate, out _toDate);
         }
 
         /// <summary>
@@ -232,7 +231,7 @@ namespace AvocetMobile.Shell.Fragments
                 pickernew.DatePicker.CalendarViewShown = true;
 
                 //From date we taking from beginning of day thus offset 0
-                pickernew.DatePicker.MinDate = AndroidDateUtils.GetTotalMilliseconds(_fromDate);
+                pickernew.DatePicker.MinDate = AndroidDateUtils.GetTotalMilliseconds(_fromDate, 0);
 
                 // To date we taking from end of day thus offset -1
                 pickernew.DatePicker.MaxDate = AndroidDateUtils.GetTotalMilliseconds(_toDate, -1);

@@ -144,7 +144,7 @@ namespace AvocetMobile.Shell.Fragments
             }
             else
             {
-                await messageBox.ShowAsync(string.Format(AppResources.MOBILE_WorkOfflineEnabledAlert, AppResources.SERVER_URL_CHANGE_ALERT), AppResources.SERVER_URL_CHANGE_ALERT, DialogButtonActionList.Ok, MessageBoxWrapperImage.Warning); 
+                await messageBox.ShowAsync(string.Format(AppResources.MOBILE_WorkOfflineEnabledAlert, AppResources.SERVER_URL_CHANGE_ALERT), AppResources.SERVER_URL_CHANGE_ALERT, DialogButtonActionList.OK, MessageBoxWrapperImage.Warning); 
             }
         }
 
@@ -290,7 +290,7 @@ namespace AvocetMobile.Shell.Fragments
                 {
                     Login(username, password);
                 }
-                else if (compatibilityResult == Compatibility.ServiceNeedsUpgrade)
+                else if (compatibilityResult == Compatibility.NeedAPIUpdate)
                 {
                     // When the service is older, the user is told, but login still goes ahead.
                     await new MessageBoxWrapperAndroid(Activity)
@@ -298,7 +298,7 @@ namespace AvocetMobile.Shell.Fragments
 
                     Login(username, password);
                 }
-                else if (compatibilityResult == Compatibility.ClientNeedsUpgrade)
+                else if (compatibilityResult == Compatibility.NeedAppUpdate)
                 {
                     var result = await new MessageBoxWrapperAndroid(Activity)
                         .ShowAsync(AppResources.NEW_VERSION_AVAILABLE_ALERT, AppResources.NEW_VERSION_AVAILABLE, DialogButtonActionList.UpdateOrLater, AppResources.UPDATE_NOW, AppResources.LATER);
@@ -373,10 +373,10 @@ namespace AvocetMobile.Shell.Fragments
                         progressDialog.SetProgressNumberFormat(AppResources.LOADING_ROUTES_AND_STOPS);
                         // Routes and stops load first, because the reference items are primed for
                         // the last selected route.
-                        await RoutesHelper.LoadRoutesAndStops(refreshRouteStopList: true, loadAfterLogin: true);
+                        await RoutesHelper.LoadRoutesAndStops(true, true);
                         progressDialog.SetProgressNumberFormat(AppResources.LOADING_REF_ITEMS);
                         await TinyIoCContainer.Current.Resolve<IReferenceItemCacheManager>()
-                                .PrimeReferenceItemCacheForRoute(_settingsService.LastSelectedRouteId);
+                                .PrimeReferenceItemCacheForRoute(_settingsService.LastSelectedRouteId, false);
 
                         progressDialog.SetProgressNumberFormat(AppResources.LOADING_STOP_DATA);
                         currentRoute = await RoutesHelper.GetCurrentRoute();

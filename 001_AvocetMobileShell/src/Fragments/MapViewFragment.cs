@@ -251,7 +251,7 @@ namespace AvocetMobile.Shell.Fragments
         private void Map_InfoWindowClick(object sender, GoogleMap.InfoWindowClickEventArgs e)
         {
             // Closes the search action view before leaving for the equipment list.
-            searchViewMenuItem.CollapseActionView();
+            searchViewMenuItem?.CollapseActionView();
             Marker stopMarker = e.Marker;
             // The marker Tag holds the stop Id set in AddMarker; Find returns null when no stop
             // matches.
@@ -270,7 +270,7 @@ namespace AvocetMobile.Shell.Fragments
             // Reads the route directly, unlike the Route property, so it assumes a current route
             // exists.
             SetTitle(this._fragmentCoordinator.AppData.CurrentRoute.Route.Name);
-            (this.Activity as MainActivity).ShowBackButton();
+            (this.Activity as MainActivity).ShowBackButton(true);
         }
 
         private void InitailizeToolBar()
@@ -402,7 +402,7 @@ namespace AvocetMobile.Shell.Fragments
 
                     _isLocationUpdateEnable = true;
                     await new MessageBoxWrapperAndroid(this.Activity).ShowAsync("Error while fetching device location!",
-                        caption: "Error", buttonActions: DialogButtonActionList.Ok, images: MessageBoxWrapperImage.Error);
+                        "Error", DialogButtonActionList.OK, MessageBoxWrapperImage.Error);
                 }
 
             }

@@ -102,7 +102,7 @@ namespace AvocetMobile.Shell.Fragments
             _offlineSavingService = TinyIoCContainer.Current.Resolve<IOfflineSavingService>();
             _referenceItemCachemanager = TinyIoCContainer.Current.Resolve<IReferenceItemCacheManager>();
             _eventAggregator = TinyIoCContainer.Current.Resolve<IEventAggregator>();
-            _stopDataProcessBackgroundManager = TinyIoCContainer.Current.Resolve<IBackgroundManager>(BackgroundProcessTypes.DataProcess.ToString());
+            _stopDataProcessBackgroundManager = TinyIoCContainer.Current.Resolve<IBackgroundManager>(BackgroundProcessTypes.StopDataProcess.ToString());
             _eventAggregator.Subscribe(this);
         }
 
@@ -182,7 +182,7 @@ namespace AvocetMobile.Shell.Fragments
             else
             {
                 //Initialise _fromDate & _toDate
-                ScreenCoordinator.GetChangeInterval(_settingsService.AsOfDate, "EVENT", (int)_settingsService.LastApplicationId, ref _fromDate, ref _toDate);
+                ScreenCoordinator.GetChangeInterval(_settingsService.AsOfDate, "EVENT", _settingsService.LastApplicationId.Key, out _fromDate, out _toDate);
             }
 
             return inflater.Inflate(Resource.Layout.frag_my_stops, container, false);
@@ -298,7 +298,7 @@ namespace AvocetMobile.Shell.Fragments
         /// </summary>
         public string GetProximityUnits()
         {
-            var useSmallUnitForFilter = MobileClientObjectsShared.Caching.ApplicationIdCache.GetUseSmallUnitForFilter(_settingsService.LastApplicationId.Value);
+            var useSmallUnitForFilter = MobileClientObjectsShared.Caching.ApplicationIdCache.GetUseSmallUnitForFilter(_settingsService.LastApplicationId.Key);
             var applicationCountryCode = Android.Content.Res.Resources.System.Configuration.Locale.Country.ToUpper();
             if (applicationCountryCode == "US" ||
                 applicationCountryCode == "LR" ||
@@ -414,9 +414,9 @@ namespace AvocetMobile.Shell.Fragments
             {
                 UnitValue newUnitDistanceValue = UnitValue.FromDouble(proximityValue, fromUnit);
                 // The conversion takes the current time as its as-of date.
-                newUnitDistanceValue = UnitConverterCache.Convert(newUnitDistanceValue, toUnit, DateTime.Now);
+                decimal? newUnitDistance = UnitConverterCache.Convert(newUnitDistanceValue, toUnit, DateTime.Now);
 
-                proximityValue = Convert.ToSingle(newUnitDistanceValue);
+                proximityValue = Convert.ToSingle(newUnitDistance);
             }
             return proximityValue;
         }
@@ -529,7 +529,7 @@ namespace AvocetMobile.Shell.Fragments
                         locationManagerHelper.LocationManager.RequestLocationUpdates(LocationManager.GpsProvider, 500, 1, this);
                         isLocationUpdateEnable = true;
 
-                        await new MessageBoxWrapperAndroid(Activity).ShowAsync("Error while fetching device location!", "Error", DialogButtonActionList.OK, MessageBoxWrapperImage.ImageError);
+                        await new MessageBoxWrapperAndroid(Activity).ShowAsync("Error while fetching device location!", "Error", DialogButtonActionList.OK, MessageBoxWrapperImage.Error);
 
                         proximityCheckBox.Checked = false;
                     }
@@ -659,12 +659,12 @@ namespace AvocetMobile.Shell.Fragments
                     {
                         if (_stopDataProcessBackgroundManager.IsRunning.Value)
                         {
-                            await messageBox.ShowAsync(string.Format(ResMgr.GetString("MOBILE.CannotPerformActionTillDataSync", "Cannot perform {0} operation until the data sync completes. Please try again later"), actionString), actionString, DialogButtonActionList.OK, MessageBoxWrapperImage.ImageNone);
+                            await messageBox.ShowAsync(string.Format(ResMgr.GetString("MOBILE.CannotPerformActionTillDataSync", "Cannot perform {0} operation until the data sync completes. Please try again later"), actionString), actionString, DialogButtonActionList.OK, MessageBoxWrapperImage.None);
                             return;
                         }
                     }
 
-                    var result = await messageBox.ShowAsync(ResMgr.GetString("MOBILE.UnsavedChangesSaveAlert", "The unsaved changes will be lost. Would you like to save it?"), actionString, DialogButtonActionList.Cancel_Yes_No, MessageBoxWrapperImage.ImageNone);
+                    var result = await messageBox.ShowAsync(ResMgr.GetString("MOBILE.UnsavedChangesSaveAlert", "The unsaved changes will be lost. Would you like to save it?"), actionString, DialogButtonActionList.YesNoCancel, MessageBoxWrapperImage.None);
 
                     await RefreshRouteBasedOnUserAction(result);
                 }
@@ -681,7 +681,7 @@ namespace AvocetMobile.Shell.Fragments
             }
             else
             {
-                await messageBox.ShowAsync(string.Format(ResMgr.GetString("MOBILE.WorkOfflineEnabledAlert", "You are offline. Please be online and connect to network to {0}."), actionString), actionString, DialogButtonActionList.OK, MessageBoxWrapperImage.ImageNone, DialogButtonAction.None);
+                await messageBox.ShowAsync(string.Format(ResMgr.GetString("MOBILE.WorkOfflineEnabledAlert", "You are offline. Please be online and connect to network to {0}."), actionString), actionString, DialogButtonActionList.OK, MessageBoxWrapperImage.None, DialogButtonAction.None);
             }
         }
 
@@ -725,7 +725,7 @@ namespace AvocetMobile.Shell.Fragments
 
                 //Load the routes just like in the RoutesFragment
                 progressDialog.SetProgressNumberFormat(ResMgr.GetString("MOBILE.UpdatingRoutes", "Updating routes..."));
-                List<Velroren.AvocetVM.Client.Mobile.DataModels.RoutesAndStops.Route> routes = await RoutesHelper.LoadRoutesAndStops(bForceReload: true, bCheckDPRD: false);
+                List<Velroren.AvocetVM.Client.Mobile.DataModels.RoutesAndStops.Route> routes = await RoutesHelper.LoadRoutesAndStops(true, false);
                 // When the stored route is no longer on the server, the screen is replaced with
                 // route selection and nothing else runs. An empty route list does not redirect.
                 if (await RedirectToRoutesIfRouteNotAvailable(routes))
@@ -801,11 +801,11 @@ namespace AvocetMobile.Shell.Fragments
             }
             catch (WebException webException)
             {
-                await messageBox.ShowAsync(ResMgr.GetString("MOBILE.ServerConnectionFailed", "Failed connecting to the server, please check your network connection."), ResMgr.GetString("MOBILE.Refresh", "Refresh"), DialogButtonActionList.OK, MessageBoxWrapperImage.ImageWarning);
+                await messageBox.ShowAsync(ResMgr.GetString("MOBILE.ServerConnectionFailed", "Failed connecting to the server, please check your network connection."), ResMgr.GetString("MOBILE.Refresh", "Refresh"), DialogButtonActionList.OK, MessageBoxWrapperImage.Warning);
             }
             catch (TaskCanceledException taskCanceledException)
             {
-                await messageBox.ShowAsync(ResMgr.GetString("MOBILE.UnableToRefreshConnectTimeOut", "Unable to refresh, Connection timed out."), ResMgr.GetString("MOBILE.Refresh", "Refresh"), DialogButtonActionList.OK, MessageBoxWrapperImage.ImageWarning);
+                await messageBox.ShowAsync(ResMgr.GetString("MOBILE.UnableToRefreshConnectTimeOut", "Unable to refresh, Connection timed out."), ResMgr.GetString("MOBILE.Refresh", "Refresh"), DialogButtonActionList.OK, MessageBoxWrapperImage.Warning);
             }
             catch (AggregateException aggregateException)
             {
@@ -820,11 +820,11 @@ namespace AvocetMobile.Shell.Fragments
 
                 NetworkConnectionRequiredMessageBox.PresentNetworkConnectionRequiredMessageBox(ResMgr.GetString("MOBILE.RouteSelection", "Route Selection"), Activity, false);
 
-                await messageBox.ShowAsync(isNetWorkExceptionPresent ? ResMgr.GetString("MOBILE.ServerConnectionFailed", "Failed connecting to the server, please check your network connection.") : ResMgr.GetString("MOBILE.UnableToRefresh", "Unable to refresh routes and stops."), ResMgr.GetString("MOBILE.Refresh", "Refresh"), DialogButtonActionList.OK, MessageBoxWrapperImage.ImageWarning);
+                await messageBox.ShowAsync(isNetWorkExceptionPresent ? ResMgr.GetString("MOBILE.ServerConnectionFailed", "Failed connecting to the server, please check your network connection.") : ResMgr.GetString("MOBILE.UnableToRefresh", "Unable to refresh routes and stops."), ResMgr.GetString("MOBILE.Refresh", "Refresh"), DialogButtonActionList.OK, MessageBoxWrapperImage.Warning);
             }
             catch (Exception exception)
             {
-                await messageBox.ShowAsync(ResMgr.GetString("MOBILE.UnableToRefresh", "Unable to refresh routes and stops."), ResMgr.GetString("MOBILE.Refresh", "Refresh"), DialogButtonActionList.OK, MessageBoxWrapperImage.ImageWarning);
+                await messageBox.ShowAsync(ResMgr.GetString("MOBILE.UnableToRefresh", "Unable to refresh routes and stops."), ResMgr.GetString("MOBILE.Refresh", "Refresh"), DialogButtonActionList.OK, MessageBoxWrapperImage.Warning);
             }
             finally
             {
@@ -1007,7 +1007,7 @@ namespace AvocetMobile.Shell.Fragments
         {
             if (_toDate == DateTime.MinValue)
             {
-                ScreenCoordinator.GetChangeInterval(_settingsService.AsOfDate, "EVENT", (int)_settingsService.LastApplicationId, ref _fromDate, ref _toDate);
+                ScreenCoordinator.GetChangeInterval(_settingsService.AsOfDate, "EVENT", _settingsService.LastApplicationId.Key, out _fromDate, out _toDate);
             }
         }
 

@@ -41,18 +41,14 @@ namespace AvocetMobile.Shell.Fragments
     using Android.Widget;
     using Android.OS;
     using Velroren.Avocet.Android.ClientObjects.UI;
-    using AvocetMobile.Interfaces.Handlers;
     using Velroren.AvocetVM.Client.UI;
     using TinyIoC;
-    using AvocetMobile.Controls.DatePickerDialogFragment;
     using Velroren.AvocetVM.Client.Resources;
     using Android.Support.V7.Widget;
     using Android.Support.V4.View;
     using Velroren.AvocetVM.Client.Mobile.ScreenControllers;
-    using static Velroren.AvocetVM.Utilities.Enums;
     using Velroren.AvocetVM.Utilities;
     using Velroren.Avocet.Android.ClientObjects.Controls;
-    using Android.Widget.Helpers;
     using Velroren.AvocetVM.Client.Mobile.ScreenUtils;
     using Android.Views.InputMethods;
     using Android.Support.Constraints;
@@ -112,7 +108,7 @@ namespace AvocetMobile.Shell.Fragments
             // new one needs InitHostView, and a dirty one is forced to refresh.
             if (!avocetScreenHost.IsHostFullyInitialized)
             {
-                await screenHost.InitHostView(screenParam, isNavDrivenByMap:false, data.TransactionRowKey);
+                await screenHost.InitHostView(screenParam, false, data.TransactionRowKey);
             }
             if (avocetScreenHost.IsDirty)
             {
@@ -124,21 +120,21 @@ namespace AvocetMobile.Shell.Fragments
                 // Both flags must hold. After the first successful create, CanCreateNewRecord is
                 // cleared and the mode becomes Update, so recreating the view never inserts a
                 // second row.
-                if (data.CanCreateNewRecord && data.OperationMode == OperationMode.Create)
+                if (data.CanCreateNewRecord && data.OperationMode == OperationMode.Add)
                 {
                     try
                     {
                         var createdKey = await controller.NewDataRow(_navigationDate);
                         data.TransactionRowKey = new TransactionKey(_navigationDate, createdKey);
                         data.CanCreateNewRecord = false;
-                        // Change from Create to Update, so that repositioning will load the existing record.
+                        // Change from Add to Update, so that repositioning will load the existing record.
                         data.OperationMode = OperationMode.Update;
 
                     }
                     catch (VmLogicalException exp)
                     {
                         _customProgressDialog.DismissProgressDialog();
-                        await ((Activity)Activity).GetMessageBoxWrapper().ShowAsync(exp.Message, string.Empty, DialogButtonActionList.Ok, MessageBoxWrapperImage.None);
+                        await ((Activity)Activity).GetMessageBoxWrapper().ShowAsync(exp.Message, string.Empty, DialogButtonActionList.OK, MessageBoxWrapperImage.None);
                         // If the new row is rejected, the half-created record is deleted. That
                         // also closes the screen when the delete succeeds with nothing to send.
                         await _Delete();
@@ -233,8 +229,8 @@ namespace AvocetMobile.Shell.Fragments
             {
                 ((Activity)Activity).HideSoftKeyboard();
                 var msgHeading = string.Format(ResMgr.GetString("MOBILE.DELETE_TRANSACTION_CONFIRMATION_ALERT", "Delete current transaction record for {0} on {1}? This cannot be undone."), _fragmentCoordinator.AppData.CurrentRoute.CurrentStop.CurrentScreenModel.ScreenParams?.ItemSelection?.Name, _navigationDate.ToShortDateString());
-                var msgResult = await ((Activity)Activity).GetMessageBoxWrapper().ShowAsync(msgHeading, ResMgr.GetString("MOBILE.Delete", "Delete"), DialogButtonActionList.OkCancel, MessageBoxWrapperImage.None);
-                if (msgResult == DialogButtonAction.Ok)
+                var msgResult = await ((Activity)Activity).GetMessageBoxWrapper().ShowAsync(msgHeading, ResMgr.GetString("MOBILE.Delete", "Delete"), DialogButtonActionList.OKCancel, MessageBoxWrapperImage.None);
+                if (msgResult == DialogButtonAction.OK)
                 {
                     await _Delete();
                 }
@@ -252,7 +248,7 @@ namespace AvocetMobile.Shell.Fragments
         {
             var result = false;
 
-            _customProgressDialog?.BlockUI(ResMgr.GetString("MOBILE.DeletingData", "Deleting data..."), ResMgr.GetString("MOBILE.Delete", "Delete"), blockCancel: false);
+            _customProgressDialog?.BlockUI(ResMgr.GetString("MOBILE.DeletingData", "Deleting data..."), ResMgr.GetString("MOBILE.Delete", "Delete"), false);
 
             try
             {
@@ -313,7 +309,7 @@ namespace AvocetMobile.Shell.Fragments
         {
             // Returns null when there is no message box wrapper. Awaiting that null task would
             // throw.
-            return ((Activity)Activity).GetMessageBoxWrapper()?.ShowAsync(ResMgr.GetString("MOBILE.FailedToDeleteCurrentRecord", "Failed to delete current record"), ResMgr.GetString("MOBILE.Delete", "Delete"), DialogButtonActionList.Ok, MessageBoxWrapperImage.Error);
+            return ((Activity)Activity).GetMessageBoxWrapper()?.ShowAsync(ResMgr.GetString("MOBILE.FailedToDeleteCurrentRecord", "Failed to delete current record"), ResMgr.GetString("MOBILE.Delete", "Delete"), DialogButtonActionList.OK, MessageBoxWrapperImage.Error);
         }
 
         private void GoBackToRecordListScreen()
@@ -348,7 +344,7 @@ namespace AvocetMobile.Shell.Fragments
         public void OnSaving()
         {
             // Paired with OnSaved, which unblocks the UI.
-            _customProgressDialog.BlockUI(ResMgr.GetString("MOBILE.PleaseWait", "Please wait..."), ResMgr.GetString("MOBILE.SavingData", "Saving data..."), blockCancel: false);
+            _customProgressDialog.BlockUI(ResMgr.GetString("MOBILE.PleaseWait", "Please wait..."), ResMgr.GetString("MOBILE.SavingData", "Saving data..."), false);
         }
 
         public void BlockUI()

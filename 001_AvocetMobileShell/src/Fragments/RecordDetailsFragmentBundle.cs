@@ -2,7 +2,6 @@ namespace AvocetMobile.Shell.Fragments
 {
     using Velroren.AvocetVM.Client.Mobile.ScreenUtils;
     using Velroren.AvocetVM.Client.Mobile.TransactionHelpers;
-    using static Velroren.AvocetVM.Utilities.Enums;
 
     /// <summary>
     /// Navigation arguments for RecordDetailsFragment. The fragment mutates them after a create so

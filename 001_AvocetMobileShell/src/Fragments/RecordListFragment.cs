@@ -5,13 +5,14 @@ using System.Threading.Tasks;
 using Android.OS;
 using Android.Support.V7.Widget;
 using Android.Views;
+using Android.Utilities;
 using Android.Widget;
 using AvocetMobile.Shell.Activities;
-using AvocetMobile.Shell.Implementation;
 using AvocetMobile.Shell.Adapters;
 using AvocetMobile.Shell.DataModels;
 using AvocetMobile.Shell.Utilities;
 using Caliburn.Micro;
+using Velroren.Avocet.Android.ClientObjects.Controls;
 using Velroren.Avocet.Android.ClientObjects.Utilities;
 using Velroren.AvocetVM.Client.Mobile.HandlerMessages;
 using Velroren.AvocetVM.Client.Mobile.ScreenControllers;
@@ -24,11 +25,9 @@ using Velroren.AvocetVM.Client.Screens;
 using Velroren.AvocetVM.Security;
 using Velroren.AvocetVM.Utilities;
 using TinyIoC;
-using AvocetVM.Library.Mobile.ScreenControllers;
 using AvocetMobile.Shell.ScreenHosts;
 using Android.Support.V7.Widget.Helper;
 using Velroren.AvocetVM.Client.UI;
-using AvocetMobile.Service.DataService.DataManager;
 using Velroren.Avocet.Android.ClientObjects.UI;
 using Task = System.Threading.Tasks.Task;
 
@@ -179,7 +178,7 @@ namespace AvocetMobile.Shell.Fragments
 
             // The controller is initialized and loaded only once; later calls reuse its data
             // unless forceRefresh is set.
-            if (controller.InitStatus == ScreenControllerInitStates.NotInitialized || controller.InitStatus == ScreenControllerInitStates.Initializing)
+            if (controller.InitStatus == ScreenControllerInitStates.StartInit || controller.InitStatus == ScreenControllerInitStates.Initializing)
             {
                 await controller.InitController(screenNavigationParams);
                 dataRefreshedFromServer = await controller.ApplyScreenDataSlim(data.SelectedScreenParam, currentRowKey, forceRefresh);
@@ -364,10 +363,10 @@ namespace AvocetMobile.Shell.Fragments
             if (!_networkConnectionService.IsOnline)
             {
                 var userDialogMessage = NetworkConnectionRequiredMessageBox.GetNetworkConnectionRequiredMessage(refreshText, false);
-                var rb = await messageBox.ShowAsync(userDialogMessage, refreshText, DialogButtonActionList.Ok);
+                var rb = await messageBox.ShowAsync(userDialogMessage, refreshText, DialogButtonActionList.OK);
 
                 // Offline and Ok stops here; any other result falls through to the confirmation.
-                if (rb == DialogButtonAction.Ok)
+                if (rb == DialogButtonAction.OK)
                 {
                     refreshMenuItem.SetEnabled(true);
                     return;

@@ -1,7 +1,6 @@
 using Android.App;
 using Android.Content;
 using Android.OS;
-using Velroren.AvocetVM.Client.Mobile.RouteSelection;
 
 namespace AvocetMobile.Shell.Fragments
 {

@@ -219,7 +219,7 @@ namespace AvocetMobile.Shell.Fragments
 
             var isSavePendingChanges = false;
             // Any answer other than Cancel or Yes switches routes without saving.
-            switch (await messageBox.ShowAsync(ResMgr.GetString("MOBILE.UnsavedChangesSaveAlert", "The unsaved changes will be lost. Would you like to save it?"), routeSelectionText, DialogButtonActionList.YesNoCancelSpecial))
+            switch (await messageBox.ShowAsync(ResMgr.GetString("MOBILE.UnsavedChangesSaveAlert", "The unsaved changes will be lost. Would you like to save it?"), routeSelectionText, DialogButtonActionList.YesNoCancel))
             {
                 case DialogButtonAction.Cancel:
                     ClearRouteSelection();

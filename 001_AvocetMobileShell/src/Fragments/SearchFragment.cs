@@ -55,24 +55,24 @@ namespace AvocetMobile.Shell.Fragments
         {
             SearchFragment fragment = new SearchFragment();
 
-            // Any search type other than EQUIPMENT or READING falls back to EQUIPMENT.
+            // Any search type other than Equipment or Stop falls back to Equipment.
             switch (type)
             {
-                case SearchType.EQUIPMENT:
+                case SearchType.Equipment:
                     {
-                        fragment._selectedSegment = SearchType.EQUIPMENT;
+                        fragment._selectedSegment = SearchType.Equipment;
                     }
                     break;
 
-                case SearchType.READING:
+                case SearchType.Stop:
                     {
-                        fragment._selectedSegment = SearchType.READING;
+                        fragment._selectedSegment = SearchType.Stop;
                     }
                     break;
 
                 default:
                     {
-                        fragment._selectedSegment = SearchType.EQUIPMENT;
+                        fragment._selectedSegment = SearchType.Equipment;
                     }
                     break;
             }

@@ -1,9 +1,7 @@
 using Velroren.AvocetVM.Calculation.Core;
-using Velroren.AvocetVM.Data.Accessor;
 using Velroren.AvocetVM.Data.ColRef;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.Resources;
-using Velroren.AvocetVM.UnitConversion;
 using System;
 using System.Data;
 

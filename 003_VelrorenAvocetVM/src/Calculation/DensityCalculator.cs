@@ -1,8 +1,6 @@
 using Velroren.AvocetVM.Data;
 using Velroren.AvocetVM.Data.ColRef;
 using Velroren.AvocetVM.ItemCore;
-using Velroren.AvocetVM.Logging;
-using Velroren.AvocetVM.UnitConversion;
 using Velroren.AvocetVM.Utilities;
 using System.Collections.Generic;
 using System.Data;

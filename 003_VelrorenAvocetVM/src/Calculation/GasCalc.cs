@@ -6,7 +6,6 @@ using Velroren.AvocetVM.Data.ColRef;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.ItemCore.DomainDefs;
 using Velroren.AvocetVM.Resources;
-using Velroren.AvocetVM.SharedInterfaces;
 using Velroren.AvocetVM.Utilities;
 
 using Velroren.AvocetVM.Calculation.Core;
@@ -833,7 +832,7 @@ namespace Velroren.AvocetVM.Calculation
             {
                 // For hourly transactions the duration is fixed at 3,600 s whenever the read has a
                 // start time, and any flow_time value is ignored.
-                case ItemCore.DomainDefs.TransactionChangeIntervals.Hour :
+                case ItemCore.ChangeIntervals.Hour :
                     DateTime? dateTimeObj1 = readRow[_startDatetimeColRef].ToNullableDateTime();
                     if (dateTimeObj1.HasValue)
                     {
@@ -841,7 +840,7 @@ namespace Velroren.AvocetVM.Calculation
                     }
                     break;
 
-                case ItemCore.DomainDefs.TransactionChangeIntervals.Day:
+                case ItemCore.ChangeIntervals.Day:
                     decimal? flowTimeSeconds = readRow[_readColRef.flow_time] as decimal?;
                     if (flowTimeSeconds != null)
                     {
@@ -864,7 +863,7 @@ namespace Velroren.AvocetVM.Calculation
                     }
                     break;
 
-                case ItemCore.DomainDefs.TransactionChangeIntervals.Month:
+                case ItemCore.ChangeIntervals.Month:
                     decimal? flwTimeInSeconds = readRow[_readColRef.flow_time] as decimal?;
                     if (flwTimeInSeconds != null)
                     {
@@ -888,7 +887,7 @@ namespace Velroren.AvocetVM.Calculation
                     }
                     break;
 
-                case ItemCore.DomainDefs.TransactionChangeIntervals.Event:
+                case ItemCore.ChangeIntervals.Event:
                     decimal? flwTimeSeconds = readRow[_readColRef.flow_time] as decimal?;
                     if ((flwTimeSeconds != null))
                     {

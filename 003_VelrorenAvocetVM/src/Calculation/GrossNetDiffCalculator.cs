@@ -34,7 +34,7 @@ namespace Velroren.AvocetVM.Calculation
         private GrossNetDiffCalculator() { }
 
         public GrossNetDiffCalculator(string grossColumn, string netColumn, string diffColumn, string fractionColumn, ItemPropertyDef quantityScale, ItemPropertyDef fractionScale,
-            CalcSource[] sourcePriorities)
+            params CalcSource[] sourcePriorities)
         {
             _Initialize(grossColumn, netColumn, diffColumn, fractionColumn, quantityScale, fractionScale, sourcePriorities);
 

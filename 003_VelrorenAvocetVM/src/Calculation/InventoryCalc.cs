@@ -13,7 +13,6 @@ namespace Velroren.AvocetVM.Calculation
     using Velroren.AvocetVM.ItemCore;
     using Velroren.AvocetVM.ItemCore.DomainDefs;
     using Velroren.AvocetVM.Resources;
-    using Velroren.AvocetVM.UomConversion;
     using Velroren.AvocetVM.Utilities;
 
     public class InventoryCalc

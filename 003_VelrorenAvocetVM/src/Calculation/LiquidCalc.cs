@@ -203,16 +203,16 @@ namespace Velroren.AvocetVM.Calculation
 				{
 					switch (grossMethodItem)
 					{
-						case LiqGrossMthdDef.Codes.AGA7:
+						case CodeValueEnums.LiquidMeterGrossMethod.AGA7:
 							// AGA7 is accepted but performs no liquid calculation.
 							break;
-						case LiqGrossMthdDef.Codes.CUMULATIVE:
+						case CodeValueEnums.LiquidMeterGrossMethod.Cumulative:
 							this._CalculateCumulativeVolumeMethod(sourceColumn, readRow, previousReadRow, nextReadRow, asOfDate.Value, doRecalc); break;
-						case LiqGrossMthdDef.Codes.CUM_MASS:
+						case CodeValueEnums.LiquidMeterGrossMethod.CumulativeMass:
 							this._CalculateCumulativeMassMethod(sourceColumn, readRow, previousReadRow, nextReadRow, asOfDate.Value, doRecalc); break;
-						case LiqGrossMthdDef.Codes.IND_VOL:
+						case CodeValueEnums.LiquidMeterGrossMethod.IndicatedVolume:
 							this._CalculateIndicatedVolumeMethod(sourceColumn, readRow, nextReadRow, asOfDate.Value, doRecalc); break;
-						case LiqGrossMthdDef.Codes.IND_MASS:
+						case CodeValueEnums.LiquidMeterGrossMethod.IndicatedMass:
 							this._CalculateIndicatedMassMethod(sourceColumn, readRow, nextReadRow, asOfDate.Value, doRecalc); break;
 						default:
 							_info.AddError(new CalcError(ResMgr.GetStringFormat("Calc.InvalidGrossMethod", "Invalid gross method specified: {0}.", grossMethodItem)));
@@ -290,9 +290,9 @@ namespace Velroren.AvocetVM.Calculation
 			string volCorrMethod = _item.GetPropertyCodeListValue(_meterDef.VolCorrM.Name, asOfDate);
 			switch (volCorrMethod)
 			{
-				case LiqVolCorrMthdDef.Codes.API:
-				case LiqVolCorrMthdDef.Codes.API_81:
-				case LiqVolCorrMthdDef.Codes.API_2007:
+				case CodeValueEnums.LiquidVolumeCorrectionMethod.API:
+				case CodeValueEnums.LiquidVolumeCorrectionMethod.API_81:
+				case CodeValueEnums.LiquidVolumeCorrectionMethod.API_2007:
 					MtrReadAPIVolumeCorrectionCalcWrapper volCorr =
 						new MtrReadAPIVolumeCorrectionCalcWrapper(_readDef.Def.Type, _readColRef,
 							CalcUtils.GetUnitSystem(_item, asOfDate));
@@ -315,7 +315,7 @@ namespace Velroren.AvocetVM.Calculation
 						_info.Append(info);
 					}
 					break;
-				case LiqVolCorrMthdDef.Codes.NONE:
+				case CodeValueEnums.LiquidVolumeCorrectionMethod.None:
 				default:
 					// With no correction, flowing density and volume pass straight through to the
 					// standard columns, and the temperature factor is 1.
@@ -366,15 +366,15 @@ namespace Velroren.AvocetVM.Calculation
 				string bsw_method = _item.GetPropertyCodeListValue(_meterDef.BswM.Name, asOfDate);
 				// With BSW method NONE, water and steam meters are forced to all water before the
 				// gross split, so the split yields zero oil.
-				if (bsw_method == LiqBswMthdDef.Codes.NONE)
+				if (bsw_method == CodeValueEnums.LiquidMeterBswMethod.None)
 				{
 					string product = _item.GetPropertyCodeListValue(_meterDef.Product.Name, asOfDate);
 					switch (product)
 					{
 						// even if BSW method is NONE
 						// we should still set it to 100% BSW
-						case ProductDef.Codes.STEAM:
-						case ProductDef.Codes.WATER:
+						case CodeValueEnums.Product.Steam:
+						case CodeValueEnums.Product.Water:
 							_info.ValuesChanged |= CalcUtils.TrySetValue(readRow, _readColRef.oil_vol, _readDef.OilVol, 0M);
 							_info.ValuesChanged |= CalcUtils.TrySetValue(readRow, _readColRef.water_vol, _readDef.WaterVol, liq_vol);
 							_info.ValuesChanged |= CalcUtils.TrySetValue(readRow, _readColRef.bsw_vol_frac, _readDef.BswVolFrac, 1M);
@@ -480,22 +480,22 @@ namespace Velroren.AvocetVM.Calculation
 			{
 				decimal? liq_mass = readRow[_readColRef.liq_mass].ToNullableDecimal();
 				string bsw_method = _item.GetPropertyCodeListValue(_meterDef.BswM.Name, asOfDate);
-				if (bsw_method == LiqBswMthdDef.Codes.NONE)
+				if (bsw_method == CodeValueEnums.LiquidMeterBswMethod.None)
 				{
 					string product = _item.GetPropertyCodeListValue(_meterDef.Product.Name, asOfDate);
 					switch (product)
 					{
 						// For OIL with BSW method NONE, all liquid mass is treated as oil with
 						// zero water.
-						case ProductDef.Codes.OIL:
+						case CodeValueEnums.Product.Oil:
 						_info.ValuesChanged |= CalcUtils.TrySetValue(readRow, _readColRef.oil_mass, _readDef.OilMass, liq_mass);
 						_info.ValuesChanged |= CalcUtils.TrySetValue(readRow, _readColRef.water_mass, _readDef.WaterMass, 0M);
 						_info.ValuesChanged |= CalcUtils.TrySetValue(readRow, _readColRef.bsw_mass_frac, _readDef.BswMassFrac, 0M);
 						break;
 						// even if BSW method is NONE
 						// we should still set it to 100% BSW
-						case ProductDef.Codes.STEAM:
-						case ProductDef.Codes.WATER:
+						case CodeValueEnums.Product.Steam:
+						case CodeValueEnums.Product.Water:
 							_info.ValuesChanged |= CalcUtils.TrySetValue(readRow, _readColRef.oil_mass, _readDef.OilMass, 0M);
 							_info.ValuesChanged |= CalcUtils.TrySetValue(readRow, _readColRef.water_mass, _readDef.WaterMass, liq_mass);
 							_info.ValuesChanged |= CalcUtils.TrySetValue(readRow, _readColRef.bsw_mass_frac, _readDef.BswMassFrac, 1M);
@@ -536,8 +536,8 @@ namespace Velroren.AvocetVM.Calculation
 			// For water and steam products, the liquid density doubles as the water density.
 			switch (product)
 			{
-				case ProductDef.Codes.WATER:
-				case ProductDef.Codes.STEAM:
+				case CodeValueEnums.Product.Water:
+				case CodeValueEnums.Product.Steam:
 					CalcUtils.TrySetValue(readRow, _readColRef.water_dens, _readDef.WaterDens, liqDens);
 					break;
 			}
@@ -764,17 +764,17 @@ namespace Velroren.AvocetVM.Calculation
 			string product = _item.GetPropertyCodeListValue(_meterDef.Product.Name, asOfDate);
 			switch (product)
 			{
-				case ProductDef.Codes.CONDENSATE:
+				case CodeValueEnums.Product.Condensate:
 					// For example, 10 bbl of condensate at CGR 0.05 bbl per thousand ft3 gives 200
 					// Mcf.
 					gas_vol = (cgr == null || cgr == 0) ? 0 : oil_vol / cgr;
 					break;
-				case ProductDef.Codes.LIQUID:
-				case ProductDef.Codes.OIL:
+				case CodeValueEnums.Product.Liquid:
+				case CodeValueEnums.Product.Oil:
 					gas_vol = (gor == null) ? 0 : oil_vol * gor;
 					break;
-				case ProductDef.Codes.WATER:
-				case ProductDef.Codes.STEAM:
+				case CodeValueEnums.Product.Water:
+				case CodeValueEnums.Product.Steam:
 					gas_vol = (wgr == null || wgr == 0) ? 0 : water_vol / wgr;
 					break;
 			}
@@ -815,7 +815,7 @@ namespace Velroren.AvocetVM.Calculation
 
 			// Rates use the next read's interval when a next row exists, or when the change
 			// interval is neither EVENT nor FIXED. Otherwise they use this row's flow_time.
-			if (nextReadRow != null || (_transactionDef.ChangeInterval != ChangeIntervalDef.Codes.EVENT && _transactionDef.ChangeInterval != ChangeIntervalDef.Codes.FIXED))
+			if (nextReadRow != null || (_transactionDef.ChangeInterval != ChangeIntervals.Event && _transactionDef.ChangeInterval != ChangeIntervals.Fixed))
 			{
 				_info.Append(_liqVolRateCalc.Calculate(readRow, nextReadRow));
 				_info.Append(_oilVolRateCalc.Calculate(readRow, nextReadRow));
@@ -864,9 +864,9 @@ namespace Velroren.AvocetVM.Calculation
 			string volCorrMethod = _item.GetPropertyCodeListValue(_meterDef.VolCorrM.Name, asOfDate);
 			switch (volCorrMethod)
 			{
-				case LiqVolCorrMthdDef.Codes.API:
-				case LiqVolCorrMthdDef.Codes.API_81:
-				case LiqVolCorrMthdDef.Codes.API_2007:
+				case CodeValueEnums.LiquidVolumeCorrectionMethod.API:
+				case CodeValueEnums.LiquidVolumeCorrectionMethod.API_81:
+				case CodeValueEnums.LiquidVolumeCorrectionMethod.API_2007:
 					MtrReadAPIVolumeCorrectionCalcWrapper volCorr =
 						new MtrReadAPIVolumeCorrectionCalcWrapper(_readDef.Def.Type, _readColRef,
 							CalcUtils.GetUnitSystem(_item, asOfDate));
@@ -886,7 +886,7 @@ namespace Velroren.AvocetVM.Calculation
 						_info.Append(info);
 					}
 					break;
-				case LiqVolCorrMthdDef.Codes.NONE:
+				case CodeValueEnums.LiquidVolumeCorrectionMethod.None:
 				default:
 					_info.ValuesChanged |= CalcUtils.TryCopyValue(readRow, _readColRef.flw_liq_dens, _readColRef.liq_dens,
 						_readDef.LiqDens);
@@ -928,20 +928,20 @@ namespace Velroren.AvocetVM.Calculation
 			{
 				decimal? liq_vol = readRow[_readColRef.liq_vol].ToNullableDecimal();
 				string bsw_method = _item.GetPropertyCodeListValue(_meterDef.BswM.Name, asOfDate);
-				if (bsw_method == LiqBswMthdDef.Codes.NONE)
+				if (bsw_method == CodeValueEnums.LiquidMeterBswMethod.None)
 				{
 					string product = _item.GetPropertyCodeListValue(_meterDef.Product.Name, asOfDate);
 					switch (product)
 					{
 						// need to set the BSW to 0 even when NONE is included
-						case ProductDef.Codes.OIL:
-						case ProductDef.Codes.CONDENSATE:
+						case CodeValueEnums.Product.Oil:
+						case CodeValueEnums.Product.Condensate:
 							_info.ValuesChanged |= CalcUtils.TrySetValue(readRow, _readColRef.bsw_vol_frac, _readDef.BswVolFrac, 0M);
 							break;
 						// even if BSW method is NONE
 						// we should still set it to 100% BSW
-						case ProductDef.Codes.STEAM:
-						case ProductDef.Codes.WATER:
+						case CodeValueEnums.Product.Steam:
+						case CodeValueEnums.Product.Water:
 							_info.ValuesChanged |= CalcUtils.TrySetValue(readRow, _readColRef.bsw_vol_frac, _readDef.BswVolFrac, 1M);
 							break;
 						default:
@@ -1039,15 +1039,15 @@ namespace Velroren.AvocetVM.Calculation
 			{
 				decimal? liq_mass = readRow[_readColRef.liq_mass].ToNullableDecimal();
 				string bsw_method = _item.GetPropertyCodeListValue(_meterDef.BswM.Name, asOfDate);
-				if (bsw_method == LiqBswMthdDef.Codes.NONE)
+				if (bsw_method == CodeValueEnums.LiquidMeterBswMethod.None)
 				{
 					string product = _item.GetPropertyCodeListValue(_meterDef.Product.Name, asOfDate);
 					switch (product)
 					{
 						// even if BSW method is NONE
 						// we should still set it to 100% BSW
-						case ProductDef.Codes.STEAM:
-						case ProductDef.Codes.WATER:
+						case CodeValueEnums.Product.Steam:
+						case CodeValueEnums.Product.Water:
 							_info.ValuesChanged |= CalcUtils.TrySetValue(readRow, _readColRef.oil_mass, _readDef.OilMass, 0M);
 							_info.ValuesChanged |= CalcUtils.TrySetValue(readRow, _readColRef.water_mass, _readDef.WaterMass, liq_mass);
 							_info.ValuesChanged |= CalcUtils.TrySetValue(readRow, _readColRef.bsw_mass_frac, _readDef.BswMassFrac, 1M);

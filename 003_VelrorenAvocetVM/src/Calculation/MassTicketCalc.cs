@@ -7,8 +7,6 @@ using System.Data;
 using Velroren.AvocetVM.Utilities;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.ItemCore.DomainDefs;
-using Velroren.AvocetVM.ItemCore.Utilities;
-using Velroren.AvocetVM.API;
 using Velroren.AvocetVM.Data.ColRef;
 using Velroren.AvocetVM.Calculation.Core;
 

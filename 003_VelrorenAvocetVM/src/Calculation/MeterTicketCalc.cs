@@ -3,7 +3,6 @@ using Velroren.AvocetVM.Calculation.Core;
 using Velroren.AvocetVM.Data.ColRef;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.ItemCore.DomainDefs;
-using Velroren.AvocetVM.ItemCore.UomDefs;
 using Velroren.AvocetVM.Utilities;
 using System;
 using System.Linq;

@@ -109,16 +109,16 @@ namespace Velroren.AvocetVM.Calculation
 					calcApi |= _info.ValuesChanged;
 				}
 
-				var densityMethod = item.GetPropertyCodeListValue(_pipelineDef.DensityM.Name, asOf.Value, Core.DensityMCodes.NONE);
+				var densityMethod = item.GetPropertyCodeListValue(_pipelineDef.DensityM.Name, asOf.Value, CodeValueEnums.LiquidMeterDensityMethod.None);
 				switch (densityMethod)
 				{
-					case Core.DensityMCodes.ANALYSIS://Not supported till analysis is implemented
-						_info.AddError(new Core.CalcError(ResMgr.GetStringFormat("Calc.TankInventory.MethodNotSupported", "{0} {1} not supported yet", new object[] { _pipelineDef.DensityM.Label, Core.DensityMCodes.ANALYSIS })));
+					case CodeValueEnums.LiquidMeterDensityMethod.Analysis://Not supported till analysis is implemented
+						_info.AddError(new Core.CalcError(ResMgr.GetStringFormat("Calc.TankInventory.MethodNotSupported", "{0} {1} not supported yet", new object[] { _pipelineDef.DensityM.Label, CodeValueEnums.LiquidMeterDensityMethod.Analysis })));
 						break;
-					case Core.DensityMCodes.DEFAULT:
+					case CodeValueEnums.LiquidMeterDensityMethod.Default:
 						_info.ValuesChanged |= CalcUtils.TrySetValue(row, _inventoryColRef.oil_dens, _inventoryDef.OilDens, item.GetPropertyDecimal(_pipelineDef.DefLiqDens.Name, asOf.Value));
 						break;
-					case Core.DensityMCodes.MANUAL_OBS:
+					case CodeValueEnums.LiquidMeterDensityMethod.ManualObserved:
 						// With manual observed density, rerunning the corrections clears the
 						// stored density so it is not kept against new conditions.
 						if (calcApi)
@@ -229,16 +229,16 @@ namespace Velroren.AvocetVM.Calculation
 		{
 			// Results are collected locally and then merged into the shared result.
 			var info = new Core.CalcResultInfo();
-			var ltMethod = _item.GetPropertyCodeListValue(_pipelineDef.LiqVolCorrM.Name, asOf, PipelineDef.LiqVolCorrMValues.NONE);
+			var ltMethod = _item.GetPropertyCodeListValue(_pipelineDef.LiqVolCorrM.Name, asOf, CodeValueEnums.LiquidVolumeCorrectionMethod.None);
 			switch (ltMethod)
 			{
-				case PipelineDef.LiqVolCorrMValues.API:
-				case PipelineDef.LiqVolCorrMValues.API_81:
-				case PipelineDef.LiqVolCorrMValues.API_2007:
+				case CodeValueEnums.LiquidVolumeCorrectionMethod.API:
+				case CodeValueEnums.LiquidVolumeCorrectionMethod.API_81:
+				case CodeValueEnums.LiquidVolumeCorrectionMethod.API_2007:
 					var apiCalc = new Core.PipelineAPIVolumeCorrectionCalcWrapper(_inventoryColRef, CalcUtils.GetUnitSystem(item, asOf));
 					info.Append(apiCalc.Calculate(_item, asOf, row));
 					break;
-				case PipelineDef.LiqVolCorrMValues.NONE:
+				case CodeValueEnums.LiquidVolumeCorrectionMethod.None:
 				default:
 					//+ Copy value from Flw Oil Dens to Oil Dens if Oil Dens not present in row and Flw Oil Dens is present in row
 					info.ValuesChanged |= CalcUtils.TryCopyValue(row, (int)_inventoryColRef.flw_oil_dens, (int)_inventoryColRef.oil_dens, _inventoryDef.OilDens);
@@ -256,10 +256,10 @@ namespace Velroren.AvocetVM.Calculation
 
 		private void _CalcGasVolCorr(DataRow row, DateTime asOf)
 		{
-			var gasVolCorrM = _item.GetPropertyCodeListValue(_pipelineDef.GasVolCorrM.Name, asOf, PipelineDef.GasVolCorrMValues.NONE);
+			var gasVolCorrM = _item.GetPropertyCodeListValue(_pipelineDef.GasVolCorrM.Name, asOf, CodeValueEnums.GasVolumeCorrectionMethod.None);
 			switch (gasVolCorrM)
 			{
-				case PipelineDef.GasVolCorrMValues.PRESS_TEMP:
+				case CodeValueEnums.GasVolumeCorrectionMethod.PressAndTemp:
 					_CalculateGasVolumeUsingPressureAndTemperature(row, asOf);
 					break;
 				default:

@@ -5,13 +5,9 @@ using System.Text;
 
 using Velroren.AvocetVM.Data;
 using Velroren.AvocetVM.Data.ColRef;
-using Velroren.AvocetVM.Data.Core;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.ItemCore.DomainDefs;
 using Velroren.AvocetVM.Calculation.Core;
-using Velroren.AvocetVM.Calculation.Utils;
-using Velroren.AvocetVM.Calculation.Calculators;
-using Velroren.AvocetVM.Calculation.Enums;
 using Velroren.AvocetVM.Utilities;
 using Velroren.AvocetVM.Resources;
 

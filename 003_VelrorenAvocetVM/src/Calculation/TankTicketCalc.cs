@@ -156,14 +156,14 @@ namespace Velroren.AvocetVM.Calculation
                 /// Need to calculate the ticket volume based on open/close difference
                 /// anytime the ticket volume has changed.
                 ///
-                if (((DbColRef)sourceOrdinal).IsOneOf(
+                if (sourceOrdinal.IsOneOf(
                     _ticketColRef.product, _ticketColRef.ovrd_ticket_vol,
                     _ticketColRef.purchaser_vol, _ticketColRef.use_purch_vol))
                 {
                     calcTicket = true;
                 }
                 // On Open Level or Temp scenarios, it also changes the Open Lvl Display column too, so that gets calculated also.
-                else if (((DbColRef)sourceOrdinal).IsOneOf(
+                else if (sourceOrdinal.IsOneOf(
                     _ticketColRef.open_lvl, _ticketColRef.open_lvl_ft, _ticketColRef.open_lvl_in, _ticketColRef.open_lvl_frac))
                 {
                     // A level edit resets the display fraction to the tank's default increment, so
@@ -173,24 +173,24 @@ namespace Velroren.AvocetVM.Calculation
                     crInfo.ValuesChanged |= CalcUtils.TrySetValue(row, (int)(DbColRef)_ticketColRef.open_lvl_fr_d, _ticketDef.OpenLvlFrD, dflOpenDispFraction);
                     calcOpen = true;
                 }
-                else if (((DbColRef)sourceOrdinal).IsOneOf(
+                else if (sourceOrdinal.IsOneOf(
                     _ticketColRef.open_lvl_pct, _ticketColRef.open_lvl_fr_d))
                 {
                     calcOpen = true;
                 }
-                else if (((DbColRef)sourceOrdinal).IsOneOf(
+                else if (sourceOrdinal.IsOneOf(
                     _ticketColRef.close_lvl, _ticketColRef.close_lvl_ft, _ticketColRef.close_lvl_in, _ticketColRef.close_lvl_frac))
                 {
                     decimal dflCloseDispFraction = _GetDefaultIncrement(item, asOf);
                     crInfo.ValuesChanged |= CalcUtils.TrySetValue(row, (int)(DbColRef)_ticketColRef.close_lvl_fr_d, _ticketDef.CloseLvlFrD, dflCloseDispFraction);
                     calcClose = true;
                 }
-                else if (((DbColRef)sourceOrdinal).IsOneOf(
+                else if (sourceOrdinal.IsOneOf(
                     _ticketColRef.close_lvl_pct, _ticketColRef.close_lvl_fr_d))
                 {
                     calcClose = true;
                 }
-                else if (((DbColRef)sourceOrdinal).IsOneOf(
+                else if (sourceOrdinal.IsOneOf(
                     _ticketColRef.open_liq_vol, _ticketColRef.close_liq_vol,
                     _ticketColRef.open_oil_vol, _ticketColRef.close_oil_vol,
                     _ticketColRef.open_wat_vol, _ticketColRef.close_wat_vol))
@@ -198,7 +198,7 @@ namespace Velroren.AvocetVM.Calculation
                     /// Do nothing.  Not supposed to happen for a tank ticket calc.
                     /// Scenario where GND volumes change
                 }
-                else if (((DbColRef)sourceOrdinal).IsOneOf(
+                else if (sourceOrdinal.IsOneOf(
                     _ticketColRef.open_f_liq_vol, _ticketColRef.close_f_liq_vol))
                 {
                     /// Not supposed to happen for a tank ticket calc.
@@ -209,14 +209,14 @@ namespace Velroren.AvocetVM.Calculation
                     // API correction for them.
                     calcClose = false;
                 }
-                else if (((DbColRef)sourceOrdinal).IsOneOf(
+                else if (sourceOrdinal.IsOneOf(
                     _ticketColRef.bsw_vol_frac))
                 {
                     /// Calc the GND volumes according to neat BS&W fraction, and forward.
                     calcGnd = true;
                     calcSource = GrossNetDiffCalculator.CalcSource.Fraction;
                 }
-                else if (((DbColRef)sourceOrdinal).IsOneOf(
+                else if (sourceOrdinal.IsOneOf(
                     _ticketColRef.sand_vol_frac))
                 {
                     /// Calc the GND volumes according to neat Sand fraction.  Not forwarded, since
@@ -226,7 +226,7 @@ namespace Velroren.AvocetVM.Calculation
                     // path below recomputes from the fraction.
                     calcSource = GrossNetDiffCalculator.CalcSource.Fraction;
                 }
-                else if (((DbColRef)sourceOrdinal).IsOneOf(
+                else if (sourceOrdinal.IsOneOf(
                     _ticketColRef.water_vol))
                 {
                     calcGnd = true;
@@ -234,19 +234,19 @@ namespace Velroren.AvocetVM.Calculation
                     // difference, oil the net, liquid the gross.
                     calcSource = GrossNetDiffCalculator.CalcSource.Diff;
                 }
-                else if (((DbColRef)sourceOrdinal).IsOneOf(
+                else if (sourceOrdinal.IsOneOf(
                     _ticketColRef.oil_vol))
                 {
                     calcGnd = true;
                     calcSource = GrossNetDiffCalculator.CalcSource.Net;
                 }
-                else if (((DbColRef)sourceOrdinal).IsOneOf(
+                else if (sourceOrdinal.IsOneOf(
                     _ticketColRef.liq_vol))
                 {
                     calcGnd = true;
                     calcSource = GrossNetDiffCalculator.CalcSource.Gross;
                 }
-                else if (((DbColRef)sourceOrdinal).IsOneOf(
+                else if (sourceOrdinal.IsOneOf(
                     _ticketColRef.temp, _ticketColRef.obs_temp,
                     _ticketColRef.press, _ticketColRef.density,
                     _ticketColRef.open_temp, _ticketColRef.close_temp,

@@ -2,10 +2,8 @@ namespace Velroren.AvocetVM.Calculation
 {
     using Velroren.AvocetVM.Config;
     using Velroren.AvocetVM.Data;
-    using Velroren.AvocetVM.Data.DataModels;
     using Velroren.AvocetVM.ItemCore;
     using Velroren.AvocetVM.Security;
-    using Velroren.AvocetVM.Security.Models;
     using Velroren.AvocetVM.Threading;
     using Velroren.AvocetVM.Utilities;
     using Velroren.AvocetVM.Web;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.Utilities;
 
 namespace Velroren.AvocetVM.Calculation

@@ -17,8 +17,6 @@ using Velroren.AvocetVM.Layer;
 using Wintellect.PowerCollections;
 using Velroren.AvocetVM.Enums;
 using Velroren.AvocetVM.Threading;
-using Velroren.AvocetVM.Exceptions;
-using Velroren.AvocetVM.ServiceProviderAccessControl;
 using System.Collections.Concurrent;
 
 namespace Velroren.AvocetVM.Config

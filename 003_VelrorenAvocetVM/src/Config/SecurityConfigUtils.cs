@@ -172,7 +172,7 @@ namespace Velroren.AvocetVM.Config
         private static string _GetSecurityConfigId(string appId) {
             // A missing or empty securityConfig id in the app config is a configuration error, not
             // a null result.
-            string retVal = ConfigCache.GetUnknownAttrParamSafe(appId, "securityConfig", "id");
+            string retVal = ConfigCache.GetUnknownAttrParamSafe(appId, "securityConfig", "id", null);
             if (string.IsNullOrEmpty(retVal)) {
                 throw new ConfigurationException(String.Format("Security ID not found for appId."));
             }

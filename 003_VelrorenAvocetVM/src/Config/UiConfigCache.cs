@@ -856,7 +856,7 @@ namespace Velroren.AvocetVM.Config
 			string strVersion = uiConfig.SafeAttr("FormatVersion");
 			if (strVersion == null)
 			{
-				return VersionUtils.Clone(_BaseVersion);
+				return VersionUtils.Clone(_BaseVersion, true);
 			}
 
 			return new Version(strVersion);
@@ -890,7 +890,7 @@ namespace Velroren.AvocetVM.Config
 				XmlAttributeOverrides attrOverrides = new XmlAttributeOverrides();
 				// The serializer overrides depend on the document's format version, so documents
 				// of different versions map the same elements differently.
-				attrOverrides = MobileScreenContainerDef.AppendXmlAttributeOverrides(attrOverrides, version);
+				attrOverrides = MobileScreenContainerDef.AppendXmlAttributeOverrides(attrOverrides, version, false);
 
 				//Deserialize the node and id any RootScreenConfig nodes that need to be merged (there shouldn't be any in the screns section, but take these
 				//anyways in the event something has been modified).

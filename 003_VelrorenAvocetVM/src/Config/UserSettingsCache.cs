@@ -934,7 +934,7 @@ namespace Velroren.AvocetVM.Config
 
             if (node != null && !string.IsNullOrEmpty(settingName))
             {
-                result = node.SafeSelectSingle(settingName);
+                result = node.SafeSelectSingle(settingName, null);
             }
 
             return result;

@@ -11,7 +11,6 @@ using Newtonsoft.Json.Linq;
 using Velroren.AvocetVM;
 using Velroren.AvocetVM.Utilities;
 using Velroren.AvocetVM.Data;
-using Velroren.AvocetVM.RestClientProxy;
 
 namespace Velroren.AvocetVM.Config
 {
@@ -290,7 +289,7 @@ namespace Velroren.AvocetVM.Config
         /// <summary>
         /// GetTreeNode
         /// </summary>
-        public static XElement GetTreeNode(XElement vmConfig, string treeNodeId)
+        public static XElement GetTreeNode(this XElement vmConfig, string treeNodeId)
         {
             XElement result = null;
             if (vmConfig != null && !string.IsNullOrEmpty(treeNodeId))
@@ -357,7 +356,7 @@ namespace Velroren.AvocetVM.Config
         /// <summary>
         /// GetScreenConfigNode
         /// </summary>
-        public static XElement GetScreenConfigNode(XElement vmConfig, string screenConfigId, bool doThrowOnMissing)
+        public static XElement GetScreenConfigNode(this XElement vmConfig, string screenConfigId, bool doThrowOnMissing)
         {
             XElement screenConfigNode = null;
             if (vmConfig != null)
@@ -631,7 +630,7 @@ namespace Velroren.AvocetVM.Config
         }
 
 
-        public static XElement GetMenuConfigNodeSafe(XElement vmConfig)
+        public static XElement GetMenuConfigNodeSafe(this XElement vmConfig)
         {
             return _GetMenuConfigNode(vmConfig, false);
         }
@@ -660,7 +659,7 @@ namespace Velroren.AvocetVM.Config
         }
 
 
-        public static VmConfig.ToolbarSetContainerDef GetStandardToolbarSetContainerDefSafe(XElement vmConfig)
+        public static VmConfig.ToolbarSetContainerDef GetStandardToolbarSetContainerDefSafe(this XElement vmConfig)
         {
             return _GetStandardToolbarSetContainerDef(vmConfig, false);
         }
@@ -693,7 +692,7 @@ namespace Velroren.AvocetVM.Config
         }
 
 
-        public static VmConfig.ScreenContainerDef GetScreenContainerDef(XElement vmConfig)
+        public static VmConfig.ScreenContainerDef GetScreenContainerDef(this XElement vmConfig)
         {
             return _GetScreenContainerDef(vmConfig, false);
         }
@@ -722,7 +721,7 @@ namespace Velroren.AvocetVM.Config
         }
 
 
-        public static VmConfig.ScreenConfigContainerDef GetScreenConfigContainerDef(XElement vmConfig)
+        public static VmConfig.ScreenConfigContainerDef GetScreenConfigContainerDef(this XElement vmConfig)
         {
             VmConfig.ScreenConfigContainerDef screenConfigContainer = null;
             var xScreenConfigContainer = _GetMainScreenConfigsNode(vmConfig, false);
@@ -742,7 +741,7 @@ namespace Velroren.AvocetVM.Config
         }
 
 
-        public static HashSet<string> GetReferencedScreenConfigIds(XElement vmConfig)
+        public static HashSet<string> GetReferencedScreenConfigIds(this XElement vmConfig)
         {
             return _GetReferencedScreenConfigIds(vmConfig, false);
         }

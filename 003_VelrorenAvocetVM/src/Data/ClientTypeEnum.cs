@@ -10,6 +10,8 @@ namespace Velroren.AvocetVM.Data
 		///<summary>Mobile device based clients</summary>
 		Mobile,
 		///<summary>Undefined/other</summary>
-		Unknown
+		Unknown,
+		///<summary>Desktop client that works on DataSets directly, without wire conversion</summary>
+		WinFormsDataEngine
 	}
 }

@@ -17,6 +17,22 @@ namespace Velroren.AvocetVM.Data
         /// <summary>
         /// De-Serialization the object as Json
         /// </summary>
-        Json
+        Json,
+        /// <summary>
+        /// The serializer's default form: data contract XML
+        /// </summary>
+        Default,
+        /// <summary>
+        /// Data contract XML
+        /// </summary>
+        Xml,
+        /// <summary>
+        /// DataSet XML with schema, compressed on the wire
+        /// </summary>
+        XML,
+        /// <summary>
+        /// DataSet XML with schema, as it is
+        /// </summary>
+        XMLUncompressed
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Velroren.Hewm.SharedInterfaces;
 
 namespace Velroren.AvocetVM.ItemCore
 {

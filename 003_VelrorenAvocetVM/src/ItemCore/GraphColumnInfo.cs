@@ -1,9 +1,7 @@
 using System.Xml.Linq;
 using System.Xml.Serialization;
 using Velroren.AvocetVM.Calculation;
-using Velroren.AvocetVM.CSharpExtensions;
 using Velroren.AvocetVM.Portable.Media;
-using Velroren.AvocetVM.UTAdapters.Extensions;
 using Velroren.AvocetVM.Utilities;
 using System;
 using System.Runtime.Serialization;
@@ -704,7 +702,7 @@ namespace Velroren.AvocetVM.ItemCore
     /// A keyed XML element bag used for per-column extension settings.
     /// </summary>
     [Serializable]
-    [XKey("id")]
+    [XKeyAttribute("id")]
     public class ColumnExtensions : XElementCollection
     {
         public ColumnExtensions()

@@ -30,7 +30,7 @@ namespace Velroren.AvocetVM.ItemCore
     /// Typed collection with its own SyncRoot, so callers lock on SyncRoot rather than on the
     /// collection.
     /// </summary>
-    public interface IItemLinkDefCollection
+    public interface IItemLinkDefCollection : System.Collections.ICollection
     {
         int Count { get; }
 

@@ -3,7 +3,7 @@ namespace Velroren.AvocetVM.ItemCore
     /// <summary>
     /// Current is valid only after MoveNext returns true; Reset goes back before the first element.
     /// </summary>
-    public interface IItemLinkDefEnumerator
+    public interface IItemLinkDefEnumerator : System.Collections.IEnumerator
     {
         ItemLinkDef Current { get; }
 

@@ -29,7 +29,7 @@ namespace Velroren.AvocetVM.ItemCore
     /// <summary>
     /// Readers share SyncRoot for locking across threads.
     /// </summary>
-    public interface ILinkTypeHashKeyCollection
+    public interface ILinkTypeHashKeyCollection : System.Collections.ICollection
     {
         int Count { get; }
 

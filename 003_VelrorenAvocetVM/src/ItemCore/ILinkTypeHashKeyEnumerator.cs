@@ -3,7 +3,7 @@ namespace Velroren.AvocetVM.ItemCore
     /// <summary>
     /// Call MoveNext before reading Current.
     /// </summary>
-    public interface ILinkTypeHashKeyEnumerator
+    public interface ILinkTypeHashKeyEnumerator : System.Collections.IEnumerator
     {
         LinkTypeHashKey Current { get; }
 

@@ -2,8 +2,8 @@ using System;
 using System.Xml.Linq;
 using Velroren.AvocetVM.Config;
 using Velroren.AvocetVM.Utilities;
+using VmConfig = Velroren.AvocetVM.Config.VmConfig;
 
-using Name = Velroren.AvocetVM.Utilities.NameAndVersionAttribute;
 
 using System.Runtime.Serialization;
 using System.Xml.Serialization;

@@ -417,7 +417,7 @@ namespace Velroren.AvocetVM.ItemCore {
     /// <param name="property"></param>
     /// <param name="dt"></param>
     /// <returns></returns>
-    public string GetPropertyCodeListValue(string property, DateTime dt, string valIfNull) {
+    public string GetPropertyCodeListValue(string property, DateTime dt, string valIfNull = null) {
       string value = valIfNull;
       // A value that is not a string, such as a number, is treated as missing and valIfNull is
       // returned.
@@ -492,7 +492,7 @@ namespace Velroren.AvocetVM.ItemCore {
 			}
 			return value;
 		}
-		public int? GetPropertyInteger(string property, DateTime dt, int? valIfNull) {
+		public int? GetPropertyInteger(string property, DateTime dt, int? valIfNull = null) {
 			int? value = valIfNull; // default
 			if (this.GetPropertyValue(property, dt) != null) {
 				value = Convert.ToInt32(this.GetPropertyValue(property, dt));
@@ -890,11 +890,12 @@ namespace Velroren.AvocetVM.ItemCore {
 				DateBound propBound = new DateBound(start, end);
 				DateBoundRelativePosition relativePosition = DateBound.GetRelativePosition(itemBound, propBound);
 
-				// Only Prior and Subsequent are rejected here, so a value that only partly
-				// overlaps the item is still added with its original row dates.
+				// Only AfterEnd (value wholly before the item) and BeforeStart (wholly after) are
+				// rejected here, so a value that only partly overlaps the item is still added with its
+				// original row dates.
 				if (!(new DateBoundRelativePosition[] { 
-					DateBoundRelativePosition.Prior, 
-					DateBoundRelativePosition.Subsequent 
+					DateBoundRelativePosition.AfterEnd, 
+					DateBoundRelativePosition.BeforeStart 
 				}.Contains(relativePosition)
 				)) {
           var task1 = ItemTypeDefCache.GetPropertyDefAsync(this.ItemType, propertyType);

@@ -38,7 +38,9 @@ namespace Velroren.AvocetVM.ItemCore
         GradientFilledLine,
         GradientFilledStepLine,        
         Point,
-        DashedLine
+        DashedLine,
+        ScatterMarkers,
+        ScatterMarkersAndLine
     }
 
     [Serializable]

@@ -835,7 +835,7 @@ namespace Velroren.AvocetVM.ItemCore
     /// <param name="status"></param>
     private void InitProperties(ObjectStatus status)
     {
-      ItemPropertyDefCollection propDefs = ItemTypeDefCache.GetPropertyDefs(linkType);
+      SerializableDictionary<string, ItemPropertyDef> propDefs = ItemTypeDefCache.GetPropertyDefs(linkType);
         foreach (ItemPropertyDef propDef in propDefs.Values)
         {
           // The owner kind given here is "LINK". Properties created during loading for names not

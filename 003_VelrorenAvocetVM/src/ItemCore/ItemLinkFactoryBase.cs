@@ -2,7 +2,6 @@ using System.Data;
 
 using Velroren.AvocetVM;
 using Velroren.AvocetVM.ItemCore;
-using Velroren.AvocetVM.Logging;
 
 namespace Velroren.AvocetVM.ItemCore
 {

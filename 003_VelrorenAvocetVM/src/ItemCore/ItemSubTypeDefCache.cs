@@ -264,7 +264,7 @@ namespace Velroren.AvocetVM.ItemCore
         public static List<NameValuePair> GetRawData(string appId, string existingVer)
         {
             List<NameValuePair> data = null;
-            if (DataConfig.ClientType == ClientType.Windows)
+            if (DataConfig.ClientType == ClientTypeEnum.WinFormsDataEngine)
             {
                 // Raw data is returned only when the factory version differs from the caller's or
                 // the caller has none; otherwise the result is null, which LoadSubTypesFromRawData

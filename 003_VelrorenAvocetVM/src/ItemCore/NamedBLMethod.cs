@@ -106,7 +106,7 @@ namespace Velroren.AvocetVM.ItemCore
     /// Maps this type to the XML element name BLMethod; the version and direction arguments are not
     /// used here.
     /// </summary>
-    public static XmlAttributeOverrides AppendXmlAttributeOverrides(XmlAttributeOverrides xao, Version formatVersion, bool isSerializing)
+    public static XmlAttributeOverrides AppendXmlAttributeOverrides(XmlAttributeOverrides xao, Version formatVersion = null, bool isSerializing = false)
     {
       Type t = typeof(NamedBLMethod);
       XUtils.AppendTypeAttributeOverride(xao, t, "BLMethod");

@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 using System.Xml.Schema;
 using Velroren.AvocetVM.Utilities;
 using Velroren.AvocetVM.Resources;
-using Velroren.AvocetVM.Exceptions;
 using Velroren.AvocetVM.Data;
 using Velroren.AvocetVM.Security;
 

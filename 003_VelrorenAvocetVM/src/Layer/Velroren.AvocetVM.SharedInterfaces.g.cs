@@ -39,18 +39,6 @@ namespace Velroren.AvocetVM.Navigation {
 namespace Velroren.AvocetVM.Portable {
 	public delegate TOutput Converter<in TInput, out TOutput>(TInput input);
 }
-namespace Velroren.AvocetVM.Portable.Collections.Generic {
-	internal enum TreeRotation
-	{
-		LeftRotation = 1,
-		RightRotation = 2,
-		RightLeftRotation = 3,
-		LeftRightRotation = 4,
-	}
-}
-namespace Velroren.AvocetVM.Portable.Collections.Generic {
-	internal delegate bool TreeWalkAction<T>(TreeSet<T>.Node node);
-}
 namespace Velroren.AvocetVM.Portable.ComponentModel {
 	public delegate void DoWorkEventHandler(object sender, DoWorkEventArgs e);
 	public partial interface IDataErrorInfo
@@ -67,27 +55,6 @@ namespace Velroren.AvocetVM.Portable.Windows {
 	{
 		Visible,
 		Collapsed,
-	}
-}
-namespace Velroren.AvocetVM.Portable.XPath.XPathParser {
-	public enum XPathOperator
-	{
-		Unknown,
-		Or,
-		And,
-		Eq,
-		Ne,
-		Lt,
-		Le,
-		Gt,
-		Ge,
-		Plus,
-		Minus,
-		Multiply,
-		Divide,
-		Modulo,
-		UnaryMinus,
-		Union,
 	}
 }
 namespace Velroren.AvocetVM.ProcessCore {
@@ -214,6 +181,11 @@ namespace Velroren.AvocetVM.Screens.ReturnInterpreter {
 		int Length { get; }
 	}
 }
+namespace Velroren.AvocetVM.Screens.ReturnInterpreter {
+	public partial interface ISingleReturnInterpreter
+	{
+	}
+}
 namespace Velroren.AvocetVM.Security {
 	public partial interface ISecurityCache
 	{
@@ -267,6 +239,8 @@ namespace Velroren.AvocetVM.UI {
 	{
 		True,
 		False,
+		BindTo,
+		None,
 	}
 }
 namespace Velroren.AvocetVM.UI {
@@ -277,6 +251,8 @@ namespace Velroren.AvocetVM.UI {
     	LabelOnly,
     	InputOnly,
     	LabelInputDisplay,
+    	DelimitedProperty,
+    	LabelControl,
     }
 }
 namespace Velroren.AvocetVM.UI {
@@ -300,6 +276,9 @@ namespace Velroren.AvocetVM.UI {
     	Screen,
     	NavigationParameters,
     	Code,
+    	AppScreenContext,
+    	MainFile,
+    	User,
     }
 }
 namespace Velroren.AvocetVM.UI {
@@ -362,6 +341,11 @@ namespace Velroren.AvocetVM.UI {
 		Input,
 		Display,
 		Grid,
+		ControlType_Main,
+		ControlType_ComboBox,
+		ControlType_AutoCompleteBox,
+		DataInputControl,
+		ReferenceInputControl,
 	}
 }
 namespace Velroren.AvocetVM.UI {
@@ -418,6 +402,9 @@ namespace Velroren.AvocetVM.UI {
     	Unknown,
     	Screen,
     	NavigationParameters,
+    	LocalFile,
+    	MainFile,
+    	Config,
     }
 }
 namespace Velroren.AvocetVM.UI {
@@ -457,6 +444,29 @@ namespace Velroren.AvocetVM.UI {
 		TextMultiline,
 		AsComboBox,
 		AsCustomDropDown,
+		Undefined,
+		TextBox,
+		Number,
+		MaskedDuration,
+		HourMin,
+		HourMinSec,
+		DateTime,
+		DateColonTime,
+		DateForwardSlashTime,
+		DateHyphenTime,
+		DateDotTime,
+		DateSpaceTime,
+		TimeColonMinutesOnly,
+		TimeColonMinutes,
+		TimeColonSeconds,
+		TimeColonSecondsFraction,
+		TimeColonMinutesAM,
+		TimeColonMinutesPM,
+		// Names used by the client controls. ControlMap resolves a numeric code-list property to AsComboBox, which the client reads as Code/Combo.
+		Code = AsComboBox,
+		Combo = AsComboBox,
+		CustomDropDown = AsCustomDropDown,
+		MultilineText = TextMultiline,
 	}
 }
 namespace Velroren.AvocetVM.UI {
@@ -467,6 +477,7 @@ namespace Velroren.AvocetVM.UI {
     	Android,
     	iOS,
     	WinPhone,
+    	ScreenControlMapManager,
     }
 }
 namespace Velroren.AvocetVM.UI {
@@ -527,7 +538,7 @@ namespace Velroren.AvocetVM.UI.Layout {
 		int ControlCount { get; }
 		int DataContext { get; }
 		string Id { get; }
-		global::Velroren.AvocetVM.UI.Layout.LayoutMapSource Source { get; }
+		global::Velroren.AvocetVM.UI.LayoutMapSource Source { get; }
 		global::Velroren.AvocetVM.UI.Layout.ILayoutControl this [string id] { get; }
 		bool ContainsLayoutControl(string id);
 		void Layout(Android.Content.Context context, global::Velroren.AvocetVM.UI.Layout.ILayoutForm layoutForm, global::Velroren.AvocetVM.UI.IControlMapManagerContainer cmmContainer);
@@ -536,7 +547,7 @@ namespace Velroren.AvocetVM.UI.Layout {
 namespace Velroren.AvocetVM.UI.Layout {
 	public partial interface ILayoutMapFactory
 	{
-		global::Velroren.AvocetVM.UI.Layout.ILayoutMap CreateLayoutMap(System.Xml.Linq.XElement element, int dataContext, global::Velroren.AvocetVM.UI.Layout.LayoutMapSource source);
+		global::Velroren.AvocetVM.UI.Layout.ILayoutMap CreateLayoutMap(System.Xml.Linq.XElement element, int dataContext, global::Velroren.AvocetVM.UI.LayoutMapSource source);
 	}
 }
 namespace Velroren.AvocetVM.UI.Layout {
@@ -554,6 +565,15 @@ namespace Velroren.AvocetVM.UI.Layout {
     	Navigator,
     	Today,
     	Now,
+    	LastCommittedDate,
+    	LastCommittedDateTime,
+    	// Names used by the client layout controls and default value provider.
+    	None = Unspecified,
+    	Undefined = Unspecified,
+    	NowDate = Today,
+    	NowDateTime = Now,
+    	ServiceDate = Navigator,
+    	ServiceDateDayOnly = NavigatorDay,
 	}
 }
 namespace Velroren.AvocetVM.UI.Layout {
@@ -562,6 +582,8 @@ namespace Velroren.AvocetVM.UI.Layout {
     	None,
     	Literal,
     	Identifier,
+    	// Name used by the client layout controls.
+    	StringLiteral = Literal,
 	}
 }
 namespace Velroren.AvocetVM.UI.Layout {
@@ -649,6 +671,8 @@ namespace Velroren.AvocetVM.Utilities {
     	/// Gets the single current Item.
     	/// </summary>
     	Single,
+    	// Name used by the client screens.
+    	DoNotGetHistoryData = None,
 	}
 }
 namespace Velroren.AvocetVM.Utilities {
@@ -749,6 +773,9 @@ namespace Velroren.AvocetVM.Utilities {
     	ShortTime,
     	LongTime,
 		MonthAndYear,
+		// Names used by the client charts.
+		ShortDateTime = ShortDateAndShortTime,
+		DateTime = ShortDateAndShortTime,
 	}
 }
 namespace Velroren.AvocetVM.Utilities {
@@ -805,6 +832,7 @@ namespace Velroren.AvocetVM.Utilities {
 	{
 		Largest,
 		Smallest,
+		Descending,
 	}
 }
 namespace Velroren.AvocetVM.Utilities {
@@ -842,6 +870,11 @@ namespace Velroren.AvocetVM.Utilities.Cache {
     	Primary,
     	Secondary,
     	All,
+    	Static,
+    	Storage,
+    	MiddleLevelOnly,
+    	AllStorages,
+    	DataProvider,
 	}
 }
 namespace Velroren.AvocetVM.Utilities.Cache {

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
-using Velroren.AvocetVM.NameObject;
 using Velroren.AvocetVM.Resources;
 using Velroren.AvocetVM.Utilities;
 using System;

@@ -1,5 +1,4 @@
 using Velroren.AvocetVM.BusinessInvoker;
-using Velroren.AvocetVM.Navigation.Interfaces;
 using Velroren.AvocetVM.Utilities;
 using System;
 using System.Collections.Generic;

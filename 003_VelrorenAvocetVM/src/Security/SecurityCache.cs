@@ -11,10 +11,7 @@ namespace Velroren.AvocetVM.Security
     using System.Xml.Serialization;
 
     using Velroren.AvocetVM.Config;
-    using Velroren.AvocetVM.ConfigModel;
     using Velroren.AvocetVM.Data;
-    using Velroren.AvocetVM.DataModel;
-    using Velroren.AvocetVM.Enums.Config;
     using Velroren.AvocetVM.Enums.Security;
     using Velroren.AvocetVM.Threading;
     using Velroren.AvocetVM.Utilities;

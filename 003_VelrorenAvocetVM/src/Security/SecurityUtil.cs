@@ -1,4 +1,3 @@
-using Velroren.AvocetVM.Exceptions;
 using Velroren.AvocetVM.Resources;
 using Velroren.AvocetVM.UI;
 using Velroren.AvocetVM.Utilities;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Velroren.Ocean.Data;
 using Velroren.AvocetVM.Data;
 using Velroren.AvocetVM.ItemCore;
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Velroren.AvocetServer2.Model;
 using Velroren.AvocetVM.ItemCore;
 
 

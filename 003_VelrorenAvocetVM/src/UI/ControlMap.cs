@@ -16,6 +16,7 @@ using Velroren.AvocetVM.Portable;
 using Velroren.AvocetVM.Portable.Media;
 using Velroren.AvocetVM.Security;
 using Velroren.AvocetVM.Utilities;
+using VmConfig = Velroren.AvocetVM.Config.VmConfig;
 
 namespace Velroren.AvocetVM.UI
 {
@@ -146,7 +147,7 @@ namespace Velroren.AvocetVM.UI
                    displayBindTo: null,
                    displayDataMember: null,
                    refTypeDataMember: null,
-                   labelStyle: (def.LabelStyle == null ? ControlMapLabelStyle.TextBlock : (ControlMapLabelStyle)def.LabelStyle),
+                   labelStyle: (def.LabelStyle == null ? ControlMapLabelStyle.Default : (ControlMapLabelStyle)def.LabelStyle),
                    labelConfig: def.LabelConfig,
                    altLabelText: def.AltLabelText,
                    labelTypeName: null,
@@ -334,7 +335,7 @@ namespace Velroren.AvocetVM.UI
             var refTypeDataMember = XUtils.SafeXPathAttr(node, "@DefTypeDataMember|@RefTypeDataMember|@refTypeDataMember");
             var labelStyle = MiscUtils.GetEnumValue<ControlMapLabelStyle>(
                 XUtils.SafeXPathAttr(node, "@LabelStyle|@labelStyle"))
-                ?? ControlMapLabelStyle.TextBlock;
+                ?? ControlMapLabelStyle.Default;
             var labelConfig = XUtils.SafeXPathAttr(node, "@LabelConfig|@labelConfig");
             var altLabelText = XUtils.SafeXPathAttr(node, "@AltLabelText|@altLabelText");
             var labelTypeName = XUtils.SafeXPathAttr(node, "@LabelType|@labelType");

@@ -195,8 +195,8 @@ namespace Velroren.AvocetVM.UI
 
             if (row.RowState != DataRowState.Deleted)
             {
-                string rowId = row.GetValue<string>(rowIdOrdinal, string.Empty);
-                string rowStatus = row.GetValue<string>(rowStatusOrdinal, "RAW");
+                string rowId = row.GetValue(rowIdOrdinal, string.Empty);
+                string rowStatus = row.GetValue(rowStatusOrdinal, "RAW");
 
                 if (rowId != string.Empty)
                 {
@@ -426,7 +426,7 @@ namespace Velroren.AvocetVM.UI
                     if (row.RowState != DataRowState.Deleted && table.Columns.Contains(rowStatusCol))
                     {
                         // An empty or blank status falls back to "RAW".
-                        string desiredRowStatus = new[] { row.GetString(rowStatusCol, DataRowVersion.Current), "RAW" }.GetFirstNonBlank();
+                        string desiredRowStatus = MiscUtils.GetFirstNonBlank(row.GetString(rowStatusCol, DataRowVersion.Current), "RAW");
 
                         if (row.Table != null && row.Table.Columns.Contains("START_DATETIME"))
                         {

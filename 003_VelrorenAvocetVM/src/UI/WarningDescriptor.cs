@@ -228,7 +228,7 @@ namespace Velroren.AvocetVM.UI
             return _GetDescriptors(new IValidationReturn[] { validationReturn }, xColumn);
         }
 
-        public static ObservableCollection<RowErrorDescriptor> GetDescriptors(ICollection<IValidationReturn> validationReturns, string xColumn)
+        public static ObservableCollection<RowErrorDescriptor> GetDescriptors(ICollection<IValidationReturn> validationReturns, string xColumn = null)
         {
             return _GetDescriptors(validationReturns, xColumn);
         }

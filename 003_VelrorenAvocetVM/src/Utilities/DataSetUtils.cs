@@ -12,7 +12,6 @@ using System.Collections;
 using Velroren.AvocetVM.Data;
 using Velroren.AvocetVM.Validation;
 using Velroren.AvocetVM.Navigation;
-using Velroren.AvocetVM.Logging;
 using System.Xml.Linq;
 using Velroren.AvocetVM.Utilities.JSON;
 
@@ -206,7 +205,7 @@ namespace Velroren.AvocetVM.Utilities
             return target;
         }
 
-        public static DataColumn DataColumnClone(DataColumn source)
+        public static DataColumn DataColumnClone(this DataColumn source)
         {
             DataColumn target = new DataColumn(source.ColumnName, source.DataType);
             target.AllowDBNull = source.AllowDBNull;
@@ -384,7 +383,7 @@ namespace Velroren.AvocetVM.Utilities
             return false;
         }
 
-        public static bool IsEditRow(DataRow row)
+        public static bool IsEditRow(this DataRow row)
         {
             return ((row.RowState == DataRowState.Added) || (row.RowState == DataRowState.Modified));
         }
@@ -403,7 +402,7 @@ namespace Velroren.AvocetVM.Utilities
             }
         }
 
-        public static bool IsCurrentRow(DataRow row)
+        public static bool IsCurrentRow(this DataRow row)
         {
             return _IsCurrentRow(row);
         }
@@ -712,7 +711,7 @@ namespace Velroren.AvocetVM.Utilities
             return row;
         }
 
-        public static string GetValue(DataRow row, int ordinal, string defaultValue)
+        public static string GetValue(this DataRow row, int ordinal, string defaultValue)
         {
             string value = defaultValue;
             if (!row.IsNull(ordinal))

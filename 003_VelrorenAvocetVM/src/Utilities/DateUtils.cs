@@ -311,7 +311,7 @@ namespace Velroren.AvocetVM.Utilities
 		/// </summary>
 		/// <param name="dt">Input DateTime.</param>
 		/// <returns></returns>
-		public static DateTime BeginningOfMonth(DateTime dt)
+		public static DateTime BeginningOfMonth(this DateTime dt)
 		{
 			return new DateTime(dt.Year, dt.Month, 1);
 		}

@@ -20,7 +20,7 @@ namespace Velroren.AvocetVM.Utilities
         /// <summary>
         /// A null item yields null instead of throwing.
         /// </summary>
-        public static T GetXmlCloneSafe<T>(IXmlCloneable<T> item, bool deep) where T : class
+        public static T GetXmlCloneSafe<T>(this IXmlCloneable<T> item, bool deep) where T : class
         {
             T ret = default(T);
 

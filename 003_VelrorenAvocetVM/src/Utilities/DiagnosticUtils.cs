@@ -41,5 +41,13 @@ namespace Velroren.AvocetVM.Utilities
             stopwatch.Start();
             return returnString;
         } 
+
+        /// <summary>
+        /// Writes the message and the exception with its stack to the trace listeners.
+        /// </summary>
+        public static void LogErrorWithDiagnostics(this string message, Exception exception)
+        {
+            Trace.TraceError("{0}{1}{2}", message, Environment.NewLine, exception);
+        }
     }
 }

@@ -8,7 +8,7 @@ namespace Velroren.AvocetVM.Utilities
     public static class Enforce
     {
         [DebuggerHidden]
-        public static void ArgumentIsNotNull(string value, string argument)
+        public static void ArgumentIsNotNull(this string value, string argument)
         {
             // Empty strings are rejected as well as null, with ArgumentException, not
             // ArgumentNullException.
@@ -19,7 +19,7 @@ namespace Velroren.AvocetVM.Utilities
         }
 
         [DebuggerHidden]
-        public static void ArgumentIsNotNull(object value, string argument)
+        public static void ArgumentIsNotNull(this object value, string argument)
         {
             // Unlike the string overload, only null is checked.
             if (value == null)

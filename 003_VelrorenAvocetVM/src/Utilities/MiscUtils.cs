@@ -21,7 +21,7 @@ namespace Velroren.AvocetVM.Utilities
     /// <summary>
     /// Static helpers for composite row keys, value conversion, ids and XML merging.
     /// </summary>
-    public class MiscUtils
+    public static class MiscUtils
     {
         private static string _emptyId = null;
 
@@ -34,7 +34,7 @@ namespace Velroren.AvocetVM.Utilities
         /// written with ToTransferFormat instead of the culture-dependent DateTime.ToString, so
         /// keys built with and without the flag do not match.
         /// </summary>
-        public static string GetKey(DataRow row, DataRowVersion version, int[] columnOrds, bool intraSecond)
+        public static string GetKey(this DataRow row, DataRowVersion version, int[] columnOrds, bool intraSecond)
         {
             return _GetKey(row, version, columnOrds, DefaultDelimiter, intraSecond);
         }
@@ -47,7 +47,7 @@ namespace Velroren.AvocetVM.Utilities
         /// <param name="items"></param>
         /// <param name="first"></param>
         /// <returns>True if first item found, false otherwise</returns>
-        public static bool TryGetFirst<T>(IEnumerable<T> items, out T first)
+        public static bool TryGetFirst<T>(this IEnumerable<T> items, out T first)
         {
             // If items is null, this returns false and first stays default(T).
             bool found = false;
@@ -89,7 +89,7 @@ namespace Velroren.AvocetVM.Utilities
             return firstNonBlank;
         }
 
-        public static string GetNullIfEmpty(string value)
+        public static string GetNullIfEmpty(this string value)
         {
             // Only exactly "" maps to null; null and whitespace strings pass through unchanged.
             return (value == String.Empty) ? null : value;
@@ -134,12 +134,12 @@ namespace Velroren.AvocetVM.Utilities
         /// </summary>
         public static bool IsNull(object val) { return val == null || val == DBNull.Value; }
 
-        public static string GetKey(DataRow row, System.Data.DataRowVersion version, string[] columnNames, string delimiter)
+        public static string GetKey(this DataRow row, System.Data.DataRowVersion version, string[] columnNames, string delimiter)
         {
             return _GetKey(row, version, columnNames, delimiter);
         }
 
-         public static string GetKey(DataRow row, string[] columnNames, string delimiter)
+         public static string GetKey(this DataRow row, string[] columnNames, string delimiter)
         {
             return _GetKey(row, System.Data.DataRowVersion.Default, columnNames, delimiter);
         }
@@ -224,7 +224,7 @@ namespace Velroren.AvocetVM.Utilities
         /// <typeparam name="T"></typeparam>
         /// <param name="items">An IEnumerable that might be null</param>
         /// <returns>The passed in IEnumerable, or a safe and empty IEnumerable if it was null</returns>
-        public static IEnumerable<T> ToSafeEnumerable<T>(IEnumerable<T> items)
+        public static IEnumerable<T> ToSafeEnumerable<T>(this IEnumerable<T> items)
         {
             return items ?? Enumerable.Empty<T>();
         }
@@ -253,7 +253,7 @@ namespace Velroren.AvocetVM.Utilities
         /// </summary>
         /// <param name="name">Name of color, can be a standard system color or an Html color</param>
         /// <returns></returns>
-        public static Velroren.AvocetVM.Portable.Media.Color GetColorFromName(string name)
+        public static Velroren.AvocetVM.Portable.Media.Color GetColorFromName(this string name)
         {
             // Null or empty input returns ColorTranslator.Empty without trying either translator.
             Velroren.AvocetVM.Portable.Media.Color ret = ColorTranslator.Empty;
@@ -288,14 +288,14 @@ namespace Velroren.AvocetVM.Utilities
         /// <param name="compare"></param>
         /// <param name="group"></param>
         /// <returns></returns>
-        public static bool IsOneOf<T>(T compare, params T[] group)
+        public static bool IsOneOf<T>(this T compare, params T[] group)
         {
             // Array.IndexOf compares with Equals, so strings match ordinally and case-sensitively.
             // A null group throws ArgumentNullException.
             return !(Array.IndexOf(group, compare) == -1);
         }
 
-        public static string GetKey(DataRow row, System.Data.DataRowVersion version, string[] columnNames)
+        public static string GetKey(this DataRow row, System.Data.DataRowVersion version, string[] columnNames)
         {
             return _GetKey(row, version, columnNames, "|");
         }
@@ -363,22 +363,22 @@ namespace Velroren.AvocetVM.Utilities
             return result;
         }
 
-        public static string GetKey(DataRow row, System.Data.DataRowVersion version, int[] columnOrds, string delimiter)
+        public static string GetKey(this DataRow row, System.Data.DataRowVersion version, int[] columnOrds, string delimiter)
         {
             return _GetKey(row, version, columnOrds, delimiter);
         }
 
-        public static string GetKey(DataRow row, int[] columnOrds)
+        public static string GetKey(this DataRow row, int[] columnOrds)
         {
             return _GetKey(row, System.Data.DataRowVersion.Default, columnOrds, "|");
         }
 
-        public static string GetKey(DataRow row, System.Data.DataRowVersion version, int[] columnOrds)
+        public static string GetKey(this DataRow row, System.Data.DataRowVersion version, int[] columnOrds)
         {
             return _GetKey(row, version, columnOrds, "|");
         }
 
-        public static string GetEnumString<T>(T? enumValue) where T : struct
+        public static string GetEnumString<T>(this T? enumValue) where T : struct
         {
             string name = null;
             if (enumValue.HasValue)
@@ -467,7 +467,7 @@ namespace Velroren.AvocetVM.Utilities
             return string.Join("|", keyElements);
         }
 
-        public static string GetKey(XElement row, List<string> columnNames)
+        public static string GetKey(this XElement row, List<string> columnNames)
         {
             return _GetKey(row, columnNames, "|");
         }
@@ -509,7 +509,7 @@ namespace Velroren.AvocetVM.Utilities
         /// Parsing ignores case, and any parse failure returns null. Enum.Parse also accepts
         /// numeric text, so "99" yields (T)99 even when no member has that value.
         /// </summary>
-        public static T? GetEnumValue<T>(string value) where T : struct
+        public static T? GetEnumValue<T>(this string value) where T : struct
         {
             T? result = null;
             if (!string.IsNullOrEmpty(value))

@@ -131,7 +131,7 @@ namespace Velroren.AvocetVM.Utilities
 		/// <param name="tItem"></param>
 		/// <param name="serializationTypeEnum"></param>
 		/// <returns></returns>
-		public static Task<string> SerializeToStringAsync<T>(T tItem, SerializationTypeEnum serializationTypeEnum)
+		public static Task<string> SerializeToStringAsync<T>(this T tItem, SerializationTypeEnum serializationTypeEnum)
 		{
 			return Task.Factory.StartNew(() =>
 				{
@@ -267,7 +267,7 @@ namespace Velroren.AvocetVM.Utilities
         /// </summary>
         /// <param name="item"></param>
         /// <param name="serializationTypeEnum"></param>
-        public static Task<T> DeserializeFromStringAsync<T>(string item, SerializationTypeEnum serializationTypeEnum) where T : class
+        public static Task<T> DeserializeFromStringAsync<T>(this string item, SerializationTypeEnum serializationTypeEnum) where T : class
         {
             return Task.Factory.StartNew(() =>
             {

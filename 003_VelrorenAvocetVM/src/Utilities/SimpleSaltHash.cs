@@ -18,7 +18,7 @@ namespace Velroren.AvocetVM.Utilities
         /// <param name="hashAlgorithm"></param>
         /// <param name="saltBytes"></param>
         /// <returns></returns>
-		public static string ComputeHash(string plainText, string hashAlgorithm, byte[] saltBytes)
+		public static string ComputeHash(string plainText, string hashAlgorithm, byte[] saltBytes = null)
 		{
 			// If salt is not specified, generate it.
 			if (saltBytes == null)

@@ -85,22 +85,22 @@ namespace Velroren.AvocetVM.Utilities
 			return value;
 		}
 
-		public static object ToDbFriendly(decimal? val)
+		public static object ToDbFriendly(this decimal? val)
 		{
 			return val == null ? DBNull.Value : (object)(val.Value);
 		}
 
-		public static object ToDbFriendly(object val)
+		public static object ToDbFriendly(this object val)
 		{
 			return val == null ? DBNull.Value : val;
 		}
 
-		public static object ToDbFriendly(DateTime? val)
+		public static object ToDbFriendly(this DateTime? val)
 		{
 			return val == null ? DBNull.Value : (object)(val.Value);
 		}
 
-		public static object ToDbFriendly(string val)
+		public static object ToDbFriendly(this string val)
 		{
 			// Unlike the other overloads, null becomes an empty string here, not DBNull.
 			return val == null ? string.Empty : val;
@@ -116,7 +116,7 @@ namespace Velroren.AvocetVM.Utilities
 		/// Only bool values and strings that bool.TryParse accepts ("true"/"false", in any case)
 		/// give a value. Numbers such as 1 give null.
 		/// </summary>
-		public static bool? ToNullableBool(object val)
+		public static bool? ToNullableBool(this object val)
 		{
 			bool? ret = null;
 
@@ -231,7 +231,7 @@ namespace Velroren.AvocetVM.Utilities
 			return ret;
 		}
 
-		public static double? ToNullableDouble(object val, IFormatProvider iFormatProvider = null)
+		public static double? ToNullableDouble(this object val, IFormatProvider iFormatProvider = null)
 		{
 			double? ret = null;
 
@@ -271,7 +271,7 @@ namespace Velroren.AvocetVM.Utilities
 			return ret;
 		}
 
-		public static decimal? ToNullableDecimal(object val)
+		public static decimal? ToNullableDecimal(this object val)
 		{
 			return _ToNullableDecimal(val);
 		}
@@ -438,7 +438,7 @@ namespace Velroren.AvocetVM.Utilities
 			return ret;
 		}
 
-		public static string ToDecimalStringForXml(decimal? value)
+		public static string ToDecimalStringForXml(this decimal? value)
 		{
 			string result = null;
 			if (value != null)
@@ -449,7 +449,7 @@ namespace Velroren.AvocetVM.Utilities
 			return result;
 		}
 
-		public static string ToDecimalStringForXml(object o)
+		public static string ToDecimalStringForXml(this object o)
 		{
 			string result = null;
 			decimal? value = ToNullableDecimal(o);
@@ -525,7 +525,7 @@ namespace Velroren.AvocetVM.Utilities
 			return ret;
 		}
 
-		public static DateTime? ToNullableDateTime(object o)
+		public static DateTime? ToNullableDateTime(this object o)
 		{
 			return _ToNullableDateTime(o);
 		}
@@ -583,7 +583,7 @@ namespace Velroren.AvocetVM.Utilities
 			return ret;
 		}
 
-		public static bool? ToNullableBoolFromXml(string val)
+		public static bool? ToNullableBoolFromXml(this string val)
 		{
 			bool? ret = null;
 			if (!string.IsNullOrEmpty(val))
@@ -596,7 +596,7 @@ namespace Velroren.AvocetVM.Utilities
 			return ret;
 		}
 
-		public static int? ToNullableIntFromXml(string val)
+		public static int? ToNullableIntFromXml(this string val)
 		{
 			int? ret = null;
 			if (!string.IsNullOrEmpty(val))
@@ -622,7 +622,7 @@ namespace Velroren.AvocetVM.Utilities
 			return ret;
 		}
 
-		public static string ToDateTimeStringForXml(object o)
+		public static string ToDateTimeStringForXml(this object o)
 		{
 			string result = null;
 			DateTime? value = _ToNullableDateTime(o);

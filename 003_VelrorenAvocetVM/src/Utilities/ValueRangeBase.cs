@@ -617,7 +617,7 @@ namespace Velroren.AvocetVM.Utilities
 		/// which sum to 12. A null entry throws unless allowNull is set, and a null entry never
 		/// receives a share.
 		/// </summary>
-		public ValueRangeBase<K> Split(decimal? splitVal,  int decimals, SplitRoundMode roundMode, bool allowNull)
+		public ValueRangeBase<K> Split(decimal? splitVal,  int decimals, SplitRoundMode roundMode, bool allowNull = false)
 		{
 			// Which overall sum is closer to the split value - old sum or zero
 			decimal currSum = Math.Round(Sum()??0, decimals);

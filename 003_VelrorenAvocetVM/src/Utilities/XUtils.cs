@@ -1,4 +1,3 @@
-using Velroren.AvocetVM.Interface;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -109,12 +108,12 @@ namespace Velroren.AvocetVM.Utilities
             return serializer;
         }
 
-        public static void AppendAttributeAttributeOverride(XmlAttributeOverrides xao, Type currentType, string memberName)
+        public static void AppendAttributeAttributeOverride(this XmlAttributeOverrides xao, Type currentType, string memberName)
         {
             _AppendAttributeAttributeOverride(xao, currentType, memberName, null);
         }
 
-        public static void AppendAttributeAttributeOverride(XmlAttributeOverrides xao, Type currentType, string memberName, string attributeName)
+        public static void AppendAttributeAttributeOverride(this XmlAttributeOverrides xao, Type currentType, string memberName, string attributeName)
         {
             _AppendAttributeAttributeOverride(xao, currentType, memberName, attributeName);
         }
@@ -145,7 +144,7 @@ namespace Velroren.AvocetVM.Utilities
             }
         }
 
-        public static void AppendTextAttributeOverride(XmlAttributeOverrides xao, Type currentType, string memberName)
+        public static void AppendTextAttributeOverride(this XmlAttributeOverrides xao, Type currentType, string memberName)
         {
             XmlAttributes xa = xao[currentType, memberName];
 
@@ -158,12 +157,12 @@ namespace Velroren.AvocetVM.Utilities
             }
         }
 
-        public static void AppendAnyElementAttributeOverride(XmlAttributeOverrides xao, Type currentType, string memberName)
+        public static void AppendAnyElementAttributeOverride(this XmlAttributeOverrides xao, Type currentType, string memberName)
         {
             _AppendAnyElementAttributeOverride(xao, currentType, memberName, null);
         }
 
-        public static void AppendAnyElementAttributeOverride(XmlAttributeOverrides xao, Type currentType, string memberName, int order)
+        public static void AppendAnyElementAttributeOverride(this XmlAttributeOverrides xao, Type currentType, string memberName, int order)
         {
             _AppendAnyElementAttributeOverride(xao, currentType, memberName, order);
         }
@@ -191,22 +190,22 @@ namespace Velroren.AvocetVM.Utilities
             }
         }
 
-        public static void AppendElementAttributeOverride(XmlAttributeOverrides xao, Type currentType, string memberName, IEnumerable<XmlElementAttribute> elementAttributes)
+        public static void AppendElementAttributeOverride(this XmlAttributeOverrides xao, Type currentType, string memberName, IEnumerable<XmlElementAttribute> elementAttributes)
         {
             _AppendElementAttributeOverride(xao, currentType, memberName, elementAttributes);
         }
 
-        public static void AppendElementAttributeOverride(XmlAttributeOverrides xao, Type currentType, string memberName, params XmlElementAttribute[] elementAttributes)
+        public static void AppendElementAttributeOverride(this XmlAttributeOverrides xao, Type currentType, string memberName, params XmlElementAttribute[] elementAttributes)
         {
             _AppendElementAttributeOverride(xao, currentType, memberName, elementAttributes);
         }
 
-        public static void AppendElementAttributeOverride(XmlAttributeOverrides xao, Type currentType, string memberName, string elementName)
+        public static void AppendElementAttributeOverride(this XmlAttributeOverrides xao, Type currentType, string memberName, string elementName)
         {
             _AppendElementAttributeOverride(xao, currentType, memberName, new List<XmlElementAttribute>() { new XmlElementAttribute(elementName) });
         }
 
-        public static void AppendElementAttributeOverride(XmlAttributeOverrides xao, Type currentType, string memberName, string elementName, int order)
+        public static void AppendElementAttributeOverride(this XmlAttributeOverrides xao, Type currentType, string memberName, string elementName, int order)
         {
             _AppendElementAttributeOverride(xao, currentType, memberName, new List<XmlElementAttribute>() { new XmlElementAttribute(elementName) { Order = order } });
         }
@@ -234,7 +233,7 @@ namespace Velroren.AvocetVM.Utilities
             }
         }
 
-        public static void AppendIgnoreAttributeOverride(XmlAttributeOverrides xao, Type currentType, string memberName)
+        public static void AppendIgnoreAttributeOverride(this XmlAttributeOverrides xao, Type currentType, string memberName)
         {
 
             XmlAttributes xa = xao[currentType, memberName];
@@ -251,7 +250,7 @@ namespace Velroren.AvocetVM.Utilities
         /// <summary>
         /// Nothing is added unless both memberName and elementName are non-empty.
         /// </summary>
-        public static void AppendArrayAttributeOverride(XmlAttributeOverrides xao, Type currentType, string memberName, string elementName, List<XmlArrayItemAttribute> itemAttributes)
+        public static void AppendArrayAttributeOverride(this XmlAttributeOverrides xao, Type currentType, string memberName, string elementName, List<XmlArrayItemAttribute> itemAttributes)
         {
             if (!String.IsNullOrEmpty(memberName) && !String.IsNullOrEmpty(elementName))
             {
@@ -277,7 +276,7 @@ namespace Velroren.AvocetVM.Utilities
         /// Unlike the member overrides, an existing type entry is reused. Its XmlType is replaced,
         /// so the last call wins.
         /// </summary>
-        public static void AppendTypeAttributeOverride(XmlAttributeOverrides xao, Type currentType, string typeName)
+        public static void AppendTypeAttributeOverride(this XmlAttributeOverrides xao, Type currentType, string typeName)
         {
             XmlAttributes xa = xao[currentType];
 
@@ -294,7 +293,7 @@ namespace Velroren.AvocetVM.Utilities
         /// <summary>
         /// An existing type entry is reused and its XmlRoot replaced, so the last call wins.
         /// </summary>
-        public static void AppendRootAttributeOverride(XmlAttributeOverrides xao, Type currentType, string elementName)
+        public static void AppendRootAttributeOverride(this XmlAttributeOverrides xao, Type currentType, string elementName)
         {
             XmlAttributes xa = xao[currentType];
 
@@ -308,7 +307,7 @@ namespace Velroren.AvocetVM.Utilities
             xa.XmlRoot = new XmlRootAttribute(elementName);
         }
 
-        public static string SafeSelectSingle(XElement element, string xPath, string valueIfNotFound)
+        public static string SafeSelectSingle(this XElement element, string xPath, string valueIfNotFound)
         {
             XElement node = element.XPathSelectElement(xPath);
             if (node == null)
@@ -323,7 +322,7 @@ namespace Velroren.AvocetVM.Utilities
         /// word, ignoring case. Missing nodes and any other text, such as "1" or "yes", give
         /// valueIfNotFound. Example: with default false, only "true" or "TRUE" yields true.
         /// </summary>
-        public static bool SafeSelectSingle(XElement element, string xPath, bool valueIfNotFound)
+        public static bool SafeSelectSingle(this XElement element, string xPath, bool valueIfNotFound)
         {
             string valueIfNotFoundStr = (valueIfNotFound ? bool.FalseString : bool.TrueString);
 
@@ -358,7 +357,7 @@ namespace Velroren.AvocetVM.Utilities
             return attr.Value;
         }
 
-        public static IEnumerable<XElement> SelectNodesMultiPath(XElement element, string xpath)
+        public static IEnumerable<XElement> SelectNodesMultiPath(this XElement element, string xpath)
         {
             List<XElement> nodes = new List<XElement>();
             if (element != null)
@@ -485,7 +484,7 @@ namespace Velroren.AvocetVM.Utilities
         /// attribute present wins, even if its value is empty. An empty value or a null node falls
         /// back to valueIfNotFound, which may be null.
         /// </summary>
-        public static string SafeXPathAttr(XElement node, string xpath, string valueIfNotFound = null)
+        public static string SafeXPathAttr(this XElement node, string xpath, string valueIfNotFound = null)
         {
             string returnValue = "";
             if (node != null)
@@ -509,22 +508,22 @@ namespace Velroren.AvocetVM.Utilities
             return returnValue;
         }
 
-        public static string SerializeToString<T>(T item)
+        public static string SerializeToString<T>(this T item)
         {
             return _SerializeToString<T>(item, null, null, null);
         }
 
-        public static string SerializeToString<T>(T item, XmlAttributeOverrides xao)
+        public static string SerializeToString<T>(this T item, XmlAttributeOverrides xao)
         {
             return _SerializeToString<T>(item, xao, null, null);
         }
 
-        public static string SerializeToString<T>(T item, XmlAttributeOverrides xao, XmlSerializerCache cache)
+        public static string SerializeToString<T>(this T item, XmlAttributeOverrides xao, XmlSerializerCache cache)
         {
             return _SerializeToString<T>(item, xao, cache, null);
         }
 
-        public static string SerializeToString<T>(T item, XmlAttributeOverrides xao, XmlSerializerCache cache, XmlSerializerNamespaces ns)
+        public static string SerializeToString<T>(this T item, XmlAttributeOverrides xao, XmlSerializerCache cache, XmlSerializerNamespaces ns)
         {
             return _SerializeToString<T>(item, xao, cache, ns);
         }
@@ -561,17 +560,17 @@ namespace Velroren.AvocetVM.Utilities
             return sb.ToString();
         }
 
-        public static XElement SerializeToElement<T>(T item)
+        public static XElement SerializeToElement<T>(this T item)
         {
             return _SerializeToElement<T>(item, null, null, null);
         }
 
-        public static XElement SerializeToElement<T>(T item, XmlAttributeOverrides xao)
+        public static XElement SerializeToElement<T>(this T item, XmlAttributeOverrides xao)
         {
             return _SerializeToElement<T>(item, xao, null, null);
         }
 
-        public static XElement SerializeToElement<T>(T item, XmlAttributeOverrides xao, XmlSerializerCache cache, XmlSerializerNamespaces ns)
+        public static XElement SerializeToElement<T>(this T item, XmlAttributeOverrides xao, XmlSerializerCache cache, XmlSerializerNamespaces ns)
         {
             return _SerializeToElement<T>(item, xao, cache, ns);
         }
@@ -606,7 +605,7 @@ namespace Velroren.AvocetVM.Utilities
             return doc.Root;
         }
 
-        public static T Deserialize<T>(XElement node, XmlAttributeOverrides xao = null, XmlSerializerCache cache = null) where T : class
+        public static T Deserialize<T>(this XElement node, XmlAttributeOverrides xao = null, XmlSerializerCache cache = null) where T : class
         {
             return _DeserializeFromNode<T>(node, xao, cache);
         }
@@ -643,7 +642,7 @@ namespace Velroren.AvocetVM.Utilities
             return item;
         }
 
-        public static List<T> Deserialize<T>(IEnumerable<XElement> nodes, bool doIncludeAll = false, XmlAttributeOverrides xao = null, XmlSerializerCache cache = null) where T : class
+        public static List<T> Deserialize<T>(this IEnumerable<XElement> nodes, bool doIncludeAll = false, XmlAttributeOverrides xao = null, XmlSerializerCache cache = null) where T : class
         {
             return _DeserializeFromNodes<T>(nodes, doIncludeAll, xao, cache);
         }
@@ -676,7 +675,7 @@ namespace Velroren.AvocetVM.Utilities
 
         #region Deserialize generic (opposite of Serialize) - String input
 
-        public static T Deserialize<T>(string xml) where T : class
+        public static T Deserialize<T>(this string xml) where T : class
         {
             return Deserialize<T>(xml, false);
         }
@@ -685,7 +684,7 @@ namespace Velroren.AvocetVM.Utilities
         /// Empty or null xml returns null. Overrides and the cache are not used here, so a new
         /// serializer is built on each call.
         /// </summary>
-        public static T Deserialize<T>(string xml, bool preserveWhitespace) where T : class
+        public static T Deserialize<T>(this string xml, bool preserveWhitespace) where T : class
         {
             T item = null;
             if (!String.IsNullOrEmpty(xml))
@@ -786,7 +785,7 @@ namespace Velroren.AvocetVM.Utilities
         /// Same rule as the bool SafeSelectSingle, applied to an attribute looked up by
         /// SafeXPathAttr. Only the opposite word flips the default.
         /// </summary>
-        public static bool SafeXPathBool(XElement node, string xpath, bool defaultValue)
+        public static bool SafeXPathBool(this XElement node, string xpath, bool defaultValue)
         {
             string defaultStr = (defaultValue ? bool.FalseString : bool.TrueString);
 
@@ -805,7 +804,7 @@ namespace Velroren.AvocetVM.Utilities
         /// <summary>
         /// Null when the attribute is missing or not an integer.
         /// </summary>
-        public static int? NullableXPathInt(XElement node, string xpath)
+        public static int? NullableXPathInt(this XElement node, string xpath)
         {
             int? nval = null;
             string sval = XUtils.SafeXPathAttr(node, xpath);
@@ -818,7 +817,7 @@ namespace Velroren.AvocetVM.Utilities
             return nval;
         }
 
-        public static bool? NullableXPathBool(XElement node, string xpath)
+        public static bool? NullableXPathBool(this XElement node, string xpath)
         {
             bool? nval = null;
             string sval = XUtils.SafeXPathAttr(node, xpath);

@@ -4,13 +4,10 @@ using System.Diagnostics;
 using System.Linq;
 using System.Text;
 
-using Velroren.AvocetVM.Data.SqlGeneration;
-using Velroren.AvocetVM.Data.TransactionHandling;
 using Velroren.AvocetVM.Enums;
 using Velroren.AvocetVM.Utilities;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.Resources;
-using Velroren.AvocetVM.Data.Relational;
 using Velroren.AvocetVM.Data;
 using Velroren.AvocetVM.Data.ColRef;
 
@@ -54,7 +51,7 @@ namespace Velroren.AvocetVM.Validation
             _isConfigured = true;
             // The window is ItemDates.Start up to ItemDates.End.
             Configure(host, itemId, itemTypeName, uniqueId: _defaultUniqueId, targetTypeName: targetTypeName, targetPropertyName: targetPropertyName, level: level,
-                validationStart: ItemDates.Start, validationEnd: ItemDates.End);
+                start: ItemDates.Start, end: ItemDates.End);
             // The compare property is looked up on the target type, so both operands always come
             // from the same row.
             _comparePropertyDef = ItemTypeDefCache.GetPropertyDef(TargetTypeName, comparePropertyName);

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using Velroren.AvocetVM.Data.Valid;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.Utilities;
 using Velroren.AvocetVM.Data.ColRef;

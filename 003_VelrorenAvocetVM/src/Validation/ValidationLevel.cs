@@ -10,6 +10,9 @@ namespace Velroren.AvocetVM.Validation
 
 		Warning,
 
-		Info
+		Info,
+
+		// No finding: the level reported for data that passed every rule.
+		Valid
 	}
 }

@@ -7,6 +7,8 @@ namespace Velroren.AvocetVM.Validation
 	{
 		Passed,
 		Failed,
-		Indeterminate
+		Indeterminate,
+		// Not validated yet: the starting state of a row result.
+		Invalid
 	}
 }

@@ -8,8 +8,6 @@ namespace Velroren.AvocetVM.Validation
 
     using Velroren.AvocetVM.Enums.Security;
     using Velroren.AvocetVM.ItemCore;
-    using Velroren.AvocetVM.Remoting.SystemMessages;
-    using Velroren.AvocetVM.Remoting.SystemMessages.Args.Validation;
     using Velroren.AvocetVM.Resources;
     using Velroren.AvocetVM.Security;
     using Velroren.AvocetVM.UI;

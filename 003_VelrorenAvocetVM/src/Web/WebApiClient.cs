@@ -37,8 +37,8 @@ namespace Velroren.AvocetVM.Web
                 new JsonConverter[]{
                     new StringEnumConverter(),
                     new AvocetObjectMemberConverter(),
-                    new DataSetConverter(),
-                    new DataTableConverter(),
+                    new Velroren.AvocetVM.Serialization.DataSetConverter(),
+                    new Velroren.AvocetVM.Serialization.DataTableConverter(),
                     new DatedObjectConverter(),
                     new ItemExplicitConverter(),
                     new ItemLinkExplicitConverter(),

@@ -79,7 +79,7 @@ namespace AvocetMobile.ScreenHosts
 
         public bool IsDirty => _isDirty;
 
-        public bool HasNoData => _controller == null || _controller.InitStatus == ScreenControllerInitStates.INITSTATE_ERROR;
+        public bool HasNoData => _controller == null || _controller.InitStatus == ScreenControllerInitStates.InitError;
 
         public DateTime NavigationDate => _navigationDate;
 
@@ -314,9 +314,9 @@ namespace AvocetMobile.ScreenHosts
 
                 _context?.RunOnUiThread(() =>
                 {
-                    // Screen and controller are obtained by ref on the UI thread, and the calls
+                    // Screen and controller are obtained as out parameters on the UI thread, and the calls
                     // below use the fields this fills in.
-                    ScreenCoordinator.GetScreenAndController(screenId, _screenParams.MobileScreenDef, _context, ref _screen, ref _controller, false);
+                    ScreenCoordinator.GetScreenAndController(screenId, _screenParams.MobileScreenDef, _context, out _screen, out _controller, false);
                 });
 
                 // The bool result is ignored; the host counts as initialized even when controller
@@ -390,8 +390,8 @@ namespace AvocetMobile.ScreenHosts
         public void SetHostViewConstraints()
         {
             // Content is shown and delete allowed only when the controller reports
-            // INITSTATE_HAVE_DATA.
-            bool haveScreenData = _controller.InitStatus == ScreenControllerInitStates.INITSTATE_HAVE_DATA;
+            // DataApplied.
+            bool haveScreenData = _controller.InitStatus == ScreenControllerInitStates.DataApplied;
 
             bool securityCanRead;
             bool securityCanCreate;
@@ -564,7 +564,7 @@ namespace AvocetMobile.ScreenHosts
                 new Velroren.Avocet.Android.ClientObjects.UI.MessageBoxWrapperAndroid(_context).ShowAsync(errorMessage,
                     dialogTitle,
                     DialogButtonActionList.OK,
-                    MessageBoxWrapperImage.Exclamation);
+                    MessageBoxWrapperImage.Warning);
                 _PrintDebugMessage($"Save failed");
             }
             // OnSaved runs for any failure message, including ones whose key belongs to another

@@ -92,7 +92,7 @@ namespace AvocetMobile.Services
 				int value;
 				// The mode is stored as the text of its integer value because the preference is
 				// string-valued.
-				var defaultValue = ((int)NavigationDateMode.AsOf).ToString();
+				var defaultValue = ((int)NavigationDateMode.Today).ToString();
 
 				// If the stored text does not parse, value stays 0 and the member with value 0 is
 				// returned.

@@ -6,7 +6,7 @@ namespace Android.Utilities
 {
   public static class AndroidDateUtils
   {
-    public static string GetToolbarDate(DateTime date, Context context)
+    public static string GetToolbarDate(this DateTime date, Context context)
     {
       var dateFormat = DateFormat.GetDateFormat(context);
       var calendar = Java.Util.Calendar.GetInstance(Java.Util.TimeZone.Default, context.Resources.Configuration.Locale);

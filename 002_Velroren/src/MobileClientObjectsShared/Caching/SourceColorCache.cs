@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using SharedInterfaces.CacheContracts;
-using Velroren.AvocetVM.Client.Caching;
 using Velroren.AvocetVM.Data;
 using Velroren.AvocetVM.Threading;
 using Velroren.AvocetVM.Utilities;

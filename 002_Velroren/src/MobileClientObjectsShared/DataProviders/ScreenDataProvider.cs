@@ -1,8 +1,5 @@
 using Velroren.AvocetVM.Client.Mobile.Caching.CacheDataKeys;
 using Velroren.AvocetVM.Client.Screens;
-using Velroren.AvocetVM.Client.Screens.Request;
-using Velroren.AvocetVM.Enumerations;
-using Velroren.AvocetVM.ResultSetData;
 using Velroren.AvocetVM.UI;
 using Velroren.AvocetVM.Utilities;
 using Velroren.AvocetVM.Utilities.Cache;

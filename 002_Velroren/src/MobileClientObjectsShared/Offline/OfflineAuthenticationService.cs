@@ -1,4 +1,3 @@
-using Velroren.AvocetVM.Client.Data;
 using Velroren.AvocetVM.Client.Mobile.Offline;
 using Velroren.AvocetVM.Security;
 using Velroren.AvocetVM.Utilities;
@@ -126,12 +125,12 @@ namespace MobileClientObjectsShared.Offline
 
         public string Serialize()
         {
-            return SerializationUtils.SerializeToString(this, Velroren.AvocetVM.Data.SerializationTypeEnum.Xaml);
+            return SerializationUtils.SerializeToString(this, Velroren.AvocetVM.Data.SerializationTypeEnum.Xml);
         }
 
         public static Account Deserialize(string serializedAccount)
         {
-            return SerializationUtils.DeserializeFromString<Account>(serializedAccount, Velroren.AvocetVM.Data.SerializationTypeEnum.Xaml);
+            return SerializationUtils.DeserializeFromString<Account>(serializedAccount, Velroren.AvocetVM.Data.SerializationTypeEnum.Xml);
         }
     }
 }

@@ -26,20 +26,20 @@ namespace MobileClientObjectsShared.Settings
             var versionManager = TinyIoC.TinyIoCContainer.Current.Resolve<Versioning.IVersionManager>();
             var sourceColorCache = TinyIoC.TinyIoCContainer.Current.Resolve<Caching.ISourceColorCache>();
 
-            _enableSourceTypeColorDisplay = (versionManager.IsFeatureCompatible("SOURCE_COLOR") && ConfigCache.IsMobileFeatureEnable(_settingsService.LastApplicationId.Value, "enableSourceTypeColorDisplay") && sourceColorCache.IsSourceCacheAvailable());
+            _enableSourceTypeColorDisplay = (versionManager.IsFeatureCompatible("SOURCE_COLOR") && ConfigCache.IsMobileFeatureEnable(_settingsService.LastApplicationId.Key, "enableSourceTypeColorDisplay") && sourceColorCache.IsSourceCacheAvailable());
             return true;
         }
 
         public bool IsReportsEnable()
         {
-            return ConfigCache.IsMobileFeatureEnable(_settingsService.LastApplicationId.Value, "enableReports");
+            return ConfigCache.IsMobileFeatureEnable(_settingsService.LastApplicationId.Key, "enableReports");
         }
 
         public string GetReportUrl()
         {
-            var reportServerUrl = ConfigCache.GetReportServerUrl(_settingsService.LastApplicationId.Value);
-            var reportServerService = ConfigCache.GetReportServerService(_settingsService.LastApplicationId.Value);
-            var reportPath = ConfigCache.GetDefaultReportPath(_settingsService.LastApplicationId.Value);
+            var reportServerUrl = ConfigCache.GetReportServerUrl(_settingsService.LastApplicationId.Key);
+            var reportServerService = ConfigCache.GetReportServerService(_settingsService.LastApplicationId.Key);
+            var reportPath = ConfigCache.GetDefaultReportPath(_settingsService.LastApplicationId.Key);
 
             string reportUrl = string.Empty;
 

@@ -1,8 +1,6 @@
-using Velroren.AvocetVM.Client.Object;
 using Velroren.AvocetVM.Client.Screens;
 using Velroren.AvocetVM.Client.UI;
 using Velroren.AvocetVM.Config;
-using Velroren.AvocetVM.Enumerations;
 using Velroren.AvocetVM.UI;
 using Velroren.AvocetVM.Utilities;
 using System;
@@ -36,7 +34,7 @@ namespace MobileClientObjectsShared.Utilities
 
             if (matchingControlMapNode != null)
             {
-                autoGenerate = XUtils.SafeXPathBool(matchingControlMapNode, AutoGenerate);
+                autoGenerate = XUtils.SafeXPathBool(matchingControlMapNode, AutoGenerate, autoGenerate);
             }
 
             return autoGenerate;

@@ -5,7 +5,6 @@ using Acr.UserDialogs;
 using MobileResources;
 using Velroren.AvocetVM.Client.Resources;
 using Velroren.AvocetVM.Utilities;
-using Velroren.AvocetVM.Client.Object;
 
 namespace MobileClientObjectsShared.Utilities
 {

@@ -1,5 +1,4 @@
 using MobileClientObjectsShared.DataModels;
-using Velroren.AvocetVM.Client.Object;
 using Velroren.AvocetVM.Client.Resources;
 using Velroren.AvocetVM.Utilities;
 using System;

@@ -20,13 +20,13 @@ namespace MobileClientObjectsShared.Utilities
             {
                 switch (validationResult)
                 {
-                    case ValidationLevel.Failure:
+                    case ValidationLevel.Error:
                         bgColor = themeColors.VelrorenRedColor;
                         break;
                     case ValidationLevel.Warning:
                         bgColor = themeColors.VelrorenYellowColor;
                         break;
-                    case ValidationLevel.Success:
+                    case ValidationLevel.Valid:
                         bgColor = hasData ? themeColors.VelrorenGreenColor : themeColors.VelrorenMediumGreyColor2;
                         break;
                     default:

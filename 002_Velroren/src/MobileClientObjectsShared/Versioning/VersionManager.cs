@@ -1,7 +1,6 @@
 using MobileClientObjectsShared.DataModels.Versioning;
 using Velroren.AvocetVM.Client.Mobile.Network;
 using Velroren.AvocetVM.Client.Mobile.Settings;
-using Velroren.AvocetVM.Utilities.Logging;
 using Velroren.AvocetVM.Web;
 using System;
 using System.Collections.Generic;

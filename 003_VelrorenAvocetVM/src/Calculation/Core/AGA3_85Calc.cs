@@ -1,11 +1,9 @@
 using System;
 using System.Text;
 using Velroren.AvocetVM.ItemCore;
-using Velroren.AvocetVM.ItemCore.Domain;
 using Velroren.AvocetVM.Data.ColRef;
 using System.Data;
 using Velroren.AvocetVM.ItemCore.DomainDefs;
-using Velroren.AvocetVM.Data.TableAdapters;
 using Velroren.AvocetVM.Resources;
 
 namespace Velroren.AvocetVM.Calculation.Core

@@ -5,7 +5,6 @@ using System.Text;
 using Velroren.AvocetVM.Data.ColRef;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.ItemCore.DomainDefs;
-using Velroren.AvocetVM.ItemCore.Query;
 
 namespace Velroren.AvocetVM.Calculation.Core
 {

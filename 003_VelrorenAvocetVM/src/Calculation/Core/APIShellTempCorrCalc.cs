@@ -1,15 +1,12 @@
 using System;
 
-using Velroren.AvocetVM.PropDefs;
 using Velroren.AvocetVM.ItemCore;
 
 using Velroren.AvocetVM.Data.ColRef;
 using Velroren.AvocetVM.ItemCore.DomainDefs;
 using Velroren.AvocetVM.Config;
-using Velroren.AvocetVM.Meta.PropDefs;
 using Velroren.AvocetVM.Resources;
 using Velroren.AvocetVM.Utilities;
-using Velroren.AvocetVM.Meta.PropDefs.Methods;
 
 namespace Velroren.AvocetVM.Calculation.Core
 {

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using Velroren.AvocetVM.Data.ColRef;
-using Velroren.AvocetVM.Data.DataExtensions;
 using Velroren.AvocetVM.ItemCore.DomainDefs;
-using Velroren.AvocetVM.ItemCore.NamedValue;
 using Velroren.AvocetVM.Utilities;
 
 namespace Velroren.AvocetVM.Calculation.Core

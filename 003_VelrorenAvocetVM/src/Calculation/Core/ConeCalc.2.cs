@@ -4,7 +4,6 @@ using Wintellect.PowerCollections;
 using Velroren.AvocetVM.Resources;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.ItemCore.DomainDefs;
-using Velroren.AvocetVM.Services.ItemCore;
 using Velroren.AvocetVM.Utilities;
 
 

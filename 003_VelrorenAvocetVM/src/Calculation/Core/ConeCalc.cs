@@ -1,4 +1,3 @@
-using Velroren.AvocetVM.Calculation.Core.Exception;
 using System;
 
 namespace Velroren.AvocetVM.Calculation.Core

@@ -3,7 +3,6 @@ using Velroren.AvocetVM.Balancing;
 using Velroren.AvocetVM.Data.ColRef;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.ItemCore.DomainDefs;
-using Velroren.AvocetVM.Services.ItemCore;
 using Velroren.AvocetVM.Utilities;
 using System.Data;
 

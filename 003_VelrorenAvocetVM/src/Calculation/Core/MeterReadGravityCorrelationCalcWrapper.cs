@@ -1,7 +1,6 @@
 using System.Data;
 using Velroren.AvocetVM.Calculation.Core;
 using Velroren.AvocetVM.Data.ColRef;
-using Velroren.AvocetVM.Domain.Utilities;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.ItemCore.DomainDefs;
 using Velroren.AvocetVM.Utilities;

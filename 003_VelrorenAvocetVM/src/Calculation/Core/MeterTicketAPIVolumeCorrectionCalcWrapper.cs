@@ -2,7 +2,6 @@ using System;
 
 using System.Data;
 using System.Text;
-using Velroren.AvocetVM.Conversion;
 using Velroren.AvocetVM.Data.ColRef;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.ItemCore.DomainDefs;
@@ -47,7 +46,7 @@ namespace Velroren.AvocetVM.Calculation.Core
             bool onceOff = false;
 
             // calculate temperature and/or pressure correction factors
-            _calc.ResolveCorrectionMethod(item, asOfDate);
+            _calc.ResolveCorrectionMethod(item, asOfDate, true);
 
             // This wrapper reads the DENS_M property, while the ticket and tank wrappers read
             // DENSITY_M.

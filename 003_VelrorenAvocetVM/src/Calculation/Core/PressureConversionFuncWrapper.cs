@@ -7,7 +7,6 @@ using Velroren.AvocetVM.Data;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.ItemCore.DomainDefs;
 using Velroren.AvocetVM.Data.ColRef;
-using Velroren.AvocetVM.Data.Tables;
 
 namespace Velroren.AvocetVM.Calculation.Core
 {

@@ -3,7 +3,6 @@ using System.Data;
 
 using Velroren.AvocetVM.Data.ColRef;
 using Velroren.AvocetVM.ItemCore;
-using Velroren.AvocetVM.PropDefs;
 using Velroren.AvocetVM.ItemCore.DomainDefs;
 
 using Velroren.AvocetVM.Resources;

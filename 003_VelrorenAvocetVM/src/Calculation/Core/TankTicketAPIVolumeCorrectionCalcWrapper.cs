@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using Velroren.AvocetVM.Conversion;
 using Velroren.AvocetVM.Data.ColRef;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.ItemCore.DomainDefs;
@@ -47,7 +46,7 @@ namespace Velroren.AvocetVM.Calculation.Core
             decimal? openCorrLiqVol = null;
             decimal? closeCorrLiqVol = null;
 
-            _calc.ResolveCorrectionMethod(item, asOfDate);
+            _calc.ResolveCorrectionMethod(item, asOfDate, true);
 
             // Open volume calculation
             bool onceOnly = false;
@@ -135,17 +134,17 @@ namespace Velroren.AvocetVM.Calculation.Core
             {
                 _input.SetValues(asOfDate,
                                  row[_ticketColRef.close_temp] as decimal?,
-                                 Velroren.AvocetVM.Conversion.UnitConverterCache.Convert("psig", _input.PressureUom, decimal.Zero),
+                                 Velroren.AvocetVM.Calculation.UnitConverterCache.Convert("psig", _input.PressureUom, decimal.Zero),
                                  row[_ticketColRef.density] as decimal?);
             }
             else
             {
                 _input.SetValues(asOfDate,
                                  row[_ticketColRef.temp] as decimal?,
-                                 Velroren.AvocetVM.Conversion.UnitConverterCache.Convert("psig", _input.ObsPressUom, decimal.Zero),
+                                 Velroren.AvocetVM.Calculation.UnitConverterCache.Convert("psig", _input.ObsPressUom, decimal.Zero),
                                  row[_ticketColRef.flw_density] as decimal?,
                                  row[_ticketColRef.close_temp] as decimal?,
-                                 Velroren.AvocetVM.Conversion.UnitConverterCache.Convert("psig", _input.PressureUom, decimal.Zero));
+                                 Velroren.AvocetVM.Calculation.UnitConverterCache.Convert("psig", _input.PressureUom, decimal.Zero));
             }
             _calc.Calculate(_input, _output);
 

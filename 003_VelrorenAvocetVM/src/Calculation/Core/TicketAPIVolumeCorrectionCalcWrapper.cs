@@ -2,7 +2,6 @@ using System;
 
 using System.Data;
 using System.Text;
-using Velroren.AvocetVM.Conversion;
 using Velroren.AvocetVM.Data.ColRef;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.ItemCore.DomainDefs;
@@ -53,7 +52,7 @@ namespace Velroren.AvocetVM.Calculation.Core
             bool onceOff = false;
 
             // calculate temperature and/or pressure correction factors
-            _calc.ResolveCorrectionMethod(item, asOfDate);
+            _calc.ResolveCorrectionMethod(item, asOfDate, true);
 
             String densM = item.GetPropertyCodeListValue("DENSITY_M", asOfDate);
             // A stored density is used only when the density method is not MANUAL_OBS; otherwise

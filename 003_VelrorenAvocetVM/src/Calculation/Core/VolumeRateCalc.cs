@@ -1,6 +1,5 @@
 using Velroren.AvocetVM.Resources;
 using Velroren.AvocetVM.ItemCore;
-using Velroren.AvocetVM.Services.ItemCore;
 
 namespace Velroren.AvocetVM.Calculation.Core
 {

@@ -5,7 +5,6 @@ using Velroren.AvocetVM.Balancing;
 using Velroren.AvocetVM.Data.ColRef;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.ItemCore.DomainDefs;
-using Velroren.AvocetVM.Services.ItemCore;
 using Velroren.AvocetVM.Utilities;
 
 namespace Velroren.AvocetVM.Calculation.Core

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using Velroren.AvocetVM.Utilities;
 
 namespace Velroren.AvocetVM.Calculation.Regression

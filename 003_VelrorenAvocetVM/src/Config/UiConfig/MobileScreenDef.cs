@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using Velroren.AvocetVM.Config.VmConfig;
 using Velroren.AvocetVM.Data;
 using Velroren.AvocetVM.Utilities;
-using Velroren.AvocetVM.Utilities.Xml;
 
 namespace Velroren.AvocetVM.Config.UiConfig
 {

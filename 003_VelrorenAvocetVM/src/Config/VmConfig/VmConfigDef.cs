@@ -5,7 +5,6 @@ using System.Xml.Linq;
 using System.Xml.Serialization;
 using Velroren.AvocetVM.Config.UiConfig;
 using Velroren.AvocetVM.Utilities;
-using Velroren.AvocetVM.Utilities.Xml;
 
 namespace Velroren.AvocetVM.Config.VmConfig
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml.Linq;
 using System.Xml.Serialization;
 using Velroren.AvocetVM.Utilities;
-using Velroren.AvocetVM.Utilities.Xml;
 
 namespace Velroren.AvocetVM.Config.VmConfig
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Velroren.AvocetVM.Utilities;
 using System.Xml.Serialization;
-using Velroren.AvocetVM.SharedInterfaces;
 
 namespace Velroren.AvocetVM.Config.VmConfig
 {

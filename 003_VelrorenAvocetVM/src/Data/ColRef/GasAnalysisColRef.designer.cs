@@ -66,7 +66,7 @@ namespace Velroren.AvocetVM.Data.ColRef
 		private const string _typeName = "GAS_ANALYSIS";
 
 		public GasAnalysisColRef() { }
-		public GasAnalysisColRef(bool isQualified, string prefix)
+		public GasAnalysisColRef(bool isQualified, string prefix = "")
 		{
 			_Initialize(null, isQualified, "GAS_ANALYSIS_", prefix);
 		}

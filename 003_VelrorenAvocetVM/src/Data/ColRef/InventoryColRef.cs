@@ -1,27 +1,8 @@
 using System;
 using System.Data;
-using Velroren.AvocetVM.Utility;
-using Velroren.AvocetVM.Logging;
-using Velroren.AvocetVM.Logging.Types;
-using Velroren.AvocetVM.Interfaces;
-using Velroren.AvocetVM.Domain;
-using Velroren.AvocetVM.SharedInterfaces.Types.Core.Helpers;
-using Velroren.AvocetVM.SharedInterfaces.ViewModel;
-using Velroren.AvocetVM.SharedInterfaces.Interfaces;
-using Velroren.AvocetVM.SharedInterfaces.Interfaces.Businesses;
-using Velroren.AvocetVM.SharedInterfaces.Interfaces.Services;
-using Android.App;
-using Android.Content;
-using Android.OS;
-using Android.Runtime;
-using Android.Views;
-using Android.Widget;
 using SQLite;
 using Velroren.AvocetVM.Balancing;
-using Velroren.AvocetVM.Calcs;
-using Velroren.AvocetVM.Calcs.Data;
 using Velroren.AvocetVM.ItemCore.JoinDefs;
-using Velroren.AvocetVM.SharedInterfaces.ItemDomain;
 
 namespace Velroren.AvocetVM.Data.ColRef
 {
@@ -155,7 +136,7 @@ namespace Velroren.AvocetVM.Data.ColRef
         /// Same as the two-argument form, but column references are also resolved against the given
         /// table.
         /// </summary>
-        public InventoryColRef(DataTable table, Boolean isQualified, String prefix)
+        public InventoryColRef(DataTable table, Boolean isQualified = true, String prefix = "")
         {
             _Initialize(table, isQualified, _typeName + "_", prefix, _typeName);
         }

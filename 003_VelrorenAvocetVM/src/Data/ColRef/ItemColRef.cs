@@ -1,11 +1,6 @@
 using System;
 using System.Data;
-using Velroren.AvocetVM.Calcs.Data;
 using Velroren.AvocetVM.ItemCore.JoinDefs;
-using Velroren.AvocetVM.Utility;
-using Velroren.AvocetVM.Interfaces;
-using Velroren.AvocetVM.SharedInterfaces.ViewModel;
-using Velroren.AvocetVM.SharedInterfaces.Enums.CommClientSync;
 
 namespace Velroren.AvocetVM.Data.ColRef
 {

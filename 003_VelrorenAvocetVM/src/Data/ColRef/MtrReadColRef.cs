@@ -37,7 +37,7 @@ namespace Velroren.AvocetVM.Data.ColRef
         }
 
         // output constructors
-        public MtrReadColRef(System.Data.DataTable table, bool isQualified, string prefix)
+        public MtrReadColRef(System.Data.DataTable table, bool isQualified = true, string prefix = "")
         {
             // Output form with the default qualifier. It binds to table when one is supplied; a
             // null table leaves the references unbound.

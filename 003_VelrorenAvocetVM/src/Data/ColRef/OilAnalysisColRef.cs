@@ -145,7 +145,7 @@ namespace Velroren.AvocetVM.Data.ColRef
         /// Defaults the qualifier to "OIL_ANALYSIS_". With isQualified true and prefix "S_" the
         /// DENSITY column is named "S_OIL_ANALYSIS_DENSITY". No table is bound.
         /// </summary>
-        public OilAnalysisColRef(bool isQualified, string prefix)
+        public OilAnalysisColRef(bool isQualified, string prefix = "")
         {
             this._Initialize(null, isQualified, "OIL_ANALYSIS_", prefix);
         }

@@ -44,7 +44,7 @@ namespace Velroren.AvocetVM.Data.ColRef
 		/// <summary>
 		/// Initializes a new instance of the SealColRef class.
 		/// </summary>
-		public SealColRef(bool isQualified, string prefix) : this(null, isQualified, prefix) {}
+		public SealColRef(bool isQualified, string prefix = "") : this(null, isQualified, prefix) {}
 
 		/// <summary>
 		/// Unlike the ticket container, the qualifier is fixed and cannot be passed in.

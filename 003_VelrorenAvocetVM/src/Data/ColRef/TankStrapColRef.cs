@@ -40,7 +40,7 @@ namespace Velroren.AvocetVM.Data.ColRef
 		/// Qualified names put "TANK_STRAP_" after the prefix, e.g. "P_TANK_STRAP_FRACTION"; a null
 		/// prefix counts as empty.
 		/// </summary>
-		public TankStrapColRef(DataTable dt, bool isQualified, string prefix)
+		public TankStrapColRef(DataTable dt, bool isQualified = true, string prefix = "")
 		{
 			_PreConstruct();
 			if (isQualified)

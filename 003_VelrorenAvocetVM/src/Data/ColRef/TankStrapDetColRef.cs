@@ -45,7 +45,7 @@ namespace Velroren.AvocetVM.Data.ColRef
 		/// Qualified names put "TANK_STRAP_DET_" after the prefix, e.g. "P_TANK_STRAP_DET_VOLUME";
 		/// a null prefix counts as empty.
 		/// </summary>
-		public TankStrapDetColRef(DataTable dt, bool isQualified, string prefix)
+		public TankStrapDetColRef(DataTable dt, bool isQualified = true, string prefix = "")
 		{
 			_PreConstruct();
 			if (isQualified)

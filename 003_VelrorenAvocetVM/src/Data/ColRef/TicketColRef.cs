@@ -163,7 +163,7 @@ namespace Velroren.AvocetVM.Data.ColRef
         /// <summary>
         /// Same naming as the (bool, string) overload, then binds the references to table.
         /// </summary>
-        public TicketColRef(DataTable table, bool isQualified, string prefix)
+        public TicketColRef(DataTable table, bool isQualified = true, string prefix = "")
         {
             _Initialize(
                 table,
@@ -192,9 +192,9 @@ namespace Velroren.AvocetVM.Data.ColRef
         /// replaced with a new reference.
         /// </summary>
         public void Initialize(
-            DataTable table,
-			bool isQualified,
-			string prefix
+            DataTable table = null,
+			bool isQualified = true,
+			string prefix = ""
             )
         {
             _Initialize(

@@ -85,7 +85,7 @@ namespace Velroren.AvocetVM.Data.ColRef {
 
         public WellTestColRef() { }
 
-        public WellTestColRef(bool isQualified, string prefix) {
+        public WellTestColRef(bool isQualified, string prefix = "") {
             _Initialize(null, isQualified, "WELL_TEST_", prefix, _typeName);
         }
 

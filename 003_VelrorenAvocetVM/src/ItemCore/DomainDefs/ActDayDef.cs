@@ -1,4 +1,3 @@
-using Velroren.AvocetVM.ItemCore.ItemDefs;
 
 namespace Velroren.AvocetVM.ItemCore.DomainDefs
 {

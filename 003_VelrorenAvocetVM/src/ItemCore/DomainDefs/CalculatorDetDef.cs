@@ -2,8 +2,6 @@ namespace Velroren.AvocetVM.ItemCore.DomainDefs
 {
     using System;
 
-    using Velroren.AvocetVM.ItemCore.BusinessObjects;
-    using Velroren.AvocetVM.ItemCore.Database;
 
     /// <summary>
     /// Holds the field definitions of the CALCULATOR_DET item type. Every property reads the shared

@@ -2,8 +2,6 @@ namespace Velroren.AvocetVM.ItemCore.DomainDefs
 {
     using System;
 
-    using Velroren.AvocetVM.ItemCore.BusinessObjects;
-    using Velroren.AvocetVM.ItemCore.Database;
 
     /// <summary>
     /// Holds the field definitions of the COMP_ANALYSIS item type, using the same lazy pattern as

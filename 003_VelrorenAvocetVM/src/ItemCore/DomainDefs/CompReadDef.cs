@@ -1,5 +1,4 @@
 using System;
-using Velroren.AvocetVM.AppCore;
 
 namespace Velroren.AvocetVM.ItemCore.DomainDefs
 {

@@ -1,4 +1,3 @@
-using Velroren.AvocetVM.AppCore;
 
 namespace Velroren.AvocetVM.ItemCore.DomainDefs
 {

@@ -8,6 +8,13 @@ namespace Velroren.AvocetVM.ItemCore.DomainDefs
     /// </summary>
     public class PipelineDef
     {
+        /// <summary>
+        /// Codes of the PRODUCT property that have no entry in CodeValueEnums.Product.
+        /// </summary>
+        public static class ProductValues
+        {
+            public const string NONE = "NONE";
+        }
 
         /// <summary>
         /// Definition of the PIPELINE item type itself. The type name passed here must match the

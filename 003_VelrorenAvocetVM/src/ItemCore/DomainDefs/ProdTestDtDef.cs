@@ -1,6 +1,4 @@
 using System;
-using Velroren.AvocetVM.Item.Domain;
-using Velroren.AvocetVM.Item.Domain.Interfaces;
 
 namespace Velroren.AvocetVM.ItemCore.DomainDefs
 {

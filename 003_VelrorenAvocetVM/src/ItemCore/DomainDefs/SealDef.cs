@@ -1,7 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Velroren.AvocetVM.Item.Domain;
-using Velroren.AvocetVM.Item.Domain.Interfaces;
 
 namespace Velroren.AvocetVM.ItemCore.DomainDefs
 {

@@ -1,5 +1,3 @@
-using Velroren.AvocetVM.Item.Domain;
-using Velroren.AvocetVM.Item.Domain.Interfaces;
 
 namespace Velroren.AvocetVM.ItemCore.DomainDefs
 {

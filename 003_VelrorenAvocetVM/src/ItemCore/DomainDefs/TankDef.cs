@@ -1,4 +1,3 @@
-using Velroren.AvocetVM.AppCore.Domain.Core.Definitions;
 using System.Threading.Tasks;
 
 namespace Velroren.AvocetVM.ItemCore.DomainDefs

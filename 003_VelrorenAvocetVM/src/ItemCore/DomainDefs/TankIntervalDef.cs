@@ -1,4 +1,3 @@
-using Velroren.AvocetVM.AppCore.Domain.Core.Definitions;
 
 namespace Velroren.AvocetVM.ItemCore.DomainDefs
 {

@@ -1,6 +1,5 @@
 using System;
 
-using Velroren.AvocetVM.ItemCore.Model;
 
 namespace Velroren.AvocetVM.ItemCore.DomainDefs
 {

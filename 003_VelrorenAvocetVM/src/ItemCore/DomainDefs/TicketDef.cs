@@ -1,4 +1,3 @@
-using Velroren.AvocetVM.Item.DomainDefs;
 
 namespace Velroren.AvocetVM.ItemCore.DomainDefs
 {

@@ -1,5 +1,4 @@
 using System;
-using Velroren.AvocetVM.ItemCore.ViewModels;
 using Velroren.AvocetVM.ItemCore.DomainDefs;
 
 namespace Velroren.AvocetVM.ItemCore.DomainDefs

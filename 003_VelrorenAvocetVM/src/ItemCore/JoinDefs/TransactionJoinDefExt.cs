@@ -18,17 +18,17 @@ namespace Velroren.AvocetVM.ItemCore.JoinDefs
             {
                 switch (joinDef.JoinType)
                 {
-                    case TransactionJoinType.Link:
+                    case JoinTypesEnum.Link:
                         (joinDef as LinkJoinDef).LinkItemId = itemId;
                         break;
                     // For link-to-link joins only the primary link item takes the id.
-                    case TransactionJoinType.LinkToLink:
+                    case JoinTypesEnum.LinkToLink:
                         (joinDef as LinkToLinkJoinDef).PrimaryLinkItemId = itemId;
                         break;
-                    case TransactionJoinType.Primary:
-                    case TransactionJoinType.Sibling:
-                    case TransactionJoinType.SiblingIntersection:
-                    case TransactionJoinType.SiblingAsAttribute:
+                    case JoinTypesEnum.Primary:
+                    case JoinTypesEnum.Sibling:
+                    case JoinTypesEnum.SiblingIntersection:
+                    case JoinTypesEnum.SiblingAsAttribute:
                         joinDef.ItemId = itemId;
                         break;
                 }

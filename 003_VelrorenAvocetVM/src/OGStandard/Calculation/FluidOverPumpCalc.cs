@@ -7,7 +7,6 @@ using Velroren.AvocetVM.Calculation.Core;
 using Velroren.AvocetVM.Data.ColRef;
 using Velroren.AvocetVM.OGStandard.Data.ColRef;
 using Velroren.AvocetVM.Data;
-using Velroren.AvocetVM.Data.Core;
 using Velroren.AvocetVM.Resources;
 using Velroren.AvocetVM.ItemCore;
 using System.Data;

@@ -11,7 +11,6 @@ using Velroren.AvocetVM.OGStandard.Data.ColRef;
 using Velroren.AvocetVM.Utilities;
 using Velroren.AvocetVM.Data;
 using Velroren.AvocetVM.Data.ColRef;
-using Velroren.AvocetVM.Data.Core;
 
 namespace Velroren.AvocetVM.OGStandard.Calculation
 {

@@ -1,8 +1,5 @@
-using Velroren.AvocetVM.Exceptions;
 using Velroren.AvocetVM.Resources;
 using Velroren.AvocetVM.Utilities;
-using Velroren.AvocetVM.OGStandard.Exceptions;
-using Velroren.AvocetVM.OGStandard.Resources;
 
 namespace Velroren.AvocetVM.OGStandard.CodeValueEnums
 {

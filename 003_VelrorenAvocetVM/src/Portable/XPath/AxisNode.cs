@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Xml.XPath;
+using XPathParser = CodePlex.XPathParser;
 
 namespace Velroren.AvocetVM.Portable.XPath
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
+using XPathParser = CodePlex.XPathParser;
 
 namespace Velroren.AvocetVM.Portable.XPath
 {

@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
-using Velroren.AvocetVM.Portable.XPath.XPathParser;
+using System.Xml.XPath;
+using CodePlex.XPathParser;
 
 namespace Velroren.AvocetVM.Portable.XPath {
     /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using Velroren.AvocetVM.Portable.XPath.XPathParser;
+using CodePlex.XPathParser;
 
 using System.Collections;
 

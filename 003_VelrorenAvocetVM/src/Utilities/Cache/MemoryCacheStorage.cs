@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Velroren.AvocetVM.Utilities.Extensions;
 
 namespace Velroren.AvocetVM.Utilities.Cache
 {

@@ -100,7 +100,7 @@ namespace Velroren.AvocetVM.Utilities.Cache
 		{
 			get
 			{
-				return Task.Run(() =>
+				return Task.Run<IEnumerable<TValue>>(() =>
 														{
 															var values = new List<TValue>();
 

@@ -1,10 +1,8 @@
-using Velroren.AvocetVM.Services;
 using Velroren.AvocetVM.Utilities;
 using System.IO;
 using System.Collections.Generic;
 using System;
 
-using API = Velroren.AvocetVM.BusinessInvoker.RemoteApiInterface;
 using System.Collections.Specialized;
 using Newtonsoft.Json;
 using System.Net.Mime;

@@ -3,16 +3,12 @@ using System.Data;
 using System.Diagnostics;
 using System.Linq;
 using System.Text;
-using Velroren.AvocetVM.BusinessObjectsRuntime;
-using Velroren.AvocetVM.BusinessObjectsRuntime.Linq;
-using Velroren.AvocetVM.Client.Core;
 using Velroren.AvocetVM.Client.Utilities;
 using Velroren.AvocetVM.Data;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.ItemCore.ItemSecurity;
 using Velroren.AvocetVM.Security;
 using Velroren.AvocetVM.Utilities;
-using Velroren.AvocetVM.Data.Serialization;
 using Velroren.AvocetVM.UI;
 using Velroren.AvocetVM.UI.Layout;
 

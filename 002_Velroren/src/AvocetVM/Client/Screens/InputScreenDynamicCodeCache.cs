@@ -1,6 +1,3 @@
-using Velroren.AvocetVM.BusinessObjectsRuntime;
-using Velroren.AvocetVM.BusinessObjectsRuntime.Linq;
-using Velroren.AvocetVM.Client.Core;
 using Velroren.AvocetVM.Data;
 using Velroren.AvocetVM.Security;
 using Velroren.AvocetVM.UI;

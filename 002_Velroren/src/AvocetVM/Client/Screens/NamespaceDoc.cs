@@ -1,16 +1,8 @@
-using Velroren.AvocetVM.BusinessObjectsRuntime.Linq;
-using Velroren.AvocetVM.Client.Core;
-using Velroren.AvocetVM.Client.Data;
-using Velroren.AvocetVM.Client.Data.Linq;
 using Velroren.AvocetVM.Client.UI;
-using Velroren.AvocetVM.Core;
-using Velroren.AvocetVM.Core.Linq;
 using Velroren.AvocetVM.Data;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.Security;
 using Velroren.AvocetVM.Utilities;
-using Velroren.AvocetVM.Utilities.Linq;
-using Velroren.AvocetVM.Client.Graphics.UI;
 using Velroren.AvocetVM.Client.Security;
 
 #pragma warning disable 1591 // disables missing xml comment - suppress messages with regard to missing xml comment

@@ -267,9 +267,9 @@ namespace Velroren.AvocetVM.Client.Screens
             List<ItemSelection> itemSelections,
             IEnumerable<string> subTypeIds,
             DateTime selectedDate,
-            List<FilterEntry> filterEntries,
-            IEnumerable<NameValuePair> passThruOptions,
-            string currentDateMethod, List<Dictionary<string, object>> selectedContextData)
+            List<FilterEntry> filterEntries = null,
+            IEnumerable<NameValuePair> passThruOptions = null,
+            string currentDateMethod = null, List<Dictionary<string, object>> selectedContextData = null)
         {
             _InitializeMobile(inputFormHost, primaryTransactionType, configXml,
                 screenConfigId, screenId, itemSelections,

@@ -6,7 +6,6 @@ using System.Security.Principal;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
 using Velroren.AvocetVM.BusinessInvoker;
-using Velroren.AvocetVM.Client.Core;
 using Velroren.AvocetVM.Data;
 using Velroren.AvocetVM.Security;
 using Velroren.AvocetVM.Utilities;
@@ -26,9 +25,9 @@ namespace Velroren.AvocetVM.Client.Security
         }
 
         DataConfig.AppId = ServiceRequestCache.Config.AppId;
-        DataConfig.ClientType = ClientTypeEnum.IPad_Silverlight_WCF;
+        DataConfig.ClientType = ClientTypeEnum.Mobile;
 
-        FactoryContext.Tier = TierEnum.Mobile;
+        FactoryContext.Tier = TierEnum.Client;
 
         string encryptedpassword = SymmetricCryptographer.EncryptString(password, MiscUtils.MakeCommaStringIntoByteArray(MiscUtils.versionArr));
 

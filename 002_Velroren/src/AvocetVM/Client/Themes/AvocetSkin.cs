@@ -49,61 +49,61 @@ namespace Velroren.AvocetVM.Client.Themes
         public string SkinName
         {
             get { return _skinName; }
-            set { SetPropertyValue(ref _skinName, value, null); }
+            set { SetPropertyValue(ref _skinName, value, (string)null); }
         }
 
         public string ResourceId
         {
             get { return _resourceId; }
-            set { SetPropertyValue(ref _resourceId, value, null); }
+            set { SetPropertyValue(ref _resourceId, value, (string)null); }
         }
 
         public string SkinDescription
         {
             get { return _skinDescription; }
-            set { SetPropertyValue(ref _skinDescription, value, null); }
+            set { SetPropertyValue(ref _skinDescription, value, (string)null); }
         }
 
         public Color ForegroundColor
         {
             get { return _foregroundColor; }
-            set { SetPropertyValue(ref _foregroundColor, value, null); }
+            set { SetPropertyValue(ref _foregroundColor, value, (string)null); }
         }
 
         public Color MouseOverColor
         {
             get { return _mouseOverColor; }
-            set { SetPropertyValue(ref _mouseOverColor, value, null); }
+            set { SetPropertyValue(ref _mouseOverColor, value, (string)null); }
         }
 
         public Color PressedColor
         {
             get { return _pressedColor; }
-            set { SetPropertyValue(ref _pressedColor, value, null); }
+            set { SetPropertyValue(ref _pressedColor, value, (string)null); }
         }
 
         public Color ControlBorderColor
         {
             get { return _controlBorderColor; }
-            set { SetPropertyValue(ref _controlBorderColor, value, null); }
+            set { SetPropertyValue(ref _controlBorderColor, value, (string)null); }
         }
 
         public Color ControlBorderMouseOverColor
         {
             get { return _controlBorderMouseOverColor; }
-            set { SetPropertyValue(ref _controlBorderMouseOverColor, value, null); }
+            set { SetPropertyValue(ref _controlBorderMouseOverColor, value, (string)null); }
         }
 
         public Color AccentColor
         {
             get { return _accentColor; }
-            set { SetPropertyValue(ref _accentColor, value, null); }
+            set { SetPropertyValue(ref _accentColor, value, (string)null); }
         }
 
         public Color AccentForegroundColor
         {
             get { return _accentForegroundColor; }
-            set { SetPropertyValue(ref _accentForegroundColor, value, null); }
+            set { SetPropertyValue(ref _accentForegroundColor, value, (string)null); }
         }
 
         #endregion

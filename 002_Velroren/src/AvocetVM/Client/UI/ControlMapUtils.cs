@@ -129,7 +129,7 @@ namespace Velroren.AvocetVM.Client.UI
                     foreach (XElement node in cmgNode.SelectNodesMultiPath("ControlMap|controlMap"))
                     {
                         // convert the context map XElement to a ControlMap object
-                        var cm = new ControlMap(source, null, cmg, node);
+                        var cm = new ControlMap(source, null, cmg, node, 0, UiContext.ScreenControlMapManager);
                         // Each map keeps a reference to its group, so maps from the same group
                         // share one ControlMapGroup instance.
                         list.Add(cm);
@@ -140,7 +140,7 @@ namespace Velroren.AvocetVM.Client.UI
                 foreach (XElement node in parentNode.SelectNodesMultiPath("ControlMap|controlMap"))
                 {
                     // convert the context map XElement to a ControlMap object
-                    var cm = new ControlMap(source, null, null, node);
+                    var cm = new ControlMap(source, null, null, node, 0, UiContext.ScreenControlMapManager);
                     // These are the direct ControlMap children only. Maps nested inside groups
                     // were already added above, so nothing is added twice.
                     list.Add(cm);

@@ -3,7 +3,6 @@ using System.Xml.Linq;
 
 using Velroren.AvocetVM.Client.Shell;
 using Velroren.AvocetVM.Client.Utilities;
-using Velroren.AvocetVM.Constants;
 using Velroren.AvocetVM.Data;
 using Velroren.AvocetVM.Screens;
 using Velroren.AvocetVM.Security;

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Data;
 using Velroren.AvocetVM.Client.Screens;
 using Velroren.AvocetVM.Data;
-using Velroren.AvocetVM.MathInternal;
 using Velroren.AvocetVM.UI;
 
 namespace Velroren.AvocetVM.Client.UI

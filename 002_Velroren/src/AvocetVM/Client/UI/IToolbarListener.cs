@@ -1,5 +1,4 @@
 using System;
-using ValueChangedEventArgs = Velroren.AvocetVM.Client.Shell.Core.Tools.ValueChangedEventArgs;
 
 namespace Velroren.AvocetVM.Client.UI
 {

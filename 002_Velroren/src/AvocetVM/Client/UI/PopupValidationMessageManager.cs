@@ -5,7 +5,6 @@ using System.Text;
 using System.Xml.Serialization;
 
 using Velroren.AvocetVM.Client.Resources;
-using Velroren.AvocetVM.Constants;
 using Velroren.AvocetVM.Utilities;
 
 namespace Velroren.AvocetVM.Client.UI

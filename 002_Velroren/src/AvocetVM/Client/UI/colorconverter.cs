@@ -1,5 +1,6 @@
 using Velroren.AvocetVM.Client.Utilities;
 using Velroren.AvocetVM.Portable.Media;
+using Velroren.AvocetVM.Utilities;
 
 namespace Velroren.AvocetVM.Client.UI
 {

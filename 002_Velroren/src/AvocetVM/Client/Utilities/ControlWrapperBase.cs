@@ -49,6 +49,6 @@ namespace Velroren.AvocetVM.Client.Utilities
         /// <summary>
         /// Each pair holds a stored value and its display text; value is the current selection.
         /// </summary>
-        public abstract void SetPickerValues(ControlMap map, ILayoutForm form, IEnumerable<KeyValuePair<object, string>> values, string value);
+        public abstract void SetPickerValues(ControlMap map, ILayoutForm form, IEnumerable<KeyValuePair<object, string>> values, string value = null);
     }
 }

@@ -869,7 +869,7 @@ namespace Velroren.AvocetVM.Client.Utilities
 
       switch (policy)
       {
-        case NewTransactionDataPolicy.BoundByNow:
+        case NewTransactionDataPolicy.UpToCurrentDay:
           // Only the date parts are compared, so any time today is allowed and tomorrow is
           // rejected.
           if (date.Date > DateTime.Today)
@@ -878,7 +878,7 @@ namespace Velroren.AvocetVM.Client.Utilities
             toReturn = false;
           }
           break;
-        case NewTransactionDataPolicy.BoundByGlobal:
+        case NewTransactionDataPolicy.AllowAll:
         default:
           break;
       }

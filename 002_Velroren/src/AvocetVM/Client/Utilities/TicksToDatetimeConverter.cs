@@ -1,15 +1,9 @@
-using Velroren.AvocetVM.Client.Mobile.CoreTypes;
 using Velroren.AvocetVM.Client.Mobile.Utilities;
-using Velroren.AvocetVM.Client.Mobile.Services;
 using Velroren.AvocetVM.Client.Utilities;
-using Velroren.AvocetVM.Client.Data;
-using Velroren.AvocetVM.Shared.Data;
-using Velroren.AvocetVM.Core.Data;
 using Velroren.AvocetVM.Data;
 using Velroren.AvocetVM.UI;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.Client.Resources;
-using Velroren.AvocetVM.Services.Types.Entity;
 using Velroren.AvocetVM.Utilities;
 
 

@@ -82,7 +82,7 @@ namespace Velroren.AvocetVM.Client.Utilities
 					// The exists check uses the item's own date bounds, not the optional start and
 					// end arguments.
 					var existsValidation = new ExistsValidation(host, itemId, itemTypeName,
-						controlMap.PropDef.Datatype, controlMap.PropDef.Name, ValidationLevel.Mandatory,
+						controlMap.PropDef.Datatype, controlMap.PropDef.Name, ValidationLevel.Error,
 						ItemDates.Start, ItemDates.End);
 					mandatoryValidations.Add(existsValidation);
 
@@ -91,7 +91,7 @@ namespace Velroren.AvocetVM.Client.Utilities
 					{
 						// Security 
 						var securityValidation = new SecurityValidation(host, itemId, itemTypeName,
-							controlMap.PropDef.Datatype, controlMap.PropDef.Name, ValidationLevel.Mandatory, ItemDates.Start,
+							controlMap.PropDef.Datatype, controlMap.PropDef.Name, ValidationLevel.Error, ItemDates.Start,
 							ItemDates.End);
 						mandatoryValidations.Add(securityValidation);
 
@@ -99,7 +99,7 @@ namespace Velroren.AvocetVM.Client.Utilities
 						if (start.HasValue && end.HasValue && controlMap.PropDef.Name.Equals("START_DATETIME"))
 						{
 							var dateBoundedValidation = new DateBoundedValidation(host, itemId, itemTypeName,
-								controlMap.PropDef.Datatype, controlMap.PropDef.Name, ValidationLevel.Mandatory, start.Value,
+								controlMap.PropDef.Datatype, controlMap.PropDef.Name, ValidationLevel.Error, start.Value,
 								end.Value);
 							mandatoryValidations.Add(dateBoundedValidation);
 						}
@@ -175,7 +175,7 @@ namespace Velroren.AvocetVM.Client.Utilities
 					string message = ResMgr.GetStringFormat("Screen.Generic.StartDateAfterEndDate",
 						"The Start Date {0} is on or after the End Date {1}.", rowStartDate, rowEndDate);
 					// The error is attached to the end-date column.
-					rowErrDesc = new RowErrorDescriptor(row, endOrdinal, ValidationLevel.Mandatory, message);
+					rowErrDesc = new RowErrorDescriptor(row, endOrdinal, ValidationLevel.Error, message);
 				}
 			}
 			return rowErrDesc;
@@ -207,7 +207,7 @@ namespace Velroren.AvocetVM.Client.Utilities
 				{
 					string message = ResMgr.GetStringFormat("Screen.Generic.OverlapDateValidation",
 						"This record overlaps with another record.  Please change the start time, or delete the record.", nextRowStartDate);
-					rowErrDesc = new RowErrorDescriptor(nextRow, startOrdinal, ValidationLevel.Mandatory, message);
+					rowErrDesc = new RowErrorDescriptor(nextRow, startOrdinal, ValidationLevel.Error, message);
 				}
 			}
 			return rowErrDesc;

@@ -110,7 +110,7 @@ namespace Velroren.AvocetVM.Client.Utilities
         {
            // UserState that is not status message arguments becomes an empty message, so
            // StatusArgs is never null.
-           _statusArgs = innerArgs.UserState as StatusMessageEventArgs ?? new StatusMessageEventArgs(string.Empty, null);
+           _statusArgs = innerArgs.UserState as StatusMessageEventArgs ?? new StatusMessageEventArgs(string.Empty, (string)null);
             _progressPercentage = innerArgs.ProgressPercentage;
             _operationName = operationName;
         }

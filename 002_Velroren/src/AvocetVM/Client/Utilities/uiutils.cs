@@ -1,10 +1,7 @@
 using System;
 using System.Diagnostics;
-using SharedInterfaces.Client.Screens.NavArgs;
-using Velroren.AvocetVM.Client.Core;
 using Velroren.AvocetVM.Client.Utilities;
 using Velroren.AvocetVM.ItemCore;
-using Velroren.AvocetVM.ItemCore.CodeLists;
 using Velroren.AvocetVM.Portable.Media;
 using Velroren.AvocetVM.UI;
 using Velroren.AvocetVM.Utilities;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Velroren.AvocetVM.Client.Mobile.Settings;
-using Velroren.AvocetVM.Data.DateTimeModule;
 using Velroren.AvocetVM.Utilities.Cache;
 using TinyIoC;
 

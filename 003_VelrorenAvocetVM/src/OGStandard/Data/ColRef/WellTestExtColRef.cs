@@ -6,7 +6,6 @@ using System.Linq;
 
 using Velroren.AvocetVM.Data;
 using Velroren.AvocetVM.Data.ColRef;
-using Velroren.AvocetVM.Data.Core;
 
 namespace Velroren.AvocetVM.OGStandard.Data.ColRef
 {

@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using Velroren.AvocetVM.OGStandard.SharedSource;
 using Velroren.AvocetVM.Screens;
 using Velroren.AvocetVM.Screens.ReturnInterpreter;
-using Velroren.AvocetVM.SharedSource;
 using Velroren.AvocetVM.Utilities;
-using Velroren.OpenFlow.Core;
 
 namespace Velroren.AvocetVM.OGStandard.Screens.Disposition {
    /// <summary>

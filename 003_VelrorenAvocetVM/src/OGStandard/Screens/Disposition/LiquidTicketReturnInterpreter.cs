@@ -1,10 +1,7 @@
 using System.Collections.Generic;
-using Velroren.AvocetVM.OGStandard.SharedSource;
 using Velroren.AvocetVM.Screens;
 using Velroren.AvocetVM.Screens.ReturnInterpreter;
-using Velroren.AvocetVM.SharedSource;
 using Velroren.AvocetVM.Utilities;
-using Velroren.OpenFlow.Core;
 
 namespace Velroren.AvocetVM.OGStandard.Screens.Disposition {
    /// <summary>

@@ -1,13 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using Velroren.AvocetVM.ItemCore;
-using Velroren.AvocetVM.PDS;
-using Velroren.AvocetVM.PDS.Custom;
 using Velroren.AvocetVM.Screens;
 using Velroren.AvocetVM.Screens.ReturnInterpreter;
-using Velroren.AvocetVM.SharedSource;
 using Velroren.AvocetVM.Utilities;
-using Velroren.OpenFlow.Core;
 
 namespace Velroren.AvocetVM.OGStandard.Screens.Gas {
    /// <summary>

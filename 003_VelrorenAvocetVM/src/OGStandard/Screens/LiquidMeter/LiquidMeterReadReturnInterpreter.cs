@@ -37,7 +37,7 @@ namespace Velroren.AvocetVM.OGStandard.Screens.LiquidMeter
 
         public object GetAnalysisData(List<NameValuePair> entries)
         {
-            return GetNamedEntry(entries, LiquidMeterReadBLReturnNames.ANALYSIS.Name);
+            return NamedTransactionReturnInterpreter.GetNamedEntry(entries, LiquidMeterReadBLReturnNames.ANALYSIS.Name);
         }
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace Velroren.AvocetVM.OGStandard.Screens.LiquidMeter
         /// </summary>
         public SerializableDictionary<DateTime, Item> GetLinkedCompletionItems(List<NameValuePair> entries)
         {
-            return (GetNamedEntry(entries, LiquidMeterReadBLReturnNames.LINKEDCOMPLETIONITEMS.Name) as SerializableDictionary<DateTime, Item>) 
+            return (NamedTransactionReturnInterpreter.GetNamedEntry(entries, LiquidMeterReadBLReturnNames.LINKEDCOMPLETIONITEMS.Name) as SerializableDictionary<DateTime, Item>) 
                 ?? new SerializableDictionary<DateTime, Item>(); 
         }
 

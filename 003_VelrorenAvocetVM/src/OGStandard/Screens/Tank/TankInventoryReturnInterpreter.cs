@@ -43,12 +43,12 @@ namespace Velroren.AvocetVM.OGStandard.Screens.Tank
         /// </summary>
         public object GetAnalysisData(List<NameValuePair> entries)
         {
-            return GetNamedEntry(entries, TankInventoryBLReturnNames.ANALYSIS.Name);
+            return NamedTransactionReturnInterpreter.GetNamedEntry(entries, TankInventoryBLReturnNames.ANALYSIS.Name);
         }
 
         public object GetAnalysisPointData(List<NameValuePair> entries)
         {
-            return GetNamedEntry(entries, TankInventoryBLReturnNames.ANALYSIS_POINT.Name);
+            return NamedTransactionReturnInterpreter.GetNamedEntry(entries, TankInventoryBLReturnNames.ANALYSIS_POINT.Name);
         }
 
         public List<NameValuePair> CreateReturn(List<NameValuePair> baseReturn, object analysisData, object analysisPointData)

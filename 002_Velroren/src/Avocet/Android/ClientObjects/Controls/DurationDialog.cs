@@ -11,8 +11,6 @@ using Java.Interop;
 using Java.Lang;
 using Android.Views.InputMethods;
 using Velroren.AvocetVM.UI;
-using Velroren.AvocetVM.ClientCoreShared.Controls;
-using Velroren.AvocetVM.UI.Resources;
 
 namespace Velroren.Avocet.Android.ClientObjects.Controls
 {

@@ -13,10 +13,8 @@ using Velroren.AvocetVM.UI;
 using Velroren.AvocetVM.Client.UI;
 using static Android.Views.View;
 using Velroren.AvocetVM.Client.Mobile.ScreenHosts;
-using Velroren.AvocetVM.UI.Resources;
 using Java.Interop;
 using Android.Support.V4.App;
-using Velroren.AvocetVM.ClientCoreShared.Controls;
 
 namespace Velroren.Avocet.Android.ClientObjects.Controls
 {

@@ -10,7 +10,6 @@ using Android.Views;
 using Android.Widget;
 
 using Velroren.AvocetVM.Client.Mobile.Controls;
-using Velroren.AvocetVM.Controller;
 using Velroren.AvocetVM.Utilities;
 using Velroren.Avocet.Android.ClientObjects.Adapters;
 using MobileResources;

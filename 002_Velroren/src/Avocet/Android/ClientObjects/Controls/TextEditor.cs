@@ -10,7 +10,6 @@ using Android.Views.InputMethods;
 using Android.Widget;
 
 using Velroren.AvocetVM.Client.Mobile.Controls;
-using Velroren.AvocetVM.Controller;
 using Velroren.Avocet.Android.ClientObjects.Helpers;
 
 namespace Velroren.Avocet.Android.ClientObjects.Controls

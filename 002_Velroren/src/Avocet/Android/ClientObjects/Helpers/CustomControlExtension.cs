@@ -1,11 +1,8 @@
 using Android.Widget;
 using Velroren.AvocetVM.Client.Controls;
-using Velroren.AvocetVM.Client.Mobile.Helpers;
 using Velroren.AvocetVM.Client.Mobile.Settings;
 using Velroren.AvocetVM.Client.Utilities;
 using Velroren.AvocetVM.UI;
-using VELROREN.Platform.Service.Mobility.Serializable.CommercialContracts;
-using Velroren.AvocetVM.ClientObjects.Android;
 using TinyIoC;
 using Android.Content.Res;
 using Android.Graphics;

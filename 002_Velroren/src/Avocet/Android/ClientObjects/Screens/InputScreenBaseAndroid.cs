@@ -13,7 +13,6 @@ using Velroren.AvocetVM.Client.Utilities;
 using Velroren.AvocetVM.Config.MobileFeatures;
 using Velroren.AvocetVM.UI;
 using Velroren.AvocetVM.UI.Layout;
-using Velroren.AvocetVM.UI.Utilities;
 using System.Linq;
 using System.Threading;
 using Android.App;
@@ -235,7 +234,7 @@ namespace Velroren.Avocet.Android.ClientObjects.Screens
                         if (!string.IsNullOrEmpty(map.PropertyType) && map.PropertyType.Equals("ITEM", StringComparison.InvariantCultureIgnoreCase))
                         {
                             var ss = TinyIoCContainer.Current.Resolve<ISettingsService>();
-                            var appfeatures = MobileFeatures.Get((Guid)ss.LastApplicationId);
+                            var appfeatures = MobileFeatures.Get(ss.LastApplicationId.Key);
 
                             var itemselection = appfeatures.ItemRefUseDefault
                                                 ? ss.LastSelectedRouteId

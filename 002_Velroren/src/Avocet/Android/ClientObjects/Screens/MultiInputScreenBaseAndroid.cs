@@ -7,10 +7,8 @@ using Android.Views;
 using Android.Widget;
 using Velroren.AvocetVM.Client.Mobile.ScreenControllers;
 using Velroren.AvocetVM.Client.Utilities;
-using Velroren.AvocetVM.Client.Utilities.Delegates;
 using Velroren.AvocetVM.Screens;
 using Velroren.AvocetVM.ItemCore;
-using Velroren.AvocetVM.Client.Screens.Controllers;
 
 namespace Velroren.Avocet.Android.ClientObjects.Screens
 {

@@ -7,7 +7,6 @@ using Android.Views;
 using Velroren.AvocetVM.Client.Mobile.ScreenControllers;
 using Velroren.AvocetVM.Client.Mobile.Screens;
 using Velroren.AvocetVM.UI.Layout;
-using Velroren.Avocet.Android.ClientObjects.Shared.Utilities;
 using Velroren.AvocetVM.Client.UI;
 using Velroren.AvocetVM.Client.Mobile.Controls;
 using Velroren.AvocetVM.Client.Utilities;

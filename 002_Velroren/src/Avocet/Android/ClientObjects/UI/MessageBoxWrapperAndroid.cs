@@ -79,7 +79,7 @@ namespace Velroren.Avocet.Android.ClientObjects.UI
 		/// <param name="image">dialog icon.</param>
 		/// <param name="defaultAction">dialog default action.</param>
 		/// <returns></returns>
-		public Task<DialogButtonAction> ShowAsync(string text, string caption, DialogButtonActionList list, MessageBoxWrapperImage image, DialogButtonAction? defaultAction = null)
+		public Task<DialogButtonAction> ShowAsync(string text, string caption, DialogButtonActionList list = DialogButtonActionList.OK, MessageBoxWrapperImage image = MessageBoxWrapperImage.None, DialogButtonAction? defaultAction = null)
 		{
 			TaskCompletionSource<DialogButtonAction> tcs = new TaskCompletionSource<DialogButtonAction>();
 
@@ -119,7 +119,7 @@ namespace Velroren.Avocet.Android.ClientObjects.UI
 		/// <param name="defaultAction">dialog default action.</param>
 		/// <returns></returns>
 		public Task<DialogButtonAction> ShowAsync(string text, string caption,
-			DialogButtonActionList list, string button1Text, string button2Text, string button3Text, MessageBoxWrapperImage image, DialogButtonAction? defaultAction = null)
+			DialogButtonActionList list, string button1Text, string button2Text, string button3Text = null, MessageBoxWrapperImage image = MessageBoxWrapperImage.None, DialogButtonAction? defaultAction = null)
 		{
 			TaskCompletionSource<DialogButtonAction> tcs = new TaskCompletionSource<DialogButtonAction>();
 
@@ -154,7 +154,7 @@ namespace Velroren.Avocet.Android.ClientObjects.UI
 		/// <param name="image">dialog icon.</param>
 		/// <param name="defaultAction">dialog default action.</param>
 		/// <returns></returns>
-		public Task<DialogButtonAction> ShowAsync(string text, string caption, string actionList, MessageBoxWrapperImage image, DialogButtonAction? defaultAction = null)
+		public Task<DialogButtonAction> ShowAsync(string text, string caption, string actionList, MessageBoxWrapperImage image = MessageBoxWrapperImage.None, DialogButtonAction? defaultAction = null)
 		{
 			TaskCompletionSource<DialogButtonAction> tcs = new TaskCompletionSource<DialogButtonAction>();
 

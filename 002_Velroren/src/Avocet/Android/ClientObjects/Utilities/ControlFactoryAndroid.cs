@@ -233,6 +233,15 @@ namespace Velroren.Avocet.Android.ClientObjects.Utilities
             return numericEditor;
         }
 
+        /// <summary>
+        /// Android screens show each value in its input control, so no separate display control
+        /// is made; the layout then places the input control.
+        /// </summary>
+        public override IInputControl CreateDisplayControl(Context context, ControlMap map)
+        {
+            return null;
+        }
+
         public override ILabelControl CreateGroupLabelControl(Context context, ControlMap map)
         {
             return new GroupLabel(context) { Key = map.LabelControl, Text = map.LabelText };

@@ -1,6 +1,5 @@
 using Velroren.AvocetVM.Client.Mobile.DataModels.RoutesAndStops;
 using Velroren.AvocetVM.Client.Mobile.Routes;
-using Velroren.AvocetVM.Validation.ValidationConditions;
 using System;
 using System.Threading.Tasks;
 using System.Threading;

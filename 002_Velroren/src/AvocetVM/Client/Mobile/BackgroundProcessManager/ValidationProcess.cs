@@ -169,7 +169,7 @@ namespace Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager
 
                 _stop.IsCompleted = isCompleted;
                 // Error outranks warning, and warning outranks OK.
-                _stop.ValidationStatus = hasErrors ? ValidationLevel.ERROR : hasWarnings ? ValidationLevel.WARNING : ValidationLevel.OK;
+                _stop.ValidationStatus = hasErrors ? ValidationLevel.Error : hasWarnings ? ValidationLevel.Warning : ValidationLevel.Valid;
             }
             catch (AggregateException aggEx)
             {
@@ -198,7 +198,7 @@ namespace Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager
             {
                 tdCacheKeyAndDateColumnList = new List<Tuple<TransactionDataCacheKey, string>>();
                 var asofDate = settingsService.AsOfDate;
-                ScreenCoordinator.GetChangeInterval(asofDate, "EVENT", settingsService.LastApplicationId.Value, out var fromDate, out var toDate);
+                ScreenCoordinator.GetChangeInterval(asofDate, "EVENT", settingsService.LastApplicationId.Key, out var fromDate, out var toDate);
 
                 var itemSelections =
                     await TinyIoCContainer.Current
@@ -267,7 +267,7 @@ namespace Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager
             // A missing config arg counts as removed, so the plain name is used; a present arg
             // that is empty or unparsable counts as false and keeps the transaction-type prefix.
             var isTransactionNameRemoved = navigationParams.TryGetConfigArgValue(
-                    "IsTransactionNameRemovedFromConfig", out var IsTransactionNameRemovedString)
+                    "IsTransactionNameRemovedFromConfig", out string IsTransactionNameRemovedString)
                 ?
                 TypeConvertUtils.ToNullableBool(IsTransactionNameRemovedString).GetValueOrDefault() //false for backward compatible
                 : true;
@@ -331,10 +331,10 @@ namespace Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager
 
             switch (canContinue)
             {
-                case ValidationLevel.ERROR:
+                case ValidationLevel.Error:
                     hasErrors = true;
                     break;
-                case ValidationLevel.WARNING:
+                case ValidationLevel.Warning:
                     hasWarnings = true;
                     break;
                 default:
@@ -346,15 +346,15 @@ namespace Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager
         {
             // ERROR is checked before WARNING, so a day holding both reports ERROR.
             if (targetTable == null || targetTable.Rows.Count <= 0)
-                return ValidationLevel.OK;
+                return ValidationLevel.Valid;
 
             if (_GetRowsForDateIgnoringTime(targetTable, "VALIDATION_LOG_START_DATETIME", navigationDate, "ERROR").Any())
-                return ValidationLevel.ERROR;
+                return ValidationLevel.Error;
 
             if (_GetRowsForDateIgnoringTime(targetTable, "VALIDATION_LOG_START_DATETIME", navigationDate, "WARNING").Any())
-                return ValidationLevel.WARNING;
+                return ValidationLevel.Warning;
 
-            return ValidationLevel.OK;
+            return ValidationLevel.Valid;
         }
 
         private bool ConfirmValidationStatusUsingTransactionDataSqlCache(DataTable screenTable,
@@ -374,9 +374,9 @@ namespace Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager
 
                 // Reads each row's RowError; a row error that is neither text leaves the row
                 // counted as clean.
-                if (tableRows.Any(row => row.RowError.Equals(ValidationLevel.ERROR.ToString())))
+                if (tableRows.Any(row => row.RowError.Equals(ValidationLevel.Error.ToString())))
                     hasErrors = true;
-                else if (tableRows.Any(row => row.RowError.Equals(ValidationLevel.WARNING.ToString())))
+                else if (tableRows.Any(row => row.RowError.Equals(ValidationLevel.Warning.ToString())))
                     hasWarnings = true;
                 else if (!hasUnsavedChanges)
                     hasUnsavedChanges = tableRows.Any(row => row.RowState == DataRowState.Added);

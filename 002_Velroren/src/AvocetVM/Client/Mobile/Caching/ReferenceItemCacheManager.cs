@@ -5,7 +5,6 @@ using Velroren.AvocetVM.Client.Mobile.Caching.CacheDataKeys;
 using Velroren.AvocetVM.Client.Mobile.DataProviders;
 using Velroren.AvocetVM.Client.Mobile.Caching;
 using Velroren.AvocetVM.Data;
-using Velroren.AvocetVM.DataAccess;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.UI;
 using System;

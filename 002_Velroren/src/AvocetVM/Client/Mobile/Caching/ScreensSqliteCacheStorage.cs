@@ -12,7 +12,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Text;
-using Domain.Domain.Usage;
 using System.IO;
 
 namespace Velroren.AvocetVM.Client.Mobile.Caching

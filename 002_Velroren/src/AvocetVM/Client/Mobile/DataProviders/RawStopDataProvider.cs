@@ -5,7 +5,6 @@ using Velroren.AvocetVM.Screens.ReturnInterpreter;
 using Velroren.AvocetVM.Utilities;
 using Velroren.AvocetVM.Utilities.Cache;
 using Velroren.AvocetVM.Web;
-using Velroren.AvocetVM.Web.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,8 +29,8 @@ namespace Velroren.AvocetVM.Client.Mobile.DataProviders
 		public Task<List<NameValuePair>> GetValue(RawStopItemDataCacheKey key, bool forceRefresh = false)
 		{
 			var asof = _settingsService.AsOfDate;
-			// LastApplicationId.Value throws if no application id has been stored yet.
-			ScreenCoordinator.GetChangeInterval(asof, "EVENT", _settingsService.LastApplicationId.Value, out DateTime fromDate, out DateTime toDate);
+			// LastApplicationId.Key throws if no application id has been stored yet.
+			ScreenCoordinator.GetChangeInterval(asof, "EVENT", _settingsService.LastApplicationId.Key, out DateTime fromDate, out DateTime toDate);
 			return _GetRawStopItemData(fromDate, toDate, asof, key.StopId, key.ItemId, key.ScreenId);
 		}
 
@@ -39,7 +38,7 @@ namespace Velroren.AvocetVM.Client.Mobile.DataProviders
 			IEqualityComparer<RawStopItemDataCacheKey> equalityComparer, CancellationTokenSource cts, bool forceRefresh = false)
 		{
 			var asof = _settingsService.AsOfDate;
-			ScreenCoordinator.GetChangeInterval(asof, "EVENT", _settingsService.LastApplicationId.Value, out DateTime fromDate, out DateTime toDate);
+			ScreenCoordinator.GetChangeInterval(asof, "EVENT", _settingsService.LastApplicationId.Key, out DateTime fromDate, out DateTime toDate);
 			// The cancellable form asks for the whole stop with no item, interval or screen
 			// filter.
 			return await _GetRawStopData(fromDate, toDate, asof, key.StopId, string.Empty, string.Empty, string.Empty, cts);
@@ -48,7 +47,7 @@ namespace Velroren.AvocetVM.Client.Mobile.DataProviders
 		public async Task<IEnumerable<List<NameValuePair>>> GetValues(RawStopItemDataCacheKey key, IEqualityComparer<RawStopItemDataCacheKey> equalityComparer,  bool forceRefresh = false)
 		{
 			var asof = _settingsService.AsOfDate;
-			ScreenCoordinator.GetChangeInterval(asof, "EVENT", _settingsService.LastApplicationId.Value, out DateTime fromDate, out DateTime toDate);
+			ScreenCoordinator.GetChangeInterval(asof, "EVENT", _settingsService.LastApplicationId.Key, out DateTime fromDate, out DateTime toDate);
 			return await _GetRawStopData(fromDate, toDate, asof, key.StopId);
 		}
 

@@ -1,13 +1,11 @@
 using MobileClientObjectsShared.Versioning;
 using Velroren.AvocetVM.Client.Mobile.Caching.CacheDataKeys;
-using Velroren.AvocetVM.Client.Mobile.Logging;
 using Velroren.AvocetVM.Client.Mobile.Settings;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.UI;
 using Velroren.AvocetVM.Utilities;
 using Velroren.AvocetVM.Utilities.Cache;
 using Velroren.AvocetVM.Web;
-using Velroren.AvocetVM.Web.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;

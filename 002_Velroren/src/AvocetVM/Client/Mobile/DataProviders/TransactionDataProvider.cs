@@ -117,7 +117,7 @@ namespace Velroren.AvocetVM.Client.Mobile.DataProviders
                 // An empty change interval falls back to EVENT; fromDate is the start of the
                 // window that edits must fall in to be kept.
                 this._changeIntervalSetting.TrySetFromAndToDate(
-                    this._settingsService.LastApplicationId.Value,
+                    this._settingsService.LastApplicationId.Key,
                     string.IsNullOrWhiteSpace(key.ChangeInterval) ? "EVENT" : key.ChangeInterval,
                     asOfDate,
                     out fromDate,
@@ -205,7 +205,7 @@ namespace Velroren.AvocetVM.Client.Mobile.DataProviders
                 var asOfDate = this._settingsService.AsOfDate;
 
                 this._changeIntervalSetting.TrySetFromAndToDate(
-                    this._settingsService.LastApplicationId.Value,
+                    this._settingsService.LastApplicationId.Key,
                     string.IsNullOrWhiteSpace(key.ChangeInterval) ? "EVENT" : key.ChangeInterval,
                     asOfDate,
                     out fromDate,

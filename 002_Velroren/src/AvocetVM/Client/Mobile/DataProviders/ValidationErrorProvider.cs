@@ -1,5 +1,4 @@
 using Velroren.AvocetVM.Client.Mobile.Caching.CacheDataKeys;
-using Velroren.AvocetVM.Client.Mobile.Logging;
 using Velroren.AvocetVM.Screens.ReturnInterpreter;
 using Velroren.AvocetVM.Utilities;
 using Velroren.AvocetVM.Utilities.Cache;

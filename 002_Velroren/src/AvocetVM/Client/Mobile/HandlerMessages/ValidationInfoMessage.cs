@@ -40,7 +40,7 @@ namespace Velroren.AvocetVM.Client.Mobile.HandlerMessages
         /// <summary>
         /// Leaves Message null; the other constructor also sets Message.
         /// </summary>
-        public ValidationInfoMessage(ValidationLevel validationResult, Item item, TransactionKey rowKey)
+        public ValidationInfoMessage(ValidationLevel validationResult, Item item, TransactionKey rowKey = null)
         {
             ValidationStatus = validationResult;
             Item = item;

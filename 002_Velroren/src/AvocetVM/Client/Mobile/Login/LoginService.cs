@@ -233,7 +233,7 @@ namespace Velroren.AvocetVM.Client.Mobile.Login
                 {
                     // The culture is applied before the services are registered, so they are built
                     // under the session culture.
-                    await _cultureChangeBase.TrySetCulture(cultureName, _networkConnectionService.IsOnline ? CultureChangeMode.NETWORK : CultureChangeMode.OFFLINE, appId, overlay);
+                    await _cultureChangeBase.TrySetCulture(cultureName, _networkConnectionService.IsOnline ? CultureChangeMode.CultureNotAvailable : CultureChangeMode.OfflineCultureChange, appId, overlay);
                     DataConfig.AppId = appId;
                     _settingsService.LastSelectedCulture = cultureName;
                     _settingsService.LastLoggedInUser = username;

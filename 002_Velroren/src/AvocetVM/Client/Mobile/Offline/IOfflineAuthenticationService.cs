@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using Velroren.AvocetVM.Client.Login;
 using Velroren.AvocetVM.Web;
 
 namespace Velroren.AvocetVM.Client.Mobile.Offline

@@ -12,7 +12,6 @@ using SharedInterfacesShared.Utilities.Cache;
 using Velroren.AvocetVM.BusinessInvoker;
 using Velroren.AvocetVM.Client.Mobile.Caching;
 using Velroren.AvocetVM.Client.Mobile.Caching.CacheDataKeys;
-using Velroren.AvocetVM.Client.Mobile.CommandHandling;
 using Velroren.AvocetVM.Client.Mobile.HandlerMessages;
 using Velroren.AvocetVM.Client.Mobile.Network;
 using Velroren.AvocetVM.Screens;

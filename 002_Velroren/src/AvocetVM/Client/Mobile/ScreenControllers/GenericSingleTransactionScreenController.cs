@@ -49,7 +49,7 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenControllers
                 {
                     // When navigation params exist the title is read again from their config XML
                     // on each access, replacing any earlier value.
-                    _screenTitle = Utilities.InputFormUtils.GetTitle(this.LastNavigationParams.ConfigXml, "Generic Transaction Screen");
+                    _screenTitle = Client.Utilities.InputFormUtils.GetTitle(this.LastNavigationParams.ConfigXml, "Generic Transaction Screen");
                 }
 
                 // Falls back to a fixed title when no navigation params have set one or the config

@@ -15,11 +15,8 @@ using Velroren.AvocetVM.Utilities;
 using Velroren.AvocetVM.Security;
 using Velroren.AvocetVM.Screens;
 using Velroren.AvocetVM.UI;
-using Velroren.AvocetVM.ItemCore.DataContext;
-using Velroren.AvocetVM.ItemCore.ControlBinder;
+using Velroren.AvocetVM.UI.Layout;
 using Velroren.AvocetVM.Client.Screens;
-using Velroren.AvocetVM.Client.Mobile.Maps;
-using Velroren.AvocetVM.Client.Link;
 
 namespace Velroren.AvocetVM.Client.Mobile.ScreenControllers
 {

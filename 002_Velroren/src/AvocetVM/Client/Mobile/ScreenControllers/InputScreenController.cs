@@ -1,7 +1,5 @@
-using Velroren.AvocetVM.Client.Mobile.Screens.Base;
 using Velroren.AvocetVM.Client.Screens;
 using Velroren.AvocetVM.Client.UI;
-using Velroren.AvocetVM.Client.UI.XamarinForms;
 using Velroren.AvocetVM.Client.Utilities;
 using Velroren.AvocetVM.Config;
 using Velroren.AvocetVM.ItemCore;
@@ -19,15 +17,8 @@ using System.Linq;
 using System.Xml.Linq;
 using YieldFrom = System.Collections.Generic.IEnumerable<object>;
 using Velroren.AvocetVM.Client.Mobile.ScreenControllers;
-using Velroren.AvocetVM.Client.Mobile.Screens.XamarinForms;
-using Velroren.AvocetVM.Client.Mobile.Input.UI;
-using Velroren.AvocetVM.Client.Mobile.Platform;
-using Velroren.AvocetVM.Fonts;
 using Velroren.AvocetVM.Validation;
 using Velroren.AvocetVM.Client.Mobile.Utilities;
-using Velroren.AvocetVM.Client.InputGrid;
-using Velroren.AvocetVM.Client.Mobile.Interaction;
-using Velroren.AvocetVM.Client.Mobile.AssetRegisters;
 
 namespace Velroren.AvocetVM.Client.Mobile.ScreenControllers
 {

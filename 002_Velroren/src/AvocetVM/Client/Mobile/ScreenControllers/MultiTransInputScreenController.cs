@@ -12,17 +12,13 @@ using Velroren.AvocetVM.Client.Utilities;
 using Velroren.AvocetVM.UI;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.ItemCore.JoinDefs;
-using Velroren.AvocetVM.DataManager;
 using Velroren.AvocetVM.BusinessInvoker;
-using Velroren.AvocetVM.Common;
 using Velroren.AvocetVM.Navigation;
 using Velroren.AvocetVM.Screens;
 using Velroren.AvocetVM.Security;
 using Velroren.AvocetVM.Utilities;
 using Velroren.AvocetVM.Validation;
 using Resources = Velroren.AvocetVM.Client.Resources;
-using Velroren.AvocetVM.Client.ViewModels.Screens;
-using Velroren.AvocetVM.Client.Mobile.Services;
 using System.Security.Principal;
 using Xamarin.Essentials;
 using Velroren.AvocetVM.Screens.ReturnInterpreter;
@@ -631,7 +627,8 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenControllers
                     _joinDefs,
                     _changeIntervalType,
                     StartDate,
-                    EndDate);
+                    EndDate,
+                    true);
             }
             else
             {
@@ -672,7 +669,7 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenControllers
                             foreach (Item item in items)
                             {
                                 Item itemSelectedForSave = default(Item);
-                                if ((item != null) && (item.Status != ObjectStatus.Unmodified))
+                                if ((item != null) && (item.Status != ObjectStatus.Unchanged))
                                 {
                                     itemSelectedForSave = item;
                                 }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
+using System.Xml.Linq;
 using Velroren.AvocetVM.Calculation;
 using Velroren.AvocetVM.Calculation.Core;
 using Velroren.AvocetVM.Client.Screens;
@@ -14,14 +15,11 @@ using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.ItemCore.JoinDefs;
 using Velroren.AvocetVM.Screens;
 using Velroren.AvocetVM.Client.Mobile.Screens;
-using Velroren.AvocetVM.Translation;
 using Velroren.AvocetVM.UI.Layout;
 using Velroren.AvocetVM.Client.Mobile.ScreenHosts;
 using Velroren.AvocetVM.UI;
 using Velroren.AvocetVM.Client.Mobile.HandlerMessages;
-using Velroren.AvocetVM.Formulas;
 using Velroren.AvocetVM.Validation;
-using Velroren.AvocetVM.Client.Mobile.BusyIndicatorService;
 using Velroren.AvocetVM.Client.Mobile.Utilities;
 #endregion
 
@@ -530,6 +528,12 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenControllers
         protected virtual void AfterApplyScreenConfig(object sender, AfterApplyScreenConfigArgs e)
         {
         }
+
+        public abstract IEnumerable<LayoutMapManager> LayoutMapManagers { get; }
+
+        public abstract LayoutMapManager GetLayoutMapManager(int dataContext);
+
+        public abstract void ApplyScreenConfig(int dataContext, string configXml, XElement overrideConfigNode = null, IEnumerable<CodeListRestriction> codeListRestrictions = null);
         #endregion
         #region Dispose
         private bool _isDisposed;

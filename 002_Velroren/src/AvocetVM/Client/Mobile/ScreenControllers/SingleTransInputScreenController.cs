@@ -443,7 +443,7 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenControllers
 
             var changesTable = _screenTable.GetChanges();
 
-            // Only rows whose RowError is the text of ValidationLevel.None are dropped, and never
+            // Only rows whose RowError is the text of ValidationLevel.Info are dropped, and never
             // deleted rows, so rows carrying a real error level and every deletion still reach the
             // merge and the save.
             if (changesTable != null && changesTable.Rows.Count > 0)
@@ -452,7 +452,7 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenControllers
                 foreach (var row in changesTable.GetErrors())
                 {
                     // Validation Summary errors.
-                    if (row.RowError.Equals(ValidationLevel.None.ToString())
+                    if (row.RowError.Equals(ValidationLevel.Info.ToString())
                         && row.RowState != DataRowState.Deleted)
                     {
                         changesTable.Rows.Remove(row);

@@ -528,7 +528,7 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenControllers
             {
                 // The row status value picks the security role. A blank or missing status falls
                 // back to "RAW", which is also the role used when there is no row.
-                roleName = new string[] { row.GetString(_rowStatusColumnName), "RAW" }.GetFirstNonBlank();
+                roleName = MiscUtils.GetFirstNonBlank(row.GetString(_rowStatusColumnName), "RAW");
             }
             Crud itemCrud = SecurityCache.GetTypePermission(PrimaryJoinDef.TransactionType, roleName);
             combinedCrud |= itemCrud;
@@ -648,7 +648,7 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenControllers
                     if (!string.IsNullOrEmpty(itemId))
                     {
                         var isItemRefEnabled = TinyIoCContainer.Current.Resolve<IVersionManager>().IsFeatureCompatible("NAV_ITEMREF");
-                        var mobileFeatures = MobileFeatures.Get(TinyIoCContainer.Current.Resolve<ISettingsService>().LastApplicationId.Value);
+                        var mobileFeatures = MobileFeatures.Get(TinyIoCContainer.Current.Resolve<ISettingsService>().LastApplicationId.Key);
                         var routeId = isItemRefEnabled && !mobileFeatures.ItemRefUseDefault ? this._screenParams.ItemSelection.ItemId : this._screenParams.RouteId;
                         var key = new ReferenceItemCacheKey(itemId, routeId, "TODO: VERSION");
                         try
@@ -1862,6 +1862,12 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenControllers
         }
 
         #region Internal Driver Methods
+        public abstract IEnumerable<string> GetTransactionTypes();
+
+        protected abstract Task<string> _NewDataRowInternal(DataRow sourceRow, DateTime date);
+
+        protected abstract Task<bool> _SaveDataFinal(bool isAsync);
+
         /// <summary>
         /// Finds the data row matching the TransactionKey.
         /// </summary>

@@ -8,8 +8,6 @@ using Velroren.AvocetVM.Client.Utilities;
 using Velroren.AvocetVM.UI;
 using Velroren.AvocetVM.UI.Layout;
 using Velroren.AvocetVM.Utilities;
-using static Velroren.AvocetVM.Client.Mobile.Screens.Screen;
-using Velroren.Avocet.Client.Mobile.Themes;
 namespace Velroren.AvocetVM.Client.Mobile.Screens
 {
     /// <summary>
@@ -36,7 +34,7 @@ namespace Velroren.AvocetVM.Client.Mobile.Screens
 
         IMessageBoxWrapperAsync MessageBoxWrapper {get;}
 
-        IInputControlManager GetInputControlManager(int dataContext);
+        IInputControlManager GetInputControlManager(int dataContext = 0);
 
         IInputControlManager InputControlManager {get;}
 

@@ -12,7 +12,7 @@ namespace Velroren.AvocetVM.Client.Mobile.Utilities
         /// Serializes value as type T to a UTF-8 JSON string. Null gives an empty string, not
         /// "null".
         /// </summary>
-        public static string SerializedValue<T>(object value)
+        public static string SerializedValue<T>(this object value)
         {
             string result = null;
             if (value != null)
@@ -35,7 +35,7 @@ namespace Velroren.AvocetVM.Client.Mobile.Utilities
         /// Null or empty input gives default(T) without calling the serializer, which pairs with
         /// SerializedValue's empty string for null.
         /// </summary>
-        public static T DeserializedValue<T>(string value)
+        public static T DeserializedValue<T>(this string value)
         {
             T result;
             if (!string.IsNullOrEmpty(value))

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 
-using Velroren.AvocetVM.Client.Addon;
 using Velroren.AvocetVM.Client.Utilities;
 using Velroren.AvocetVM.Config.VmConfig;
 using Velroren.AvocetVM.ItemCore;
@@ -158,7 +157,7 @@ namespace Velroren.AvocetVM.Client.Screens.Common
                 embeddedContainerDef.AddLayoutMap(tableLayoutMapDef);
                 var attrOverrides = new System.Xml.Serialization.XmlAttributeOverrides();
                 TransactionFormUtils.PopulateDefaultScreenConfigXmlAttributeOverride(attrOverrides, true);
-                string screenConfig = XUtils.SerializeToElement(embeddedContainerDef, attrOverrides, _serializerCache).ToString();
+                string screenConfig = XUtils.SerializeToElement(embeddedContainerDef, attrOverrides, _serializerCache, null).ToString();
                 _screenConfig = screenConfig;
             }
         }

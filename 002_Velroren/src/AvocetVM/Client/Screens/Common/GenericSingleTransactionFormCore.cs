@@ -2,7 +2,6 @@
 
 using System;
 
-using Velroren.AvocetVM.Client.Addon;
 using Velroren.AvocetVM.Client.Utilities;
 using Velroren.AvocetVM.Config.VmConfig;
 using Velroren.AvocetVM.Framework;

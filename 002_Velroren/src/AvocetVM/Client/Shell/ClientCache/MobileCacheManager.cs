@@ -66,9 +66,9 @@ namespace Velroren.AvocetVM.Client.Shell.ClientCache
                 var settingsService = TinyIoCContainer.Current.Resolve<ISettingsService>();
                 // These four caches are dumped only when a last application id is known.
                 // DataConfig.AppId is set first because those caches are keyed by it.
-                if (settingsService.LastApplicationId?.Value != null)
+                if (settingsService.LastApplicationId?.Key != null)
                 {
-                    DataConfig.AppId = settingsService.LastApplicationId?.Value;
+                    DataConfig.AppId = settingsService.LastApplicationId?.Key;
                     SecurityCache.DumpLocalCache();
                     SystemConstantCache.DumpLocalCache();
                     UiConfigCache.DumpLocalCache();

@@ -187,9 +187,9 @@ namespace Velroren.AvocetVM.Client.UI.Layout
 			if (layoutMap != null)
 			{
 				var currentLayoutControl = default(ILayoutControl);
-				for (var i = 0; i < layoutMap.Controls.Count; i++)
+				for (var i = 0; i < layoutMap.ControlCount; i++)
 				{
-					currentLayoutControl = layoutMap.Controls[i];
+					currentLayoutControl = layoutMap.Controls.ElementAt(i);
 
 					var defaultValue = currentLayoutControl.GetDefaultValue(cmmContainer, defaultValueProvider);
 					if (defaultValue != null)

@@ -27,43 +27,43 @@ namespace Velroren.AvocetVM.Client.UI.NavigationEdit
             get { return navigators; }
             // The param string must match the property name exactly, or bound views will not
             // refresh.
-            set { SetValue<ObservableCollection<ListBoxEntry>>(ref navigators, value, param: "Navigators"); }
+            set { SetValue<ObservableCollection<ListBoxEntry>>(ref navigators, value, propertyName: "Navigators"); }
         }
 
         public ListBoxEntry SelectedNavigator
         {
             get { return selectedNavigator; }
-            set { SetValue<ListBoxEntry>(ref selectedNavigator, value, param: "SelectedNavigator"); }
+            set { SetValue<ListBoxEntry>(ref selectedNavigator, value, propertyName: "SelectedNavigator"); }
         }
 
         public ObservableCollection<ItemDef> ItemDefs
         {
             get { return itemDefs; }
-            set { SetValue<ObservableCollection<ItemDef>>(ref itemDefs, value, param: "ItemDefs"); }
+            set { SetValue<ObservableCollection<ItemDef>>(ref itemDefs, value, propertyName: "ItemDefs"); }
         }
 
         public ItemDef SelectedItemDef
         {
             get { return selectedItemDef; }
-            set { SetValue<ItemDef>(ref selectedItemDef, value, param: "SelectedItemDef"); }
+            set { SetValue<ItemDef>(ref selectedItemDef, value, propertyName: "SelectedItemDef"); }
         }
 
         public ObservableCollection<ItemPropertyDef> PropertyDefs
         {
             get { return propertyDefs; }
-            set { SetValue<ObservableCollection<ItemPropertyDef>>(ref propertyDefs, value, param: "PropertyDefs"); }
+            set { SetValue<ObservableCollection<ItemPropertyDef>>(ref propertyDefs, value, propertyName: "PropertyDefs"); }
         }
 
         public ItemPropertyDef SelectedPropertyDef
         {
             get { return selectedPropertyDef; }
-            set { SetValue<ItemPropertyDef>(ref selectedPropertyDef, value, param: "SelectedPropertyDef"); }
+            set { SetValue<ItemPropertyDef>(ref selectedPropertyDef, value, propertyName: "SelectedPropertyDef"); }
         }
 
         public ObservableCollection<object> NavDef
         {
             get { return navDef; }
-            set { SetValue<ObservableCollection<object>>(ref navDef, value, param: "NavDef"); }
+            set { SetValue<ObservableCollection<object>>(ref navDef, value, propertyName: "NavDef"); }
         }
     }
 }

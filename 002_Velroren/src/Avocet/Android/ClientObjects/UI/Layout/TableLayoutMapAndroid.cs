@@ -30,9 +30,9 @@ using UIKit;
 using Velroren.Avocet.iOS.ClientObjects.ViewController;
 using Velroren.Avocet.iOS.ClientObjects.UI.Controls;
 using Velroren.AvocetVM.Client.Screens;
-#elif __ANDROID__
+#else
 using Android.Content;
-using Android.App;
+using Activity = Android.App.Activity;
 using Android.Widget;
 using Android.Views;
 using Android.Graphics;

@@ -1,6 +1,4 @@
 using Velroren.AvocetVM.Client.Mobile.DataModels.Usage;
-using Velroren.AvocetVM.Domain.DataModel.Usage;
-using Velroren.AvocetVM.Domain.DataSource;
 using Velroren.AvocetVM.Portable;
 using Velroren.AvocetVM.UI;
 using Velroren.AvocetVM.Validation;

@@ -54,7 +54,7 @@ namespace Velroren.AvocetVM.Client.Screens.Connections.Charts
             GraphColumnInfo resultColumn;
             if (keyCache.TryGetValue(uom, out resultColumn))
             {
-                resultColumn = resultColumn.XmlClone(suppressXmlAttributes: true);
+                resultColumn = resultColumn.XmlClone(true);
             }
             else
             {
@@ -62,7 +62,7 @@ namespace Velroren.AvocetVM.Client.Screens.Connections.Charts
                                                                    , key
                                                                    , uom
                                                                    , ColorUtil.GetRandomColor(ColorIndex++)
-                                                                   , GraphScaleType.Auto
+                                                                   , GraphScaleType.Linear
                                                                    , GraphScaleAlign.Left
                                                                    , GraphPlotType.Line
                                                                 ) {ScaleAlign = null};
@@ -88,7 +88,7 @@ namespace Velroren.AvocetVM.Client.Screens.Connections.Charts
             {
                 // A looked-up column is cloned before it is renamed, so that the lookup's own
                 // instance stays unchanged.
-                column = column.XmlClone(suppressXmlAttributes: true);
+                column = column.XmlClone(true);
                 column.DisplayName = key;
                 column.ColumnName = "Value1";
                 column.AxisName = uom;

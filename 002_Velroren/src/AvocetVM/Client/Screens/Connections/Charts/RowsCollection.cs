@@ -108,6 +108,14 @@ namespace Velroren.AvocetVM.Client.Screens.Connections.Charts
             }
         }
 
+        private void AddRange(IEnumerable<GridRowViewModel> rows)
+        {
+            foreach (var row in rows)
+            {
+                Add(row);
+            }
+        }
+
         /// <summary>
         /// While the flag is false, every event, including those from RemoveItem and InsertItem, is
         /// dropped.

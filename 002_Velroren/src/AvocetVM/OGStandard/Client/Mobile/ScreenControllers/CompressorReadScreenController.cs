@@ -2,7 +2,6 @@ using Velroren.AvocetVM.Client.Mobile.Screens;
 using Velroren.AvocetVM.Client.Mobile.UI;
 using Velroren.AvocetVM.Client.Screens;
 using Velroren.AvocetVM.Client.UI;
-using Velroren.AvocetVM.Client.UI.ScreenBuilder;
 using Velroren.AvocetVM.Client.Utilities;
 using Velroren.AvocetVM.Data;
 using Velroren.AvocetVM.Data.ColRef;
@@ -11,6 +10,7 @@ using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.ItemCore.DomainDefs;
 using Velroren.AvocetVM.UI;
 using Velroren.AvocetVM.UI.Layout;
+using Velroren.AvocetVM.Validation;
 using System;
 using System.Data;
 using System.Linq;
@@ -18,7 +18,6 @@ using System.Text;
 using Velroren.AvocetVM.Client.Resources;
 using Velroren.AvocetVM.Utilities;
 using Velroren.AvocetVM.Client.Mobile.ScreenControllers;
-using Velroren.AvocetVM.Client.Utilities.Mobile;
 
 namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
 {

@@ -1,9 +1,7 @@
-using Mobile.ScreenControllers;
 using Velroren.AvocetVM.Client.Mobile.ScreenControllers;
 using Velroren.AvocetVM.Client.Resources;
 using Velroren.AvocetVM.Client.Screens;
 using Velroren.AvocetVM.Client.Utilities;
-using Velroren.AvocetVM.Data.ControlFactory;
 using Velroren.AvocetVM.Data.ColRef;
 using Velroren.AvocetVM.Enums.Downtime;
 using Velroren.AvocetVM.ItemCore;
@@ -230,7 +228,7 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
                 {
                     var errorMessage = ResMgr.GetStringFormat("Screen.Generic.StartDateAfterEndDate", "The Start Date {0} is on or after the End Date {1}", startDatetime.Value, endDatetime.Value);
                     // This is reported at low validation level against the end field.
-                    rowErrorDescriptor = new RowErrorDescriptor(row, _colRef.end_datetime, ValidationLevel.Low, errorMessage);
+                    rowErrorDescriptor = new RowErrorDescriptor(row, _colRef.end_datetime, ValidationLevel.Warning, errorMessage);
                 }
             }
 
@@ -343,11 +341,11 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
                     // reported.
                     if (_calculationPriority == DowntimeCalculationPriority.Duration)
                     {
-                        rowErrorDescriptor = new RowErrorDescriptor(row, _colRef.duration, ValidationLevel.Low, errorMessage);
+                        rowErrorDescriptor = new RowErrorDescriptor(row, _colRef.duration, ValidationLevel.Warning, errorMessage);
                     }
                     else if (_calculationPriority == DowntimeCalculationPriority.EndDatetime)
                     {
-                        rowErrorDescriptor = new RowErrorDescriptor(row, _colRef.end_datetime, ValidationLevel.Low, errorMessage);
+                        rowErrorDescriptor = new RowErrorDescriptor(row, _colRef.end_datetime, ValidationLevel.Warning, errorMessage);
                     }
                 }
             }

@@ -15,7 +15,6 @@ using Velroren.AvocetVM.Config;
 using Velroren.AvocetVM.Data;
 using Velroren.AvocetVM.Data.ColRef;
 
-using Velroren.AvocetVM.Domain;
 
 using Velroren.AvocetVM.UI;
 
@@ -113,7 +112,7 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
                 // Only one of duration and end time is mandatory at a time, and it is the one
                 // shown by the layout the suffix selects. Any other priority value adds no suffix
                 // and leaves both flags as they were.
-                case DowntimeCalculationPriority.DctPriorityDuration:
+                case DowntimeCalculationPriority.Duration:
                     layoutMapId += "dur";
                     if (durCtrlMap != null)
                     {
@@ -124,7 +123,7 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
                         endDateCtrlMap.IsMandatory = false;
                     }
                     break;
-                case DowntimeCalculationPriority.DctPriorityEndDate:
+                case DowntimeCalculationPriority.EndDatetime:
                     layoutMapId += "end";
                     if (durCtrlMap != null)
                     {
@@ -195,7 +194,7 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
             {
                 // With no parameter supplied, end-date entry is the default, which makes the end
                 // time mandatory and uses the "...end" layouts.
-                _calculationPriority = DowntimeCalculationPriority.DctPriorityEndDate;
+                _calculationPriority = DowntimeCalculationPriority.EndDatetime;
             }
         }
         #endregion SingleTransInputScreenController Overrides
@@ -466,7 +465,7 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
                     // Reaching this point means both values were present, so reading .Value here
                     // cannot throw.
                     var msg = ResMgr.GetStringFormat("Screen.Generic.StartDateAfterEndDate", "The Start Date {0} is on or after the End Date {1}", startDate.Value, endDate.Value);
-                    descriptor = new RowErrorDescriptor(row, _colRef.end_datetime, ValidationLevel.VlError, msg);
+                    descriptor = new RowErrorDescriptor(row, _colRef.end_datetime, ValidationLevel.Error, msg);
                 }
             }
             
@@ -493,7 +492,7 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
                 var nextStart = nextRow.GetNullableDateTime(_colRef.start_datetime).Value;
                 var start = row.GetNullableDateTime(_colRef.start_datetime).Value;
 
-                if (_calculationPriority == DowntimeCalculationPriority.DctPriorityDuration)
+                if (_calculationPriority == DowntimeCalculationPriority.Duration)
                 {
                     var dur = row.GetNullableDecimal(_colRef.duration);
                     if (dur.HasValue)
@@ -512,7 +511,7 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
                         }
                     }
                 }
-                else if (_calculationPriority == DowntimeCalculationPriority.DctPriorityEndDate)
+                else if (_calculationPriority == DowntimeCalculationPriority.EndDatetime)
                 {
                     // A row with no end time is treated as still open. Its end is taken as start
                     // plus DateUtils.OpenDowntimeDuration seconds, so a following record that
@@ -537,13 +536,13 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
                     // The error is attached to whichever field defines the end under the current
                     // priority. The user is then pointed at the control that is shown and required
                     // on this layout.
-                    if (_calculationPriority == DowntimeCalculationPriority.DctPriorityDuration)
+                    if (_calculationPriority == DowntimeCalculationPriority.Duration)
                     {
-                        descriptor = new RowErrorDescriptor(row, _colRef.duration, ValidationLevel.VlError, msg);
+                        descriptor = new RowErrorDescriptor(row, _colRef.duration, ValidationLevel.Error, msg);
                     }
-                    else if (_calculationPriority == DowntimeCalculationPriority.DctPriorityEndDate)
+                    else if (_calculationPriority == DowntimeCalculationPriority.EndDatetime)
                     {
-                        descriptor = new RowErrorDescriptor(row, _colRef.end_datetime, ValidationLevel.VlError, msg);
+                        descriptor = new RowErrorDescriptor(row, _colRef.end_datetime, ValidationLevel.Error, msg);
                     }
                 }
             }

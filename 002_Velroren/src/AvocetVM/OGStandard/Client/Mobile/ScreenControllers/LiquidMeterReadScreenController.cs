@@ -9,7 +9,6 @@ using Velroren.AvocetVM.Data;
 using Velroren.AvocetVM.Data.ColRef;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.ItemCore.DomainDefs;
-using Velroren.AvocetVM.OGStandard.Client.Mobile.Screens.LiquidMeter;
 using Velroren.AvocetVM.OGStandard.Client.Screens.LiquidMeter;
 using Velroren.AvocetVM.UI;
 using Velroren.AvocetVM.Utilities;

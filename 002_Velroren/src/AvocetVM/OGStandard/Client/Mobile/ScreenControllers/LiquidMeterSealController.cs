@@ -8,6 +8,7 @@ using Velroren.AvocetVM.Client.Screens;
 using Velroren.AvocetVM.Client.UI;
 using Velroren.AvocetVM.Data.ColRef;
 using Velroren.AvocetVM.ItemCore;
+using Velroren.AvocetVM.UI;
 using Velroren.AvocetVM.Utilities;
 
 namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers

@@ -1,10 +1,8 @@
-using Velroren.AvocetVM.Client.Interfaces;
 using Velroren.AvocetVM.Client.Mobile.ScreenControllers;
 using Velroren.AvocetVM.Client.Resources;
 using Velroren.AvocetVM.Client.Screens;
 using Velroren.AvocetVM.Client.UI;
 using Velroren.AvocetVM.ItemCore;
-using Velroren.AvocetVM.SystemCore;
 using System.Threading.Tasks;
 
 namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers

@@ -4,7 +4,6 @@ using System.Text;
 using System.Data;
 using Velroren.AvocetVM.Client.Mobile;
 using Velroren.AvocetVM.Client.Mobile.ScreenControllers;
-using Velroren.AvocetVM.Client.Mobile.Android;
 using Velroren.AvocetVM.Client.Resources;
 using Velroren.AvocetVM.Client.Screens;
 using Velroren.AvocetVM.Client.UI;

@@ -452,7 +452,7 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
                     //if first Data Row skip the check
                     if (prevDRowView != null)
                     {
-                        if (_calculationPriority == DowntimeCalculationPriority.Instantaneous)
+                        if (_calculationPriority == DowntimeCalculationPriority.Duration)
                         {
                             DateTime startDateTime = (DateTime)prevDRowView.Row[startDatetimeCol];
                             decimal? duration = prevDRowView.Row.GetNullableDecimal(durationCol);
@@ -469,7 +469,7 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
                                 }
                             }
                         }
-                        else if (_calculationPriority == DowntimeCalculationPriority.ScheduledMethod)
+                        else if (_calculationPriority == DowntimeCalculationPriority.EndDatetime)
                         {
                             var startDateTime = (DateTime)prevDRowView.Row[startDatetimeCol];
                             var endDateTime = (DateTime)prevDRowView.Row[endDateTimeCol];

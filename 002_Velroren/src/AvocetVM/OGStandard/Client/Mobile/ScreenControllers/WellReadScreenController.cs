@@ -6,7 +6,6 @@ using Velroren.AvocetVM.Client.Mobile.ScreenControllers;
 using Velroren.AvocetVM.Client.Resources;
 using Velroren.AvocetVM.Client.Screens;
 using Velroren.AvocetVM.Client.UI;
-using Velroren.AvocetVM.Configuration;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.Utilities;
 using Velroren.AvocetVM.OGStandard.Calculation;

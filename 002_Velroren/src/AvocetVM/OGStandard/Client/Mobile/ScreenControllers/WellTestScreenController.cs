@@ -4,7 +4,6 @@ using Velroren.AvocetVM.ItemCore.DomainDefs;
 using Velroren.AvocetVM.Data.ColRef;
 using Velroren.AvocetVM.Validation;
 using Velroren.AvocetVM.UI;
-using Velroren.AvocetVM.UI.DataSheet;
 using System.Data;
 using Velroren.AvocetVM.Calculation;
 using Velroren.AvocetVM.ItemCore;
@@ -268,21 +267,21 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
                 e.Row.TrySetValue(_colRef.gor.ColumnName, _gor, (decimal?)null);
                 _gndCalculator.SourcePriorities = GetNetPriority();
                 _gndRateCalc.SourcePriorities = GetNetPriority();
-                _gndCalculator.Calculate(e.Row, GrossNetDiffCalculator.CalcSource.Calculated);
+                _gndCalculator.Calculate(e.Row, GrossNetDiffCalculator.CalcSource.Net);
                 _liqRateCalc.Calculate(e.Row, (int)_liqRateCalc.RateColRef);
                 _oilRateCalc.Calculate(e.Row, (int)_oilRateCalc.RateColRef);
                 _watRateCalc.Calculate(e.Row, (int)_watRateCalc.RateColRef);
-                _gndRateCalc.Calculate(e.Row, GrossNetDiffCalculator.CalcSource.Calculated);
+                _gndRateCalc.Calculate(e.Row, GrossNetDiffCalculator.CalcSource.Net);
             }
             else if (e.ColumnName == _colRef.water_vol.ColumnName)
             {
                 _gndCalculator.SourcePriorities = GetDiffPriority();
                 _gndRateCalc.SourcePriorities = GetDiffPriority();
-                _gndCalculator.Calculate(e.Row, GrossNetDiffCalculator.CalcSource.Differential);
+                _gndCalculator.Calculate(e.Row, GrossNetDiffCalculator.CalcSource.Diff);
                 _liqRateCalc.Calculate(e.Row, (int)_liqRateCalc.RateColRef);
                 _oilRateCalc.Calculate(e.Row, (int)_oilRateCalc.RateColRef);
                 _watRateCalc.Calculate(e.Row, (int)_watRateCalc.RateColRef);
-                _gndRateCalc.Calculate(e.Row, GrossNetDiffCalculator.CalcSource.Differential);
+                _gndRateCalc.Calculate(e.Row, GrossNetDiffCalculator.CalcSource.Diff);
             }
             else if (e.ColumnName == _colRef.bsw_vol_frac.ColumnName)
             {
@@ -360,7 +359,7 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
                 // Both volumes are brought into one consistent unit pair before multiplying. For
                 // example, 200 bbl × 0.5 Mcf/bbl gives 100 Mcf, and 50 m3 × 100 m3/m3 gives 5000
                 // m3. The result is then converted back to the gas volume's display unit.
-                if (system == UnitSystem.UsaOilField)
+                if (system == UnitSystem.Imperial)
                 {   // Convert units to calculate gasVol in Mcf
                     oilVol = UnitConverterCache.Convert(_def.OilVol.Uom, "bbl", oilVol);
                     gor = UnitConverterCache.Convert(_def.Gor.Uom, "1000ft3/bbl", gor);
@@ -375,7 +374,7 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
                 gasVol = (oilVol != null) && (gor != null) ? oilVol * gor : null;
 
                 // Convert back to current unit system from Mcf or M3
-                if (system == UnitSystem.UsaOilField)
+                if (system == UnitSystem.Imperial)
                 {
                     gasVol = UnitConverterCache.Convert("Mcf", _def.GasVol.Uom, gasVol);
                 }
@@ -392,6 +391,31 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
             }
 
             return gasVolSet;
+        }
+
+        /// <summary>
+        /// Source priorities for the gross/net/diff calculators: the edited source first, then the
+        /// fraction (BSW), then the standard order Gross, Fraction, Net, Diff. An edited fraction is
+        /// paired with the gross (liquid) volume.
+        /// </summary>
+        private static ICollection<GrossNetDiffCalculator.CalcSource> GetGrossPriority()
+        {
+            return GrossNetDiffCalculator.GetAutoSources(GrossNetDiffCalculator.CalcSource.Gross, GrossNetDiffCalculator.CalcSource.Fraction);
+        }
+
+        private static ICollection<GrossNetDiffCalculator.CalcSource> GetNetPriority()
+        {
+            return GrossNetDiffCalculator.GetAutoSources(GrossNetDiffCalculator.CalcSource.Net, GrossNetDiffCalculator.CalcSource.Fraction);
+        }
+
+        private static ICollection<GrossNetDiffCalculator.CalcSource> GetDiffPriority()
+        {
+            return GrossNetDiffCalculator.GetAutoSources(GrossNetDiffCalculator.CalcSource.Diff, GrossNetDiffCalculator.CalcSource.Fraction);
+        }
+
+        private static ICollection<GrossNetDiffCalculator.CalcSource> GetFractionPriority()
+        {
+            return GrossNetDiffCalculator.GetAutoSources(GrossNetDiffCalculator.CalcSource.Fraction, GrossNetDiffCalculator.CalcSource.Gross);
         }
         #endregion
 

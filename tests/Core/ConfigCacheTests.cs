@@ -1,0 +1,63 @@
+using System;
+using System.Xml.Linq;
+using Velroren.AvocetVM.Calculation;
+using Velroren.AvocetVM.Config;
+using Xunit;
+
+namespace AvocetMobile.Tests.Core
+{
+    /// <summary>
+    /// The config document as the client applies it after download (E08): ConfigCache.SetConfig.
+    /// </summary>
+    [Collection("CoreCaches")]
+    public class ConfigCacheTests
+    {
+        private const string App = CoreTestTypes.AppId;
+
+        private static void Load(string appSettings)
+        {
+            ConfigCache.SetConfig(XElement.Parse(
+                "<config><application id='" + App + "'>" + appSettings + "</application>" +
+                "<application id='OTHER_APP'><unitSystem>Imperial</unitSystem><prodDayStart>05:00</prodDayStart></application></config>"));
+        }
+
+        [Fact]
+        public void SettingsAreReadFromTheNodeOfTheGivenApplication()
+        {
+            Load("<unitSystem>metric</unitSystem><prodDayStart>06:00</prodDayStart>");
+
+            Assert.Equal(UnitSystem.Metric, ConfigCache.GetUnitSystem(App));
+            Assert.Equal(TimeSpan.FromHours(6), ConfigCache.GetProdDayStart(App));
+            Assert.Equal(UnitSystem.Imperial, ConfigCache.GetUnitSystem("OTHER_APP"));
+        }
+
+        [Fact]
+        public void ANewConfigReplacesTheValuesReadFromThePreviousOne()
+        {
+            Load("<prodDayStart>06:00</prodDayStart>");
+            Assert.Equal(TimeSpan.FromHours(6), ConfigCache.GetProdDayStart(App));
+
+            Load("<prodDayStart>07:30</prodDayStart>");
+            Assert.Equal(new TimeSpan(7, 30, 0), ConfigCache.GetProdDayStart(App));
+        }
+
+        [Fact]
+        public void AMissingOrUnreadableProductionDayStartIsMidnight()
+        {
+            Load("<unitSystem>Metric</unitSystem>");
+            Assert.Equal(TimeSpan.Zero, ConfigCache.GetProdDayStart(App));
+
+            Load("<prodDayStart>soon</prodDayStart>");
+            Assert.Equal(TimeSpan.Zero, ConfigCache.GetProdDayStart(App));
+        }
+
+        [Fact]
+        public void AMobileFeatureIsOffOnlyWhenListedAsFalse()
+        {
+            Load("<mobileFeatures><enableReports>false</enableReports></mobileFeatures>");
+
+            Assert.False(ConfigCache.IsMobileFeatureEnable(App, "enableReports"));
+            Assert.True(ConfigCache.IsMobileFeatureEnable(App, "enableSourceTypeColorDisplay"));
+        }
+    }
+}
