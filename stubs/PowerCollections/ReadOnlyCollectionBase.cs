@@ -28,6 +28,19 @@ namespace Wintellect.PowerCollections
             return false;
         }
 
+        /// <summary>
+        /// True when any item matches.
+        /// </summary>
+        public virtual bool Exists(Predicate<T> predicate)
+        {
+            foreach (T element in this)
+            {
+                if (predicate(element))
+                    return true;
+            }
+            return false;
+        }
+
         public virtual void CopyTo(T[] array, int arrayIndex)
         {
             foreach (T element in this)

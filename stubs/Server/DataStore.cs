@@ -136,6 +136,13 @@ namespace AvocetMobile.Server
                 }
                 return item;
             }).ToDictionary(i => i.Id);
+            foreach (var item in Items.Values)
+            {
+                foreach (var property in item.Properties.Where(p => PropertyDef(item.Type, p.Name) == null))
+                {
+                    throw new InvalidDataException($"items.xml: {item.Id} has property {property.Name}, which typedefs.xml does not define for {item.Type}.");
+                }
+            }
             Links = network.Elements("link").Select(e => new StoreLink
             {
                 Type = (string)e.Attribute("type"),
@@ -158,6 +165,7 @@ namespace AvocetMobile.Server
                     }
                     dataRow[column] = Parse(attr.Value, column.DataType);
                 }
+                CheckKeys(dataRow);
                 table.Rows.Add(dataRow);
             }
             foreach (var table in _transactions.Values)
@@ -376,6 +384,7 @@ namespace AvocetMobile.Server
                             var added = work.NewRow();
                             Copy(change, added, columnPrefix);
                             added["ITEM_ID"] = itemId;
+                            CheckKeys(added);
                             Stamp(added, user);
                             work.Rows.Add(added);
                             break;
@@ -387,6 +396,7 @@ namespace AvocetMobile.Server
                             CheckVersion(existing, change, versionCol);
                             Copy(change, existing, columnPrefix);
                             existing["ITEM_ID"] = itemId;
+                            CheckKeys(existing);
                             Stamp(existing, user);
                             break;
                         case DataRowState.Deleted:
@@ -400,6 +410,18 @@ namespace AvocetMobile.Server
                 }
                 work.AcceptChanges();
                 _transactions[type] = work;
+            }
+        }
+
+        /// <summary>A stored row needs its id, its item and its time.</summary>
+        static void CheckKeys(DataRow row)
+        {
+            foreach (var key in new[] { "ROW_ID", "ITEM_ID", "START_DATETIME" })
+            {
+                if (row[key] == DBNull.Value)
+                {
+                    throw new InvalidDataException($"A {row.Table.TableName} row has no {key}.");
+                }
             }
         }
 
@@ -502,7 +524,7 @@ namespace AvocetMobile.Server
             if (target == typeof(string)) return value;
             if (value.Length == 0) return DBNull.Value;
             if (target == typeof(DateTime)) return DateTime.Parse(value, CultureInfo.InvariantCulture, DateTimeStyles.None);
-            if (target == typeof(bool)) return value == "1" || bool.Parse(value);
+            if (target == typeof(bool)) return value == "1" || (value != "0" && bool.Parse(value));
             if (target == typeof(Guid)) return Guid.Parse(value);
             if (target.IsEnum) return Enum.Parse(target, value);
             return Convert.ChangeType(value, target, CultureInfo.InvariantCulture);

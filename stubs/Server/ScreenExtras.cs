@@ -1,6 +1,7 @@
 // Replacement of the app's server, for running and testing the app here: the tables and items a
 // data-entry screen reads from its raw record beside its own transactions (analyses, tank strap
-// tables, tickets, linked completions), per screen controller, built from the stored data.
+// tables, tickets, linked completions), per screen controller, built from the stored data: all
+// the item's rows of those types, with the column names the controllers' ColRefs read.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,7 +15,7 @@ namespace AvocetMobile.Server
         /// <summary>Link from a meter to the well completions it measures.</summary>
         const string MeterCompletionLink = "meter_completion";
 
-        public static IEnumerable<NameValuePair> For(string controllerType, DataStore store, StopDataApi api, StoreItem item, DateTime from, DateTime to)
+        public static IEnumerable<NameValuePair> For(string controllerType, DataStore store, StopDataApi api, StoreItem item)
         {
             var name = controllerType.Substring(controllerType.LastIndexOf('.') + 1);
             switch (name)

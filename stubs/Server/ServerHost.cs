@@ -87,10 +87,13 @@ namespace AvocetMobile.Server
                     {
                         throw new ApiException(405, "Path " + path + " takes " + route.Verb.ToUpperInvariant() + ".");
                     }
-                    var user = Authenticate(request.Headers.Authorization.ToString());
+                    var header = request.Headers.Authorization.ToString();
+                    var user = Authenticate(header);
                     if (user == null && !route.Anonymous)
                     {
-                        throw new ApiException(401, "Authorization has been denied for this request.");
+                        throw new ApiException(401, string.IsNullOrEmpty(header)
+                            ? "Authorization has been denied for this request."
+                            : "The user name or password is incorrect.");
                     }
                     JToken json = null;
                     if (HttpMethods.IsPost(request.Method) || HttpMethods.IsPut(request.Method))

@@ -3,7 +3,6 @@
 // of the UI config for that item's type, built from the stored items and transactions; a save
 // applies the client's diffgram to the stored transactions and answers with the fresh raw record.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
@@ -135,7 +134,7 @@ namespace AvocetMobile.Server
                 WireDataSet(new DataSet("ValidationConfig")),
                 WireDataSet(ItemSecurityTable()),
                 null, null, null, null);
-            record.AddRange(ScreenExtras.For(screen.ControllerType, _store, this, item, from, to));
+            record.AddRange(ScreenExtras.For(screen.ControllerType, _store, this, item));
             record.Add(new NameValuePair(TransInputFormBLReturnNames.JOINDEF.Name, new PrimaryJoinDef(screen.TransactionType, item.Id, screen.IsRemoved, false)));
             record.Add(new NameValuePair(BaseInputFormBLReturnNames.SCREENDEFID.Name, screen.Id));
             record.Add(new NameValuePair(BaseInputFormBLReturnNames.ITEMSELECTION.Name, Selection(item, asOf)));
@@ -161,7 +160,7 @@ namespace AvocetMobile.Server
                 {
                     var typed = DataStore.Parse(value.Value, PropertyTypes.GetDataType(def.Type) ?? typeof(string));
                     var rowId = $"{stored.Id}.{def.Name}.{value.Start:yyyyMMddHHmmss}";
-                    property.Add(new DatedObject(value.Start, value.End, def, typed == DBNull.Value ? null : typed, rowId, SecurityVersion(value.Value)));
+                    property.Add(new DatedObject(value.Start, value.End, def, typed == DBNull.Value ? null : typed, rowId, ValueVersion(value.Value)));
                 }
                 item.SetProperty(def.Name, property);
             }
@@ -169,7 +168,7 @@ namespace AvocetMobile.Server
             return item;
         }
 
-        static string SecurityVersion(string value)
+        static string ValueVersion(string value)
         {
             return Velroren.AvocetVM.Security.SecurityUtil.CreateUnsaltedMD5Hash(value ?? string.Empty);
         }

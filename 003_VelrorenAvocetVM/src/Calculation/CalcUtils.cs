@@ -13,13 +13,8 @@ using Velroren.AvocetVM.Data.ColRef;
 // ReSharper disable once CheckNamespace
 namespace Velroren.AvocetVM.Calculation
 {
-	public class CalcUtils
+	public static class CalcUtils
 	{
-		#region ctor
-		public CalcUtils()
-		{
-		}
-		#endregion
 
 		#region Parsing and Validation
 
@@ -671,7 +666,7 @@ namespace Velroren.AvocetVM.Calculation
 			return result;
 		}
 
-		public static bool TrySetNull(DataRow row, string column)
+		public static bool TrySetNull(this DataRow row, string column)
 		{
 			bool result = false;
             if (!row.IsNull(column))

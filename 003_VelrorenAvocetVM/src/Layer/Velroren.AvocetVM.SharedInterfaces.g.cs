@@ -446,7 +446,6 @@ namespace Velroren.AvocetVM.UI {
 		AsCustomDropDown,
 		Undefined,
 		TextBox,
-		Number,
 		MaskedDuration,
 		HourMin,
 		HourMinSec,
@@ -462,11 +461,13 @@ namespace Velroren.AvocetVM.UI {
 		TimeColonSecondsFraction,
 		TimeColonMinutesAM,
 		TimeColonMinutesPM,
-		// Names used by the client controls. ControlMap resolves a numeric code-list property to AsComboBox, which the client reads as Code/Combo.
+		// Names used by the client controls for the styles above: ControlMap resolves a numeric code-list property to AsComboBox,
+		// which the client reads as Code/Combo, and a duration shown as a number (DurationAsNumeric) gets the client's Number editor.
 		Code = AsComboBox,
 		Combo = AsComboBox,
 		CustomDropDown = AsCustomDropDown,
 		MultilineText = TextMultiline,
+		Number = DurationAsNumeric,
 	}
 }
 namespace Velroren.AvocetVM.UI {

@@ -725,6 +725,14 @@ namespace Velroren.AvocetVM.Utilities
             return value;
         }
 
+		/// <summary>
+		/// The value converted to T, or defaultValue for null and DBNull.
+		/// </summary>
+		public static T SafeColValue<T>(object value, T defaultValue)
+		{
+			return value == null || value == DBNull.Value ? defaultValue : (T)Convert.ChangeType(value, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+		}
+
 		public static DateTime SafeColValue(object value, DateTime defaultValue)
 		{
 			DateTime retVal = defaultValue;

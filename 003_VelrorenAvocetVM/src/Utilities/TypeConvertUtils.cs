@@ -100,7 +100,7 @@ namespace Velroren.AvocetVM.Utilities
 			return val == null ? DBNull.Value : (object)(val.Value);
 		}
 
-		public static object ToDbFriendly(this string val)
+		public static string ToDbFriendly(this string val)
 		{
 			// Unlike the other overloads, null becomes an empty string here, not DBNull.
 			return val == null ? string.Empty : val;

@@ -556,7 +556,7 @@ namespace AvocetMobile.ScreenHosts
                 // If save failed then localize message or use a standard error message.
                 string errorMessage = _controller.IsSporadic
                     ? message.Message
-                    : String.Format(Velroren.AvocetVM.Client.Resources.ResMgr.GetString("MOBILE.SaveError", "Screen: { 0}\n Item:{ 1}\n{ 1}"), _controller.ScreenTitle, _screenParams.ItemSelection.Name, message.Message);
+                    : String.Format(Velroren.AvocetVM.Client.Resources.ResMgr.GetString("MOBILE.SaveError", "Screen: {0}\n Item:{1}\n{2}"), _controller.ScreenTitle, _screenParams.ItemSelection.Name, message.Message);
                 string dialogTitle = _controller.IsSporadic
                     ? Velroren.AvocetVM.Client.Resources.ResMgr.GetString("MOBILE.SaveError", "Save Error")
                     : Velroren.AvocetVM.Client.Resources.ResMgr.GetString("MOBILE.DataNotSaved", "Data not saved");

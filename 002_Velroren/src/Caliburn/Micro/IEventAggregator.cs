@@ -23,6 +23,13 @@ namespace Caliburn.Micro
 		void Publish(object message, Action<Action> marshal);
 	}
 
+	/// <summary>
+	/// Marks a class that handles messages; the typed form is <see cref="IHandle{TMessage}"/>.
+	/// </summary>
+	public interface IHandle
+	{
+	}
+
 	public interface IHandle<TMessage> : IHandle
 	{
 		void Handle(TMessage message);

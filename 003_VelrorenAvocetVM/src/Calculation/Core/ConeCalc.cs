@@ -570,12 +570,13 @@ namespace Velroren.AvocetVM.Calculation.Core
             // Ranges for SI units...
             else if (_calc.UnitSystem == UnitSystem.Metric)
             {
-                // This is the imperial pressure limit in pascals. For example, 40000 psi ×
-                // 6894.757 Pa/psi ≈ 275,790,292 Pa, which the message shows as 275.790292 MPa.
-                int impressHigh = 275790292; // Core value
-                // This is the imperial 100 in limit in metres: 100 × 0.0254 = 2.54 m. As in the
-                // imperial branch, the upper limit is exclusive.
-                decimal condiaHigh = 2.54M;
+                // This is the imperial pressure limit in the calc's mbar. For example, 40000 psi ×
+                // 6894.757 Pa/psi ≈ 275,790,292 Pa = 2,757,903 mbar, which the message shows as
+                // 275.790292 MPa.
+                int impressHigh = 2757903; // Core value
+                // This is the imperial 100 in limit in the calc's mm: 100 × 25.4 = 2540 mm (2.54 m).
+                // As in the imperial branch, the upper limit is exclusive.
+                decimal condiaHigh = 2540M;
                 // This is -200 °F in kelvin: (-200 + 459.67) / 1.8 ≈ 144.26 K.
                 decimal flowtempLow = 144.26M;
                 // This is 760 °F in kelvin: (760 + 459.67) / 1.8 ≈ 677.59 K. The message rounds

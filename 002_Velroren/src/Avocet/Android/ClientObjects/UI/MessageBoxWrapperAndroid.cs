@@ -1,6 +1,7 @@
 using Android.App;
 using Android.Content;
 using MobileResources;
+using Velroren.AvocetVM.Client.Resources;
 using Velroren.AvocetVM.Client.UI;
 using System;
 using System.Threading.Tasks;
@@ -243,6 +244,32 @@ namespace Velroren.Avocet.Android.ClientObjects.UI
 					dialog.SetNegativeButton(string.IsNullOrEmpty(button2Text) ? AppResources.NO : button2Text, (a, c) =>
 					{
 						_buttonAction(DialogButtonAction.No, tcs);
+					});
+					dialog.SetNeutralButton(string.IsNullOrEmpty(button3Text) ? AppResources.CANCEL : button3Text, (a, c) =>
+					{
+						_buttonAction(DialogButtonAction.Cancel, tcs);
+					});
+					break;
+
+				case DialogButtonActionList.UpdateOrLater:
+					dialog.SetPositiveButton(string.IsNullOrEmpty(button1Text) ? AppResources.UPDATE_NOW : button1Text, (a, c) =>
+					{
+						_buttonAction(DialogButtonAction.UpdateNow, tcs);
+					});
+					dialog.SetNegativeButton(string.IsNullOrEmpty(button2Text) ? AppResources.LATER : button2Text, (a, c) =>
+					{
+						_buttonAction(DialogButtonAction.NowAction, tcs);
+					});
+					break;
+
+				case DialogButtonActionList.CancelSaveDiscard:
+					dialog.SetPositiveButton(string.IsNullOrEmpty(button1Text) ? ResMgr.GetString("MOBILE.Save", "Save") : button1Text, (a, c) =>
+					{
+						_buttonAction(DialogButtonAction.Custom1, tcs);
+					});
+					dialog.SetNegativeButton(string.IsNullOrEmpty(button2Text) ? ResMgr.GetString("MOBILE.Discard", "Discard") : button2Text, (a, c) =>
+					{
+						_buttonAction(DialogButtonAction.Custom2, tcs);
 					});
 					dialog.SetNeutralButton(string.IsNullOrEmpty(button3Text) ? AppResources.CANCEL : button3Text, (a, c) =>
 					{

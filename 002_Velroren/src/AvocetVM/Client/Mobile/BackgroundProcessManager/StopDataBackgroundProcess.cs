@@ -3,6 +3,7 @@ using Velroren.AvocetVM.Client.Mobile.Routes;
 using System;
 using System.Threading.Tasks;
 using System.Threading;
+using Velroren.AvocetVM.Utilities;
 
 namespace Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager
 {

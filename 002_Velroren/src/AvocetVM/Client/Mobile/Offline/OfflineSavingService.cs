@@ -341,8 +341,8 @@ namespace Velroren.AvocetVM.Client.Mobile.Offline
 					var result = await WebApiClientService.CallMethodAs<List<InvokerReturn>>(WebApiClientService.AvocetMobileUriPrefix + "/offlinesaving/SaveMobileChanges", To.Dict(new { invokerParms = transaction.ReadParameters() }), null, "application/json", "application/json", true).ConfigureAwait(false);
 #pragma warning restore CS0618 // Type or member is obsolete
 
-					// A null return value means the server rejected the save; the row is still
-					// removed so it does not block the queue, and a failure message is raised.
+					// A null return value means the server rejected the save; it is handled as a
+					// failed send (see the else branch), so the row stays queued.
 					var rawData = (List<NameValuePair>)result[0].ReturnValue;
 					var cacheKey = new RawStopItemDataCacheKey(transaction.ScreenId, transaction.ItemId, transaction.StopId);
 					if (rawData != null)
@@ -359,13 +359,9 @@ namespace Velroren.AvocetVM.Client.Mobile.Offline
 					}
 					else
 					{
-						var message = result[0].ExceptionTransport.Message;
-						_eventAggregator.Publish((new SaveTransactionFailedMessage(key, message)),
-												 action =>
-												 {
-													 Task.Run(action);
-												 });
-						lastSaveSccessful = false;
+						// The catch below keeps the row with the server's message and raises the
+						// failure message, as for any other failed send.
+						throw new Exception(result[0].ExceptionTransport?.Message);
 					}
 
 					connection.BeginTransaction();

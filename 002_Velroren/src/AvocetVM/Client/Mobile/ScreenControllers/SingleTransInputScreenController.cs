@@ -435,7 +435,7 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenControllers
 
             var xAttrOverrides = new XmlAttributeOverrides();
             xAttrOverrides = NamedBLMethod.AppendXmlAttributeOverrides(xAttrOverrides, null, false);
-            var blMethod = node.Deserialize<NamedBLMethod>(xmlAttributeOverrides: xAttrOverrides);
+            var blMethod = node.Deserialize<NamedBLMethod>(xAttrOverrides);
 
             // Pending item property edits are pushed into the screen table first, so GetChanges
             // includes them.

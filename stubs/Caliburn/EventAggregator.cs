@@ -1,4 +1,4 @@
-// A small replacement of the Caliburn.Micro (v1) event aggregator behind the vendored IEventAggregator beside it:
+// A small replacement of the Caliburn.Micro (v1) event aggregator behind the vendored IEventAggregator in 002_Velroren/src/Caliburn:
 // the served Caliburn.Micro.Core has another (async) API, so only what the app calls is written here.
 using System;
 using System.Collections.Generic;
@@ -8,13 +8,6 @@ using System.Runtime.ExceptionServices;
 
 namespace Caliburn.Micro
 {
-	/// <summary>
-	/// Marks a class that handles messages; the typed form is <see cref="IHandle{TMessage}"/>.
-	/// </summary>
-	public interface IHandle
-	{
-	}
-
 	/// <summary>
 	/// Hands each published message to the subscribers that implement IHandle of its type (or of a base type).
 	/// Subscribers are held weakly, so a subscriber that is collected stops receiving messages.

@@ -1,0 +1,120 @@
+using System;
+using System.Data;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using Velroren.AvocetVM.Utilities;
+using Velroren.AvocetVM.Utilities.Cache;
+using Wintellect.PowerCollections;
+using Xunit;
+
+namespace AvocetMobile.Tests.Core
+{
+    public class CoreUtilitiesTests
+    {
+        private class Key : CacheKeyBase
+        {
+            public string Id { get; set; }
+
+            public override bool Equals(object obj)
+            {
+                return obj is Key other && other.Id == Id;
+            }
+
+            public override int GetHashCode()
+            {
+                return Id.GetHashCode();
+            }
+        }
+
+        /// <summary>
+        /// Answers "SERVER n" for the n-th fetch; when it merges it reports what it was given.
+        /// </summary>
+        private class Source : ICacheDataProviderSlim<Key, string>, ICacheDataMerger<Key, string>
+        {
+            public int Fetches;
+
+            public Task<string> GetValue(Key key, bool forceRefresh = false)
+            {
+                return Task.FromResult("SERVER " + ++Fetches);
+            }
+
+            public Task<string> MergeValue(Key key, string currentValue, bool forceRefresh)
+            {
+                return Task.FromResult(currentValue + " + SERVER " + ++Fetches);
+            }
+
+            public void Dispose()
+            {
+            }
+        }
+
+        [Fact]
+        public async Task DirtyCacheEntryIsMergedIntoAFreshFetch()
+        {
+            var source = new Source();
+            var cache = new CacheManagerSlim<Key, string>(source, new MemoryCacheStorage<Key, string>(), "transactions");
+            var key = new Key { Id = "S1|W1" };
+            cache.PersistInStorage(key, "LOCAL EDITS");
+
+            Assert.Equal("LOCAL EDITS", await cache.GetValue(key));
+            cache.SetDirty(key);
+
+            Assert.Equal("LOCAL EDITS + SERVER 1", await cache.GetValue(key));
+            Assert.False(cache.IsDirty(key));
+        }
+
+        [Fact]
+        public async Task MiddleLevelDirtyRereadsTheLevelBelowWithoutFetching()
+        {
+            var source = new Source();
+            var sqlLevel = new CacheManagerSlim<Key, string>(source, new MemoryCacheStorage<Key, string>(), "sql");
+            var memoryLevel = new CacheManagerSlim<Key, string>(sqlLevel, new MemoryCacheStorage<Key, string>(), "memory");
+            var key = new Key { Id = "S1|W1" };
+            memoryLevel.PersistInStorage(key, "BEFORE SAVE");
+            sqlLevel.PersistInStorage(new Key { Id = "S1|W1" }, "SAVED");
+
+            memoryLevel.SetDirty(key, CacheLevel.MiddleLevelOnly);
+
+            Assert.False(sqlLevel.IsDirty(key));
+            Assert.Equal("SAVED", await memoryLevel.GetValue(key));
+            Assert.Equal(0, source.Fetches);
+        }
+
+        [Fact]
+        public void SaveDiffGramCarriesTheChangedRowsWithTheirOriginals()
+        {
+            var table = new DataTable("TST_READ");
+            table.Columns.Add("ROW_ID", typeof(string));
+            table.Columns.Add("OIL_VOL", typeof(decimal));
+            table.Rows.Add("R1", 1m);
+            table.Rows.Add("R2", 2m);
+            table.AcceptChanges();
+            table.Rows[0]["OIL_VOL"] = 7m;
+            table.Rows.Add("R3", 3m);
+
+            var diffGram = (XElement)DataSetUtils.GetDataTableDiffGram(table);
+            DataTable sent = DataSetUtils.LoadDataTableDiffGramFromXml(diffGram);
+
+            Assert.Equal(2, sent.Rows.Count);
+            Assert.Equal(DataRowState.Modified, sent.Rows[0].RowState);
+            Assert.Equal(1m, sent.Rows[0]["OIL_VOL", DataRowVersion.Original]);
+            Assert.Equal(7m, sent.Rows[0]["OIL_VOL"]);
+            Assert.Equal(DataRowState.Added, sent.Rows[1].RowState);
+        }
+
+        [Fact]
+        public void CopiedRecordLeavesTheExcludedColumnsEmpty()
+        {
+            var table = new DataTable("TST_READ");
+            table.Columns.Add("ROW_ID", typeof(string));
+            table.Columns.Add("OIL_VOL", typeof(decimal));
+            DataRow previous = table.Rows.Add("R1", 4m);
+            DataRow copy = table.NewRow();
+
+            DataSetUtils.CopyValues(previous, copy, false, new Set<string> { "ROW_ID" });
+
+            Assert.True(copy.IsNull("ROW_ID"));
+            Assert.Equal(4m, copy["OIL_VOL"]);
+        }
+    }
+}
