@@ -84,16 +84,24 @@ namespace AvocetMobile.Server
     public class ApiCatalog
     {
         public const string DescriptionPath = "/Swagger/swaggerDocument";
-        public const string ApiVersion = "1";
-        public const string CorePrefix = "/avocet/v" + ApiVersion;
-        public const string MobilePrefix = "/avocet/mobile/v" + ApiVersion;
+        /// <summary>The API version whose paths these calls are written for.</summary>
+        public const string DefaultApiVersion = "1";
+        public const string CorePrefix = "/avocet/v" + DefaultApiVersion;
+        public const string MobilePrefix = "/avocet/mobile/v" + DefaultApiVersion;
+
+        /// <summary>
+        /// The version the API description reports; when it is not the default, every call is also
+        /// served under that version's prefixes (the client calls the lower of it and its own).
+        /// </summary>
+        public string ApiVersion { get; }
 
         readonly Dictionary<string, ApiRoute> _routes = new Dictionary<string, ApiRoute>(StringComparer.OrdinalIgnoreCase);
 
         public JObject Description { get; }
 
-        public ApiCatalog(DataStore store, JsonSerializer serializer)
+        public ApiCatalog(DataStore store, JsonSerializer serializer, string apiVersion = DefaultApiVersion)
         {
+            ApiVersion = apiVersion;
             var auth = new AuthApi();
             var caches = new CacheApi(store, serializer);
             var navigation = new NavigationApi();
@@ -152,14 +160,18 @@ namespace AvocetMobile.Server
 
         void Add(string path, string verb, Func<ApiCall, object> handler, bool anonymous = false, ApiParameter[] parameters = null)
         {
-            _routes[path] = new ApiRoute
+            var paths = new[] { path, path.Replace("/v" + DefaultApiVersion + "/", "/v" + ApiVersion + "/") };
+            foreach (var served in paths.Distinct())
             {
-                Path = path,
-                Verb = verb,
-                Anonymous = anonymous,
-                Parameters = parameters ?? new ApiParameter[0],
-                Handler = handler
-            };
+                _routes[served] = new ApiRoute
+                {
+                    Path = served,
+                    Verb = verb,
+                    Anonymous = anonymous,
+                    Parameters = parameters ?? new ApiParameter[0],
+                    Handler = handler
+                };
+            }
         }
 
         public ApiRoute Find(string path)

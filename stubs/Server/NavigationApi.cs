@@ -97,6 +97,11 @@ namespace AvocetMobile.Server
                     table.Rows.Add(route.Id, route.ValueAt("NAME", asOf), Value(link.Item1.Order),
                         stop.Id, stop.ValueAt("NAME", asOf), Number(stop.ValueAt("LATITUDE", asOf)), Number(stop.ValueAt("LONGITUDE", asOf)));
                 }
+                // A route without stops still comes as one row (the client keeps it with no stops).
+                if (!Linked(store, RouteItemLink, route, asOf).Any())
+                {
+                    table.Rows.Add(route.Id, route.ValueAt("NAME", asOf), DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value);
+                }
             }
             table.AcceptChanges();
             return table;

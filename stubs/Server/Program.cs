@@ -1,5 +1,5 @@
 // Replacement of the app's server, for running and testing the app here: the command-line start
-// (dotnet run --project stubs/Server). Port, data folder and features come from appsettings.json
+// (dotnet run --project stubs/Server). Port, data folder, features and API version come from appsettings.json
 // (section "Server"), or from the command line, e.g. --Server:Port=5081.
 using System;
 using System.IO;
@@ -21,7 +21,7 @@ namespace AvocetMobile.Server
             var port = int.Parse(settings["Port"] ?? "5080");
             var dataFolder = Path.Combine(AppContext.BaseDirectory, settings["DataFolder"] ?? "ServerData");
             var features = settings["Features"]?.Split(',').Select(f => f.Trim()).Where(f => f.Length > 0);
-            using (var server = ServerHost.Start(port, dataFolder, features))
+            using (var server = ServerHost.Start(port, dataFolder, features, settings["ApiVersion"]))
             {
                 Console.WriteLine($"Server replacement listening on {server.BaseUrl} (data: {dataFolder}); Ctrl+C stops it.");
                 server.WaitForShutdown();

@@ -34,17 +34,18 @@ namespace AvocetMobile.Server
 
         /// <summary>
         /// Starts the server on 127.0.0.1:port (0 = any free port) over the data of dataFolder;
-        /// features as DataStore.Features (null = DefaultFeatures).
+        /// features as DataStore.Features (null = DefaultFeatures); apiVersion as ApiCatalog.ApiVersion
+        /// (null = ApiCatalog.DefaultApiVersion).
         /// </summary>
-        public static ServerHost Start(int port, string dataFolder, IEnumerable<string> features = null)
+        public static ServerHost Start(int port, string dataFolder, IEnumerable<string> features = null, string apiVersion = null)
         {
-            return new ServerHost(port, dataFolder, features ?? DefaultFeatures);
+            return new ServerHost(port, dataFolder, features ?? DefaultFeatures, apiVersion ?? ApiCatalog.DefaultApiVersion);
         }
 
-        ServerHost(int port, string dataFolder, IEnumerable<string> features)
+        ServerHost(int port, string dataFolder, IEnumerable<string> features, string apiVersion)
         {
             Store = new DataStore(dataFolder, features);
-            _catalog = new ApiCatalog(Store, _serializer);
+            _catalog = new ApiCatalog(Store, _serializer, apiVersion);
 
             var builder = WebApplication.CreateSlimBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
             builder.Logging.ClearProviders();

@@ -1,7 +1,8 @@
 // Replacement of the app's server, for running and testing the app here: stop data, saves and
 // reference items. A stop's data is one raw record per item on the stop and per data-entry screen
-// of the UI config for that item's type, built from the stored items and transactions; a save
-// applies the client's diffgram to the stored transactions and answers with the fresh raw record.
+// of the UI config for that item's type (and its item filter, if any), built from the stored
+// items and transactions; a save applies the client's diffgram to the stored transactions and
+// answers with the fresh raw record.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -11,6 +12,7 @@ using System.Xml.Linq;
 using System.Xml.XPath;
 using Newtonsoft.Json.Linq;
 using Velroren.AvocetVM.BusinessInvoker;
+using Velroren.AvocetVM.Config.UiConfig;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.ItemCore.JoinDefs;
 using Velroren.AvocetVM.Screens.ReturnInterpreter;
@@ -32,7 +34,9 @@ namespace AvocetMobile.Server
         public StopDataApi(DataStore store)
         {
             _store = store;
-            _screens = store.UiConfig.XPathSelectElements("screens/screen").Select(s => new ScreenDef(s)).ToList();
+            // The item filters as the UI config's own reader reads them.
+            var screenDefs = UiConfigParser.Parse(store.UiConfig).ScreenContainer;
+            _screens = store.UiConfig.XPathSelectElements("screens/screen").Select(s => new ScreenDef(s, screenDefs.GetScreen((string)s.Attribute("id"))?.ItemFilterDef)).ToList();
         }
 
         /// <summary>A data-entry screen of the UI config, as far as the server needs it.</summary>
@@ -44,9 +48,12 @@ namespace AvocetMobile.Server
             public readonly string ControllerType;
             /// <summary>Transaction columns carry the type name ("WELL_READ_FLOW_TIME") unless the screen removes it.</summary>
             public readonly string ColumnPrefix;
+            /// <summary>The items of the screen's item type it applies to (its ItemFilterDef); null: all of them.</summary>
+            public readonly ItemFilterDef ItemFilter;
 
-            public ScreenDef(XElement screen)
+            public ScreenDef(XElement screen, ItemFilterDef itemFilter)
             {
+                ItemFilter = itemFilter;
                 Id = (string)screen.Attribute("id");
                 ItemType = (string)screen.Attribute("itemType");
                 TransactionType = (string)screen.Attribute("transactionType");
@@ -86,7 +93,8 @@ namespace AvocetMobile.Server
                 {
                     continue;
                 }
-                foreach (var screen in _screens.Where(s => s.ItemType == item.Type && (string.IsNullOrEmpty(screenId) || s.Id == screenId)))
+                foreach (var screen in _screens.Where(s => s.ItemType == item.Type && (string.IsNullOrEmpty(screenId) || s.Id == screenId)
+                    && (s.ItemFilter == null || s.ItemFilter.IsItemOfTypeFilterDefinition(BuildItem(item), asOf))))
                 {
                     records.Add(RawRecord(item, screen, from, to, asOf));
                 }
@@ -126,7 +134,16 @@ namespace AvocetMobile.Server
         /// </summary>
         List<NameValuePair> RawRecord(StoreItem item, ScreenDef screen, DateTime from, DateTime to, DateTime asOf)
         {
+            var joinDefs = JoinedTransactions.JoinDefs(screen.ControllerType, screen.TransactionType, item.Id);
+            if (joinDefs != null)
+            {
+                return JoinedRawRecord(item, screen, joinDefs, from, to, asOf);
+            }
             var transactions = _store.SelectTransactions(screen.TransactionType, item.Id, from.Date, to.Date.AddDays(1), screen.ColumnPrefix);
+            if (TicketSeals.IsTicketScreen(screen.ControllerType))
+            {
+                TicketSeals.Join(_store, transactions, item.Id);
+            }
             var record = new TransInputFormReturnInterpreter().CreateReturn(
                 WireDataSet(transactions),
                 BuildItem(item),
@@ -136,6 +153,26 @@ namespace AvocetMobile.Server
                 null, null, null, null);
             record.AddRange(ScreenExtras.For(screen.ControllerType, _store, this, item));
             record.Add(new NameValuePair(TransInputFormBLReturnNames.JOINDEF.Name, new PrimaryJoinDef(screen.TransactionType, item.Id, screen.IsRemoved, false)));
+            record.Add(new NameValuePair(BaseInputFormBLReturnNames.SCREENDEFID.Name, screen.Id));
+            record.Add(new NameValuePair(BaseInputFormBLReturnNames.ITEMSELECTION.Name, Selection(item, asOf)));
+            return record;
+        }
+
+        /// <summary>
+        /// The raw record of a multi-transaction screen: its joined rows, items, join definitions
+        /// and the item security per joined type, then the screen's extras, id and item selection.
+        /// </summary>
+        List<NameValuePair> JoinedRawRecord(StoreItem item, ScreenDef screen, TransactionJoinDefBase[] joinDefs, DateTime from, DateTime to, DateTime asOf)
+        {
+            var record = new MultiInputFormReturnInterpreter().CreateReturn(
+                WireDataSet(JoinedTransactions.Join(_store, joinDefs, item.Id, from.Date, to.Date.AddDays(1))),
+                new List<Item> { BuildItem(item) },
+                null,
+                WireDataSet(new DataSet("ValidationConfig")),
+                joinDefs,
+                joinDefs.Select(j => new NameValuePair(j.TransactionType, WireDataSet(ItemSecurityTable()))).ToList(),
+                null, null, null, null);
+            record.AddRange(ScreenExtras.For(screen.ControllerType, _store, this, item));
             record.Add(new NameValuePair(BaseInputFormBLReturnNames.SCREENDEFID.Name, screen.Id));
             record.Add(new NameValuePair(BaseInputFormBLReturnNames.ITEMSELECTION.Name, Selection(item, asOf)));
             return record;
@@ -251,7 +288,9 @@ namespace AvocetMobile.Server
 
         /// <summary>
         /// Parms of a single-transaction screen: context, primary join definition, diffgram, from,
-        /// to, item selection, screen id, transaction type, extra arguments.
+        /// to, item selection, screen id, transaction type, extra arguments; of a multi-transaction
+        /// screen: context, join definitions, diffgram, change interval, from, to, item selection,
+        /// screen id, extra arguments.
         /// </summary>
         List<NameValuePair> Save(ApiCall call, StoreUser user, InvokerParameter parameter)
         {
@@ -260,15 +299,17 @@ namespace AvocetMobile.Server
                 throw new InvalidOperationException($"{parameter.MethodToInvoke} is not served; only {SaveMethod}.");
             }
             var parms = parameter.Parms ?? new object[0];
-            if (parms.Length < 9 || Parm<PrimaryJoinDef>(call, parms[1]) == null)
+            var joined = parms.Length >= 9 && parms[1] is System.Collections.IEnumerable;
+            if (parms.Length < 9 || (!joined && Parm<PrimaryJoinDef>(call, parms[1]) == null))
             {
-                throw new InvalidOperationException("Only single-transaction screens are served.");
+                throw new InvalidOperationException("The parameters of the save are missing.");
             }
+            var shift = joined ? 1 : 0;
             var diffGram = Parm<XElement>(call, parms[2]);
-            var from = Parm<DateTime>(call, parms[3]);
-            var to = Parm<DateTime>(call, parms[4]);
-            var selection = Parm<ItemSelection>(call, parms[5]) ?? throw new InvalidOperationException("The item selection is missing.");
-            var screenId = Parm<string>(call, parms[6]);
+            var from = Parm<DateTime>(call, parms[3 + shift]);
+            var to = Parm<DateTime>(call, parms[4 + shift]);
+            var selection = Parm<ItemSelection>(call, parms[5 + shift]) ?? throw new InvalidOperationException("The item selection is missing.");
+            var screenId = Parm<string>(call, parms[6 + shift]);
             var extras = Parm<Dictionary<string, object>>(call, parms[8]);
 
             var screen = _screens.FirstOrDefault(s => s.Id == screenId) ?? throw new InvalidOperationException($"Screen {screenId} is not configured.");
@@ -283,9 +324,18 @@ namespace AvocetMobile.Server
             if (diffGram != null)
             {
                 var changes = DataSetUtils.LoadDataTableDiffGramFromXml(diffGram);
-                if (changes != null)
+                var joinDefs = JoinedTransactions.JoinDefs(screen.ControllerType, screen.TransactionType, item.Id);
+                if (changes != null && joinDefs == null)
                 {
                     _store.ApplyChanges(screen.TransactionType, item.Id, changes, screen.ColumnPrefix, user.Name);
+                    if (TicketSeals.IsTicketScreen(screen.ControllerType))
+                    {
+                        TicketSeals.SaveSeals(_store, changes, item.Id, user.Name);
+                    }
+                }
+                for (int i = 0; changes != null && joinDefs != null && i < joinDefs.Length; i++)
+                {
+                    _store.ApplyChanges(joinDefs[i].TransactionType, item.Id, JoinedTransactions.Split(changes, joinDefs[i], i == 0), JoinedTransactions.ColumnPrefix(joinDefs[i]), user.Name);
                 }
             }
             if (extras != null && extras.TryGetValue(ItemsToSaveKey, out var itemsToSave))

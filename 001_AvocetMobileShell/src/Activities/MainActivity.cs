@@ -205,7 +205,16 @@ namespace AvocetMobile.Shell.Activities
 
                 // The drawer, navigation view and fragments are set up only after this await, so
                 // drawer-related members are null until routes have loaded.
-                _routes = await RoutesHelper.LoadRoutesAndStops(false, true);
+                // The route provider throws when it finds no routes (nor any stored), which counts
+                // as no routes here.
+                try
+                {
+                    _routes = await RoutesHelper.LoadRoutesAndStops(false, true);
+                }
+                catch (AggregateException)
+                {
+                    _routes = null;
+                }
 
                 // With no routes the screen cannot show anything, so the user is told and the
                 // activity closes.

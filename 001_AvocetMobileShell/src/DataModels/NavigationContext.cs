@@ -16,7 +16,7 @@ namespace AvocetMobile.Shell.DataModels
         /// </summary>
         public static NavigationContext Default()
         {
-            // Uses the constructor defaults: contentFrame container, added to the back stack,
+            // Uses the constructor defaults: the main activity's fragment container, added to the back stack,
             // replaces the current fragment.
             return new NavigationContext();
         }
@@ -29,7 +29,7 @@ namespace AvocetMobile.Shell.DataModels
         /// the back stack so the index entry gets reflected when it gets popped off later.</param>
         /// <param name="containerResourceId">If `containerResourceId` is set, that enables fragments to be placed in containers and are
         /// added to that container.</param>
-        public static NavigationContext Default(bool addToBackStack, int containerResourceId = AvocetMobile.Resource.Id.contentFrame)
+        public static NavigationContext Default(bool addToBackStack, int containerResourceId = AvocetMobile.Resource.Id.main_activity_fragment)
             => new NavigationContext() { AddToBackStack = addToBackStack, ContainerResourceId = containerResourceId };
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace AvocetMobile.Shell.DataModels
         protected NavigationContext()
         {
             this.Data = new Bundle();
-            this.ContainerResourceId = AvocetMobile.Resource.Id.contentFrame;
+            this.ContainerResourceId = AvocetMobile.Resource.Id.main_activity_fragment;
             this.AddToBackStack = true;
         }
 

@@ -147,9 +147,11 @@ namespace Velroren.AvocetVM.Calculation
 			// call. Its contents are replaced by the next calculation.
 			_info.Clear();
 
-			// The proposed start time selects which dated item properties apply. Without it
-			// nothing is calculated and an empty result is returned.
-			DateTime? asOfDate = readRow.GetNullableDateTime(_startDatetimeColRef, DataRowVersion.Proposed);
+			// The start time (its Default version: the proposed value while the row is being
+			// edited, else the current one, as the screens write values without BeginEdit)
+			// selects which dated item properties apply. Without it nothing is calculated and an
+			// empty result is returned.
+			DateTime? asOfDate = readRow.GetNullableDateTime(_startDatetimeColRef, DataRowVersion.Default);
 			if (asOfDate != null)
 			{
 				string grossMethodItem = _item.GetPropertyCodeListValue(_meterDef.GrsM.Name, asOfDate.Value);
@@ -564,10 +566,10 @@ namespace Velroren.AvocetVM.Calculation
 				densUom = "kg/m3";
 				massUom = "kg";
 			}
-			DateTime? startDatetime = row.GetNullableDateTime(_readColRef.start_datetime, DataRowVersion.Proposed);
-			decimal? oilMass = row.GetNullableDecimal(_readColRef.oil_mass, DataRowVersion.Proposed);
+			DateTime? startDatetime = row.GetNullableDateTime(_readColRef.start_datetime, DataRowVersion.Default);
+			decimal? oilMass = row.GetNullableDecimal(_readColRef.oil_mass, DataRowVersion.Default);
 			oilMass = UnitConverterCache.Convert(_readDef.OilMass.Uom, massUom, oilMass);
-			decimal? liqDens = row.GetNullableDecimal(_readColRef.liq_dens, DataRowVersion.Proposed);
+			decimal? liqDens = row.GetNullableDecimal(_readColRef.liq_dens, DataRowVersion.Default);
 			liqDens = UnitConverterCache.Convert(_readDef.LiqDens.Uom, densUom, liqDens);
 			// A null mass or density clears oil_vol. A zero density reports an error and leaves
 			// oil_vol unchanged.
@@ -588,9 +590,9 @@ namespace Velroren.AvocetVM.Calculation
 			{
 				CalcUtils.TrySetValue(row, _readColRef.oil_vol, _readDef.OilVol, (decimal? )null);
 			}
-			decimal? waterMass = row.GetNullableDecimal(_readColRef.water_mass, DataRowVersion.Proposed);
+			decimal? waterMass = row.GetNullableDecimal(_readColRef.water_mass, DataRowVersion.Default);
 			waterMass = UnitConverterCache.Convert(_readDef.WaterMass.Uom, massUom, waterMass);
-			decimal? waterDens = row.GetNullableDecimal(_readColRef.water_dens, DataRowVersion.Proposed);
+			decimal? waterDens = row.GetNullableDecimal(_readColRef.water_dens, DataRowVersion.Default);
 			// If no water density is present, the standard water density in the working unit is
 			// used, and it is then written back to the row.
 			waterDens = (waterDens != null ? UnitConverterCache.Convert(_readDef.WaterDens.Uom, densUom, waterDens) : CalcUtils.GetStandardWaterDensity(densUom));
@@ -633,10 +635,10 @@ namespace Velroren.AvocetVM.Calculation
 				densUom = "kg/m3";
 				massUom = "kg";
 			}
-			DateTime? startDatetime = row.GetNullableDateTime(_readColRef.start_datetime, DataRowVersion.Proposed);
-			decimal? oilVol = row.GetNullableDecimal(_readColRef.oil_vol, DataRowVersion.Proposed);
+			DateTime? startDatetime = row.GetNullableDateTime(_readColRef.start_datetime, DataRowVersion.Default);
+			decimal? oilVol = row.GetNullableDecimal(_readColRef.oil_vol, DataRowVersion.Default);
 			oilVol = UnitConverterCache.Convert(_readDef.OilVol.Uom, volUom, oilVol);
-			decimal? liqDens = row.GetNullableDecimal(_readColRef.liq_dens, DataRowVersion.Proposed);
+			decimal? liqDens = row.GetNullableDecimal(_readColRef.liq_dens, DataRowVersion.Default);
 			liqDens = UnitConverterCache.Convert(_readDef.LiqDens.Uom, densUom, liqDens);
 			if (oilVol != null && liqDens != null)
 			{
@@ -656,9 +658,9 @@ namespace Velroren.AvocetVM.Calculation
 			{
 				CalcUtils.TrySetValue(row, _readColRef.oil_mass, _readDef.OilMass, (decimal? )null);
 			}
-			decimal? waterVol = row.GetNullableDecimal(_readColRef.water_vol, DataRowVersion.Proposed);
+			decimal? waterVol = row.GetNullableDecimal(_readColRef.water_vol, DataRowVersion.Default);
 			waterVol = UnitConverterCache.Convert(_readDef.WaterVol.Uom, volUom, waterVol);
-			decimal? waterDens = row.GetNullableDecimal(_readColRef.water_dens, DataRowVersion.Proposed);
+			decimal? waterDens = row.GetNullableDecimal(_readColRef.water_dens, DataRowVersion.Default);
 			waterDens = (waterDens != null ? UnitConverterCache.Convert(_readDef.WaterDens.Uom, densUom, waterDens) : CalcUtils.GetStandardWaterDensity(densUom));
 			if (waterVol != null && waterDens != null)
 			{
@@ -738,11 +740,11 @@ namespace Velroren.AvocetVM.Calculation
 		{
 			decimal? gas_vol = null;
 
-			decimal? oil_vol = readRow.GetNullableDecimal(_readColRef.oil_vol, DataRowVersion.Proposed);
-			decimal? water_vol = readRow.GetNullableDecimal(_readColRef.water_vol, DataRowVersion.Proposed);
-			decimal? gor = readRow.GetNullableDecimal(_readColRef.gor, DataRowVersion.Proposed);
-			decimal? wgr = readRow.GetNullableDecimal(_readColRef.wgr, DataRowVersion.Proposed);
-			decimal? cgr = readRow.GetNullableDecimal(_readColRef.cgr, DataRowVersion.Proposed);
+			decimal? oil_vol = readRow.GetNullableDecimal(_readColRef.oil_vol, DataRowVersion.Default);
+			decimal? water_vol = readRow.GetNullableDecimal(_readColRef.water_vol, DataRowVersion.Default);
+			decimal? gor = readRow.GetNullableDecimal(_readColRef.gor, DataRowVersion.Default);
+			decimal? wgr = readRow.GetNullableDecimal(_readColRef.wgr, DataRowVersion.Default);
+			decimal? cgr = readRow.GetNullableDecimal(_readColRef.cgr, DataRowVersion.Default);
 
 			if (ConfigCache.GetUnitSystem(DataConfig.AppId) == UnitSystem.Imperial)
 			{
@@ -825,9 +827,9 @@ namespace Velroren.AvocetVM.Calculation
 			{
 				// These results go to nextResultInfo, which is never appended to _info, so
 				// messages from the flow-time path are not returned.
-				nextResultInfo.Append(_liqVolRateCalc.Calculate(readRow, readRow.GetNullableDecimal(_readColRef.flow_time, DataRowVersion.Proposed)));
-				nextResultInfo.Append(_oilVolRateCalc.Calculate(readRow, readRow.GetNullableDecimal(_readColRef.flow_time, DataRowVersion.Proposed)));
-				nextResultInfo.Append(_watVolRateCalc.Calculate(readRow, readRow.GetNullableDecimal(_readColRef.flow_time, DataRowVersion.Proposed)));
+				nextResultInfo.Append(_liqVolRateCalc.Calculate(readRow, readRow.GetNullableDecimal(_readColRef.flow_time, DataRowVersion.Default)));
+				nextResultInfo.Append(_oilVolRateCalc.Calculate(readRow, readRow.GetNullableDecimal(_readColRef.flow_time, DataRowVersion.Default)));
+				nextResultInfo.Append(_watVolRateCalc.Calculate(readRow, readRow.GetNullableDecimal(_readColRef.flow_time, DataRowVersion.Default)));
 			}
 
 		}

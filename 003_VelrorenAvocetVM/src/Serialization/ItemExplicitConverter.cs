@@ -19,6 +19,13 @@ namespace Velroren.AvocetVM.Serialization
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
+            // A list of items may hold null for an item left out (a multi-transaction save's
+            // unchanged items).
+            if (reader.TokenType == JsonToken.Null)
+            {
+                return null;
+            }
+
             // Explicit layout: "item" is a named object, so field order is irrelevant but every
             // key must exist.
             JObject j = JObject.Load(reader);

@@ -253,6 +253,8 @@ namespace Android.App
         {
             DatePicker = new DatePicker(context);
             DatePicker.SetDateInternal(year, monthOfYear, dayOfMonth);
+            // The picker is the dialog's content, so it is shown while the dialog is.
+            Decor.AddView(DatePicker);
             Buttons[ButtonPositive] = ("OK", (d, w) => listener?.OnDateSet(DatePicker, DatePicker.Year, DatePicker.Month, DatePicker.DayOfMonth));
             Buttons[ButtonNegative] = ("Cancel", null);
         }

@@ -85,7 +85,7 @@ namespace Android.Content
         internal readonly HashSet<string> Categories = new HashSet<string>();
         internal readonly Dictionary<string, object> Extras = new Dictionary<string, object>();
         internal ActivityFlags Flags;
-        internal Android.Net.Uri Data;
+        public Android.Net.Uri Data { get; private set; }
 
         public Intent(Context packageContext, Type type) { Component = type; }
 

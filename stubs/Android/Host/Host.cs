@@ -129,6 +129,7 @@ namespace AndroidStandIn
             {
                 UiThread.Send(ActivityManager.Reset);
                 UiThread.WaitForIdle(TimeSpan.FromSeconds(5), () => true);
+                UiThread.ForgetOperations();
                 UiThread.TakeCrashes();
                 DialogRegistry.Clear();
                 MapRegistry.Clear();

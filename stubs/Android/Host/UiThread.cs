@@ -15,7 +15,6 @@ namespace AndroidStandIn
         static Thread _thread;
         static bool _busy;
         static long _executed;
-        static int _operations;
 
         internal static SynchronizationContext Context { get; private set; }
 
@@ -34,7 +33,6 @@ namespace AndroidStandIn
 
         static void Loop()
         {
-            SynchronizationContext.SetSynchronizationContext(Context);
             while (true)
             {
                 Action work;
@@ -44,6 +42,7 @@ namespace AndroidStandIn
                     work = Queue.Dequeue();
                     _busy = true;
                 }
+                SynchronizationContext.SetSynchronizationContext(Context);
                 try
                 {
                     work();
@@ -102,9 +101,14 @@ namespace AndroidStandIn
             return result;
         }
 
-        internal static void OperationStarted() => Interlocked.Increment(ref _operations);
-
-        internal static void OperationCompleted() => Interlocked.Decrement(ref _operations);
+        /// <summary>
+        /// The ended app's async methods no longer count for idleness (their continuations still
+        /// run): the UI thread gets a fresh context, which the next app's async methods capture.
+        /// </summary>
+        internal static void ForgetOperations()
+        {
+            lock (Gate) Context = new UiSynchronizationContext();
+        }
 
         internal static List<Exception> TakeCrashes()
         {
@@ -136,7 +140,7 @@ namespace AndroidStandIn
                     idle = Queue.Count == 0 && !_busy;
                     executed = _executed;
                 }
-                if (idle && Volatile.Read(ref _operations) > 0 && !waitsForUser()) idle = false;
+                if (idle && Volatile.Read(ref ((UiSynchronizationContext)Context).Operations) > 0 && !waitsForUser()) idle = false;
                 if (!idle || executed != seen)
                 {
                     seen = executed;
@@ -153,13 +157,15 @@ namespace AndroidStandIn
 
         sealed class UiSynchronizationContext : SynchronizationContext
         {
+            internal int Operations;
+
             public override void Post(SendOrPostCallback d, object state) => UiThread.Post(() => d(state));
 
             public override void Send(SendOrPostCallback d, object state) => UiThread.Send(() => d(state));
 
-            public override void OperationStarted() => UiThread.OperationStarted();
+            public override void OperationStarted() => Interlocked.Increment(ref Operations);
 
-            public override void OperationCompleted() => UiThread.OperationCompleted();
+            public override void OperationCompleted() => Interlocked.Decrement(ref Operations);
 
             public override SynchronizationContext CreateCopy() => this;
         }

@@ -125,7 +125,8 @@ namespace Android.Widget
         public void InvokeFilter(string constraint)
         {
             var text = constraint == null ? null : new Java.Lang.String(constraint);
-            UiThread.OperationStarted();
+            var context = UiThread.Context;
+            context.OperationStarted();
             Task.Run(() =>
             {
                 FilterResults results;
@@ -134,7 +135,7 @@ namespace Android.Widget
                 UiThread.Post(() =>
                 {
                     try { PublishResults(text, results); }
-                    finally { UiThread.OperationCompleted(); }
+                    finally { context.OperationCompleted(); }
                 });
             });
         }

@@ -208,14 +208,19 @@ namespace Velroren.AvocetVM.Client.Mobile.Caching
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// The rows belong to the raw stop data storage, so only what was read from it is
+        /// forgotten; the next lookup queries the database again.
+        /// </summary>
         public bool Clear()
         {
-            throw new NotImplementedException();
+            _cache.Clear();
+            return true;
         }
 
         public void Invalidate()
         {
-            throw new System.NotImplementedException();
+            _cache.Clear();
         }
 
         /// <summary>

@@ -544,7 +544,7 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenControllers
                 // date. If none matches, ScreenSubType stays an empty string.
                 foreach (var subType in ItemSubTypeDefCache.GetSubTypeDefs(itemList.FirstOrDefault()?.ItemType))
                 {
-                    if (subType.IsItemOfSubType(basicValues.CurrentItem, currentDate))
+                    if (subType.IsItemOfSubType(basicValues.Item, currentDate))
                     {
                         currentSubType = subType.SubTypeName;
                         break;

@@ -203,10 +203,12 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenControllers
             try
             {
                 // do nothing if new transaction start date is null
-                var dateTime = e.Row.GetNullableDateTime(DatetimeColumnName, DataRowVersion.Proposed);
-                // The date is read from the Proposed version, so the edit being made counts; with
-                // no start date the custom handler, row status and update source steps are all
-                // skipped, but validation and refresh still run.
+                var dateTime = e.Row.GetNullableDateTime(DatetimeColumnName, DataRowVersion.Default);
+                // The date is read from the Default version (the proposed value while the row is
+                // being edited, else the current one), as MultiTransInputScreenController does; the
+                // control has already written its value, so there is no Proposed version to read.
+                // With no start date the custom handler, row status and update source steps are
+                // all skipped, but validation and refresh still run.
                 if (dateTime != null)
                 {
                     // custom

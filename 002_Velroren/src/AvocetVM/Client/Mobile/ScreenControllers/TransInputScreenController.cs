@@ -732,6 +732,11 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenControllers
                 {
                     // Remove the changes from the table
                     _screenTable.RejectChanges();
+                    // A discarded new record has left the table, so it is no longer the current one.
+                    if (CurrentRecord?.RowState == DataRowState.Detached)
+                    {
+                        CurrentRecord = null;
+                    }
 
                     // Show the errors with our new criteria
                     await _ShowValidationErrorsInternal(_screenTable, 0).ConfigureAwait(false);

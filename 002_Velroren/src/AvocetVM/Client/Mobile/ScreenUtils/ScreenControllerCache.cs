@@ -120,15 +120,9 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenUtils
             {
                 return _screenControllerCache.Keys.ToList().FindAll(key =>
                 {
-                    // The item id is taken as the text before the first '-', so "A1-S2-LINKHOST"
-                    // matches item "A1"; an item id that itself contains '-' never matches.
-                    var part = key.Split('-');
-                    if (part.Length > 1)
-                    {
-                        string itemid = part[0];
-                        return stop.StopItems.Any(s => s.ItemId.Equals(itemid));
-                    }
-                    return false;
+                    // A key starts with its item id and '-' (ScreenCoordinator.BuildScreenId), so
+                    // "A1-S2-LINKHOST" matches item "A1", and so does "W-1-S2" item "W-1".
+                    return stop.StopItems.Any(s => key.StartsWith(s.ItemId + "-", StringComparison.Ordinal));
                 });
             }
         }

@@ -286,7 +286,16 @@ namespace Velroren.AvocetVM.Client.Mobile.UI
                             case "NUMBER":
                             case "CURRENCY":
                             case "INT":
-                                editable.EditEnded += this._NumericEditEnded;
+                                // A numeric property in the Code style is edited in a selector,
+                                // whose value is text, as _UnhookManagerEvents expects.
+                                if (map.UIStyle == UIStyle.Code)
+                                {
+                                    editable.EditEnded += this._StringEditEnded;
+                                }
+                                else
+                                {
+                                    editable.EditEnded += this._NumericEditEnded;
+                                }
                                 break;
                             case "ITEM":
                                 editable.EditEnded += this._ReferenceEditEnded;
@@ -430,9 +439,11 @@ namespace Velroren.AvocetVM.Client.Mobile.UI
             {
                 newValue = (TValue)converter.Convert(newValue, typeof(TValue), null, ThreadUtils.CurrentCulture);
             }
-            // The after-change event fires only when TrySetValue reports the row was set.
+            // The after-change event fires only when TrySetValue reports the row was set. The value
+            // goes to the column it was read from above: the map id column, else the property's.
+            var valueColumn = senderRow.Table.Columns.Contains(senderMap.Id) ? senderMap.Id : senderMap.PropDef.ExtendedName;
             if (true == senderRow.TrySetValue(
-                senderMap.Id, senderMap.PropDef, newValue))
+                valueColumn, senderMap.PropDef, newValue))
 #endregion
             {
                 this._RaiseAfterInputControlValueChanged(

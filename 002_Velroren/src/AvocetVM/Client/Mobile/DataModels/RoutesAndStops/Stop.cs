@@ -138,8 +138,9 @@ namespace Velroren.AvocetVM.Client.Mobile.DataModels.RoutesAndStops
 
         /// <summary>
         /// A null location leaves Location at whatever the base class holds, rather than
-        /// overwriting it with null.
+        /// overwriting it with null. The route cache's storage reads stops back through this one.
         /// </summary>
+        [Newtonsoft.Json.JsonConstructor]
         public Stop (string id, string name, decimal? order, Location location)
         {
             Id = id;

@@ -184,7 +184,9 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
         protected override void WhileGetFormDataAfterLocalSave(object sender, WhileGetFormDataAfterLocalSaveArgs e)
         {
             //Ensure that current form datatable has been properly initialized
-            _readColRef = new MtrReadColRef(ScreenTable);
+            // Unqualified, as the screen config's control ids and the edited column names are
+            // (FLOW_TIME, PLATE_SIZE), so the references bind to the screen table's columns.
+            _readColRef = new MtrReadColRef(ScreenTable, false, string.Empty, string.Empty);
 
             _calc = new GasCalc(TransactionType, _readColRef, _analysisColRef, _compColRef);
         }

@@ -129,9 +129,13 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
 					}
 
 					// The off seal is only filled in when an earlier seal of the same point
-					// recorded an on number.
+					// recorded an on number; on the row, from which the controls are refreshed
+					// after this handler, and on the control so it shows the value.
 					if (!string.IsNullOrEmpty(foundBefore))
+					{
+						changedRow.TrySetValue("SEAL_SEAL_OFF", foundBefore);
 						this.Screen.GetInputControlManager().SetValue("SEAL_SEAL_OFF", foundBefore);
+					}
 				}
 			}
 		}

@@ -163,8 +163,9 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
                                 // When no earlier seal exists at this point SEAL_OFF stays empty.
                                 if (!string.IsNullOrEmpty(newSealOff))
                                 {
-                                    // Set through the input control manager rather than the row so
-                                    // the control shows the value.
+                                    // Set on the row, from which the controls are refreshed after
+                                    // this handler, and on the control so it shows the value.
+                                    row.TrySetValue("SEAL_SEAL_OFF", newSealOff);
                                     this.Screen.GetInputControlManager().SetValue("SEAL_SEAL_OFF", newSealOff);
                                 }
                             }

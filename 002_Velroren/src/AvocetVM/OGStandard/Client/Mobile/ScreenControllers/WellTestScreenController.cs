@@ -75,6 +75,29 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
             _gor = _def.Gor;
         }
 
+        /// <summary>
+        /// Binds the column references to the screen table and builds the calculators that
+        /// AfterInputControlValueChanged runs on the edited row.
+        /// </summary>
+        protected override void WhileGetFormDataAfterLocalSave(object sender, WhileGetFormDataAfterLocalSaveArgs e)
+        {
+            _colRef.SetColumnReferences(ScreenTable);
+            _liqRateCalc = new DailyRateCalculator(_colRef.start_datetime, _colRef.liq_vol, _def.LiqVol, _colRef.liq_vol_rate, _def.LiqVolRate, _colRef.duration, _def.Duration);
+            _oilRateCalc = new DailyRateCalculator(_colRef.start_datetime, _colRef.oil_vol, _def.OilVol, _colRef.oil_vol_rate, _def.OilVolRate, _colRef.duration, _def.Duration);
+            _cndRateCalc = new DailyRateCalculator(_colRef.start_datetime, _colRef.cond_vol, _def.CondVol, _colRef.cond_vol_rate, _def.CondVolRate, _colRef.duration, _def.Duration);
+            _watRateCalc = new DailyRateCalculator(_colRef.start_datetime, _colRef.water_vol, _def.WaterVol, _colRef.wat_vol_rate, _def.WatVolRate, _colRef.duration, _def.Duration);
+            _gasRateCalc = new DailyRateCalculator(_colRef.start_datetime, _colRef.gas_vol, _def.GasVol, _colRef.gas_vol_rate, _def.GasVolRate, _colRef.duration, _def.Duration);
+            _totalGasRateCalc = new DailyRateCalculator(_colRef.start_datetime, _colRef.tot_gas_vol, _def.TotGasVol, _colRef.tot_gas_vol_rt, _def.TotGasVolRt, _colRef.duration, _def.Duration);
+            _gasLiftRateCalc = new DailyRateCalculator(_colRef.start_datetime, _colRef.gl_vol, _def.GasLiftVol, _colRef.gl_vol_rate, _def.GasLiftVolRate, _colRef.duration, _def.Duration);
+            _gndCalculator = new GrossNetDiffCalculator(_colRef.liq_vol.ColumnName, _colRef.oil_vol.ColumnName, _colRef.water_vol.ColumnName, _colRef.bsw_vol_frac.ColumnName, _def.LiqVol, _def.BswVolFrac,
+                GrossNetDiffCalculator.GetAutoSources(GrossNetDiffCalculator.CalcSource.Gross, GrossNetDiffCalculator.CalcSource.Fraction));
+            _gndRateCalc = new GrossNetDiffCalculator(_colRef.liq_vol_rate.ColumnName, _colRef.oil_vol_rate.ColumnName, _colRef.wat_vol_rate.ColumnName, _colRef.bsw_vol_frac.ColumnName, _def.LiqVolRate, _def.BswVolFrac,
+                GrossNetDiffCalculator.GetAutoSources(GrossNetDiffCalculator.CalcSource.Gross, GrossNetDiffCalculator.CalcSource.Fraction));
+            _glrCalculator = new GasLiquidRatioCalculator(_colRef.liq_vol.ColumnName, _colRef.oil_vol.ColumnName, _colRef.gas_vol.ColumnName, _colRef.gor.ColumnName, _colRef.glr.ColumnName, _def.LiqVol, _def.OilVol, _def.GasVol, _def.Gor, _def.Glr);
+            _cgrCalculator = new LiquidGasRatioCalculator(_colRef.cond_vol.ColumnName, _colRef.gas_vol.ColumnName, _colRef.cgr.ColumnName, _def.CondVol.Uom, _def.GasVol.Uom, _def.Cgr.Uom, _def.Cgr);
+            _wgrCalculator = new LiquidGasRatioCalculator(_colRef.water_vol.ColumnName, _colRef.gas_vol.ColumnName, _colRef.wgr.ColumnName, _def.WaterVol.Uom, _def.GasVol.Uom, _def.Wgr.Uom, _def.Wgr);
+        }
+
         #region Screen Config
         public override string ScreenConfig
         {

@@ -1,0 +1,84 @@
+using System;
+using System.Data;
+using System.Linq;
+using Xunit;
+
+namespace AvocetMobile.Tests.App
+{
+    /// <summary>The downtime screens (J12/J13): generic downtime of a well, hierarchy downtime of a facility.</summary>
+    public class DowntimeScreenJobTests
+    {
+        [Fact]
+        public void GenericDowntime_TheEndFollowsFromTheDurationWhenSaved()
+        {
+            using (var session = new LicensedSession())
+            {
+                var entry = new DataEntryDriver(session);
+                var day = session.Settings.LastDateEntered.Date;
+                entry.OpenStop("North pad 2");
+                entry.OpenScreen("Well 102", "Downtime");
+                entry.AddRecord();
+                entry.Type("Duration", "02:00:00");
+                entry.Choose("Downtime type", "Power outage");
+                entry.Save();
+
+                var row = entry.ServerRows("DOWNTIME", "W-102", day).Single();
+                Assert.Equal(7200m, row["DURATION"]);
+                Assert.Equal(day.AddHours(2), row["END_DATETIME"]);
+                Assert.Equal("ELEC", row["DOWNTIME_TYPE"]);
+                entry.Back();
+                Assert.Single(entry.Records());
+            }
+        }
+
+        [Fact]
+        public void GenericDowntime_AnOverlapWithTheNextDowntimeWarnsButIsSaved()
+        {
+            using (var session = new LicensedSession())
+            {
+                var entry = new DataEntryDriver(session);
+                var day = session.Settings.LastDateEntered.Date;
+                // Someone else's downtime from 06:00 the same day.
+                var row = new DataTable("DOWNTIME");
+                row.Columns.Add("ROW_ID");
+                row.Columns.Add("START_DATETIME", typeof(DateTime));
+                row.Columns.Add("ROW_STATUS");
+                row.Columns.Add("DURATION", typeof(decimal));
+                row.Rows.Add(Guid.NewGuid().ToString("N"), day.AddHours(6), "RAW", 3600m);
+                session.App.Server.Store.ApplyChanges("DOWNTIME", "W-102", row, "", "FIELD2");
+                entry.OpenStop("North pad 2");
+                entry.OpenScreen("Well 102", "Downtime");
+                entry.RefreshRecords();
+                entry.AddRecord();
+                entry.Type("Duration", "07:00:00");
+                Assert.True(entry.ShowsIcon("Duration", Resource.Id.TextEditorWarning));
+                entry.Save();
+                Assert.Equal(2, entry.ServerRows("DOWNTIME", "W-102", day).Count);
+            }
+        }
+
+        [Fact]
+        public void HierarchyDowntime_EndAndReasonAreStored()
+        {
+            using (var session = new LicensedSession())
+            {
+                var entry = new DataEntryDriver(session);
+                var day = session.Settings.LastDateEntered.Date;
+                entry.OpenStop("North pad 2");
+                entry.OpenScreen("Pad 2 separator", "Facility downtime");
+                entry.AddRecord();
+                entry.PickDate("End datetime", day.AddDays(1));
+                entry.Choose("Downtime reason", "Weather");
+                entry.Type("Comment", "Storm");
+                entry.Save();
+
+                var row = entry.ServerRows("DOWNTIME", "F-601", day).Single();
+                Assert.Equal(day.AddDays(1), row["END_DATETIME"]);
+                Assert.Equal("WEATHER", row["DOWNTIME_TYPE"]);
+                Assert.Equal("Storm", row["COMMENT"]);
+                entry.Back();
+                Assert.Single(entry.Records());
+            }
+        }
+    }
+}

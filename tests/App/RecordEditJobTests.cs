@@ -1,0 +1,83 @@
+using System;
+using System.Data;
+using System.Linq;
+using Android.Support.V7.Widget;
+using AvocetMobile.Server;
+using Xunit;
+
+namespace AvocetMobile.Tests.App
+{
+    /// <summary>
+    /// An existing record of the liquid meter screen, read from the server: edited and saved (J13),
+    /// deleted (J14).
+    /// </summary>
+    public class RecordEditJobTests
+    {
+        /// <summary>Today's reading of oil meter 401 that someone stored on the server.</summary>
+        internal static void TodaysReading(DataStore store)
+        {
+            var reading = new DataTable("MTR_READ");
+            reading.Columns.Add("ROW_ID");
+            reading.Columns.Add("START_DATETIME", typeof(DateTime));
+            reading.Columns.Add("ROW_STATUS");
+            reading.Columns.Add("TEMP", typeof(decimal));
+            reading.Columns.Add("FLW_LIQ_DENS", typeof(decimal));
+            reading.Columns.Add("IND_LIQ_VOL", typeof(decimal));
+            reading.Rows.Add("MR-TODAY", DateTime.Today, "RAW", 80m, 850m, 100m);
+            store.ApplyChanges("MTR_READ", "LM-401", reading, "", "FIELD2");
+        }
+
+        /// <summary>Taps the record list's only row.</summary>
+        internal static void OpenTheRecord(LicensedSession session, DataEntryDriver entry)
+        {
+            Assert.True(session.Host.WaitUntil(() => entry.Records().Count == 1, TimeSpan.FromSeconds(10)), session.Host.DescribeScreen());
+            Assert.True(session.Host.Click(session.Host.RunOnUi(() => session.Host.FindView<RecyclerView>(Resource.Id.recyclerView).GetChildAt(0))));
+            Assert.True(session.Host.WaitForIdle());
+        }
+
+        [Fact]
+        public void J13_AnEditedRecordIsRecalculatedAndTheServerUpdatesItsRow()
+        {
+            using (var session = new LicensedSession("FIELD2", "south-2", TodaysReading))
+            {
+                var entry = new DataEntryDriver(session);
+                var day = session.Settings.LastDateEntered;
+                var version = entry.ServerRows("MTR_READ", "LM-401", day).Single()["VERSION"];
+                entry.OpenScreen("Oil meter 401", "LIQUID METER READ");
+                OpenTheRecord(session, entry);
+                Assert.Equal("100.00", entry.Text("Ind liq vol"));
+                entry.Type("Ind liq vol", "120");
+                Assert.Equal("119.12", entry.Text("Liq vol"));
+                entry.Save();
+
+                var row = entry.ServerRows("MTR_READ", "LM-401", day).Single();
+                Assert.Equal("MR-TODAY", row["ROW_ID"]);
+                Assert.Equal(120m, row["IND_LIQ_VOL"]);
+                Assert.Equal(119.12m, row["LIQ_VOL"]);
+                Assert.NotEqual(version, row["VERSION"]);
+                Assert.Equal("U", row["UPDATE_SOURCE"]);
+            }
+        }
+
+        [Fact]
+        public void J14_ADeletedRecordLeavesTheServerAndTheRecordList()
+        {
+            using (var session = new LicensedSession("FIELD2", "south-2", TodaysReading))
+            {
+                var entry = new DataEntryDriver(session);
+                var day = session.Settings.LastDateEntered;
+                entry.OpenScreen("Oil meter 401", "LIQUID METER READ");
+                OpenTheRecord(session, entry);
+                Assert.True(session.Host.SelectOptionsMenuItem(Resource.Id.delete_menu_id));
+                Assert.True(session.Host.WaitForIdle());
+                Assert.Contains("Delete current transaction record for Oil meter 401", session.Host.DescribeScreen());
+                session.Host.PressDialogButton("OK");
+                Assert.True(session.Host.WaitForIdle());
+
+                Assert.True(session.Host.WaitUntil(() => entry.ServerRows("MTR_READ", "LM-401", day).Count == 0, TimeSpan.FromSeconds(10)));
+                Assert.True(session.Host.WaitUntil(() => entry.Records().Count == 0, TimeSpan.FromSeconds(10)), session.Host.DescribeScreen());
+                Assert.True(session.Host.FindView(Resource.Id.fab1).Enabled);
+            }
+        }
+    }
+}

@@ -1,0 +1,103 @@
+using System.Linq;
+using Xunit;
+
+namespace AvocetMobile.Tests.App
+{
+    /// <summary>
+    /// The well data-entry screens (J12/J13): a new record from the equipment's record list, values
+    /// entered on the screen, the calculated fields, Save, and what the server then stores.
+    /// </summary>
+    public class WellScreenJobTests
+    {
+        [Fact]
+        public void WellRead_PumpEfficiencyIsCalculatedAndTheReadingStored()
+        {
+            using (var session = new LicensedSession())
+            {
+                var entry = new DataEntryDriver(session);
+                entry.OpenStop("North pad 1");
+                entry.OpenScreen("Well 101", "Well Read Default");
+                entry.AddRecord();
+                entry.Type("Pump stroke", "86");
+                entry.Type("Pump spm", "8.5");
+                entry.Type("Est liq vol rt", "118");
+                // Rod pump of 2 in: 118 bbl/d over a displacement of about 341 bbl/d.
+                Assert.Equal("0.35", entry.Text("Pump efficiency"));
+                entry.Save();
+
+                var row = entry.ServerRows("WELL_READ", "W-101", session.Settings.LastDateEntered).Single();
+                Assert.Equal(0.35m, row["PUMP_EFFICIENCY"]);
+                Assert.Equal(118m, row["EST_LIQ_VOL_RT"]);
+                Assert.Equal(86400m, row["FLOW_TIME"]);
+                entry.Back();
+                Assert.Single(entry.Records());
+            }
+        }
+
+        [Fact]
+        public void WellReadWithDowntime_DowntimeShortensFlowTimeAndAllThreeRecordsAreStored()
+        {
+            using (var session = new LicensedSession())
+            {
+                var entry = new DataEntryDriver(session);
+                var day = session.Settings.LastDateEntered;
+                entry.OpenStop("North pad 2");
+                entry.OpenScreen("Well 102", "Well read with downtime");
+                entry.AddRecord();
+                entry.Type("Duration", "03:00:00");
+                Assert.Equal("021:00:00", entry.Text("Flow time"));
+                entry.Type("Comment 1", "Rod part");
+                entry.Save();
+
+                Assert.Equal(75600m, entry.ServerRows("WELL_READ", "W-102", day).Single()["FLOW_TIME"]);
+                Assert.Equal(10800m, entry.ServerRows("DOWNTIME", "W-102", day).Single()["DURATION"]);
+                Assert.Equal("Rod part", entry.ServerRows("COMMENT", "W-102", day).Single()["COMMENT_1"]);
+                entry.Back();
+                Assert.Single(entry.Records());
+            }
+        }
+
+        [Fact]
+        public void WellReadWithDowntime_AFullDaysFlowTimeLeavesNoDowntimeNorItsType()
+        {
+            using (var session = new LicensedSession())
+            {
+                var entry = new DataEntryDriver(session);
+                entry.OpenStop("North pad 2");
+                entry.OpenScreen("Well 102", "Well read with downtime");
+                entry.AddRecord();
+                entry.Type("Duration", "03:00:00");
+                entry.Choose("Downtime type", "Mechanical failure");
+                Assert.Equal("Mechanical failure", entry.Chosen("Downtime type"));
+                entry.Type("Flow time", "026:00:00");
+                Assert.Equal("", entry.Text("Duration"));
+                Assert.True(string.IsNullOrEmpty(entry.Chosen("Downtime type")));
+            }
+        }
+
+        [Fact]
+        public void WellTest_GasComesFromTheWellGorAndLiquidFromOilAndWater()
+        {
+            using (var session = new LicensedSession())
+            {
+                var entry = new DataEntryDriver(session);
+                entry.OpenStop("North pad 2");
+                entry.OpenScreen("Well 102", "Well Test");
+                entry.AddRecord();
+                entry.Type("Oil vol", "100");
+                // Well 102's GOR is 0.9 Mcf/bbl.
+                Assert.Equal("90.00", entry.Text("Gas vol"));
+                entry.Type("Water vol", "50");
+                Assert.Equal("150.00", entry.Text("Liq vol"));
+                entry.Save();
+
+                var row = entry.ServerRows("WELL_TEST", "W-102", session.Settings.LastDateEntered).Single();
+                Assert.Equal(90m, row["GAS_VOL"]);
+                Assert.Equal(150m, row["LIQ_VOL"]);
+                Assert.Equal(0.9m, row["GOR"]);
+                entry.Back();
+                Assert.Single(entry.Records());
+            }
+        }
+    }
+}
