@@ -115,22 +115,24 @@ namespace AvocetMobile.Server
             }).ToList();
 
             var network = Load("items.xml");
+            var itemDate = SeedDates(network);
+            DateTime Date(string value, DateTime ifMissing) => string.IsNullOrEmpty(value) ? ifMissing : itemDate(ParseDate(value, ifMissing));
             Items = network.Elements("item").Select(e =>
             {
                 var item = new StoreItem
                 {
                     Id = (string)e.Attribute("id"),
                     Type = (string)e.Attribute("type"),
-                    Start = ParseDate((string)e.Attribute("start"), MinDate),
-                    End = ParseDate((string)e.Attribute("end"), MaxDate)
+                    Start = Date((string)e.Attribute("start"), MinDate),
+                    End = Date((string)e.Attribute("end"), MaxDate)
                 };
                 foreach (var p in e.Elements("p"))
                 {
                     item.Properties.Add(new StoreProperty
                     {
                         Name = (string)p.Attribute("name"),
-                        Start = ParseDate((string)p.Attribute("start"), item.Start),
-                        End = ParseDate((string)p.Attribute("end"), item.End),
+                        Start = Date((string)p.Attribute("start"), item.Start),
+                        End = Date((string)p.Attribute("end"), item.End),
                         Value = (string)p.Attribute("value")
                     });
                 }
@@ -142,6 +144,10 @@ namespace AvocetMobile.Server
                 {
                     throw new InvalidDataException($"items.xml: {item.Id} has property {property.Name}, which typedefs.xml does not define for {item.Type}.");
                 }
+                foreach (var property in item.Properties.Where(p => p.Value != null && PropertyTypes.GetDataType(PropertyDef(item.Type, p.Name).Type) == typeof(DateTime)))
+                {
+                    property.Value = Format(itemDate(ParseDate(property.Value, MinDate)));
+                }
             }
             Links = network.Elements("link").Select(e => new StoreLink
             {
@@ -151,7 +157,9 @@ namespace AvocetMobile.Server
                 Order = e.Attribute("order") == null ? (decimal?)null : decimal.Parse((string)e.Attribute("order"), CultureInfo.InvariantCulture)
             }).ToList();
 
-            foreach (var row in Load("transactions.xml").Elements("row"))
+            var transactions = Load("transactions.xml");
+            var rowDate = SeedDates(transactions);
+            foreach (var row in transactions.Elements("row"))
             {
                 var type = (string)row.Attribute("type");
                 var table = TransactionTable(type);
@@ -163,7 +171,8 @@ namespace AvocetMobile.Server
                     {
                         throw new InvalidDataException($"transactions.xml: {type} has no property {attr.Name.LocalName} in typedefs.xml");
                     }
-                    dataRow[column] = Parse(attr.Value, column.DataType);
+                    var value = Parse(attr.Value, column.DataType);
+                    dataRow[column] = value is DateTime date ? rowDate(date) : value;
                 }
                 CheckKeys(dataRow);
                 table.Rows.Add(dataRow);
@@ -177,6 +186,18 @@ namespace AvocetMobile.Server
         XElement Load(string file)
         {
             return XElement.Load(Path.Combine(Folder, file));
+        }
+
+        /// <summary>
+        /// A seed file whose root has today="yyyy-MM-dd" gives its dates as seen on that day: each
+        /// date but the open ends (MinDate, MaxDate) moves by the days from that day to the day the
+        /// server starts, so the data keep their age on any day.
+        /// </summary>
+        static Func<DateTime, DateTime> SeedDates(XElement root)
+        {
+            var written = (string)root.Attribute("today");
+            var days = written == null ? 0 : (DateTime.Today - ParseDate(written, DateTime.Today)).Days;
+            return date => date <= MinDate || date >= MaxDate ? date : date.AddDays(days);
         }
 
         static string[] List(string value)

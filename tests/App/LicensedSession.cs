@@ -7,7 +7,6 @@ using AvocetMobile.Shell.Activities;
 using TinyIoC;
 using Velroren.AvocetVM.Client.Mobile.Offline;
 using Velroren.AvocetVM.Client.Mobile.Routes;
-using Velroren.AvocetVM.Client.Mobile.ScreenUtils;
 using Velroren.AvocetVM.Client.Mobile.Settings;
 using Xunit;
 
@@ -31,9 +30,6 @@ namespace AvocetMobile.Tests.App
         /// <param name="open">False: stay on the login screen (the test changes settings or data first, then calls <see cref="OpenMain"/>).</param>
         public LicensedSession(string user = "FIELD1", string password = "north-1", Action<DataStore> server = null, bool open = true)
         {
-            // A new app process starts without the screens, hosts and controllers an earlier app in
-            // this test process cached.
-            ScreenCoordinator.ClearAllScreenCaches();
             App = new AppHarness();
             try
             {

@@ -105,7 +105,8 @@ namespace AvocetMobile.Tests.App
             return All((View)labelView.Parent).OfType<EditText>().First();
         });
 
-        static string Date(DateTime date) => date.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
+        /// <summary>A date in the toolbar: the device's short date (en-US).</summary>
+        static string Date(DateTime date) => date.ToString("d", System.Globalization.CultureInfo.GetCultureInfo("en-US"));
 
         /// <summary>The title of a day's reading (its time, en-US).</summary>
         static readonly string Midnight = DateTime.Today.ToString("T", System.Globalization.CultureInfo.GetCultureInfo("en-US"));

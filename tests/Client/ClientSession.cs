@@ -32,6 +32,8 @@ namespace AvocetMobile.Tests.Client
 
         public ClientSession()
         {
+            // What an earlier test (an app, the core tests' caches) left in static fields goes first.
+            AvocetMobile.Tests.App.AppHarness.ResetProcess();
             TinyIoCContainer.Current.Register<IEventAggregator>(new EventAggregator());
             TinyIoCContainer.Current.Register<INetworkConnectionService>(new NetworkConnectionService());
             Settings = new SettingsService();

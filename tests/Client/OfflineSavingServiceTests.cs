@@ -22,9 +22,10 @@ namespace AvocetMobile.Tests.Client
     [Collection(AvocetMobile.Tests.Server.WebClientCollection.Name)]
     public class OfflineSavingServiceTests
     {
-        // The stored readings lie in this window (stubs/Server/Data/transactions.xml).
-        static readonly DateTime WindowFrom = new DateTime(2026, 12, 1);
-        static readonly DateTime WindowTo = new DateTime(2026, 12, 11);
+        // The stored readings lie in this window (stubs/Server/Data/transactions.xml: 2026-12-01 to
+        // 12-11 as seen on 2026-12-13, its today=, which the server takes as the day it starts).
+        static readonly DateTime WindowFrom = DateTime.Today.AddDays(-12);
+        static readonly DateTime WindowTo = DateTime.Today.AddDays(-2);
 
         static readonly TransactionDataCacheKey Key = new TransactionDataCacheKey("WELL_READ", "W-101", "S-N1", TransactionScreenType.SINGLE);
 

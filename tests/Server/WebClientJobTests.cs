@@ -36,9 +36,10 @@ namespace AvocetMobile.Tests.Server
     [Collection(WebClientCollection.Name)]
     public class WebClientJobTests : IDisposable
     {
-        // The stored readings lie in this window (ServerData/transactions.xml).
-        static readonly DateTime WindowFrom = new DateTime(2026, 12, 1);
-        static readonly DateTime WindowTo = new DateTime(2026, 12, 11);
+        // The stored readings lie in this window (ServerData/transactions.xml: 2026-12-01 to 12-11 as
+        // seen on 2026-12-13, its today=, which the server takes as the day it starts).
+        static readonly DateTime WindowFrom = DateTime.Today.AddDays(-12);
+        static readonly DateTime WindowTo = DateTime.Today.AddDays(-2);
 
         readonly ServerHost _server = ServerHost.Start(0, Path.Combine(AppContext.BaseDirectory, "ServerData"));
 
