@@ -14,16 +14,10 @@ namespace AvocetMobile.Server
     {
         public const string JsonMime = "application/json";
 
-        public static JsonSerializer CreateSerializer()
+        /// <summary>The converters BootStrap.Register gives the web client for application/json, in its order.</summary>
+        public static JsonConverter[] Converters()
         {
-            // Same settings as WebApiClient.RegisterMimeSerializerConverters.
-            var settings = new JsonSerializerSettings
-            {
-                DateTimeZoneHandling = DateTimeZoneHandling.Local,
-                TypeNameHandling = TypeNameHandling.Auto
-            };
-            // Same converters, in the same order, as BootStrap.Register.
-            var converters = new JsonConverter[]
+            return new JsonConverter[]
             {
                 new StringEnumConverter(),
                 new AvocetObjectMemberConverter(),
@@ -36,7 +30,17 @@ namespace AvocetMobile.Server
                 new TypeClassConverter(),
                 new XElementConverter()
             };
-            foreach (var converter in converters)
+        }
+
+        public static JsonSerializer CreateSerializer()
+        {
+            // Same settings as WebApiClient.RegisterMimeSerializerConverters.
+            var settings = new JsonSerializerSettings
+            {
+                DateTimeZoneHandling = DateTimeZoneHandling.Local,
+                TypeNameHandling = TypeNameHandling.Auto
+            };
+            foreach (var converter in Converters())
             {
                 settings.Converters.Add(converter);
             }

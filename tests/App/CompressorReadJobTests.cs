@@ -1,5 +1,4 @@
 using System;
-using System.Data;
 using System.Linq;
 using Xunit;
 
@@ -10,15 +9,7 @@ namespace AvocetMobile.Tests.App
     {
         /// <summary>Yesterday's reading of compressor 201, stored on the server by someone else.</summary>
         static void YesterdaysReading(LicensedSession session, decimal cumulativeSeconds)
-        {
-            var row = new DataTable("COMP_READ");
-            row.Columns.Add("ROW_ID");
-            row.Columns.Add("START_DATETIME", typeof(DateTime));
-            row.Columns.Add("ROW_STATUS");
-            row.Columns.Add("CUM_RUN_TIME", typeof(decimal));
-            row.Rows.Add(Guid.NewGuid().ToString("N"), session.Settings.LastDateEntered.Date.AddDays(-1), "RAW", cumulativeSeconds);
-            session.App.Server.Store.ApplyChanges("COMP_READ", "C-201", row, "", "FIELD2");
-        }
+            => DataEntryDriver.StoreOnServer(session.App.Server.Store, "COMP_READ", "C-201", null, session.Settings.LastDateEntered.Date.AddDays(-1), ("CUM_RUN_TIME", cumulativeSeconds));
 
         [Fact]
         public void CompressorRead_RunTimeIsTheCumulativeSinceThePreviousReading()

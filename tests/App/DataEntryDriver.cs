@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
+using AvocetMobile.Server;
 using TinyIoC;
 using Velroren.Avocet.Android.ClientObjects.Extentions;
 using Velroren.AvocetVM.Client.Mobile.Network;
@@ -31,7 +32,7 @@ namespace AvocetMobile.Tests.App
 
         AndroidStandIn.Host Host => _session.Host;
 
-        static IEnumerable<View> All(View v) => new[] { v }.Concat(v is ViewGroup g ? Enumerable.Range(0, g.ChildCount).SelectMany(i => All(g.GetChildAt(i))) : Enumerable.Empty<View>());
+        internal static IEnumerable<View> All(View v) => new[] { v }.Concat(v is ViewGroup g ? Enumerable.Range(0, g.ChildCount).SelectMany(i => All(g.GetChildAt(i))) : Enumerable.Empty<View>());
 
         IEnumerable<View> Shown() => All(Host.FindView(Resource.Id.drawer_layout).RootView).Where(v => v.IsShown);
 
@@ -185,5 +186,17 @@ namespace AvocetMobile.Tests.App
         /// <summary>The rows the server stores for the item on that day (columns by property name).</summary>
         public List<DataRow> ServerRows(string type, string itemId, DateTime day)
             => _session.App.Server.Store.SelectTransactions(type, itemId, day.Date, day.Date.AddDays(1), string.Empty).Rows.Cast<DataRow>().ToList();
+
+        /// <summary>A row someone else stored on the server: its ROW_ID (null: a new one), start, ROW_STATUS RAW and the given values.</summary>
+        public static void StoreOnServer(DataStore store, string type, string itemId, string rowId, DateTime start, params (string Column, object Value)[] values)
+        {
+            var row = new DataTable(type);
+            row.Columns.Add("ROW_ID");
+            row.Columns.Add("START_DATETIME", typeof(DateTime));
+            row.Columns.Add("ROW_STATUS");
+            foreach (var value in values) row.Columns.Add(value.Column, value.Value.GetType());
+            row.Rows.Add(new object[] { rowId ?? Guid.NewGuid().ToString("N"), start, "RAW" }.Concat(values.Select(v => v.Value)).ToArray());
+            store.ApplyChanges(type, itemId, row, "", "FIELD2");
+        }
     }
 }

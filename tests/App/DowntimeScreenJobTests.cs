@@ -1,5 +1,4 @@
 using System;
-using System.Data;
 using System.Linq;
 using Xunit;
 
@@ -39,13 +38,7 @@ namespace AvocetMobile.Tests.App
                 var entry = new DataEntryDriver(session);
                 var day = session.Settings.LastDateEntered.Date;
                 // Someone else's downtime from 06:00 the same day.
-                var row = new DataTable("DOWNTIME");
-                row.Columns.Add("ROW_ID");
-                row.Columns.Add("START_DATETIME", typeof(DateTime));
-                row.Columns.Add("ROW_STATUS");
-                row.Columns.Add("DURATION", typeof(decimal));
-                row.Rows.Add(Guid.NewGuid().ToString("N"), day.AddHours(6), "RAW", 3600m);
-                session.App.Server.Store.ApplyChanges("DOWNTIME", "W-102", row, "", "FIELD2");
+                DataEntryDriver.StoreOnServer(session.App.Server.Store, "DOWNTIME", "W-102", null, day.AddHours(6), ("DURATION", 3600m));
                 entry.OpenStop("North pad 2");
                 entry.OpenScreen("Well 102", "Downtime");
                 entry.RefreshRecords();

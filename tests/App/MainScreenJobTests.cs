@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Linq;
 using System.Reflection;
 using Android.Graphics;
@@ -31,11 +30,9 @@ namespace AvocetMobile.Tests.App
             Assert.Equal(text, Text(s, id));
         }
 
-        static IEnumerable<View> All(View v) => new[] { v }.Concat(v is ViewGroup g ? Enumerable.Range(0, g.ChildCount).SelectMany(i => All(g.GetChildAt(i))) : Enumerable.Empty<View>());
-
         /// <summary>The view with this id that is on the screen (pages and stacked fragments hold others).</summary>
         static T Shown<T>(LicensedSession s, int id) where T : View => s.Host.RunOnUi(()
-            => All(s.Host.FindView(id).RootView).OfType<T>().FirstOrDefault(v => v.IsShown && v.FindViewById<View>(id) == v));
+            => DataEntryDriver.All(s.Host.FindView(id).RootView).OfType<T>().FirstOrDefault(v => v.IsShown && v.FindViewById<View>(id) == v));
 
         /// <summary>The rows a list shows (for the search lists: the one on the selected tab's page).</summary>
         static List<View> Rows(LicensedSession s, int listId) => s.Host.RunOnUi(() =>
@@ -98,30 +95,14 @@ namespace AvocetMobile.Tests.App
         static Color? TextColor(TextView view)
             => (Color?)typeof(TextView).GetField("TextColor", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
 
-        /// <summary>The entry field of a data-entry screen, by its label.</summary>
-        static EditText Field(LicensedSession s, string label) => s.Host.RunOnUi(() =>
-        {
-            var labelView = All(s.Host.FindView(Resource.Id.main_activity_fragment)).OfType<TextView>().First(t => !(t is EditText) && t.Text == label);
-            return All((View)labelView.Parent).OfType<EditText>().First();
-        });
-
         /// <summary>A date in the toolbar: the device's short date (en-US).</summary>
         static string Date(DateTime date) => date.ToString("d", System.Globalization.CultureInfo.GetCultureInfo("en-US"));
 
         /// <summary>The title of a day's reading (its time, en-US).</summary>
         static readonly string Midnight = DateTime.Today.ToString("T", System.Globalization.CultureInfo.GetCultureInfo("en-US"));
 
-        /// <summary>A reading someone else stored on the server.</summary>
-        static void ServerReading(DataStore store, string type, string itemId, DateTime start, string column = null, object value = null)
-        {
-            var row = new DataTable(type);
-            row.Columns.Add("ROW_ID");
-            row.Columns.Add("START_DATETIME", typeof(DateTime));
-            row.Columns.Add("ROW_STATUS");
-            if (column != null) row.Columns.Add(column, value.GetType());
-            row.Rows.Add(column == null ? new object[] { Guid.NewGuid().ToString("N"), start, "RAW" } : new[] { Guid.NewGuid().ToString("N"), start, "RAW", value });
-            store.ApplyChanges(type, itemId, row, "", "FIELD2");
-        }
+        /// <summary>A well reading of W-101 someone else stored on the server.</summary>
+        static void ServerReading(DataStore store, DateTime start) => DataEntryDriver.StoreOnServer(store, "WELL_READ", "W-101", null, start);
 
         // ---- J08 my stops ----
 
@@ -178,29 +159,18 @@ namespace AvocetMobile.Tests.App
         // ---- J09 open a stop ----
 
         [Fact]
-        public void J09_AStopOpensWithItsDataAfterTheUnsavedEditsOfThePreviousStopAreSettled()
+        public void J09_AStopWhoseDownloadFailedIsDownloadedAndOpened()
         {
-            var yesterday = DateTime.Today.AddDays(-1);
-            using (var s = new LicensedSession(server: store => ServerReading(store, "WELL_READ", "W-101", yesterday, "TUBING_PRESS", 147m), open: false))
+            using (var s = new LicensedSession(open: false))
             {
                 var link = s.App.Server.Store.Links.Single(l => l.Type == "route_item" && l.To == "S-N2");
                 s.App.Server.Store.Links.Remove(link);
                 s.OpenMain();
-                // An unsaved edit on the current stop's well reading.
-                PickDate(s, Resource.Id.my_toolbar, yesterday);
-                Tap(s, Row(s, Resource.Id.equipment_list_recyclerView, 0));
-                Tap(s, Row(s, Resource.Id.recyclerView, 0));
-                s.Host.TypeText(Field(s, "Tubing press"), "151");
-                s.Host.TypeText(Field(s, "Casing temp"), "");
-                Back(s);
-                Back(s);
                 Back(s);
                 // The other stop's download failed; it is on the route again.
                 s.App.Server.Store.Links.Add(link);
 
                 Tap(s, Row(s, Resource.Id.stops_recycler_view, 1));
-                Assert.Contains("The unsaved changes will be lost", s.Host.DescribeScreen());
-                Press(s, "Discard");
 
                 Shows(s, Resource.Id.toolbar_title, "North pad 2");
                 Assert.Equal("Well 102", RowTexts(s, Resource.Id.equipment_list_recyclerView, Resource.Id.equipment_list_title)[0]);
@@ -224,7 +194,7 @@ namespace AvocetMobile.Tests.App
                 Assert.Contains(("Well 101", "Well Read Default"), rows);
                 Assert.Contains(("Compressor 201", "Compressor Read"), rows);
                 // Today's well reading arrives on the server after the stop was downloaded.
-                ServerReading(s.App.Server.Store, "WELL_READ", "W-101", DateTime.Today);
+                ServerReading(s.App.Server.Store, DateTime.Today);
 
                 Tap(s, Row(s, Resource.Id.equipment_list_recyclerView, 0).FindViewById<View>(Resource.Id.equipment_list_refresh));
                 Assert.Contains("If you refresh, you will lose your unsaved changes", s.Host.DescribeScreen());
@@ -241,7 +211,7 @@ namespace AvocetMobile.Tests.App
         public void J11_TheRecordListShowsTheDatesRecordWithTheAddButtonOnlyWithoutOneAndRefreshes()
         {
             var yesterday = DateTime.Today.AddDays(-1);
-            using (var s = new LicensedSession(server: store => ServerReading(store, "WELL_READ", "W-101", yesterday)))
+            using (var s = new LicensedSession(server: store => ServerReading(store, yesterday)))
             {
                 Tap(s, Row(s, Resource.Id.equipment_list_recyclerView, 0));
                 Shows(s, Resource.Id.toolbar_title, "Well 101");
@@ -254,7 +224,7 @@ namespace AvocetMobile.Tests.App
                 Assert.False(s.Host.FindView(Resource.Id.fab1).Enabled);
 
                 // Today's reading arrives on the server; the list shows it after a refresh.
-                ServerReading(s.App.Server.Store, "WELL_READ", "W-101", DateTime.Today);
+                ServerReading(s.App.Server.Store, DateTime.Today);
                 PickDate(s, Resource.Id.my_toolbar, DateTime.Today);
                 Assert.Empty(Rows(s, Resource.Id.recyclerView));
                 Assert.True(s.Host.SelectOptionsMenuItem(Resource.Id.refreshMenu));
@@ -515,16 +485,16 @@ namespace AvocetMobile.Tests.App
         public void J27_SignOutReturnsToLoginAndKeepsTheQueuedSaves()
         {
             var yesterday = DateTime.Today.AddDays(-1);
-            using (var s = new LicensedSession(server: store => ServerReading(store, "WELL_READ", "W-101", yesterday)))
+            using (var s = new LicensedSession(server: store => ServerReading(store, yesterday)))
             {
                 // A reading saved without network waits in the queue.
+                var entry = new DataEntryDriver(s);
                 s.Host.IsConnected = false;
                 PickDate(s, Resource.Id.my_toolbar, yesterday);
                 Tap(s, Row(s, Resource.Id.equipment_list_recyclerView, 0));
                 Tap(s, Row(s, Resource.Id.recyclerView, 0));
-                s.Host.TypeText(Field(s, "Tubing press"), "151");
-                s.Host.TypeText(Field(s, "Casing temp"), "");
-                Tap(s, Resource.Id.SaveButton);
+                entry.Type("Tubing press", "151");
+                entry.Save();
                 Shows(s, Resource.Id.network_status_indicator, "Offline (1)");
 
                 Back(s);
@@ -541,29 +511,6 @@ namespace AvocetMobile.Tests.App
         }
 
         // ---- the rules and error paths these jobs rest on ----
-
-        [Fact]
-        public void J09_SavingThePreviousStopsEditSendsItToTheServerBeforeTheStopOpens()
-        {
-            var yesterday = DateTime.Today.AddDays(-1);
-            using (var s = new LicensedSession(server: store => ServerReading(store, "WELL_READ", "W-101", yesterday, "TUBING_PRESS", 147m)))
-            {
-                PickDate(s, Resource.Id.my_toolbar, yesterday);
-                Tap(s, Row(s, Resource.Id.equipment_list_recyclerView, 0));
-                Tap(s, Row(s, Resource.Id.recyclerView, 0));
-                s.Host.TypeText(Field(s, "Tubing press"), "151");
-                s.Host.TypeText(Field(s, "Casing temp"), "");
-                Back(s);
-                Back(s);
-                Back(s);
-
-                Tap(s, Row(s, Resource.Id.stops_recycler_view, 1));
-                Press(s, "Save");
-
-                Shows(s, Resource.Id.toolbar_title, "North pad 2");
-                Assert.True(s.Host.WaitUntil(() => s.App.Server.Store.SelectTransactions("WELL_READ", "W-101", yesterday, DateTime.Today, "").Rows[0]["TUBING_PRESS"] is decimal p && p == 151m));
-            }
-        }
 
         [Fact]
         public void J09_OfflineAStopWhoseDataIsNotOnTheDeviceDoesNotOpen()

@@ -1,5 +1,4 @@
 using System;
-using System.Data;
 using System.Linq;
 using AvocetMobile.Server;
 using Xunit;
@@ -15,15 +14,7 @@ namespace AvocetMobile.Tests.App
     {
         /// <summary>A seal someone stored on the server the day before.</summary>
         internal static void YesterdaysSeal(DataStore store, string itemId, string sealPoint, string sealOn)
-        {
-            var seal = new DataTable("SEAL");
-            seal.Columns.Add("ROW_ID");
-            seal.Columns.Add("START_DATETIME", typeof(DateTime));
-            seal.Columns.Add("SEAL_POINT");
-            seal.Columns.Add("SEAL_ON");
-            seal.Rows.Add(Guid.NewGuid().ToString("N"), DateTime.Today.AddDays(-1).AddHours(9), sealPoint, sealOn);
-            store.ApplyChanges("SEAL", itemId, seal, "", "FIELD2");
-        }
+            => DataEntryDriver.StoreOnServer(store, "SEAL", itemId, null, DateTime.Today.AddDays(-1).AddHours(9), ("SEAL_POINT", sealPoint), ("SEAL_ON", sealOn));
 
         [Fact]
         public void GasMeterRead_TheGasVolumeIsTheMeterFactorTimesTheIndicatedVolumeAndTheReadingStored()

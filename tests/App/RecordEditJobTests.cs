@@ -1,5 +1,4 @@
 using System;
-using System.Data;
 using System.Linq;
 using Android.Support.V7.Widget;
 using AvocetMobile.Server;
@@ -15,17 +14,7 @@ namespace AvocetMobile.Tests.App
     {
         /// <summary>Today's reading of oil meter 401 that someone stored on the server.</summary>
         internal static void TodaysReading(DataStore store)
-        {
-            var reading = new DataTable("MTR_READ");
-            reading.Columns.Add("ROW_ID");
-            reading.Columns.Add("START_DATETIME", typeof(DateTime));
-            reading.Columns.Add("ROW_STATUS");
-            reading.Columns.Add("TEMP", typeof(decimal));
-            reading.Columns.Add("FLW_LIQ_DENS", typeof(decimal));
-            reading.Columns.Add("IND_LIQ_VOL", typeof(decimal));
-            reading.Rows.Add("MR-TODAY", DateTime.Today, "RAW", 80m, 850m, 100m);
-            store.ApplyChanges("MTR_READ", "LM-401", reading, "", "FIELD2");
-        }
+            => DataEntryDriver.StoreOnServer(store, "MTR_READ", "LM-401", "MR-TODAY", DateTime.Today, ("TEMP", 80m), ("FLW_LIQ_DENS", 850m), ("IND_LIQ_VOL", 100m));
 
         /// <summary>Taps the record list's only row.</summary>
         internal static void OpenTheRecord(LicensedSession session, DataEntryDriver entry)

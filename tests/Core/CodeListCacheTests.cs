@@ -6,7 +6,6 @@ using Xunit;
 
 namespace AvocetMobile.Tests.Core
 {
-    [Collection("CoreCaches")]
     public class CodeListCacheTests
     {
         public CodeListCacheTests()

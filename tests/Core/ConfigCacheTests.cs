@@ -9,7 +9,6 @@ namespace AvocetMobile.Tests.Core
     /// <summary>
     /// The config document as the client applies it after download (E08): ConfigCache.SetConfig.
     /// </summary>
-    [Collection("CoreCaches")]
     public class ConfigCacheTests
     {
         private const string App = CoreTestTypes.AppId;

@@ -1,17 +1,9 @@
 using System.Collections.Generic;
 using Velroren.AvocetVM.Data;
 using Velroren.AvocetVM.ItemCore;
-using Xunit;
 
 namespace AvocetMobile.Tests.Core
 {
-    /// <summary>
-    /// The core's caches are keyed by the process-wide DataConfig.AppId, so the tests that load
-    /// them run one at a time in this collection.
-    /// </summary>
-    [CollectionDefinition("CoreCaches", DisableParallelization = true)]
-    public class CoreCachesCollection { }
-
     /// <summary>
     /// Type definitions as the server sends them (E10): a meter type and a reading transaction.
     /// </summary>

@@ -4,7 +4,6 @@ using Xunit;
 
 namespace AvocetMobile.Tests.Core
 {
-    [Collection("CoreCaches")]
     public class ItemModelTests
     {
         private static readonly DateTime Jan1 = new DateTime(2024, 1, 1);

@@ -5,8 +5,8 @@ using System.IO;
 using System.Linq;
 using System.Net.Mime;
 using System.Xml.Linq;
+using AvocetMobile.Server;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
 using Velroren.AvocetVM.BusinessInvoker;
 using Velroren.AvocetVM.Client.Mobile.Offline;
@@ -24,7 +24,6 @@ namespace AvocetMobile.Tests.Core
     /// The JSON that travels between the app and its server (the converter list BootStrap
     /// registers) and the JSON of the device's own stores (NewtonsoftJsonSerializer).
     /// </summary>
-    [Collection("CoreCaches")]
     public class SerializationTests
     {
         private static readonly DateTime Jan1 = new DateTime(2024, 1, 1);
@@ -40,12 +39,7 @@ namespace AvocetMobile.Tests.Core
         /// </summary>
         private static JsonSerializer WireSerializer()
         {
-            WebApiClient.RegisterMimeSerializerConverters(WebApiClient.JsonMime, new JsonConverter[]
-            {
-                new StringEnumConverter(), new AvocetObjectMemberConverter(), new Velroren.AvocetVM.Serialization.DataSetConverter(),
-                new Velroren.AvocetVM.Serialization.DataTableConverter(), new DatedObjectConverter(), new ItemExplicitConverter(),
-                new ItemLinkExplicitConverter(), new ItemPropertyConverter(), new TypeClassConverter(), new XElementConverter()
-            });
+            WebApiClient.RegisterMimeSerializerConverters(WebApiClient.JsonMime, Wire.Converters());
             return WebApiClient.MimeTypeToSerializerDict[WebApiClient.JsonMime];
         }
 

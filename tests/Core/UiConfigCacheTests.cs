@@ -11,7 +11,6 @@ namespace AvocetMobile.Tests.Core
     /// The UI config as the client caches it after download (E09). The equipment list (J10) lists,
     /// per stop item, the screens configured for its item type.
     /// </summary>
-    [Collection("CoreCaches")]
     public class UiConfigCacheTests
     {
         private const string UiConfig =

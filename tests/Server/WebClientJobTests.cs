@@ -8,8 +8,6 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using AvocetMobile.Server;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Converters;
 using Velroren.AvocetVM.BusinessInvoker;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.ItemCore.JoinDefs;
@@ -22,18 +20,10 @@ using Xunit;
 
 namespace AvocetMobile.Tests.Server
 {
-    /// <summary>The app's web client is static: tests that use it run alone.</summary>
-    [CollectionDefinition(Name, DisableParallelization = true)]
-    public class WebClientCollection
-    {
-        public const string Name = "WebApiClientService";
-    }
-
     /// <summary>
     /// The app's own WebApiClientService against the server replacement started in-process on
     /// 127.0.0.1 (issue 10): login, licence gate, caches, routes, stop data and saving.
     /// </summary>
-    [Collection(WebClientCollection.Name)]
     public class WebClientJobTests : IDisposable
     {
         // The stored readings lie in this window (ServerData/transactions.xml: 2026-12-01 to 12-11 as
@@ -46,8 +36,7 @@ namespace AvocetMobile.Tests.Server
         public WebClientJobTests()
         {
             // The JSON converters BootStrap.Register gives the web client.
-            WebApiClient.RegisterMimeSerializerConverters("application/json",
-                new JsonConverter[] { new StringEnumConverter(), new AvocetObjectMemberConverter(), new Velroren.AvocetVM.Serialization.DataSetConverter(), new Velroren.AvocetVM.Serialization.DataTableConverter(), new DatedObjectConverter(), new ItemExplicitConverter(), new ItemLinkExplicitConverter(), new ItemPropertyConverter(), new TypeClassConverter(), new XElementConverter() });
+            WebApiClient.RegisterMimeSerializerConverters(WebApiClient.JsonMime, Wire.Converters());
         }
 
         public void Dispose()

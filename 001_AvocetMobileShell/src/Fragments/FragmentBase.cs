@@ -17,6 +17,7 @@ using Velroren.AvocetVM.Client.Mobile.Network;
 using Velroren.AvocetVM.Client.Mobile.Offline;
 using Velroren.AvocetVM.Client.Mobile.ScreenControllers;
 using Velroren.AvocetVM.Client.Mobile.Settings;
+using Velroren.AvocetVM.ItemCore;
 using TinyIoC;
 using Velroren.AvocetVM.Client.Mobile.ScreenUtils;
 using Velroren.Avocet.Android.ClientObjects.UI;
@@ -79,7 +80,7 @@ namespace AvocetMobile.Shell.Fragments
         protected virtual void SetFromDateAndToDate()
         {
             // Start date
-            ScreenCoordinator.GetChangeInterval(_settingsService.AsOfDate, EPWConstant.EVENT, _settingsService.LastApplicationId.Key, out _fromDate, out _toDate);
+            ScreenCoordinator.GetChangeInterval(_settingsService.AsOfDate, ChangeIntervals.Event, _settingsService.LastApplicationId.Key, out _fromDate, out _toDate);
         }
 
         /// <summary>

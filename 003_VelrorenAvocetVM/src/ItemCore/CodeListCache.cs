@@ -276,6 +276,14 @@ namespace Velroren.AvocetVM.ItemCore
         /// </summary>
         public static Dictionary<string, string> GetCodeTextLookup(DataTable codeTable)
         {
+            return _GetCodeLookup(codeTable, row => row["CODE_TEXT"] as string);
+        }
+
+        /// <summary>
+        /// Code to the value of its first row; empty for a missing table.
+        /// </summary>
+        private static Dictionary<string, string> _GetCodeLookup(DataTable codeTable, Func<DataRow, string> value)
+        {
             Dictionary<string, string> lookup = new Dictionary<string, string>();
             if (codeTable != null)
             {
@@ -283,7 +291,7 @@ namespace Velroren.AvocetVM.ItemCore
                 {
                     string code = row["CODE"] as string;
                     if (code != null && !lookup.ContainsKey(code))
-                        lookup.Add(code, row["CODE_TEXT"] as string);
+                        lookup.Add(code, value(row));
                 }
             }
             return lookup;
@@ -326,18 +334,8 @@ namespace Velroren.AvocetVM.ItemCore
         /// </summary>
         public static Dictionary<string, string> GetParentCodeLookup(DataTable codeTable)
         {
-            Dictionary<string, string> lookup = new Dictionary<string, string>();
-            if (codeTable != null)
-            {
-                bool hasParent = codeTable.Columns.Contains("PARENT");
-                foreach (DataRow row in codeTable.Rows)
-                {
-                    string code = row["CODE"] as string;
-                    if (code != null && !lookup.ContainsKey(code))
-                        lookup.Add(code, hasParent ? row["PARENT"] as string : null);
-                }
-            }
-            return lookup;
+            bool hasParent = codeTable != null && codeTable.Columns.Contains("PARENT");
+            return _GetCodeLookup(codeTable, row => hasParent ? row["PARENT"] as string : null);
         }
 
         /// <summary>

@@ -9,7 +9,6 @@ namespace AvocetMobile.Tests.Core.Calculation
     /// Cone meter gas flow (V-cone equation, as ASME MFC-12M gives it), through the calc the cone
     /// meter read screen runs, in SI units (diameters in mm, pressures in mbar).
     /// </summary>
-    [Collection("CoreCaches")]
     public class ConeCalcTests
     {
         public ConeCalcTests()

@@ -17,15 +17,14 @@ namespace AvocetMobile.Tests.Core.Calculation
     /// displacement = volume per revolution x rpm x minutes / 1440; efficiency = estimated liquid
     /// in the period / displacement.
     /// </summary>
-    [Collection("CoreCaches")]
     public class PumpCalcTests
     {
         private static readonly DateTime Jan1 = new DateTime(2024, 1, 1);
 
         public PumpCalcTests()
         {
-            DataConfig.AppId = TestUnits.AppId;
-            ConfigCache.SetConfig(XElement.Parse("<config><application id='" + TestUnits.AppId + "'><unitSystem>Metric</unitSystem></application></config>"));
+            DataConfig.AppId = CoreTestTypes.AppId;
+            ConfigCache.SetConfig(XElement.Parse("<config><application id='" + CoreTestTypes.AppId + "'><unitSystem>Metric</unitSystem></application></config>"));
             ItemTypeDefCache.ApplyTypeDefinitions(new TypeDefinitions
             {
                 ItemDefs = new List<ItemDef> { new ItemDef { Type = "COMPLETION" }, new ItemDef { Type = "WELL_READ" } },

@@ -15,14 +15,13 @@ namespace AvocetMobile.Tests.Core.Calculation
     /// volume where the band below ends; by increment, volume = start volume + height step x
     /// volume per unit height; by volume, increment = volume step / height step.
     /// </summary>
-    [Collection("CoreCaches")]
     public class TankStrapCalcTests
     {
         private static readonly DateTime Jan1 = new DateTime(2024, 1, 1);
 
         public TankStrapCalcTests()
         {
-            DataConfig.AppId = TestUnits.AppId;
+            DataConfig.AppId = CoreTestTypes.AppId;
             ItemTypeDefCache.ApplyTypeDefinitions(new TypeDefinitions
             {
                 ItemDefs = new List<ItemDef> { new ItemDef { Type = "TANK" }, new ItemDef { Type = "TANK_STRAP_DET" } },

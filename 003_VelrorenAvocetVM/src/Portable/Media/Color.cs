@@ -42,16 +42,6 @@ namespace Velroren.AvocetVM.Portable.Media
             return (A << 24) | (R << 16) | (G << 8) | B;
         }
 
-        public static bool operator ==(Color left, Color right)
-        {
-            return left.Equals(right);
-        }
-
-        public static bool operator !=(Color left, Color right)
-        {
-            return !left.Equals(right);
-        }
-
         /// <summary>
         /// "#AARRGGBB", the form ColorTranslator.ToColor reads back.
         /// </summary>

@@ -1,43 +1,16 @@
-using System;
-
 namespace Velroren.AvocetVM.Portable.Media
 {
     /// <summary>
-    /// The weight of a font; the portable counterpart of the desktop FontWeight. Weights compare
-    /// by their OpenType value (400 normal, 700 bold).
+    /// The weight of a font; the portable counterpart of the desktop FontWeight, held as its
+    /// OpenType value (400 normal, 700 bold).
     /// </summary>
-    public struct FontWeight : IEquatable<FontWeight>
+    public struct FontWeight
     {
         private readonly int _weight;
 
         internal FontWeight(int weight)
         {
             _weight = weight;
-        }
-
-        public bool Equals(FontWeight other)
-        {
-            return _weight == other._weight;
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is FontWeight && Equals((FontWeight)obj);
-        }
-
-        public override int GetHashCode()
-        {
-            return _weight;
-        }
-
-        public static bool operator ==(FontWeight left, FontWeight right)
-        {
-            return left.Equals(right);
-        }
-
-        public static bool operator !=(FontWeight left, FontWeight right)
-        {
-            return !left.Equals(right);
         }
     }
 

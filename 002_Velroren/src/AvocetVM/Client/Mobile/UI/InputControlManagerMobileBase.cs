@@ -396,12 +396,15 @@ namespace Velroren.AvocetVM.Client.Mobile.UI
             // column exists, the value stays default(TValue), so any non-null control value counts
             // as a change.
             TValue dbValue = default(TValue);
+            // The new value is written back to the column it was read from.
+            string valueColumn = senderMap.Id;
             if (senderRow.Table.Columns.Contains(senderMap.Id))
             {
                 dbValue = rowValueConverter(senderRow[senderMap.Id]);
             }
             else if (senderMap.PropDef != null && senderRow.Table.Columns.Contains(senderMap.PropDef.ExtendedName))
             {
+                valueColumn = senderMap.PropDef.ExtendedName;
                 dbValue = rowValueConverter(senderRow[senderMap.PropDef.ExtendedName]);
             }
             #endregion
@@ -439,9 +442,7 @@ namespace Velroren.AvocetVM.Client.Mobile.UI
             {
                 newValue = (TValue)converter.Convert(newValue, typeof(TValue), null, ThreadUtils.CurrentCulture);
             }
-            // The after-change event fires only when TrySetValue reports the row was set. The value
-            // goes to the column it was read from above: the map id column, else the property's.
-            var valueColumn = senderRow.Table.Columns.Contains(senderMap.Id) ? senderMap.Id : senderMap.PropDef.ExtendedName;
+            // The after-change event fires only when TrySetValue reports the row was set.
             if (true == senderRow.TrySetValue(
                 valueColumn, senderMap.PropDef, newValue))
 #endregion

@@ -252,8 +252,8 @@ namespace Velroren.AvocetVM.Client.Shell.ClientCache
                         WebApiClientService.AvocetMobileUriPrefix + "/cacheVersion/Verify",
                         To.Dict(new {parameterList = versionsCheck}),
                         HttpMethod.Post,
-                        SerializationConstants.JsonMimeType,
-                        SerializationConstants.JsonMimeType, true).ConfigureAwait(false);
+                        WebApiClient.JsonMime,
+                        WebApiClient.JsonMime, true).ConfigureAwait(false);
                     versionsCheck.ForEach(vc =>
                     {
                         if (vc.Cache)
@@ -397,8 +397,8 @@ namespace Velroren.AvocetVM.Client.Shell.ClientCache
                             path,
                             parameters,
                             method,
-                            SerializationConstants.JsonMimeType,
-                            SerializationConstants.JsonMimeType,
+                            WebApiClient.JsonMime,
+                            WebApiClient.JsonMime,
                             needAuth).ConfigureAwait(false);
                     }
                 }
@@ -435,8 +435,8 @@ namespace Velroren.AvocetVM.Client.Shell.ClientCache
                         path,
                         parameters,
                         method,
-                        SerializationConstants.JsonMimeType,
-                        SerializationConstants.JsonMimeType,
+                        WebApiClient.JsonMime,
+                        WebApiClient.JsonMime,
                         true).ConfigureAwait(false);
                 }
             }
@@ -481,8 +481,11 @@ namespace Velroren.AvocetVM.Client.Shell.ClientCache
                 {
                     // Records the version the server sent, so the next login can verify it. This
                     // runs only on server loads, because the local path returns before
-                    // loadFromDataAction is called.
-                    _cacheVersions[versionedCacheData.CacheType] = versionedCacheData.CacheVersion;
+                    // loadFromDataAction is called. The caches load in parallel, so the write is locked.
+                    lock (_cacheVersions)
+                    {
+                        _cacheVersions[versionedCacheData.CacheType] = versionedCacheData.CacheVersion;
+                    }
                     loadFromDataAction.Invoke(versionedCacheData.Cache);
                 }, writeToLocalCacheAction, loadFromLocalCacheAction, priority);
         }

@@ -30,7 +30,7 @@ using UIKit;
 using Velroren.Avocet.iOS.ClientObjects.ViewController;
 using Velroren.Avocet.iOS.ClientObjects.UI.Controls;
 using Velroren.AvocetVM.Client.Screens;
-#else
+#elif __ANDROID__
 using Android.Content;
 using Activity = Android.App.Activity;
 using Android.Widget;

@@ -30,7 +30,7 @@ namespace Velroren.AvocetVM.Client.Screens.Connections.Charts
                 // Sorting first is what lets MaxDate, MinDate, SetStart, SetEnd and the
                 // BinarySearch in AddArray rely on ascending order.
                 rowsList.Sort((x, y) => x.Date.CompareTo(y.Date));
-                AddRange(rowsList);
+                this.AddRange(rowsList);
                 _timeStamps = rowsList.Select(vm => vm.Date).ToList();
             }
             finally
@@ -105,14 +105,6 @@ namespace Velroren.AvocetVM.Client.Screens.Connections.Charts
                 {
                     OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
                 }
-            }
-        }
-
-        private void AddRange(IEnumerable<GridRowViewModel> rows)
-        {
-            foreach (var row in rows)
-            {
-                Add(row);
             }
         }
 

@@ -89,10 +89,8 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
             _gasRateCalc = new DailyRateCalculator(_colRef.start_datetime, _colRef.gas_vol, _def.GasVol, _colRef.gas_vol_rate, _def.GasVolRate, _colRef.duration, _def.Duration);
             _totalGasRateCalc = new DailyRateCalculator(_colRef.start_datetime, _colRef.tot_gas_vol, _def.TotGasVol, _colRef.tot_gas_vol_rt, _def.TotGasVolRt, _colRef.duration, _def.Duration);
             _gasLiftRateCalc = new DailyRateCalculator(_colRef.start_datetime, _colRef.gl_vol, _def.GasLiftVol, _colRef.gl_vol_rate, _def.GasLiftVolRate, _colRef.duration, _def.Duration);
-            _gndCalculator = new GrossNetDiffCalculator(_colRef.liq_vol.ColumnName, _colRef.oil_vol.ColumnName, _colRef.water_vol.ColumnName, _colRef.bsw_vol_frac.ColumnName, _def.LiqVol, _def.BswVolFrac,
-                GrossNetDiffCalculator.GetAutoSources(GrossNetDiffCalculator.CalcSource.Gross, GrossNetDiffCalculator.CalcSource.Fraction));
-            _gndRateCalc = new GrossNetDiffCalculator(_colRef.liq_vol_rate.ColumnName, _colRef.oil_vol_rate.ColumnName, _colRef.wat_vol_rate.ColumnName, _colRef.bsw_vol_frac.ColumnName, _def.LiqVolRate, _def.BswVolFrac,
-                GrossNetDiffCalculator.GetAutoSources(GrossNetDiffCalculator.CalcSource.Gross, GrossNetDiffCalculator.CalcSource.Fraction));
+            _gndCalculator = new GrossNetDiffCalculator(_colRef.liq_vol.ColumnName, _colRef.oil_vol.ColumnName, _colRef.water_vol.ColumnName, _colRef.bsw_vol_frac.ColumnName, _def.LiqVol, _def.BswVolFrac, GetGrossPriority());
+            _gndRateCalc = new GrossNetDiffCalculator(_colRef.liq_vol_rate.ColumnName, _colRef.oil_vol_rate.ColumnName, _colRef.wat_vol_rate.ColumnName, _colRef.bsw_vol_frac.ColumnName, _def.LiqVolRate, _def.BswVolFrac, GetGrossPriority());
             _glrCalculator = new GasLiquidRatioCalculator(_colRef.liq_vol.ColumnName, _colRef.oil_vol.ColumnName, _colRef.gas_vol.ColumnName, _colRef.gor.ColumnName, _colRef.glr.ColumnName, _def.LiqVol, _def.OilVol, _def.GasVol, _def.Gor, _def.Glr);
             _cgrCalculator = new LiquidGasRatioCalculator(_colRef.cond_vol.ColumnName, _colRef.gas_vol.ColumnName, _colRef.cgr.ColumnName, _def.CondVol.Uom, _def.GasVol.Uom, _def.Cgr.Uom, _def.Cgr);
             _wgrCalculator = new LiquidGasRatioCalculator(_colRef.water_vol.ColumnName, _colRef.gas_vol.ColumnName, _colRef.wgr.ColumnName, _def.WaterVol.Uom, _def.GasVol.Uom, _def.Wgr.Uom, _def.Wgr);
@@ -421,22 +419,22 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
         /// fraction (BSW), then the standard order Gross, Fraction, Net, Diff. An edited fraction is
         /// paired with the gross (liquid) volume.
         /// </summary>
-        private static ICollection<GrossNetDiffCalculator.CalcSource> GetGrossPriority()
+        private static List<GrossNetDiffCalculator.CalcSource> GetGrossPriority()
         {
             return GrossNetDiffCalculator.GetAutoSources(GrossNetDiffCalculator.CalcSource.Gross, GrossNetDiffCalculator.CalcSource.Fraction);
         }
 
-        private static ICollection<GrossNetDiffCalculator.CalcSource> GetNetPriority()
+        private static List<GrossNetDiffCalculator.CalcSource> GetNetPriority()
         {
             return GrossNetDiffCalculator.GetAutoSources(GrossNetDiffCalculator.CalcSource.Net, GrossNetDiffCalculator.CalcSource.Fraction);
         }
 
-        private static ICollection<GrossNetDiffCalculator.CalcSource> GetDiffPriority()
+        private static List<GrossNetDiffCalculator.CalcSource> GetDiffPriority()
         {
             return GrossNetDiffCalculator.GetAutoSources(GrossNetDiffCalculator.CalcSource.Diff, GrossNetDiffCalculator.CalcSource.Fraction);
         }
 
-        private static ICollection<GrossNetDiffCalculator.CalcSource> GetFractionPriority()
+        private static List<GrossNetDiffCalculator.CalcSource> GetFractionPriority()
         {
             return GrossNetDiffCalculator.GetAutoSources(GrossNetDiffCalculator.CalcSource.Fraction, GrossNetDiffCalculator.CalcSource.Gross);
         }
