@@ -393,6 +393,11 @@ namespace AvocetMobile.Tests.App
                 Assert.Equal(new[] { "North pad 1", "North pad 2" }, markers.Select(m => m.Title));
                 Assert.Equal(new[] { 31.9686, -102.0779 }, new[] { markers[0].Position.Latitude, markers[0].Position.Longitude });
 
+                // The toolbar search suggests the stops by name; picking one centres the map on it.
+                s.Host.TypeInMenuSearch(Resource.Id.action_search, "pad 2");
+                Assert.True(s.Host.ClickMenuSearchSuggestion(Resource.Id.action_search, 0));
+                Assert.Contains("camera lat/lng: (31.9870", s.Host.MapState);
+
                 s.Host.ClickMarkerInfoWindow(markers[1]);
                 Assert.True(s.Host.WaitForIdle());
                 Shows(s, Resource.Id.toolbar_title, "North pad 2");

@@ -251,7 +251,7 @@ namespace AvocetMobile.Shell.Fragments
         private void Map_InfoWindowClick(object sender, GoogleMap.InfoWindowClickEventArgs e)
         {
             // Closes the search action view before leaving for the equipment list.
-            searchViewMenuItem?.CollapseActionView();
+            searchViewMenuItem.CollapseActionView();
             Marker stopMarker = e.Marker;
             // The marker Tag holds the stop Id set in AddMarker; Find returns null when no stop
             // matches.
@@ -497,6 +497,18 @@ namespace AvocetMobile.Shell.Fragments
         public void OnProviderEnabled(string provider)
         {
         }
+        public override void OnPrepareOptionsMenu(IMenu menu)
+        {
+            searchViewMenuItem = menu.FindItem(Resource.Id.action_search);
+            searchViewMenuItem.SetTitle(ResMgr.GetString("MOBILE.Search", "Search"));
+            searchViewMenuItem.SetVisible(true);
+            if (_searchView == searchViewMenuItem.ActionView) return;
+            _searchView = (SearchView)searchViewMenuItem.ActionView;
+            _searchView.QueryTextChange += _searchView_QueryTextChange;
+            _searchView.QueryTextSubmit += _searchView_QueryTextSubmit;
+            _searchView.SetOnSuggestionListener(this);
+        }
+
         public void OnStatusChanged(string provider, [GeneratedEnum] Availability status, Bundle extras)
         {
         }

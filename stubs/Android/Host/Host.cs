@@ -297,6 +297,21 @@ namespace AndroidStandIn
             return true;
         });
 
+        /// <summary>Expands the search view of an options menu item and types into it (the query changes as the user types).</summary>
+        public void TypeInMenuSearch(int id, string text) => RunOnUi(() => MenuSearch(id).SetQuery(text, false));
+
+        /// <summary>Taps a suggestion row under the search view of an options menu item.</summary>
+        public bool ClickMenuSearchSuggestion(int id, int position) => RunOnUi(() => MenuSearch(id).SuggestionList.PerformItemClick(position));
+
+        SearchView MenuSearch(int id)
+        {
+            var activity = CurrentActivity ?? throw new InvalidOperationException("No activity.");
+            if (activity.OptionsMenu == null) activity.BuildOptionsMenu();
+            var item = activity.OptionsMenu.FindItemInternal(id);
+            if (item == null || !item.IsVisible) throw new InvalidOperationException("No options menu item " + (IdName(id) ?? id.ToString()) + " is shown.");
+            return (SearchView)item.ActionView;
+        }
+
         /// <summary>Taps an item of the navigation drawer. False when it is hidden or disabled.</summary>
         public bool SelectNavigationItem(int id) => RunOnUi(() =>
         {

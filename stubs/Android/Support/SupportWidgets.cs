@@ -280,9 +280,23 @@ namespace Android.Support.V7.Widget
         CursorAdapter _suggestions;
         readonly ListView _suggestionList;
 
-        public SearchView(Context context) : base(context) { _suggestionList = new ListView(context); AddView(_suggestionList); }
+        IOnSuggestionListener _suggestionListener;
 
-        public SearchView(Context context, IAttributeSet attrs) : base(context, attrs) { _suggestionList = new ListView(context); AddView(_suggestionList); }
+        public SearchView(Context context) : this(context, null) { }
+
+        public SearchView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+            _suggestionList = new ListView(context);
+            _suggestionList.ItemClick += (sender, e) => _suggestionListener?.OnSuggestionClick(e.Position);
+            AddView(_suggestionList);
+        }
+
+        public event EventHandler<QueryTextChangeEventArgs> QueryTextChange;
+
+        public event EventHandler<QueryTextSubmitEventArgs> QueryTextSubmit;
+
+        /// <summary>The row list under the field that shows <see cref="SuggestionsAdapter"/>.</summary>
+        internal ListView SuggestionList => _suggestionList;
 
         public string Query { get; private set; } = string.Empty;
 
@@ -300,6 +314,8 @@ namespace Android.Support.V7.Widget
 
         public void SetOnQueryTextListener(IOnQueryTextListener listener) => _listener = listener;
 
+        public void SetOnSuggestionListener(IOnSuggestionListener listener) => _suggestionListener = listener;
+
         public void SetQuery(string query, bool submit)
         {
             query = query ?? string.Empty;
@@ -307,8 +323,13 @@ namespace Android.Support.V7.Widget
             {
                 Query = query;
                 _listener?.OnQueryTextChange(query);
+                QueryTextChange?.Invoke(this, new QueryTextChangeEventArgs());
             }
-            if (submit) _listener?.OnQueryTextSubmit(query);
+            if (submit)
+            {
+                _listener?.OnQueryTextSubmit(query);
+                QueryTextSubmit?.Invoke(this, new QueryTextSubmitEventArgs());
+            }
         }
 
         public interface IOnQueryTextListener : IJavaObject
