@@ -288,14 +288,20 @@ namespace AndroidStandIn
         /// <summary>Picks an item of the current activity's options menu (toolbar). False when it is hidden or disabled.</summary>
         public bool SelectOptionsMenuItem(int id) => RunOnUi(() =>
         {
-            var activity = CurrentActivity ?? throw new InvalidOperationException("No activity.");
-            if (activity.OptionsMenu == null) activity.BuildOptionsMenu();
-            var item = activity.OptionsMenu.FindItemInternal(id)
-                ?? throw new InvalidOperationException("No options menu item " + (IdName(id) ?? id.ToString()));
+            var item = OptionsMenuItem(id);
             if (!item.IsVisible || !item.IsEnabled) return false;
-            activity.SelectOptionsItem(item);
+            CurrentActivity.SelectOptionsItem(item);
             return true;
         });
+
+        /// <summary>An item of the current activity's options menu (built first if it has not been).</summary>
+        StandInMenuItem OptionsMenuItem(int id)
+        {
+            var activity = CurrentActivity ?? throw new InvalidOperationException("No activity.");
+            if (activity.OptionsMenu == null) activity.BuildOptionsMenu();
+            return activity.OptionsMenu.FindItemInternal(id)
+                ?? throw new InvalidOperationException("No options menu item " + (IdName(id) ?? id.ToString()));
+        }
 
         /// <summary>Expands the search view of an options menu item and types into it (the query changes as the user types).</summary>
         public void TypeInMenuSearch(int id, string text) => RunOnUi(() => MenuSearch(id).SetQuery(text, false));
@@ -305,10 +311,8 @@ namespace AndroidStandIn
 
         SearchView MenuSearch(int id)
         {
-            var activity = CurrentActivity ?? throw new InvalidOperationException("No activity.");
-            if (activity.OptionsMenu == null) activity.BuildOptionsMenu();
-            var item = activity.OptionsMenu.FindItemInternal(id);
-            if (item == null || !item.IsVisible) throw new InvalidOperationException("No options menu item " + (IdName(id) ?? id.ToString()) + " is shown.");
+            var item = OptionsMenuItem(id);
+            if (!item.IsVisible) throw new InvalidOperationException("The options menu item " + (IdName(id) ?? id.ToString()) + " is not shown.");
             return (SearchView)item.ActionView;
         }
 
