@@ -294,6 +294,37 @@ namespace AvocetMobile.Tests.App
                 Shows(s, Resource.Id.txt_toolbar_title_1, "My Stops");
                 ShowsRows(s, Resource.Id.stops_recycler_view, Resource.Id.tvTitle, "South battery");
                 Assert.Equal("R-SOUTH", s.Settings.LastSelectedRouteId);
+
+                // The new route's stops were downloaded as after a login: the stop opens with its equipment.
+                Tap(s, Row(s, Resource.Id.stops_recycler_view, 0));
+                Shows(s, Resource.Id.toolbar_title, "South battery");
+                Assert.True(s.Host.WaitUntil(() => RowTexts(s, Resource.Id.equipment_list_recyclerView, Resource.Id.equipment_list_title).Distinct().SequenceEqual(new[] { "Oil meter 401", "Tank 501" })));
+            }
+        }
+
+        [Fact]
+        public void J16_ARoutePickedOfflineIsNotAppliedAndTheCurrentRouteKeepsWorking()
+        {
+            using (var s = new LicensedSession())
+            {
+                Back(s);
+                Drawer(s, Resource.Id.nav_switch_route);
+                var south = Row(s, Resource.Id.recyclerview_routes, 1);
+                s.Host.IsConnected = false;
+
+                Tap(s, south);
+                Press(s, "OK");
+                Press(s, "No");
+                Assert.Contains("You are offline. Please be online and connect to network to Route Selection.", s.Host.DescribeScreen());
+                Press(s, "OK");
+                s.Host.PressBack();
+                Assert.True(s.Host.WaitForIdle());
+
+                Assert.Equal("R-NORTH", s.Settings.LastSelectedRouteId);
+                ShowsRows(s, Resource.Id.stops_recycler_view, Resource.Id.tvTitle, "North pad 1", "North pad 2");
+                Tap(s, Row(s, Resource.Id.stops_recycler_view, 0));
+                Shows(s, Resource.Id.toolbar_title, "North pad 1");
+                Assert.True(s.Host.WaitUntil(() => RowTexts(s, Resource.Id.equipment_list_recyclerView, Resource.Id.equipment_list_title).Distinct().SequenceEqual(new[] { "Well 101", "Compressor 201" })));
             }
         }
 

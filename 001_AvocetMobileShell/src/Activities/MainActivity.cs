@@ -1138,8 +1138,9 @@ namespace AvocetMobile.Shell.Activities
         }
 
         /// <summary>
-        /// Returns true when there is nothing to change, or when offline after showing the
-        /// network-required message; returns false only if the online change did not complete.
+        /// Returns true when there is nothing to change or the online change completed; returns
+        /// false when offline, after showing the network-required message, or if the change did
+        /// not complete.
         /// </summary>
         public async Task<bool> RouteChanged(List<Velroren.AvocetVM.Client.Mobile.DataModels.RoutesAndStops.Route> routes, string selectedRouteID, bool savePendingChanges)
         {
@@ -1177,7 +1178,7 @@ namespace AvocetMobile.Shell.Activities
                     var firstStop = newRoute.Stops.FirstOrDefault(s => s.Id == _applicationData.SettingsService.LastSelectedStopId);
                     // Background loading of stop data is started but not awaited, so the stops
                     // list is shown while data is still arriving.
-                    await RoutesHelper.StartBackgroundTasksForStopData(newRoute, firstStop);
+                    await RoutesHelper.StartBackgroundTasksForStopData(newRoute, firstStop, false, true, true);
                     routeChangeWasSuccessful = true;
 
                     var fragment = new MyStopsFragment();
@@ -1192,7 +1193,7 @@ namespace AvocetMobile.Shell.Activities
             }
 
             NetworkConnectionRequiredMessageBox.PresentNetworkConnectionRequiredMessageBox(ResMgr.GetString("MOBILE.RouteSelection", "Route Selection"), this, false);
-            return true;
+            return false;
         }
 
 

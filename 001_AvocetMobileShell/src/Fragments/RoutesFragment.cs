@@ -262,12 +262,17 @@ namespace AvocetMobile.Shell.Fragments
         }
 
         /// <summary>
-        /// The returned status is not checked. Application data is cleared and the coordinator is
-        /// told about the new route whatever the delegate reported.
+        /// Application data is cleared and the coordinator told about the new route only when the
+        /// delegate reports the change; otherwise the previous highlight is restored.
         /// </summary>
         private async void OnRouteChanged(Route route, bool savePendingChanges)
         {
             var status = await RouteChangedDelegate.RouteChanged(Routes, route.Id, savePendingChanges);
+            if (!status)
+            {
+                ClearRouteSelection();
+                return;
+            }
             // Assumes the hosting activity implements IFragmentCoordinator.
             var coordinator = Activity as IFragmentCoordinator;
             coordinator.OnClearApplicationData();
