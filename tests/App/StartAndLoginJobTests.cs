@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using AndroidStandIn;
@@ -198,6 +199,32 @@ namespace AvocetMobile.Tests.App
                 Assert.Contains("Button network_status_indicator: \"Offline\"", screen);
                 Assert.Contains("TextView equipment_list_title: \"Well 101\"", screen);
                 Assert.Empty(app.Host.Warnings);
+            }
+        }
+
+        [Fact]
+        public void J05_TheStartProgramAsANewProcessLogsInOfflineFromTheStoredData()
+        {
+            using (var app = new AppHarness())
+            {
+                app.OpenLogin();
+                app.AfterLicensedLogin();
+                app.Host.Stop();
+
+                var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true };
+                foreach (var arg in new[] { Path.Combine(AppContext.BaseDirectory, "AvocetMobile.Start.dll"), "--data", app.DataDirectory,
+                    "--click", "workOfflineSwitch", "--type", "usernameEditText", "FIELD1", "--type", "passwordEditText", "north-1", "--click", "loginButton" })
+                    start.ArgumentList.Add(arg);
+                string screen;
+                using (var process = Process.Start(start))
+                {
+                    screen = process.StandardOutput.ReadToEnd();
+                    process.WaitForExit();
+                }
+
+                Assert.Contains("Activity: AvocetMobile.Shell.Activities.MainActivity", screen);
+                Assert.Contains("TextView toolbar_title: \"North pad 1\"", screen);
+                Assert.Contains("TextView equipment_list_title: \"Well 101\"", screen);
             }
         }
 

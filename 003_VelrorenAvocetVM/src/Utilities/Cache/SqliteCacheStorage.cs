@@ -6,6 +6,7 @@ namespace Velroren.AvocetVM.Utilities.Cache
 	using System;
 	using System.IO;
 	using System.Linq;
+	using System.Security.Cryptography;
 	using System.Text;
 	using System.Threading.Tasks;
 	using System.Collections.Generic;
@@ -73,11 +74,9 @@ namespace Velroren.AvocetVM.Utilities.Cache
 
 																	var keyCacheValue = keyCacheValues.FirstOrDefault();
 
-																	// An item row's primary key is the key object's
-																	// hash, so GetHashCode must give the same value for
-																	// a key read back from the table as for the one that
-																	// was stored.
-																	value = connection.Get<SqliteCacheStorageItem<TValue>>(keyCacheValue.GetHashCode());
+																	// An item row's primary key is the row key of the
+																	// key's CustomKey text (RowKey).
+																	value = connection.Get<SqliteCacheStorageItem<TValue>>(RowKey(keyCacheValue));
 																}
 																catch (Exception ex)
 																{
@@ -121,7 +120,7 @@ namespace Velroren.AvocetVM.Utilities.Cache
 
 																	foreach (var keyCacheValue in keyCacheValues)
 																	{
-																		var value = connection.Get<SqliteCacheStorageItem<TValue>>(keyCacheValue.GetHashCode());
+																		var value = connection.Get<SqliteCacheStorageItem<TValue>>(RowKey(keyCacheValue));
 																		if (value != null)
 																		{
 																			values.Add(value.Read());
@@ -162,9 +161,9 @@ namespace Velroren.AvocetVM.Utilities.Cache
 					{
 						try
 						{
-							// The item is removed by the key's hash before the key row, both
+							// The item is removed by its row key before the key row, both
 							// inside the one transaction.
-							connection.Delete<SqliteCacheStorageItem<TValue>>(keyCacheValue.GetHashCode());
+							connection.Delete<SqliteCacheStorageItem<TValue>>(RowKey(keyCacheValue));
 
 							connection.Delete<TKey>(keyCacheValue.PrimaryKey);
 						}
@@ -203,7 +202,7 @@ namespace Velroren.AvocetVM.Utilities.Cache
 
 					foreach (var keyCacheValue in keyCacheValues)
 					{
-						connection.Delete<SqliteCacheStorageItem<TValue>>(keyCacheValue.GetHashCode());
+						connection.Delete<SqliteCacheStorageItem<TValue>>(RowKey(keyCacheValue));
 
 						connection.Delete<TKey>(keyCacheValue.PrimaryKey);
 					}
@@ -241,7 +240,7 @@ namespace Velroren.AvocetVM.Utilities.Cache
 
 						foreach (var keyCacheValue in keyCacheValues)
 						{
-							connection.Delete<SqliteCacheStorageItem<TValue>>(keyCacheValue.GetHashCode());
+							connection.Delete<SqliteCacheStorageItem<TValue>>(RowKey(keyCacheValue));
 
 							connection.Delete<TKey>(keyCacheValue.PrimaryKey);
 						}
@@ -274,7 +273,7 @@ namespace Velroren.AvocetVM.Utilities.Cache
 
 			// The item is built before the lock so serialization errors surface before any row is
 			// touched.
-			var cacheValue = new SqliteCacheStorageItem<TValue>(key.GetHashCode(), value);
+			var cacheValue = new SqliteCacheStorageItem<TValue>(RowKey(key), value);
 
 			lock (NamedLocker.GetLock(_databaseName))
 			{
@@ -295,14 +294,14 @@ namespace Velroren.AvocetVM.Utilities.Cache
 					{
 						foreach (var keyCacheValue in keyCacheValues)
 						{
-							connection.Delete<SqliteCacheStorageItem<TValue>>(keyCacheValue.GetHashCode());
+							connection.Delete<SqliteCacheStorageItem<TValue>>(RowKey(keyCacheValue));
 
 							connection.Delete<TKey>(keyCacheValue.PrimaryKey);
 						}
 					}
 
-					// The key is inserted before the item; both share the key's hash, so a later
-					// lookup finds the item from the key row.
+					// The key is inserted before the item; the item's row key comes from the key's
+					// text, so a later lookup, in this process or the next, finds it from the key row.
 					connection.Insert(key);
 					connection.Insert(cacheValue);
 					connection.Commit();
@@ -316,6 +315,13 @@ namespace Velroren.AvocetVM.Utilities.Cache
 			}
 
 			return true;
+		}
+
+		// The item's primary key: a hash of the key's CustomKey text that is the same in every
+		// process, unlike string.GetHashCode, which .NET seeds anew in each one.
+		private static int RowKey(TKey key)
+		{
+			return BitConverter.ToInt32(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(key.CustomKey)), 0);
 		}
 
 		public List<TValue> GetAllStoredValues()
