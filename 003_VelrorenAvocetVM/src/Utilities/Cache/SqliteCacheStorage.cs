@@ -321,7 +321,7 @@ namespace Velroren.AvocetVM.Utilities.Cache
 		// process, unlike string.GetHashCode, which .NET seeds anew in each one.
 		private static int RowKey(TKey key)
 		{
-			return BitConverter.ToInt32(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(key.CustomKey)), 0);
+			return BitConverter.ToInt32(MD5.HashData(Encoding.UTF8.GetBytes(key.CustomKey)), 0);
 		}
 
 		public List<TValue> GetAllStoredValues()
