@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Xunit;
 
@@ -31,6 +32,32 @@ namespace AvocetMobile.Tests.App
                 Assert.Equal(86400m, row["FLOW_TIME"]);
                 entry.Back();
                 Assert.Single(entry.Records());
+            }
+        }
+
+        [Fact]
+        public void WellRead_ARecordFromTheServerShowsItsCodeAndKeepsItWhenSavedAfterAnotherChange()
+        {
+            using (var session = new LicensedSession())
+            {
+                var entry = new DataEntryDriver(session);
+                // WR-0003, three days before the server's data day, holds PROD_STATUS=PRODUCING.
+                var day = DateTime.Today.AddDays(-3);
+                entry.OpenStop("North pad 1");
+                entry.OpenScreen("Well 101", "Well Read Default");
+                Assert.True(session.Host.Click(Resource.Id.my_toolbar));
+                Assert.True(session.Host.WaitForIdle());
+                session.Host.SetDialogDate(day.Year, day.Month, day.Day);
+                session.Host.PressDialogButton("OK");
+                Assert.True(session.Host.WaitForIdle());
+                RecordEditJobTests.OpenTheRecord(session, entry);
+                Assert.Equal("Producing", entry.Chosen("Prod status"));
+                entry.Type("Tubing press", "141");
+                entry.Save();
+
+                var row = entry.ServerRows("WELL_READ", "W-101", day).Single();
+                Assert.Equal(141m, row["TUBING_PRESS"]);
+                Assert.Equal("PRODUCING", row["PROD_STATUS"]);
             }
         }
 

@@ -49,6 +49,7 @@ namespace Android.App
             if (IsShowing) return;
             IsShowing = true;
             Decor.IsAttached = true;
+            Decor.DispatchAttachedToWindow();
             DialogRegistry.Shown(this);
         }
 

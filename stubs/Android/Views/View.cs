@@ -136,6 +136,9 @@ namespace Android.Views
 
         public IBinder WindowToken => Decor?.IsAttached == true ? Decor.Token : null;
 
+        /// <summary>The view (with the views below it) now hangs in a shown window.</summary>
+        internal virtual void DispatchAttachedToWindow() { }
+
         public bool IsFocused => Decor != null && Decor.Focused == this;
 
         public bool HasFocus
@@ -296,9 +299,12 @@ namespace Android.Views
             child.Parent = this;
             if (index < 0 || index > Children.Count) Children.Add(child); else Children.Insert(index, child);
             OnChildAdded(child);
+            if (WindowToken != null) child.DispatchAttachedToWindow();
         }
 
         internal virtual void OnChildAdded(View child) { }
+
+        internal override void DispatchAttachedToWindow() { foreach (var c in Children.ToList()) c.DispatchAttachedToWindow(); }
 
         public void RemoveView(View view)
         {

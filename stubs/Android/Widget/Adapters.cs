@@ -1,6 +1,7 @@
 // Plain stand-in for the Android platform API (Android.Widget adapters and adapter views), written
 // from the app's calls; it renders nothing. List views and spinners ask their adapter for every
-// row's view when the adapter is set or notified, so the rows exist and can be clicked.
+// row's view when the adapter is set or notified, so the rows exist and can be clicked (a spinner
+// only once it is in a window).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -368,9 +369,12 @@ namespace Android.Widget
 
         internal override void OnSelectionSet() => RequestLayoutInternal();
 
-        /// <summary>The spinner shows the selected row; a new selection is reported once it is laid out.</summary>
+        internal override void DispatchAttachedToWindow() => RequestLayoutInternal();
+
+        /// <summary>The spinner shows the selected row; a new selection is reported once it is laid out, which is only in a window.</summary>
         internal override void LayoutChildren()
         {
+            if (WindowToken == null) return;
             var adapter = AdapterInternal;
             var old = GetChildAt(0);
             RemoveAllViews();
