@@ -163,6 +163,16 @@ namespace AvocetMobile.Tests.App
             });
         }
 
+        /// <summary>The message the error icon of a field's control shows when tapped (its dialog is then closed).</summary>
+        public string ErrorMessage(string label)
+        {
+            Tap(Host.RunOnUi(() => Shown().First(v => v.ContentDescription == "#img_error_" + label)));
+            var message = Host.DescribeScreen().Split('\n').Select(l => l.Trim()).First(l => l.StartsWith("message: ")).Substring("message: ".Length);
+            Host.PressDialogButton("Ok");
+            Assert.True(Host.WaitForIdle());
+            return message;
+        }
+
         /// <summary>Save; online, until the queued save has been uploaded.</summary>
         public void Save()
         {

@@ -67,10 +67,31 @@ namespace AvocetMobile.Tests.App
 
                 var row = entry.ServerRows("DOWNTIME", "F-601", day).Single();
                 Assert.Equal(day.AddDays(1), row["END_DATETIME"]);
+                Assert.Equal(86400m, row["DURATION"]);
                 Assert.Equal("WEATHER", row["DOWNTIME_TYPE"]);
                 Assert.Equal("Storm", row["COMMENT"]);
                 entry.Back();
                 Assert.Single(entry.Records());
+            }
+        }
+
+        [Fact]
+        public void HierarchyDowntime_AnEndBeforeTheStartIsRefused()
+        {
+            using (var session = new LicensedSession())
+            {
+                var entry = new DataEntryDriver(session);
+                var day = session.Settings.LastDateEntered.Date;
+                entry.OpenStop("North pad 2");
+                entry.OpenScreen("Pad 2 separator", "Facility downtime");
+                entry.AddRecord();
+                entry.PickDate("End datetime", day.AddDays(-1));
+                entry.Save();
+
+                Assert.Contains("message: Warning: Validation Error exists.", session.Host.DescribeScreen());
+                session.Host.PressDialogButton("OK");
+                Assert.True(session.Host.WaitForIdle());
+                Assert.Equal($"The Start Date {day} is on or after the End Date {day.AddDays(-1)}", entry.ErrorMessage("End datetime"));
             }
         }
     }

@@ -119,5 +119,30 @@ namespace AvocetMobile.Tests.App
                 Assert.Contains(entry.Records(), r => r.Any(t => t.Contains("PGC-90001")));
             }
         }
+
+        [Fact]
+        public void LiquidTicket_ARefusedTicketKeepsItsEntryAndSavesOnceCompleted()
+        {
+            using (var session = new LicensedSession("FIELD2", "south-2"))
+            {
+                var entry = new DataEntryDriver(session);
+                var day = session.Settings.LastDateEntered;
+                entry.OpenScreen("Tank 501", "Liquid Ticket");
+                entry.AddRecord();
+                entry.Type("Seal on", "T-1400");
+                // No ticket number and no seal point.
+                entry.Save();
+                Assert.Contains("Save Error", session.Host.DescribeScreen());
+                session.Host.PressDialogButton("OK");
+                Assert.True(session.Host.WaitForIdle());
+                Assert.Empty(entry.ServerRows("TICKET", "T-501", day));
+
+                Assert.Equal("T-1400", entry.Text("Seal on"));
+                entry.Type("Ticket no", "PGC-90002");
+                entry.Choose("Seal point", "Load line");
+                entry.Save();
+                Assert.Equal("PGC-90002", entry.ServerRows("TICKET", "T-501", day).Single()["TICKET_NO"]);
+            }
+        }
     }
 }

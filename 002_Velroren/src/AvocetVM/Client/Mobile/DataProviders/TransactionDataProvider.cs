@@ -123,9 +123,9 @@ namespace Velroren.AvocetVM.Client.Mobile.DataProviders
                     out fromDate,
                     out toDate);
 
-                // Only modified and deleted rows are carried over; added rows are not part of this
-                // set.
-                var recordsToModify = currentTable.GetChanges(DataRowState.Modified | DataRowState.Deleted)?.Rows;
+                // Added, modified and deleted rows are carried over: a new row the save left out
+                // for its errors is still the user's unsaved entry.
+                var recordsToModify = currentTable.GetChanges(DataRowState.Added | DataRowState.Modified | DataRowState.Deleted)?.Rows;
 
                 if (recordsToModify != null)
                 {

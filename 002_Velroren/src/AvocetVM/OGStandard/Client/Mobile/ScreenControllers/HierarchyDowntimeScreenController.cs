@@ -6,15 +6,19 @@ using System.Threading.Tasks;
 
 using Velroren.AvocetVM.Enums.Downtime;
 
+using Velroren.AvocetVM.Client.Mobile.Controls;
 using Velroren.AvocetVM.Client.Mobile.ScreenControllers;
 using Velroren.AvocetVM.Client.Resources;
 using Velroren.AvocetVM.Client.Screens;
+using Velroren.AvocetVM.Client.Utilities;
 
 using Velroren.AvocetVM.Config;
 
 using Velroren.AvocetVM.Data;
 using Velroren.AvocetVM.Data.ColRef;
 
+using Velroren.AvocetVM.ItemCore;
+using Velroren.AvocetVM.ItemCore.DomainDefs;
 
 using Velroren.AvocetVM.UI;
 
@@ -45,6 +49,11 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
         private DowntimeColRef _colRef;
 
         /// <summary>
+        /// Downtime property definitions
+        /// </summary>
+        private readonly DowntimeDef _downtimeDef = new DowntimeDef();
+
+        /// <summary>
         /// Maximum hierarchy level -- maximum downtime grouping controls
         /// </summary>
         private const int _maxLevel = 5;
@@ -65,6 +74,26 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
 
         protected override void AfterApplyScreenConfig(object sender, AfterApplyScreenConfigArgs e)
         {
+            // Only the field that drives the calculation is registered as input, end time or
+            // duration depending on the priority.
+            if (_calculationPriority == DowntimeCalculationPriority.EndDatetime)
+            {
+                Screen.InputControlManager.RegisterInput("DOWNTIME_END_DATETIME");
+            }
+            else
+            {
+                Screen.InputControlManager.RegisterInput("DOWNTIME_DURATION");
+            }
+
+            string crudPermissions = string.Empty;
+            // For create-only screens, every mapped field becomes editable on new rows only.
+            if (LastNavigationParams.TryGetConfigArgValue(ReservedScreenArgKey.CRUDPermissions, out crudPermissions) && crudPermissions == "CreateOnly")
+            {
+                foreach (var controlMap in ControlMapManager.ControlMaps)
+                {
+                    controlMap.AllowChangeOnNewOnly = true;
+                }
+            }
         }
 
         /// <summary>
@@ -349,6 +378,14 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
             object sender,
             OnFixupDataArgs e)
         {
+            foreach (DataRow row in ScreenTable.Rows)
+            {
+                // Only current rows, not deleted ones, are fixed up.
+                if (DataSetUtils.IsCurrentRow(row))
+                {
+                    _FixupDataCore(row);
+                }
+            }
         }
 
         /// <summary>
@@ -360,6 +397,12 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
             object sender,
             BeforeShowTableValidationErrorsArgs e)
         {
+            List<RowErrorDescriptor> descriptors = _GetOverlappingDateDescriptors();
+            descriptors.AddRange(_GetStartDateEndDateDescriptors(ScreenView));
+            descriptors.AddRange(_GetValidateLeafCodeDescriptors(ScreenTable));
+            e.AppendAdditionalDescriptors(descriptors);
+
+            _ShowHierarchyLeafError(CurrentRecord);
         }
 
         /// <summary>
@@ -371,6 +414,19 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
             object sender,
             BeforeShowRowValidationErrorsArgs e)
         {
+            RowErrorDescriptor descriptor = _GetStartDateEndDateDescriptorCore(e.Row);
+            if (descriptor != null)
+            {
+                e.AppendAdditionalDescriptor(descriptor);
+            }
+
+            descriptor = _GetValidateLeafCodeDescriptorCore(e.Row);
+            if (descriptor != null)
+            {
+                e.AppendAdditionalDescriptor(descriptor);
+            }
+
+            _ShowHierarchyLeafError(e.Row);
         }
         #endregion Base TransInputFormControlContainerController Overrides
 
@@ -408,6 +464,18 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
         private RowErrorDescriptor _GetValidateLeafCodeDescriptorCore(DataRow row)
         {
             RowErrorDescriptor descriptor = null;
+            if (row != null && DataSetUtils.IsCurrentRow(row))
+            {
+                // A reason that is the parent of another code in the list is not a leaf, so the
+                // reason has to be chosen down to its last level. An empty reason is not checked.
+                var code = row.GetString(_colRef.downtime_type);
+                var codeList = ControlMapManager.GetControlMap("DOWNTIME_DOWNTIME_TYPE_0").CodeListResolved;
+                if (!string.IsNullOrEmpty(code) && CodeListCache.GetParentCodeLookup(CodeListCache.GetCodeList(codeList)).ContainsValue(code))
+                {
+                    var msg = ResMgr.GetString("Screen.Hierarchy.Downtime.LeafCodeRequired", "The downtime reason must be chosen down to its last level.");
+                    descriptor = new RowErrorDescriptor(row, _colRef.downtime_type, ValidationLevel.Error, msg);
+                }
+            }
             return descriptor;
         }
 
@@ -591,6 +659,35 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
 
         private void _ShowHierarchyLeafError(DataRow row)
         {
+            // The reason controls all bind DOWNTIME_TYPE under ids of their own, so a descriptor on
+            // that column does not reach them; the leaf error is set on each of them here.
+            var descriptor = _GetValidateLeafCodeDescriptorCore(row);
+            for (int level = 0; level < _maxLevel && Screen != null; level++)
+            {
+                Screen.InputControlManager.SetValidationMessage("DOWNTIME_DOWNTIME_TYPE_" + level,
+                    descriptor == null ? InfoEnum.None : InfoEnum.Error, descriptor == null ? string.Empty : descriptor.Message);
+            }
+        }
+
+        /// <summary>
+        /// Fills in the field that follows from the other under the calculation priority: the
+        /// duration, in seconds, from the start and end, or the end from the start and duration.
+        /// </summary>
+        /// <param name="row">The data row</param>
+        private void _FixupDataCore(DataRow row)
+        {
+            // A row missing its start, or the field it is derived from, is left as it is.
+            var start = row.GetNullableDateTime(_colRef.start_datetime);
+            var end = row.GetNullableDateTime(_colRef.end_datetime);
+            var dur = row.GetNullableDecimal(_colRef.duration);
+            if (start.HasValue && end.HasValue && _calculationPriority == DowntimeCalculationPriority.EndDatetime)
+            {
+                row.TrySetValue(_colRef.duration, _downtimeDef.Duration, Convert.ToDecimal((end.Value - start.Value).TotalSeconds));
+            }
+            else if (start.HasValue && dur.HasValue && _calculationPriority == DowntimeCalculationPriority.Duration)
+            {
+                row.TrySetValue(_colRef.end_datetime, start.Value.AddSeconds(Convert.ToDouble(dur.Value)));
+            }
         }
         #endregion Methods
     }
