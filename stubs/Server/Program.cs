@@ -12,6 +12,9 @@ namespace AvocetMobile.Server
     {
         public static int Main(string[] args)
         {
+            // The core's local cache database (SQLiteLegacyCache) goes to the Personal folder, which is
+            // the working folder where there is no Documents folder: it lies beside the program.
+            Directory.SetCurrentDirectory(AppContext.BaseDirectory);
             var settings = new ConfigurationBuilder()
                 .SetBasePath(AppContext.BaseDirectory)
                 .AddJsonFile("appsettings.json", optional: false)

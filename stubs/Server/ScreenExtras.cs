@@ -46,15 +46,16 @@ namespace AvocetMobile.Server
                         new NameValuePair("TICKET", api.ItemTable("TICKET", item.Id, "TICKET_"))
                     };
                 case "LiquidTicketScreenController":
-                    // Read by name; the default gatherer is the company the tank names.
+                    // Read by name; the default gatherer and transporter are the companies the tank names.
                     var gatherer = item.ValueAt("GATHERER", DateTime.Now);
+                    var transporter = item.ValueAt("TRANSPORTER", DateTime.Now);
                     return new[]
                     {
                         new NameValuePair("TANK_STRAP", api.ItemTable("TANK_STRAP", item.Id, "TANK_STRAP_")),
                         new NameValuePair("TANK_STRAP_DET", api.ItemTable("TANK_STRAP_DET", item.Id, "TANK_STRAP_DET_")),
                         new NameValuePair("INVENTORY", api.ItemTable("INVENTORY", item.Id, "INVENTORY_")),
                         new NameValuePair("Default Gatherer", gatherer != null && store.Items.TryGetValue(gatherer, out var company) ? api.BuildItem(company) : null),
-                        new NameValuePair("Default Transporter", null)
+                        new NameValuePair("Default Transporter", transporter != null && store.Items.TryGetValue(transporter, out var carrier) ? api.BuildItem(carrier) : null)
                     };
                 default:
                     return Enumerable.Empty<NameValuePair>();

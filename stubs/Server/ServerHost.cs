@@ -15,6 +15,7 @@ using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Velroren.AvocetVM.ItemCore;
 
 namespace AvocetMobile.Server
 {
@@ -45,6 +46,8 @@ namespace AvocetMobile.Server
         ServerHost(int port, string dataFolder, IEnumerable<string> features, string apiVersion)
         {
             Store = new DataStore(dataFolder, features);
+            // The core caches the server reads (the JSON converters read the type definitions) hold its own data.
+            ItemTypeDefCache.ApplyTypeDefinitions(Store.TypeDefinitions);
             _catalog = new ApiCatalog(Store, _serializer, apiVersion);
 
             var builder = WebApplication.CreateSlimBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });

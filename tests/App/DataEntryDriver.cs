@@ -151,6 +151,15 @@ namespace AvocetMobile.Tests.App
             Assert.True(Host.WaitForIdle());
         }
 
+        /// <summary>Picks a time in a date-time control's time picker.</summary>
+        public void PickTime(string label, int hour, int minute)
+        {
+            Tap(Host.RunOnUi(() => Shown().OfType<TextView>().First(t => t.ContentDescription == "#txtTime2" + label)));
+            Host.SetDialogTime(hour, minute);
+            Host.PressDialogButton("OK");
+            Assert.True(Host.WaitForIdle());
+        }
+
         /// <summary>Whether the control of a field shows the icon with this id (its error or warning).</summary>
         public bool ShowsIcon(string label, int iconId)
         {

@@ -31,6 +31,26 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
+        public void GenericDowntime_TheStartTimeIsPickedAndStored()
+        {
+            using (var session = new LicensedSession())
+            {
+                var entry = new DataEntryDriver(session);
+                var day = session.Settings.LastDateEntered.Date;
+                entry.OpenStop("North pad 2");
+                entry.OpenScreen("Well 102", "Downtime");
+                entry.AddRecord();
+                entry.PickTime("Start datetime", 6, 30);
+                entry.Type("Duration", "02:00:00");
+                entry.Save();
+
+                var row = entry.ServerRows("DOWNTIME", "W-102", day).Single();
+                Assert.Equal(day.AddHours(6.5), row["START_DATETIME"]);
+                Assert.Equal(day.AddHours(8.5), row["END_DATETIME"]);
+            }
+        }
+
+        [Fact]
         public void GenericDowntime_AnOverlapWithTheNextDowntimeWarnsButIsSaved()
         {
             using (var session = new LicensedSession())

@@ -28,9 +28,10 @@ namespace AvocetMobile.Tests.App
 
         /// <param name="server">Changes the server's data before the login (users, links, transactions, security; the other cached documents are read when the server starts).</param>
         /// <param name="open">False: stay on the login screen (the test changes settings or data first, then calls <see cref="OpenMain"/>).</param>
-        public LicensedSession(string user = "FIELD1", string password = "north-1", Action<DataStore> server = null, bool open = true)
+        /// <param name="serverProcess">The server replacement runs as its own process (AppHarness).</param>
+        public LicensedSession(string user = "FIELD1", string password = "north-1", Action<DataStore> server = null, bool open = true, bool serverProcess = false)
         {
-            App = new AppHarness();
+            App = new AppHarness(serverProcess: serverProcess);
             try
             {
                 server?.Invoke(App.Server.Store);

@@ -87,6 +87,18 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
+        public void LiquidTicket_ANewTicketTakesTheTanksTransporter()
+        {
+            using (var session = new LicensedSession("FIELD2", "south-2"))
+            {
+                var entry = new DataEntryDriver(session);
+                entry.OpenScreen("Tank 501", "Liquid Ticket");
+                entry.AddRecord();
+                Assert.Equal("CO-3", entry.Text("Transp item id"));
+            }
+        }
+
+        [Fact]
         public void LiquidTicket_TheTicketVolumeIsTheGaugedDifferenceAndItsSealIsStoredWithIt()
         {
             using (var session = new LicensedSession("FIELD2", "south-2"))

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -31,6 +32,45 @@ namespace AvocetMobile.Tests.App
                 Assert.Equal(86400m, row["FLOW_TIME"]);
                 entry.Back();
                 Assert.Single(entry.Records());
+            }
+        }
+
+        [Fact]
+        public void WellRead_APcpWellsPumpEfficiencyComesFromItsPumpFactor()
+        {
+            using (var session = new LicensedSession())
+            {
+                var entry = new DataEntryDriver(session);
+                entry.OpenStop("North pad 2");
+                entry.OpenScreen("Well 102", "Well Read Default");
+                entry.AddRecord();
+                entry.Type("Pump rpm", "100");
+                entry.Type("Est liq vol rt", "20");
+                // Well 102's pump factor is 0.35 bbl: 20 bbl/d over 35 bbl/d.
+                Assert.Equal("0.57", entry.Text("Pump efficiency"));
+            }
+        }
+
+        [Fact]
+        public void WellRead_SavedToTheServerRunAsItsOwnProcess()
+        {
+            using (var session = new LicensedSession(serverProcess: true))
+            {
+                var entry = new DataEntryDriver(session);
+                entry.OpenStop("North pad 1");
+                entry.OpenScreen("Well 101", "Well Read Default");
+                entry.AddRecord();
+                entry.Type("Pump stroke", "86");
+                entry.Type("Pump spm", "8.5");
+                entry.Type("Est liq vol rt", "118");
+                entry.Save();
+                // Uploaded, not "Data not saved"; the record list again from the server shows what it stored.
+                Assert.Null(session.Host.CurrentDialog);
+                entry.Back();
+                entry.RefreshRecords();
+                Assert.Single(entry.Records());
+                // The core's local cache database is not left in the folder the server was started from.
+                Assert.False(File.Exists(Path.Combine(session.App.ServerWorkingDirectory, "SQLiteLegacyCache")));
             }
         }
 
@@ -97,6 +137,24 @@ namespace AvocetMobile.Tests.App
                 Assert.Equal(0.9m, row["GOR"]);
                 entry.Back();
                 Assert.Single(entry.Records());
+            }
+        }
+
+        [Fact]
+        public void WellTest_ATwelveHourTestGivesTheDailyLiquidRateOfItsOilAndWater()
+        {
+            using (var session = new LicensedSession())
+            {
+                var entry = new DataEntryDriver(session);
+                entry.OpenStop("North pad 2");
+                entry.OpenScreen("Well 102", "Well Test");
+                entry.AddRecord();
+                entry.Type("Duration", "12:00:00");
+                entry.Type("Oil vol", "41");
+                entry.Type("Water vol", "5");
+                // 5 of 46 bbl is water; the rates follow from the fraction, so it keeps its decimals.
+                Assert.Equal("0.1087", entry.Text("Bsw vol frac"));
+                Assert.Equal("92.00", entry.Text("Liq vol rate"));
             }
         }
     }

@@ -44,8 +44,8 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
                 <config>
                     <!-- input contol mappings-->
                     <ControlMapGroup TypeName='DOWNTIME'>
-                            <ControlMap Property='START_DATETIME' AllowChangeOnNewOnly='True' UIStyle='MultiControlDateTime24Hour' />
-                            <ControlMap Property='END_DATETIME' UIStyle='MultiControlDateTime24Hour' />
+                            <ControlMap Property='START_DATETIME' AllowChangeOnNewOnly='True' UIStyle='DateTime' />
+                            <ControlMap Property='END_DATETIME' UIStyle='DateTime' />
                             <ControlMap Property='DURATION' UIStyle='Duration2DigitHour' ScreenUom='h' />
                             <ControlMap Property='P_DOWNTIME_TYPE' />
                             <ControlMap Property='P_COMMENT' UIStyle='TextMultiline' Width='416' Height='96' />

@@ -214,8 +214,8 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
                 <config>
                 <!-- input contol mappings-->
 	                <ControlMapGroup TypeName='DOWNTIME'>
-		                <ControlMap Property='START_DATETIME' UIStyle='MultiControlDateTime' AllowChangeOnNewOnly='True' />
-		                <ControlMap Property='END_DATETIME' UIStyle='MultiControlDateTime' />
+		                <ControlMap Property='START_DATETIME' UIStyle='DateTime' AllowChangeOnNewOnly='True' />
+		                <ControlMap Property='END_DATETIME' UIStyle='DateTime' />
 		                <ControlMap Property='DURATION' UIStyle='Duration2DigitHour' ScreenUom='h' />
 		                <ControlMap Id='DOWNTIME_DOWNTIME_TYPE_0' Property='DOWNTIME_TYPE' InputControl='inpDowntimeType0' LabelStyle='Resource' LabelConfig='Screen.Hierarchy.Downtime.1' LabelControl='lblDowntimeType0' DisplayControl='inpDowntimeTypeDropDown0' />
 		                <ControlMap Id='DOWNTIME_DOWNTIME_TYPE_1' Property='DOWNTIME_TYPE' InputControl='inpDowntimeType1' LabelStyle='Resource' LabelConfig='Screen.Hierarchy.Downtime.2' LabelControl='' DisplayControl='inpDowntimeTypeDropDown1' Visible='false' />

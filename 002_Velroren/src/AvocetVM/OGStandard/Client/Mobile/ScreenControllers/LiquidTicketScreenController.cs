@@ -65,8 +65,8 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
 <config>
 <!-- input contol mappings-->
 	<ControlMapGroup TypeName='TICKET'>
-		<ControlMap Property='START_DATETIME' UIStyle='DateTimeAsShortTime' AllowChangeOnNewOnly='True' AltLabelText = 'Ticket Time' />
-		<ControlMap Property='END_DATETIME' IsMandatory='true' UIStyle='DateTimeAsLongDateTime' />
+		<ControlMap Property='START_DATETIME' UIStyle='DateTime' AllowChangeOnNewOnly='True' AltLabelText = 'Ticket Time' />
+		<ControlMap Property='END_DATETIME' IsMandatory='true' UIStyle='DateTime' />
 		<ControlMap Property='TYPE' />
 		<ControlMap Property='DISP_TYPE' />
 		<ControlMap Property='TICKET_NO' IsMandatory='true' />
