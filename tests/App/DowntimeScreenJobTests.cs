@@ -76,6 +76,32 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
+        public void HierarchyDowntime_ARecordFromTheServerShowsItsReasonAndKeepsItWhenSavedAfterAnotherChange()
+        {
+            using (var session = new LicensedSession())
+            {
+                var entry = new DataEntryDriver(session);
+                // DT-0002, four days before the server's data day, holds DOWNTIME_TYPE=MAINT.
+                var day = DateTime.Today.AddDays(-4);
+                entry.OpenStop("North pad 2");
+                entry.OpenScreen("Pad 2 separator", "Facility downtime");
+                Assert.True(session.Host.Click(Resource.Id.my_toolbar));
+                Assert.True(session.Host.WaitForIdle());
+                session.Host.SetDialogDate(day.Year, day.Month, day.Day);
+                session.Host.PressDialogButton("OK");
+                Assert.True(session.Host.WaitForIdle());
+                RecordEditJobTests.OpenTheRecord(session, entry);
+                Assert.Equal("Scheduled maintenance", entry.Chosen("Downtime reason"));
+                entry.Type("Comment", "Dump valve and float replaced");
+                entry.Save();
+
+                var row = entry.ServerRows("DOWNTIME", "F-601", day).Single();
+                Assert.Equal("Dump valve and float replaced", row["COMMENT"]);
+                Assert.Equal("MAINT", row["DOWNTIME_TYPE"]);
+            }
+        }
+
+        [Fact]
         public void HierarchyDowntime_AnEndBeforeTheStartIsRefused()
         {
             using (var session = new LicensedSession())

@@ -428,6 +428,17 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
 
             _ShowHierarchyLeafError(e.Row);
         }
+
+        protected override void UpdateControlValuesInternal()
+        {
+            base.UpdateControlValuesInternal();
+            // The reason controls bind DOWNTIME_TYPE under ids of their own, which name no column,
+            // so the base skips them; they are given the stored reason here.
+            for (int level = 0; level < _maxLevel && CurrentRecord != null && Screen != null; level++)
+            {
+                Screen.InputControlManager.SetValue("DOWNTIME_DOWNTIME_TYPE_" + level, CurrentRecord.GetString(_colRef.downtime_type));
+            }
+        }
         #endregion Base TransInputFormControlContainerController Overrides
 
         #region Private Methods
