@@ -151,6 +151,16 @@ namespace AvocetMobile.Tests.App
             Assert.True(Host.WaitForIdle());
         }
 
+        /// <summary>Picks the day in the date picker that a tap on the toolbar opens.</summary>
+        public void OpenDay(DateTime day)
+        {
+            Assert.True(Host.Click(Resource.Id.my_toolbar));
+            Assert.True(Host.WaitForIdle());
+            Host.SetDialogDate(day.Year, day.Month, day.Day);
+            Host.PressDialogButton("OK");
+            Assert.True(Host.WaitForIdle());
+        }
+
         /// <summary>Picks a time in a date-time control's time picker.</summary>
         public void PickTime(string label, int hour, int minute)
         {

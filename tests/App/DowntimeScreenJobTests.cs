@@ -105,11 +105,7 @@ namespace AvocetMobile.Tests.App
                 var day = DateTime.Today.AddDays(-4);
                 entry.OpenStop("North pad 2");
                 entry.OpenScreen("Pad 2 separator", "Facility downtime");
-                Assert.True(session.Host.Click(Resource.Id.my_toolbar));
-                Assert.True(session.Host.WaitForIdle());
-                session.Host.SetDialogDate(day.Year, day.Month, day.Day);
-                session.Host.PressDialogButton("OK");
-                Assert.True(session.Host.WaitForIdle());
+                entry.OpenDay(day);
                 RecordEditJobTests.OpenTheRecord(session, entry);
                 Assert.Equal("Scheduled maintenance", entry.Chosen("Downtime reason"));
                 entry.Type("Comment", "Dump valve and float replaced");

@@ -46,11 +46,7 @@ namespace AvocetMobile.Tests.App
                 var day = DateTime.Today.AddDays(-3);
                 entry.OpenStop("North pad 1");
                 entry.OpenScreen("Well 101", "Well Read Default");
-                Assert.True(session.Host.Click(Resource.Id.my_toolbar));
-                Assert.True(session.Host.WaitForIdle());
-                session.Host.SetDialogDate(day.Year, day.Month, day.Day);
-                session.Host.PressDialogButton("OK");
-                Assert.True(session.Host.WaitForIdle());
+                entry.OpenDay(day);
                 RecordEditJobTests.OpenTheRecord(session, entry);
                 Assert.Equal("Producing", entry.Chosen("Prod status"));
                 entry.Type("Tubing press", "141");
