@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using AndroidStandIn;
@@ -211,12 +210,9 @@ namespace AvocetMobile.Tests.App
                 app.AfterLicensedLogin();
                 app.Host.Stop();
 
-                var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true };
-                foreach (var arg in new[] { Path.Combine(AppContext.BaseDirectory, "AvocetMobile.Start.dll"), "--data", app.DataDirectory,
-                    "--click", "workOfflineSwitch", "--type", "usernameEditText", "FIELD1", "--type", "passwordEditText", "north-1", "--click", "loginButton" })
-                    start.ArgumentList.Add(arg);
                 string screen;
-                using (var process = Process.Start(start))
+                using (var process = AppHarness.StartBuiltProgram("AvocetMobile.Start.dll", Environment.CurrentDirectory, "--data", app.DataDirectory,
+                    "--click", "workOfflineSwitch", "--type", "usernameEditText", "FIELD1", "--type", "passwordEditText", "north-1", "--click", "loginButton"))
                 {
                     screen = process.StandardOutput.ReadToEnd();
                     process.WaitForExit();
