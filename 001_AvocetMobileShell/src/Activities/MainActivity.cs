@@ -397,7 +397,7 @@ namespace AvocetMobile.Shell.Activities
         /// </summary>
         private void SetDefaultMenuSelection()
         {
-            _drawer.FindViewById<NavigationView>(Resource.Id.nav_view).SetCheckedItem(Resource.Id.nav_mystops_fragment);
+            _drawer?.FindViewById<NavigationView>(Resource.Id.nav_view)?.SetCheckedItem(Resource.Id.nav_mystops_fragment);
         }
 
         /// <summary>
@@ -473,7 +473,7 @@ namespace AvocetMobile.Shell.Activities
         /// </summary>
         public override void OnBackPressed()
         {
-            if (_drawer.IsDrawerOpen(GravityCompat.Start))
+            if (_drawer != null && _drawer.IsDrawerOpen(GravityCompat.Start))
             {
                 _drawer.CloseDrawer(GravityCompat.Start);
             }
@@ -551,6 +551,7 @@ namespace AvocetMobile.Shell.Activities
             UnregisterContainers();
 
             this.StartActivity(new Intent(this, typeof(LoginActivity)));
+            Finish();
         }
 
         private void UnregisterContainers()
@@ -587,6 +588,10 @@ namespace AvocetMobile.Shell.Activities
                 case Resource.Id.nav_mystops_fragment:
                     // Reuses the stored stops fragment; this depends on _myStopsFragment having
                     // been created first.
+                    if (_myStopsFragment == null)
+                    {
+                        _myStopsFragment = new MyStopsFragment();
+                    }
                     SupportFragmentManager.BeginTransaction().Replace(Resource.Id.main_activity_fragment, _myStopsFragment).Commit();
                     break;
                 case Resource.Id.nav_switch_route:
@@ -1111,9 +1116,9 @@ namespace AvocetMobile.Shell.Activities
         {
             try
             {
-                // This uses the framework FragmentManager, not SupportFragmentManager, so only
-                // entries added through the framework manager are searched.
-                var fragmentManager = this.FragmentManager;
+                // This uses SupportFragmentManager, where all navigation transactions are
+                // committed.
+                var fragmentManager = this.SupportFragmentManager;
 
                 if (fragmentManager != null)
                 {
@@ -1125,7 +1130,7 @@ namespace AvocetMobile.Shell.Activities
                         {
                             // Inclusive also removes the matching entry; otherwise it stays on
                             // top.
-                            fragmentManager.PopBackStackImmediate(entry.Name, closeFragmentToo ? PopBackStackFlags.Inclusive : 0);
+                            fragmentManager.PopBackStackImmediate(entry.Name, closeFragmentToo ? Android.Support.V4.App.FragmentManager.PopBackStackInclusive : 0);
                             break;
                         }
                     }

@@ -153,6 +153,23 @@ namespace Android.Support.V4.App
 
         public void PopBackStack() => Engine.EnqueuePop();
 
+        public const int PopBackStackInclusive = 1;
+
+        public Android.App.FragmentManager.IBackStackEntry GetBackStackEntryAt(int index)
+            => new BackStackEntry(Engine.BackStackAt(index));
+
+        public bool PopBackStackImmediate(string name, int flags)
+            => Engine.PopBackStackImmediate(name, (flags & PopBackStackInclusive) != 0);
+
+        sealed class BackStackEntry : Java.Lang.Object, Android.App.FragmentManager.IBackStackEntry
+        {
+            readonly FragmentEngine.BackStackRecord _record;
+
+            internal BackStackEntry(FragmentEngine.BackStackRecord record) { _record = record; }
+
+            public string Name => _record.Name;
+        }
+
         public Fragment FindFragmentById(int id) => Engine.FindById(id) as Fragment;
 
         public Fragment FindFragmentByTag(string tag) => Engine.FindByTag(tag) as Fragment;
