@@ -193,8 +193,13 @@ namespace AvocetMobile.Shell.Activities
     private void UpdatePendingChanges()
     {
       // Save messages may arrive off the UI thread, so list and button updates are posted to it.
-      this.Activity.RunOnUiThread(() =>
+      var activity = this.Activity;
+      if (activity == null)
+        return;
+      activity.RunOnUiThread(() =>
       {
+        if (this.View == null || _pendingChangesAdapter == null)
+          return;
         _pendingChangesAdapter.UpdateTransactionData();
         // The Delete All button stays enabled only while there are pending changes.
         _deleteButton.Enabled = _pendingChangesAdapter.HasData;
