@@ -20,6 +20,7 @@ namespace AvocetMobile.Shell.Activities
     [Activity(Theme = "@style/AvocetDataEntry.Splash", MainLauncher = true, NoHistory = true, ScreenOrientation = ScreenOrientation.Portrait)]
     public class SplashActivity : AppCompatActivity
     {
+        private static Plugin.Connectivity.Abstractions.ConnectivityChangedEventHandler _connectivityChanged;
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Android.Content.PM.Permission[] grantResults)
         {
             Xamarin.Essentials.Platform.OnRequestPermissionsResult(requestCode, permissions, grantResults);
@@ -56,7 +57,9 @@ namespace AvocetMobile.Shell.Activities
             base.OnResume();
             var eventAggregator = TinyIoC.TinyIoCContainer.Current.Resolve<IEventAggregator>();
             INetworkConnectionService networkConnectionService = TinyIoC.TinyIoCContainer.Current.Resolve<INetworkConnectionService>();
-            Plugin.Connectivity.CrossConnectivity.Current.ConnectivityChanged += (sender, args) =>
+            // Only the handler of the latest start stays, with the services it registered.
+            Plugin.Connectivity.CrossConnectivity.Current.ConnectivityChanged -= _connectivityChanged;
+            _connectivityChanged = (sender, args) =>
             {
                 if (eventAggregator.HandlerExistsFor(typeof(ConnectionChangedMessage)))
                 {
@@ -68,6 +71,7 @@ namespace AvocetMobile.Shell.Activities
                     AvocetBackgroundProcess.Create(new SaveBackgroundProcess()).StartAsync();
                 }
             };
+            Plugin.Connectivity.CrossConnectivity.Current.ConnectivityChanged += _connectivityChanged;
 
             InitSplashActivity();
         }
