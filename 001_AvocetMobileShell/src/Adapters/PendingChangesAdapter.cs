@@ -106,8 +106,8 @@ namespace AvocetMobile.Shell.Adapters
 
         private void SetHasDataViewHolder(PendingChangesViewHolder pendingChangesViewHolder, OfflineTransactionEntry offlineTransaction)
         {
-            // Transactions whose item is not on the current route keep whatever the recycled
-            // holder last showed.
+            // Transactions whose item is not on the current route show only their title and
+            // cannot be clicked.
             if (true == _stopItemDictionary.Keys?.Contains(offlineTransaction.ItemId))
             {
                 pendingChangesViewHolder.Title.Text = offlineTransaction?.TransactionContext.ScreenTitle;
@@ -125,14 +125,26 @@ namespace AvocetMobile.Shell.Adapters
                 // icon.
                 bool isClickable = string.IsNullOrEmpty(offlineTransaction.TransactionContext.ErrorMessage) ? false : true;
 
-                // The error icon is never hidden again here, so a recycled holder may keep it
-                // visible for an entry without an error.
+                // The error icon is shown only for an entry with an error.
                 if (isClickable)
                 {
                     pendingChangesViewHolder.ErrorImage.Visibility = ViewStates.Visible;
                 }
+                else
+                {
+                    pendingChangesViewHolder.ErrorImage.Visibility = ViewStates.Invisible;
+                }
 
                 pendingChangesViewHolder.IsClickable = isClickable;
+            }
+            else
+            {
+                pendingChangesViewHolder.Title.Text = offlineTransaction?.TransactionContext.ScreenTitle;
+                pendingChangesViewHolder.SubTitle.Text = string.Empty;
+                pendingChangesViewHolder.SubTitle.Visibility = ViewStates.Gone;
+                pendingChangesViewHolder.Image.SetImageResource(Android.Resource.Color.Transparent);
+                pendingChangesViewHolder.ErrorImage.Visibility = ViewStates.Invisible;
+                pendingChangesViewHolder.IsClickable = false;
             }
         }
 
