@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using Activity = Android.App.Activity;
 using Android.Support.V4.App;
+using Fragment = Android.Support.V4.App.Fragment;
+using FragmentManager = Android.Support.V4.App.FragmentManager;
 using Android.Views;
 using Android.Widget;
 using Resources = Velroren.AvocetVM.Client.Resources;
