@@ -114,6 +114,9 @@ namespace AvocetMobile.Shell.Adapters
             // stay clickable.
             var mRecyclerView = mainActivity.FindViewById<RecyclerView>(Resource.Id.stops_recycler_view);
 
+            if (position < 0)
+                return;
+
             var selectedStop = _stops[position];
 
             //Disable the stop click event until this stop click event is handled
@@ -167,7 +170,7 @@ namespace AvocetMobile.Shell.Adapters
                 if (hasUnsavedChanges)
                 {
                     // This dialog appears after OnSelectedStopChanged has already run, so choosing
-                    // Cancel leaves the new stop recorded as selected.
+                    // Cancel restores the previously selected stop.
                     messageBox = new MessageBoxWrapperAndroid(_context);
                     var saveOrDiscardResult = await messageBox.ShowAsync(ResMgr.GetString("MOBILE.UnsavedChangesSaveAlert", "The unsaved changes will be lost. Would you like to save it?"), ResMgr.GetString("MOBILE.StopSelection", "Stop Selection"), DialogButtonActionList.CancelSaveDiscard);
 
@@ -200,6 +203,7 @@ namespace AvocetMobile.Shell.Adapters
                         {
                             // The finally blocks still run, dismissing the dialog and re-enabling
                             // rows.
+                            ((IFragmentCoordinator)_context).OnSelectedStopChanged(currentSelectedStop);
                             return;
                         }
 
@@ -295,8 +299,8 @@ namespace AvocetMobile.Shell.Adapters
                 Title = itemView.FindViewById<TextView>(Resource.Id.tvTitle);
                 DownloadingDataSpinner = itemView.FindViewById<ProgressBar>(Resource.Id.downloadingDataSpinner);
 
-                // AdapterPosition can be -1 (NO_POSITION) while a layout is pending, which would
-                // make _stops[position] throw inside the handler's try.
+                // AdapterPosition can be -1 (NO_POSITION) while a layout is pending; the handler
+                // ignores such a click.
                 itemView.Click += (sender, e) => listener(base.AdapterPosition);
             }
 
