@@ -245,8 +245,8 @@ namespace AvocetMobile.Services
 
 		public void SetAuthenticatedUser(string username, string hash, string aunthenticatedHeader)
 		{
-			// Get persisted set of users
-			var persistedValueHashSet = _defaultSharedPreferences.GetStringSet(AuthenticatedUsersSetting, new List<string>());
+			// Get a copy of the persisted set of users
+			var persistedValueHashSet = new List<string>(_defaultSharedPreferences.GetStringSet(AuthenticatedUsersSetting, new List<string>()));
 			// Uses the same username prefix match as GetAuthenticatedUser. The old entry is
 			// removed first, so each username keeps at most one entry.
 			var persistedValue = persistedValueHashSet.FirstOrDefault(u => u.StartsWith(username + ","));
