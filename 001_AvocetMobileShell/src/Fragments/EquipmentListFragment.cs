@@ -278,13 +278,14 @@ namespace AvocetMobile.Shell.Fragments
                 var navigationParams = ScreenCoordinator.BuildScreenNavigationParams(currentScreenModel.ScreenParams, null, _navigationDate);
                 currentScreenModel.Controller?.InitController(navigationParams);
 
-                // If Controller is null, awaiting the null task throws. The empty catch swallows
-                // that and any refresh error, and the finally still stops the spinner.
+                // If Controller is null, awaiting the null task throws. The catch reports that and
+                // any refresh error, and the finally still stops the spinner.
                 await currentScreenModel.Controller?.ApplyScreenData(currentScreenModel.ScreenParams, null, true);
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await _messageBox.ShowAsync(ex.Message, ResMgr.GetString("MOBILE.Refresh", "Refresh"));
             }
             finally
             {
@@ -307,7 +308,10 @@ namespace AvocetMobile.Shell.Fragments
             // old item.
             data.StopItemId = null;
             _selectedItemPosition = -1;
-            _adapter.FocusPosition = -1;
+            if (_adapter != null)
+            {
+                _adapter.FocusPosition = -1;
+            }
             base.OnDestroyView();            
         }
     }
