@@ -273,14 +273,13 @@ namespace AvocetMobile.Shell.Fragments
         {
             base.OnViewCreated(view, savedInstanceState);
 
-            // Arguments are read again here and then cleared, so a later view recreation keeps the
+            // Arguments are read here only when the field is empty, so a later view recreation keeps the
             // data already stored in the field instead of reloading the original bundle.
-            if (Arguments?.ContainsKey(EXTRA_DATA) == true)
+            if (data == null && Arguments?.ContainsKey(EXTRA_DATA) == true)
             {
                 data = Arguments.GetObject<T>(EXTRA_DATA);
 
-                // this is to clear the arguments to be used in default call onCreateView(this is default call by FragmentManager)
-                Arguments = null;
+                // the arguments are kept so a fragment recreated by the FragmentManager can rebuild its data
             }
 
             // Hides the keyboard each time the view is created, on top of the soft input mode set
