@@ -133,6 +133,11 @@ namespace AvocetMobile.Shell.Fragments
         /// <param name="e"></param>
         private void MapTypeRadioGroup_CheckedChange(object sender, RadioGroup.CheckedChangeEventArgs e)
         {
+            if (_map == null)
+            {
+                return;
+            }
+
             UpdateMapType();
         }
 
@@ -267,9 +272,12 @@ namespace AvocetMobile.Shell.Fragments
         public override void OnResume()
         {
             base.OnResume();
-            // Reads the route directly, unlike the Route property, so it assumes a current route
-            // exists.
-            SetTitle(this._fragmentCoordinator.AppData.CurrentRoute.Route.Name);
+            // Reads the route directly, unlike the Route property, so the title is set only when a
+            // current route exists.
+            if (this._fragmentCoordinator.AppData.CurrentRoute?.Route != null)
+            {
+                SetTitle(this._fragmentCoordinator.AppData.CurrentRoute.Route.Name);
+            }
             (this.Activity as MainActivity).ShowBackButton(true);
         }
 
@@ -372,6 +380,10 @@ namespace AvocetMobile.Shell.Fragments
             }
             else
             {
+                if (_map == null)
+                {
+                    return;
+                }
 
                 _map.MyLocationEnabled = true;
                 // Hides the built-in location button because the fragment's own button starts this
@@ -436,12 +448,14 @@ namespace AvocetMobile.Shell.Fragments
         {
             // Bounds cover every stop with coordinates plus the optional device position.
             var builder = new LatLngBounds.Builder();
+            bool hasPoint = false;
 
             foreach (var stop in currStopsToDisplay)
             {
                 if (stop.Location?.Latitude != null && stop.Location?.Longitude != null)
                 {
                     builder.Include(new LatLng(stop.Location.Latitude, stop.Location.Longitude));
+                    hasPoint = true;
                 }
             }
 
@@ -449,9 +463,15 @@ namespace AvocetMobile.Shell.Fragments
             if (currlocation != null)
             {
                 builder.Include(new LatLng(currlocation.Latitude, currlocation.Longitude));
+                hasPoint = true;
             }
             // Build needs at least one point, so a route with no located stops and no location
             // cannot be framed.
+            if (!hasPoint)
+            {
+                return;
+            }
+
             LatLngBounds bounds = builder.Build();
             // 100 pixels of padding around the bounds.
             _map.AnimateCamera(CameraUpdateFactory.NewLatLngBounds(bounds, 100));
