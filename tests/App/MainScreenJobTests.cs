@@ -379,6 +379,31 @@ namespace AvocetMobile.Tests.App
             }
         }
 
+        [Fact]
+        public void J18_AFilteredStopShowsItsOwnDownloadState()
+        {
+            using (var s = new LicensedSession(open: false))
+            {
+                // The second stop left the route on the server: its data can no longer be downloaded.
+                s.App.Server.Store.Links.RemoveAll(l => l.Type == "route_item" && l.To == "S-N2");
+                s.OpenMain();
+                Back(s);
+                s.Host.LocationEnabled = true;
+                s.Host.SetLocation(31.9871, -102.0533); // at North pad 2, about 3 km from North pad 1
+                Assert.True(s.Host.SelectOptionsMenuItem(Resource.Id.filter));
+                Assert.True(s.Host.WaitForIdle());
+                Tap(s, Resource.Id.chk_proximity);
+                Tap(s, Resource.Id.chk_proximity);
+                s.Host.SetProgress(Resource.Id.seekBar, 1000);
+                Tap(s, Resource.Id.filter_apply_btn);
+
+                ShowsRows(s, Resource.Id.stops_recycler_view, Resource.Id.tvTitle, "North pad 2");
+                var title = Rows(s, Resource.Id.stops_recycler_view)[0].FindViewById<TextView>(Resource.Id.tvTitle);
+                s.Host.WaitUntil(() => TextColor(title) == Color.Red, TimeSpan.FromSeconds(10));
+                Assert.Equal(Color.Red, s.Host.RunOnUi(() => TextColor(title)));
+            }
+        }
+
         // ---- J21 search ----
 
         [Fact]

@@ -94,9 +94,9 @@ namespace AvocetMobile.Shell.Adapters
                 vh.Title.ContentDescription = "#" + vh.Title.Text;
                 vh.DownloadingDataSpinner.ContentDescription = "#activitySpinner_" + vh.Title.Text;
 
-                // Sync state is read from _route.Stops while the name comes from _stops, so both
-                // lists must hold the same stops in the same order.
-                vh.UpdateStatus(_route.Stops[position].IsDataSynched);
+                // Sync state is read from the same shown stop as the name, also while a filter is
+                // applied.
+                vh.UpdateStatus(_stops[position].IsDataSynched);
             }
         }
 

@@ -833,12 +833,11 @@ namespace AvocetMobile.Shell.Fragments
         }
 
         /// <summary>
-        /// This assumes the coordinator and its current route are set; a null current route throws
-        /// here.
+        /// With no current route there are no stops to subscribe.
         /// </summary>
         private void SubscribeStopChangedEvent()
         {
-            foreach (var stop in _fragmentCoordinator.AppData.CurrentRoute.Route.Stops)
+            foreach (var stop in StopsToDisplay)
             {
                 if (stop != null)
                 {
@@ -850,7 +849,7 @@ namespace AvocetMobile.Shell.Fragments
 
         private void UnSubscribeStopChangedEvent()
         {
-            foreach (var stop in _fragmentCoordinator.AppData.CurrentRoute.Route.Stops)
+            foreach (var stop in StopsToDisplay)
             {
                 if (stop != null)
                 {
@@ -1031,9 +1030,9 @@ namespace AvocetMobile.Shell.Fragments
                     lock (_lock)
                     {
                         if (Route?.Stops?.Any() != true) return;
-                        // The position is looked up in Route.Stops. It matches the adapter
-                        // position only while no filter is changing the list order or contents.
-                        var index = Route.Stops.FindIndex(x => x.Id == stop.Id);
+                        // The position is looked up in the list the adapter shows, so it
+                        // matches the adapter position even while a filter is applied.
+                        var index = _filteredStops.FindIndex(x => x.Id == stop.Id);
 
                         var stopViewHolder = _stopsRecyclerView?.FindViewHolderForAdapterPosition(index) as StopListAdapter.StopViewHolder;
                         stopViewHolder?.UpdateStatus(stop.IsDataSynched);
