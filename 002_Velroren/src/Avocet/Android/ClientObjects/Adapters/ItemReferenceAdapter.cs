@@ -62,6 +62,7 @@ namespace Velroren.Avocet.Android.ClientObjects.Adapters
 		private class ItemFilter : Filter
 		{
 			private readonly ItemReferenceAdapter _adapter;
+			private volatile List<ItemSelection> _pendingList;
 
 			public ItemFilter(ItemReferenceAdapter adapter)
 			{
@@ -77,7 +78,7 @@ namespace Velroren.Avocet.Android.ClientObjects.Adapters
 				{
 					returnObj.Values = _adapter.itemList.ToJavaObject();
 					returnObj.Count = _adapter.itemList.Count;
-					_adapter.filteredItemsList = _adapter.itemList;
+					_pendingList = _adapter.itemList;
 					return returnObj;
 				}
 				// Matching ignores case and finds the text anywhere in the name, for example
@@ -86,9 +87,9 @@ namespace Velroren.Avocet.Android.ClientObjects.Adapters
 				var results = new List<ItemSelection>();
 				results.AddRange(_adapter.itemList.Where(item => item.Name.ToUpper().Contains(constraintsString)));
 
-				// The list is replaced on the filter's background thread, before PublishResults
-				// tells the view to refresh.
-				_adapter.filteredItemsList = results;
+				// The list is handed to PublishResults, which replaces it on the UI thread before
+				// telling the view to refresh.
+				_pendingList = results;
 				
 				returnObj.Values = results.ToJavaObject();
 				returnObj.Count = results.Count;
@@ -97,6 +98,8 @@ namespace Velroren.Avocet.Android.ClientObjects.Adapters
 			}
 			protected override void PublishResults (ICharSequence constraint, FilterResults results)
 			{
+				if (_pendingList != null)
+					_adapter.filteredItemsList = _pendingList;
 				_adapter.NotifyDataSetChanged ();
 			}
 		}
