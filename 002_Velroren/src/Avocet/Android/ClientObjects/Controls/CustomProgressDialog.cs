@@ -87,14 +87,13 @@ namespace Velroren.Avocet.Android.ClientObjects.Controls
 
         public void HideProgressDialog()
         {
-            // The current dialog is captured before the field is cleared, because the UI-thread
-            // lambda runs later and would otherwise read the replacement.
-            var dialog = _customProgressDialog;
+            // The field is read and cleared on the UI thread, after any show posted earlier has run,
+            // so the dialog that show created is the one dismissed.
             Context.RunOnUiThread(() =>
             {
-                dialog?.Dismiss();
+                _customProgressDialog?.Dismiss();
+                CustomDialog = null;
             });
-            CustomDialog = null;
         }
 
         public void DismissProgressDialog()
