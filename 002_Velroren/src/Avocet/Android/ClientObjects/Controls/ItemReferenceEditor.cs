@@ -124,6 +124,13 @@ namespace Velroren.Avocet.Android.ClientObjects.Controls
             // (not negative).
             int selectedItemPosition = _spinnerView.SelectedItemPosition;
 
+            // When Value is already set and has an entry in the new list, that entry is selected.
+            int valuePosition = Value != null && _entries != null ? _entries.FindIndex(entry => entry.key == Value.ItemSelection.ItemId) : -1;
+            if (valuePosition >= 0)
+            {
+                selectedItemPosition = valuePosition;
+            }
+
             _spinnerView.Adapter = _entriesListViewAdapter;
 
             if (selectedItemPosition >= 0)

@@ -204,6 +204,9 @@ namespace Velroren.Avocet.Android.ClientObjects.Controls
             // Keeps the current position by index, not by key. If the new list has fewer items, or
             // the same keys in a different order, the row shown can change.
             var index = (int)_spinnerView.SelectedItemPosition;
+            // When Value is already set and has an entry in the new list, that entry is selected.
+            var valueIndex = Value != null ? _entries.FindIndex(x => x.Key == Value) : -1;
+            if (valueIndex >= 0) index = valueIndex;
             _spinnerView.Adapter = _entriesListViewAdapter;
             if (index >= 0) _spinnerView.SetSelection(index);
             _spinnerView.ItemSelected += OnSpinnerItemSelected;
