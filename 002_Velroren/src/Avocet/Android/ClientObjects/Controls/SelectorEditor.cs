@@ -298,7 +298,7 @@ namespace Velroren.Avocet.Android.ClientObjects.Controls
                     {
                         // Keys are compared with ==. An unknown key leaves the current selection
                         // as it is.
-                        var index = _entries.FindIndex( x => x.key == proposedValue); //Find it
+                        var index = _entries.FindIndex( x => x.Key == proposedValue); //Find it
                         if (index >= 0) _spinnerView.SetSelection(index);
                     }
 
@@ -323,10 +323,9 @@ namespace Velroren.Avocet.Android.ClientObjects.Controls
             try
             {
                 CopyingFromEditorToValue = true;
-                // Compares against Key but stores Value as a string. For entries built by
-                // SetCodeListEntries(choices) these are the same; for code-list entries they may
-                // differ.
-                Value = listItem.Value as string;
+                // Compares against Key and stores Key, so code-list entries whose display text
+                // differs from their key are handled the same way.
+                Value = listItem.Key;
             }
             finally
             {
