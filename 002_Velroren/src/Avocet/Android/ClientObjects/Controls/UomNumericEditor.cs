@@ -82,13 +82,6 @@ namespace Velroren.Avocet.Android.ClientObjects.Controls
 
 					// Set up objects
 					//
-					if (CurrentControlMap == null)
-					{
-						// With no control map, the child views are never looked up, so later calls
-						// that touch _uomLabel or _valueText will fail.
-						return;
-					}
-
 					_uomLabel = FindViewById<TextView> (Resource.Id.UomNumericLabel);
 					_valueText = FindViewById<EditText> (Resource.Id.UomNumericValue);
 					_uomUnits = FindViewById<TextView> (Resource.Id.UomNumericUnits);
@@ -98,6 +91,13 @@ namespace Velroren.Avocet.Android.ClientObjects.Controls
 					_uomNumericError = FindViewById<ImageView> (Resource.Id.UomNumericError);
 					_uomNumericError.ContentDescription = "#img_error_" + _labelText;
 					_valueText.SetOnEditorActionListener (this);
+
+					if (CurrentControlMap == null)
+					{
+						// With no control map, the child views are looked up but no units are
+						// listed or selected.
+						return;
+					}
 
 					_uomItems = BuildUomSelectorItems();
 
@@ -175,7 +175,9 @@ namespace Velroren.Avocet.Android.ClientObjects.Controls
 			else
 				_uomLabel.Text = _labelText;
 
-			_valueText.Text = ConvertDecimalToString(_valueField);
+			if (_valueField != null)
+				Value = _valueField;
+			CopyFromValueToEditor();
 
 			_valueText.FocusChange += OnTextFieldFocusChange;
 		}
