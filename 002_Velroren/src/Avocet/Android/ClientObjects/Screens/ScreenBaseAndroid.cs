@@ -142,6 +142,7 @@ namespace Velroren.Avocet.Android.ClientObjects.Screens
             // runs before the internal one.
             OnEndEditInternal(this, e);
             OnEndEdit(this, e);
+            EditEnded?.Invoke(this, new EditEndedArgs());
         }
 
         /// <summary>
