@@ -89,7 +89,7 @@ namespace Velroren.Avocet.Android.ClientObjects.Utilities
 
         /// <summary>
         /// The hint is used only if it is a View that still has focus; otherwise the registered
-        /// children are scanned, but only while the parent itself reports focus.
+        /// children are scanned, but only while the parent or one of its descendants has focus.
         /// </summary>
         private void _ResolveLastFocusedState()
         {
@@ -106,7 +106,7 @@ namespace Velroren.Avocet.Android.ClientObjects.Utilities
                 var p = _parent;
 
                 // If the entire layout isn't focused, don't bother figuring out which item, still there is none (don't fall thru, since that would compare native objects)
-                if (p != null && p.IsFocused)
+                if (p != null && p.HasFocus)
                 {
                     foreach (var item in _childControls)
                     {
