@@ -243,8 +243,9 @@ namespace Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager
                 {
                     // The lock and the count check keep releases from pushing the semaphore past
                     // BatchSize, which would throw SemaphoreFullException against its maximum of
-                    // 8. While PauseAll has set BatchSize to 0, the check is never true, so
-                    // finished processes return no slots and the loop stays blocked at WaitAsync.
+                    // 8. While PauseAll has set BatchSize to 0, finished processes wait to return
+                    // their slots until Resume or a stop, so the loop stays blocked at WaitAsync.
+                    SpinWait.SpinUntil(() => this.BatchSize > 0 || ctSource?.Token.IsCancellationRequested == true);
                     lock (batchSemaphoreSlim)
                     {
                         if (batchSemaphoreSlim.CurrentCount < this.BatchSize)
@@ -317,6 +318,10 @@ namespace Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager
                 // The id is captured in the call below. Results carrying any older id are ignored
                 // by SetResult and SetError.
                 _activeProcess = Guid.NewGuid().ToString();
+                // Set before the batch starts, so a batch that finishes at once is not left marked
+                // as running.
+                IsCancelled = false;
+                IsRunning = true;
                 await Task.Factory.StartNew(() => ProcessBatchOperation(factory, _activeProcess, _processDictionary, _taskDictionary, _ctsDictionary, _cts), TaskCreationOptions.LongRunning)
                     .ContinueWith(x =>
                     {
@@ -329,9 +334,7 @@ namespace Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager
                                 });
                             var msg = string.Format("Error on initialize background task process for Name:{0} {1}", factory.ProcessType, x.Exception?.Flatten());
                         }
-                    }, TaskContinuationOptions.OnlyOnFaulted);
-                IsCancelled = false;
-                IsRunning = true;
+                    });
 
                 _eventAggregator.Publish(new BackgroundTaskStatusMessage(factory.ProcessType, TaskStatus.Running),
                     action =>
