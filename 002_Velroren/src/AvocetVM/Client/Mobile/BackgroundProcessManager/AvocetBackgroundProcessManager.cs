@@ -58,7 +58,7 @@ namespace Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager
         public void Stop()
         {
             // Calling this before initialisation has finished finds _processes still null.
-            _processes.ForEach(p => p.Stop());
+            _processes?.ForEach(p => p.Stop());
         }
 
         /// <summary>
@@ -79,8 +79,8 @@ namespace Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager
             try
             {
                 // Abstract classes are not filtered out, and every match needs a public
-                // parameterless constructor; one failing type aborts the rest, and the instances
-                // built before it are still returned.
+                // parameterless constructor; a type that cannot be created is skipped and the
+                // rest are still loaded.
                 var appTypes = assemblies
                     .SelectMany(GetLoadableTypes)
                     .Where(t => type.IsAssignableFrom(t)
@@ -89,8 +89,14 @@ namespace Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager
 
                 foreach (var assemblyType in appTypes)
                 {
-                    var processInstance = (IAvocetBackgroundProcess) Activator.CreateInstance(assemblyType);
-                    instances.Add(processInstance);
+                    try
+                    {
+                        var processInstance = (IAvocetBackgroundProcess) Activator.CreateInstance(assemblyType);
+                        instances.Add(processInstance);
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
             }
             catch (Exception)
