@@ -93,9 +93,8 @@ namespace Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager
         }
 
         /// <summary>
-        /// Never assigned, so GetKeys builds keys with the enum default rather than
-        /// ValidationProcess, and those may not match the keys Create makes.
+        /// Set to ValidationProcess, so GetKeys builds the same keys that Create makes.
         /// </summary>
-        public BackgroundProcessTypes ProcessType { get; }
+        public BackgroundProcessTypes ProcessType { get; } = BackgroundProcessTypes.ValidationProcess;
     }
 }
