@@ -7,7 +7,7 @@ using MobileClientObjectsShared.Versioning;
 namespace Velroren.AvocetVM.Client.Mobile.Caching.CacheDataKeys
 {
     /// <summary>
-    /// Equality compares ItemId only, while the hash also mixes RouteId and Version.
+    /// Equality and the hash both use ItemId, RouteId and Version.
     /// </summary>
     public class ReferenceItemCacheKey : SqliteCacheStorageKeyBase, IEqualityComparer<ReferenceItemCacheKey>,
         ICacheDataKeyGenerator<ReferenceItemCacheKey, ReferenceItem>
@@ -36,7 +36,7 @@ namespace Velroren.AvocetVM.Client.Mobile.Caching.CacheDataKeys
             if (ReferenceEquals(key1, null) || ReferenceEquals(key2, null))
                 return false;
 
-            return key1.ItemId == key2.ItemId;
+            return key1.ItemId == key2.ItemId && key1.RouteId == key2.RouteId && key1.Version == key2.Version;
         }
 
         public static bool operator !=(ReferenceItemCacheKey key1, ReferenceItemCacheKey key2)
