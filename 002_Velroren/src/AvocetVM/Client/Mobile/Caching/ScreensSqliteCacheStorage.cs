@@ -122,7 +122,7 @@ namespace Velroren.AvocetVM.Client.Mobile.Caching
                     {
                         List<RawStopItemDataCacheKey> results;
                         _TryExecuteQuery(key, out results);
-                        if (results == null && results.Count == 0)
+                        if (results == null || results.Count == 0)
                         {
                             return null;
                         }
