@@ -181,8 +181,8 @@ namespace Velroren.AvocetVM.Client.Mobile.Caching
         {
             return await Task<bool>.Run(() =>
             {
-                // Overwritten by each changed screen, so the result reflects only the last changed
-                // screen in key order; with no changed screens it returns false.
+                // Every changed screen is checked, and any one that fails is reported; with no
+                // changed screens it returns false.
                 bool noErrors = true;
                 List<string> cacheKeys = ScreenControllerCache.GetCacheKeys();
                 foreach (var key in cacheKeys)
@@ -191,7 +191,7 @@ namespace Velroren.AvocetVM.Client.Mobile.Caching
 
                     if (screenController.HasDataChanged())
                     {
-                        noErrors = screenController.CanSaveData();
+                        noErrors &= screenController.CanSaveData();
                     }
                 }
 
@@ -208,9 +208,11 @@ namespace Velroren.AvocetVM.Client.Mobile.Caching
         {
             return Task.Run(async () =>
             {
-                // Offline saving is paused while screens save and resumed afterwards; if a save
-                // throws, the resume call is not reached.
+                // Offline saving is paused while screens save and resumed afterwards, even if a
+                // save throws.
                 await offlineSavingService.PauseProcess(true);
+                try
+                {
 
                 var cacheKeys = ScreenControllerCache.GetCacheKeys();
                 foreach (var key in cacheKeys)
@@ -226,7 +228,11 @@ namespace Velroren.AvocetVM.Client.Mobile.Caching
                     }
                 }
 
-                await offlineSavingService.PauseProcess(false);
+                }
+                finally
+                {
+                    await offlineSavingService.PauseProcess(false);
+                }
 
             });
         }
@@ -239,6 +245,8 @@ namespace Velroren.AvocetVM.Client.Mobile.Caching
             return Task.Run(async () =>
             {
                 await offlineSavingService.PauseProcess(true);
+                try
+                {
 
                 var cacheKeys = ScreenControllerCache.GetCacheKeys(stop);
                 foreach (var key in cacheKeys)
@@ -252,7 +260,11 @@ namespace Velroren.AvocetVM.Client.Mobile.Caching
                     }
                 }
 
-                await offlineSavingService.PauseProcess(false);
+                }
+                finally
+                {
+                    await offlineSavingService.PauseProcess(false);
+                }
             });
         }
 
