@@ -131,14 +131,15 @@ namespace Velroren.AvocetVM.Client.Mobile.DataProviders
                 {
                     foreach (DataRow recordToModify in recordsToModify)
                     {
-                        var startDate = recordToModify.GetNullableDateTime(startDateColType);
+                        var readableRow = GetReadableRow(recordToModify);
+                        var startDate = readableRow.GetNullableDateTime(startDateColType);
 
                         // A null start date compares false, so edits with no start date, or one
                         // before the window, are dropped.
                         if (startDate >= fromDate)
                         {
-                            var rowId = recordToModify.GetString(rowIDColType);
-                            var version = recordToModify.GetString(versionColType);
+                            var rowId = readableRow.GetString(rowIDColType);
+                            var version = readableRow.GetString(versionColType);
 
                             // Single quotes in the id are doubled so the value stays a valid
                             // DataTable filter literal.
@@ -217,11 +218,12 @@ namespace Velroren.AvocetVM.Client.Mobile.DataProviders
                 {
                     foreach (DataRow recordToModify in recordsToModify)
                     {
-                        var startDate = recordToModify.GetNullableDateTime(startDateColType);
+                        var readableRow = GetReadableRow(recordToModify);
+                        var startDate = readableRow.GetNullableDateTime(startDateColType);
 
                         if (startDate >= fromDate)
                         {
-                            var rowId = recordToModify.GetString(rowIDColType);
+                            var rowId = readableRow.GetString(rowIDColType);
 
                             var referenceFilter = rowIDColType + " = '" + rowId?.Replace("'", "''") + "' ";
                             var recordFound = transactionDataTable.Select(referenceFilter).FirstOrDefault();
@@ -242,7 +244,7 @@ namespace Velroren.AvocetVM.Client.Mobile.DataProviders
                                     string versionColType = tableType + "VERSION";
 
                                     var verionOnFetch = recordFound.GetString(versionColType);
-                                    var versionOnEdit = recordToModify.GetString(versionColType);
+                                    var versionOnEdit = readableRow.GetString(versionColType);
 
                                     if (versionOnEdit != verionOnFetch)
                                     {
@@ -269,6 +271,25 @@ namespace Velroren.AvocetVM.Client.Mobile.DataProviders
             }
 
             return null;
+        }
+
+        private static DataRow GetReadableRow(DataRow row)
+        {
+            if (row.RowState != DataRowState.Deleted)
+            {
+                return row;
+            }
+
+            var copy = row.Table.NewRow();
+            foreach (DataColumn column in row.Table.Columns)
+            {
+                if (string.IsNullOrEmpty(column.Expression))
+                {
+                    copy[column] = row[column, DataRowVersion.Original];
+                }
+            }
+
+            return copy;
         }
 
         public void Dispose()
