@@ -239,7 +239,11 @@ namespace Velroren.AvocetVM.Client.Mobile.Login
                     _settingsService.LastLoggedInUser = username;
                     // Stores the matching entry from the loaded application list, or null if that
                     // list has no such key.
-                    _settingsService.LastApplicationId = _applicationList.FirstOrDefault(p => p.Key == appId);
+                    if (_applicationList == null)
+                    {
+                        _applicationList = ApplicationIdCache.GetApplicationIds()?.ToList();
+                    }
+                    _settingsService.LastApplicationId = _applicationList?.FirstOrDefault(p => p.Key == appId);
                     // The navigation default is set only when it is None, so a user's choice is
                     // kept.
                     if (_settingsService.DefaultNavigationDateMode == NavigationDateMode.None)
