@@ -140,6 +140,7 @@ namespace Velroren.AvocetVM.Client.Mobile.Offline
 			catch (Exception)
 			{
 				connection.Rollback();
+				throw;
 			}
 			finally
 			{
