@@ -121,6 +121,26 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
+        public void WellReadWithDowntime_AnApprovedReadingCannotBeDeleted()
+        {
+            using (var session = new LicensedSession(server: store =>
+            {
+                DataEntryDriver.StoreOnServer(store, "WELL_READ", "W-102", "WR-APPROVED", DateTime.Today, ("FLOW_TIME", 86400m));
+                var reading = store.SelectTransactions("WELL_READ", "W-102", DateTime.Today, DateTime.Today.AddDays(1), "");
+                reading.Rows[0]["ROW_STATUS"] = "APPROVED";
+                store.ApplyChanges("WELL_READ", "W-102", reading, "", "FIELD2");
+            }))
+            {
+                var entry = new DataEntryDriver(session);
+                entry.OpenStop("North pad 2");
+                entry.OpenScreen("Well 102", "Well read with downtime");
+                RecordEditJobTests.OpenTheRecord(session, entry);
+                // Approved well reads are read-only for a field operator, whatever the downtime's status.
+                Assert.False(session.Host.SelectOptionsMenuItem(Resource.Id.delete_menu_id));
+            }
+        }
+
+        [Fact]
         public void WellReadWithDowntime_AFullDaysFlowTimeLeavesNoDowntimeNorItsType()
         {
             using (var session = new LicensedSession())

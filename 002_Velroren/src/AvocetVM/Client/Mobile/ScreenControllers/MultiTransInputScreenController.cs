@@ -322,9 +322,9 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenControllers
                 string rowStatus = "RAW";
                 if (row != null)
                 {
-                    // Each pass reads the row status from the join def at index 1, so this needs
-                    // at least two join defs; a blank or missing status falls back to RAW.
-                    rowStatus = MiscUtils.GetFirstNonBlank(row.GetString(_rowStatusColumnNames[/* SecondaryRowIndex */ 1], DataRowVersion.Default), "RAW");
+                    // Each pass reads the row status from its own join def's column; a blank or
+                    // missing status falls back to RAW.
+                    rowStatus = MiscUtils.GetFirstNonBlank(row.GetString(_rowStatusColumnNames[i], DataRowVersion.Default), "RAW");
                 }
 
                 Crud secondaryCrud = SecurityCache.GetTypePermission(joinDef.TransactionType, rowStatus, null);
