@@ -81,7 +81,7 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenControllers
                 {
                     await OnScreenInitialize(sender, e2).ConfigureAwait(false);
                 }
-                catch (Exception) { }
+                catch (Exception) { throw; }
             }
         }
 

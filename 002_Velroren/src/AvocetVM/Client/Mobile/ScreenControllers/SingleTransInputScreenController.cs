@@ -95,12 +95,13 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenControllers
             {
                 try
                 {
-                    // Exceptions from the derived initializer are swallowed, so a failure there
-                    // never stops the screen from loading.
+                    // Exceptions from the derived initializer are passed on to the caller, so a
+                    // failure there stops the screen from loading.
                     await OnScreenInitialize(sender, args).ConfigureAwait(false);
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
             }
         }
