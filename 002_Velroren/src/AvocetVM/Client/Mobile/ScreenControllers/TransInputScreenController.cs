@@ -163,9 +163,9 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenControllers
                 {
                     return null;
                 }
-                // The row id column must hold a string or DBNull here; any other type makes this
-                // cast throw.
-                string rowId = (string)this.CurrentRecord[this.RowIdColumnName];
+                // The row id column should hold a string; DBNull or any other type gives a null
+                // row id.
+                string rowId = this.CurrentRecord[this.RowIdColumnName] as string;
 
                 return new TransactionKey((DateTime)this.CurrentRecord[this.DatetimeColumnName], rowId);
             }
@@ -1452,6 +1452,8 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenControllers
 
                 rawMetaData = await _transactionDataManager.RawStopDataMemoryCache.GetValue(_rawStopItemDataCacheKey, forceRefresh).ConfigureAwait(false);
 
+                BuildTranscationValidationKey();
+
                 if (forceRefresh)
                 {
                     _transactionDataManager.TransactionDataMemoryCache.SetDirty(_transactionDataCacheKey);
@@ -1626,6 +1628,8 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenControllers
                 }
 
                 rawMetaData = await _transactionDataManager.RawStopDataMemoryCache.GetValue(_rawStopItemDataCacheKey, forceRefresh).ConfigureAwait(false);
+
+                BuildTranscationValidationKey();
 
                 if (forceRefresh)
                 {
