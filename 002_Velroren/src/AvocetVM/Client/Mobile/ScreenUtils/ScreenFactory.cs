@@ -83,9 +83,9 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenUtils
             var asss = AppDomain.CurrentDomain.GetAssemblies();
             try
             {
-                // GetTypes can throw on assemblies that fail to load, which aborts the scan and
-                // leaves the map partly filled.
-                foreach (var type in asss.SelectMany(a => a.GetTypes()).Where(t => Attribute.IsDefined(t, typeof(AvocetScreen))))
+                // Types that fail to load are skipped, so one such assembly does not abort the
+                // scan and leave the map partly filled.
+                foreach (var type in asss.SelectMany(GetLoadableTypes).Where(t => Attribute.IsDefined(t, typeof(AvocetScreen))))
                 {
                     foreach (var attrib in type.GetCustomAttributes(typeof(AvocetScreen), true))
                     {
@@ -108,6 +108,18 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenUtils
             finally
             {
                 asss = null;
+            }
+        }
+
+        private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                return e.Types.Where(t => t != null);
             }
         }
     }
