@@ -36,9 +36,9 @@ namespace Velroren.AvocetVM.Client.Mobile.Utilities
         {
             if (_timers.ContainsKey(traceName))
             {
-                // The entry is never removed, so after the first stop StartTrace is ignored and
-                // later stops measure from the original start.
+                // The entry is removed on stop, so the next StartTrace begins a new measurement.
                 var duration = DateTime.UtcNow.Subtract(_timers[traceName]);
+                _timers.Remove(traceName);
 
                 var performanceMetrics = _settingsService.PerformanceMetrics;
                 if (performanceMetrics.ContainsKey(traceName))
