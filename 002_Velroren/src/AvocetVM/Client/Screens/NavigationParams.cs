@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Security;
 using System.Text;
 using System.Xml.Linq;
 using System.Xml.Serialization;
@@ -373,15 +374,18 @@ namespace Velroren.AvocetVM.Client.Screens
         }
 
         /// <summary>
-        /// Goes through the IInputFormHost constructor, so ScreenHost and PrimaryTransactionType
-        /// are not carried into the copy. The config XML is deep-copied again; item selections and
+        /// Goes through the IInputFormHost constructor, then copies ScreenHost and
+        /// PrimaryTransactionType onto the copy. The config XML is deep-copied again; item selections and
         /// context data stay shared with this instance.
         /// </summary>
         public NavigationParams Clone()
         {
-            return new NavigationParams(_inputFormHost, _configXml,
+            var copy = new NavigationParams(_inputFormHost, _configXml,
                 _screenConfigId, _screenId, _itemSelections,
                 _subTypeIds, _selectedDate, _filterEntries, _passThruOptions, _currentDateMethod, _selectedContextData);
+            copy._screenHost = _screenHost;
+            copy._primaryTransactionType = _primaryTransactionType;
+            return copy;
         }
 
         public static XElement GetDefaultConfigNode(Type screenType, List<StringPair> nodeValuePairs)
@@ -413,10 +417,9 @@ namespace Velroren.AvocetVM.Client.Screens
                     {
                         if (!string.IsNullOrEmpty(sp.Key))
                         {
-                            // Keys and values are put into the text without escaping, so a key
-                            // that is not a valid element name, or a value holding markup
-                            // characters, changes the parsed shape or makes XElement.Parse throw.
-                            sb.AppendFormat(@"<{0}>{1}</{0}>", sp.Key, sp.Value);
+                            // Keys are put into the text without escaping, so a key that is not a
+                            // valid element name makes XElement.Parse throw. Values are escaped as text.
+                            sb.AppendFormat(@"<{0}>{1}</{0}>", sp.Key, SecurityElement.Escape(sp.Value));
                         }
                     }
                 }
