@@ -117,6 +117,9 @@ namespace Velroren.AvocetVM.Client.Shell.ClientCache
         /// </summary>
         private static Dictionary<string, string> _cacheVersions = new Dictionary<string, string>();
 
+        // CheckUpToDateCaches replaces _cacheVersions, so the writes lock this fixed object instead.
+        private static readonly object _cacheVersionsLock = new object();
+
         /// <summary>
         /// Holds cache types the server confirmed as current. Entries are only ever added, so a
         /// type stays local-first for the rest of the process.
@@ -482,7 +485,7 @@ namespace Velroren.AvocetVM.Client.Shell.ClientCache
                     // Records the version the server sent, so the next login can verify it. This
                     // runs only on server loads, because the local path returns before
                     // loadFromDataAction is called. The caches load in parallel, so the write is locked.
-                    lock (_cacheVersions)
+                    lock (_cacheVersionsLock)
                     {
                         _cacheVersions[versionedCacheData.CacheType] = versionedCacheData.CacheVersion;
                     }
