@@ -178,12 +178,14 @@ namespace Velroren.AvocetVM.Client.Shell.Core
             }
             else
             {
+                var context = SynchronizationContext.Current ?? new SynchronizationContext();
                 foreach (var subscriber in registeredSubscribers)
                 {
                     var subscriber1 = subscriber;
 
-                    // Uses SynchronizationContext to ensure the invocation occurs on the DispatcherThread
-                    SynchronizationContext.Current.Post(state => subscriber1(data), null);
+                    // Uses the caller's SynchronizationContext so the invocation occurs on the DispatcherThread when
+                    // published from it; without a context the invocation is queued to the thread pool
+                    context.Post(state => subscriber1(data), null);
                 }
             }
         }
