@@ -199,7 +199,7 @@ namespace Velroren.AvocetVM.Client.Shell
 				, ScreenId
 				, PassThru
 				, CurrentDateMethod
-				, SelectedContextData);
+				, SelectedContextData) { ForceNavigationDate = this.ForceNavigationDate };
 		}
 
 		/// <summary>
