@@ -74,6 +74,7 @@ namespace Velroren.AvocetVM.Client.UI.Layout
             this._rawDefaultValueLiteral = source._rawDefaultValueLiteral;
             this._defaultValueEnumId = source._defaultValueEnumId;
             this._defaultValueType = source._defaultValueType;
+            this._resolvedDefaultValueLiteral = source._resolvedDefaultValueLiteral;
             this._id = source._id;
             this._isMandatory = source._isMandatory;
             this._labelConfig = source._labelConfig;
