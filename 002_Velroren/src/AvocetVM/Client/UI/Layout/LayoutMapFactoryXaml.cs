@@ -122,6 +122,7 @@ namespace Velroren.AvocetVM.Client.UI.Layout
                 {
                     var concreteLayoutMap = new TableLayoutMapAndroid(dataContext, source);
                     _core.InitializeLayoutMap(concreteLayoutMap, node);
+                    _InitializeTableLayoutMap(concreteLayoutMap, node);
                                         
                     // Both element names are accepted, and controls keep their document order.
                     var controlNodes = node.SelectNodesMultiPath("controlMap|TableLayoutControl");
