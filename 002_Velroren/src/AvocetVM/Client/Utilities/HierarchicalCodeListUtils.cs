@@ -166,15 +166,26 @@ namespace Velroren.AvocetVM.Client.Utilities
 					if (codeList != null)
 					{
 
-						// Only entries whose Value text equals parentCode are kept; any null entry
-						// added above is dropped by the null check.
-						codeList = codeList.Where(e => e.Value != null && e.Value.ToString() == parentCode).ToList();
+						// Only entries whose direct parent in the code hierarchy equals parentCode are
+						// kept; any null entry added above is dropped by the null check.
+						Dictionary<string, List<string>> codeHierarchy = CodeListCache.GetHierarchicalCodeLookup(CodeListCache.GetParentCodeLookup(codeTable));
+						codeList = codeList.Where(e => e.Value != null && _IsChildOf(codeHierarchy, e.Value.ToString(), parentCode)).ToList();
 						return codeList;
 					}
 				}
 			}
 
 			return null;
+		}
+
+		/// <summary>
+		/// Determines whether the given code's direct parent in the hierarchy is the given parent code.
+		/// </summary>
+		private static bool _IsChildOf(Dictionary<string, List<string>> codeHierarchy, string code, string parentCode)
+		{
+			List<string> hierarchy;
+			return code != null && codeHierarchy.TryGetValue(code, out hierarchy) && hierarchy != null
+				&& hierarchy.Count >= 2 && hierarchy[hierarchy.Count - 2] == parentCode;
 		}
 
 		/// <summary>
