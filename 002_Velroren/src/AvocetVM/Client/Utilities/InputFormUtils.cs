@@ -369,8 +369,8 @@ namespace Velroren.AvocetVM.Client.Utilities
             // share the current timestamp are not returned as "next".
             while (nextDate <= currentDate && newRowIndex <= lastIndex)
             {
-              nextDate = view[newRowIndex][datetimeColumnName].ToNullableDateTime();
               newRowIndex += 1;
+              nextDate = newRowIndex <= lastIndex ? view[newRowIndex][datetimeColumnName].ToNullableDateTime() : null;
             }
 
             if (newRowIndex <= lastIndex)
@@ -417,8 +417,8 @@ namespace Velroren.AvocetVM.Client.Utilities
             // share the current timestamp are not returned as "next".
             while (nextDate <= currentDate && newRowIndex <= lastIndex)
             {
-              nextDate = view[newRowIndex][datetimeColumnName].ToNullableDateTime();
               newRowIndex += 1;
+              nextDate = newRowIndex <= lastIndex ? view[newRowIndex][datetimeColumnName].ToNullableDateTime() : null;
             }
 
             if (newRowIndex <= lastIndex)
@@ -503,7 +503,7 @@ namespace Velroren.AvocetVM.Client.Utilities
             // current date.
             for (DateTime x = ((DateTime)view[index][datetimeColumnName]);
               x >= currentDate && index >= 0;
-              x = ((DateTime)view[index][datetimeColumnName]), index--)
+              index--, x = index >= 0 ? ((DateTime)view[index][datetimeColumnName]) : x)
             {
             }
 
@@ -548,7 +548,7 @@ namespace Velroren.AvocetVM.Client.Utilities
             // current date.
             for (DateTime x = ((DateTime)view[index][datetimeColumnName]);
               x >= currentDate && index >= 0;
-              x = ((DateTime)view[index][datetimeColumnName]), index--)
+              index--, x = index >= 0 ? ((DateTime)view[index][datetimeColumnName]) : x)
             {
             }
 
