@@ -83,9 +83,9 @@ namespace Velroren.AvocetVM.Client.Utilities
         {
             AsOfDate = asOfDate;
             NavigatorType = navType;
-            // The list is stored by reference, not copied, so later changes to the caller's list
-            // show up in the snapshot.
-            Filters = filters;
+            // The list is copied, so later changes to the caller's list
+            // do not show up in the snapshot.
+            Filters = filters == null ? null : new List<ColumnFilterOptions>(filters);
             GridStyleOptions = gridStyleOptions;
         }
     }
