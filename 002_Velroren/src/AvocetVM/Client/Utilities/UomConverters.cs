@@ -143,9 +143,9 @@ namespace Velroren.AvocetVM.Client.Utilities
 				}
 				if (_map.PropDef != null)
 				{
-					// Unlike the numeric converter, plain ToString keeps trailing zeros, so a
-					// value such as 12.500 counts all six characters against the length.
-					string inputString = input.ToString();
+					// As in the numeric converter, G29 drops trailing zeros, so 12.500 gives
+					// "12.5" and its four characters are measured against the length.
+					string inputString = input.Value.ToString("G29");
 					if (inputString.Length > _map.PropDef.Length + 1 || (_map.PropDef.Decimals == 0 && inputString.Length > _map.PropDef.Length))
 					{
 						throw new BadInputException(AvoResourceMgr.GetStringFormat("Error.DeciamlValueOutOfLimits",
