@@ -378,6 +378,9 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
 						{
 							res = _calc.Calculate(Item, e.ColumnName, nextRow, e.Row, InputFormUtils.GetNextRow(ScreenView, nextRow, DatetimeColumnName), _analysisLookup[nextRowDateTime.Value]);
 							overall.Append(res);
+
+							res = _CalculatePreviousVolumeRates(nextRow, e.Row);
+							overall.Append(res);
 						}
 					}
 				}
