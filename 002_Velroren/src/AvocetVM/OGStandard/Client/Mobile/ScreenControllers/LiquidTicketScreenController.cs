@@ -276,13 +276,13 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
             MandatoryExcludeColumns.Add("SEAL_SEAL_POINT");
         }
 
-        protected override async void BeforeShowTableValidationErrors(object sender, BeforeShowTableValidationErrorsArgs e)
+        protected override void BeforeShowTableValidationErrors(object sender, BeforeShowTableValidationErrorsArgs e)
         {
             foreach (DataRow row in e.Table.Rows)
             {
                 if (row.IsCurrent())
                 {
-                    RowErrorDescriptor rowInfo = await _GetSealDescriptor(row).ConfigureAwait(false);
+                    RowErrorDescriptor rowInfo = Task.Run(() => _GetSealDescriptor(row)).GetAwaiter().GetResult();
                     if (rowInfo != null)
                     {
                         e.AppendAdditionalDescriptor(rowInfo);
@@ -305,9 +305,9 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
             }
         }
 
-        protected override async void BeforeShowRowValidationErrors(object sender, BeforeShowRowValidationErrorsArgs e)
+        protected override void BeforeShowRowValidationErrors(object sender, BeforeShowRowValidationErrorsArgs e)
         {
-            RowErrorDescriptor rowInfo = await _GetSealDescriptor(e.Row).ConfigureAwait(false);
+            RowErrorDescriptor rowInfo = Task.Run(() => _GetSealDescriptor(e.Row)).GetAwaiter().GetResult();
             if (rowInfo != null)
             {
                 e.AppendAdditionalDescriptor(rowInfo);
