@@ -105,9 +105,9 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
                     {
                         var sealStartDateTime = dataRow.GetNullableDateTime("SEAL_START_DATETIME");
                         var sealEndDateTime = dataRow.GetNullableDateTime("SEAL_END_DATETIME");
-                        // An end time with no start time is kept too, so the AddSeconds below only
+                        // A row with no start time is kept too, so the AddSeconds below only
                         // runs when the start has a value.
-                        if (sealEndDateTime != null && (sealStartDateTime == null || sealEndDateTime > sealStartDateTime))
+                        if (sealStartDateTime == null || (sealEndDateTime != null && sealEndDateTime > sealStartDateTime))
                         {
                             continue;
                         }
