@@ -418,6 +418,7 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
             if (!_ValidateOverlappingDates(out overlappingMessage))
             {
                 doSave = false;
+                RaiseStatusMessage(new Exception(overlappingMessage));
             }
             e.DoSave = doSave;
         }
