@@ -200,5 +200,25 @@ namespace AvocetMobile.Tests.App
                 Assert.Equal("92.00", entry.Text("Liq vol rate"));
             }
         }
+
+        [Fact]
+        public void WellTest_AShorterDurationRescalesTheTotalGasRate()
+        {
+            using (var session = new LicensedSession())
+            {
+                var entry = new DataEntryDriver(session);
+                entry.OpenStop("North pad 2");
+                entry.OpenScreen("Well 102", "Well Test");
+                entry.AddRecord();
+                entry.Type("Oil vol", "100");
+                entry.Type("Duration", "12:00:00");
+                entry.Save();
+
+                // 90 Mcf of gas from the well GOR over half a day.
+                var row = entry.ServerRows("WELL_TEST", "W-102", session.Settings.LastDateEntered).Single();
+                Assert.Equal(90m, row["TOT_GAS_VOL"]);
+                Assert.Equal(180m, row["TOT_GAS_VOL_RT"]);
+            }
+        }
     }
 }

@@ -265,6 +265,8 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
                     _watRateCalc.Calculate(e.Row, (int)_watRateCalc.RateColRef);
                     _gasRateCalc.Calculate(e.Row, (int)_gasRateCalc.RateColRef);
                 }
+                _gasLiftRateCalc.Calculate(e.Row, (int)_gasLiftRateCalc.RateColRef);
+                _totalGasRateCalc.Calculate(e.Row, (int)_totalGasRateCalc.RateColRef);
             }
             else if (e.ColumnName == _colRef.liq_vol.ColumnName)
             {
