@@ -27,7 +27,7 @@ namespace MobileClientObjectsShared.Settings
             var sourceColorCache = TinyIoC.TinyIoCContainer.Current.Resolve<Caching.ISourceColorCache>();
 
             _enableSourceTypeColorDisplay = (versionManager.IsFeatureCompatible("SOURCE_COLOR") && ConfigCache.IsMobileFeatureEnable(_settingsService.LastApplicationId.Key, "enableSourceTypeColorDisplay") && sourceColorCache.IsSourceCacheAvailable());
-            return true;
+            return _enableSourceTypeColorDisplay;
         }
 
         public bool IsReportsEnable()
