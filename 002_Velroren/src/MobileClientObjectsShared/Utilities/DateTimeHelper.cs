@@ -45,7 +45,7 @@ namespace MobileClientObjectsShared.Utilities
         public static List<ModelBase> GetMonths(DateTime toDate, int interval)
         {
             var filteredMonths = Enumerable.Range(0, interval)
-                .Select(i => toDate.AddMonths(-i).ToString("M/MMMM"))
+                .Select(i => toDate.AddMonths(-i).ToString("M'/'MMMM"))
                 .Distinct()
                 .Reverse();
 
@@ -55,7 +55,7 @@ namespace MobileClientObjectsShared.Utilities
         public static List<ModelBase> GetMonths(DateTime toDate, DateTime fromDate)
         {
             var filteredMonths = Enumerable.Range(0, DateUtils.GetMonthDifference(fromDate, toDate) + 1)
-                .Select(i => toDate.AddMonths(-i).ToString("M/MMMM"))
+                .Select(i => toDate.AddMonths(-i).ToString("M'/'MMMM"))
                 .Distinct()
                 .Reverse();
 
