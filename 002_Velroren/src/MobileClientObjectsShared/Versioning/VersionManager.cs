@@ -104,7 +104,7 @@ namespace MobileClientObjectsShared.Versioning
         }
 
         protected double GetAppVersion() {
-            return Convert.ToDouble(VersionInfo.AppInfoList.OrderByDescending((key => { return key.Version; })).FirstOrDefault().Version, CultureInfo.InvariantCulture);
+            return Convert.ToDouble(VersionInfo.AppInfoList.OrderByDescending((key => { return Convert.ToDouble(key.Version, CultureInfo.InvariantCulture); })).FirstOrDefault().Version, CultureInfo.InvariantCulture);
         }
 
         private string GetURLPrefix(double apiVersion) {
