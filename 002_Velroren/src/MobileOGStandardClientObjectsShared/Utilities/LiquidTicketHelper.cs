@@ -39,10 +39,10 @@ namespace MobileOGStandardClientObjectsShared.Utilities
             string itemName = item.GetNameSafe(asOfDate);
             // D3 pads to at least three digits, so 7 becomes "007".
             string iNum = _GetNextIncrementNumber(table, ticketColRef, navigationDate, itemName).ToString("D3", CultureInfo.InvariantCulture);
-            // The date comes from the device's current day. Invariant culture gives an English
+            // The date comes from the navigation day. Invariant culture gives an English
             // month abbreviation, and removing the slashes leaves two-digit day, three-letter
             // month and four-digit year with no separators.
-            string dateStr = DateTime.Today.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture).Replace("/", string.Empty);
+            string dateStr = navigationDate.Date.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture).Replace("/", string.Empty);
             return string.Format("{0}-TK{1}-{2}", itemName, iNum, dateStr);
         }
 
