@@ -501,10 +501,16 @@ namespace Velroren.AvocetVM.Axl
                 return null;
             }
 
-            // Appends from offset up to the next ';' or '#'. When offset is past the end, nothing
+            // Appends from offset up to the next ';' or '#' outside single quotes; an odd number of
+            // quotes before offset means offset is inside one. When offset is past the end, nothing
             // is appended.
-            for (int right = offset; !IsAxlEndsOnIndex(str, right); right++)
+            bool inStringLiteral = ret != null && ret.Count(c => c == '\'') % 2 == 1;
+            for (int right = offset; right < str.Length && (inStringLiteral || !IsAxlEndsOnIndex(str, right)); right++)
+            {
+                if (str[right] == '\'')
+                    inStringLiteral = !inStringLiteral;
                 ret = ret + str[right];
+            }
 
             return ret;
         }
@@ -593,12 +599,15 @@ namespace Velroren.AvocetVM.Axl
             bool inStringLiteral = false;
             while (index < text.Length)
             {
-                // Quotes toggle state before comment handling is checked, so a quote inside a '#'
-                // comment still flips inStringLiteral.
+                // A quote starts a literal only outside a '#' comment; text inside a literal is
+                // skipped.
                 if (inStringLiteral && text[index] == '\'')
                     inStringLiteral = false;
-                else if (text[index] == '\'')
+                else if (!isLineComment && text[index] == '\'')
                     inStringLiteral = true;
+                else if (inStringLiteral)
+                {
+                }
                 else if (isLineComment)
                 {
                     if (text[index] == '\n')
@@ -639,7 +648,7 @@ namespace Velroren.AvocetVM.Axl
                     inStringLiteral = false;
                 else if (str[offset] == '\'')
                     inStringLiteral = true;
-                else if (str[offset] == '#' || str[offset] == ';')
+                else if (!inStringLiteral && (str[offset] == '#' || str[offset] == ';'))
                 {
                     return offset;
                 }
