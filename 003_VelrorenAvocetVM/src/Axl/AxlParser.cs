@@ -118,9 +118,8 @@ namespace Velroren.AvocetVM.Axl
                 var domain = model.Chunks[1].ItemType;
                 var fromType = model.Chunks[2].ItemType;
                 SerializableDictionary<LinkTypeHashKey, ItemLinkDef> links = null;
-                // The return value is ignored, so links stays null if the domain has no link
-                // definitions and the loop below throws.
-                ItemTypeDefCache.TryGetItemLinkDefs(domain, out links);
+                // If the domain has no link definitions, Types stays empty.
+                var hasLinks = ItemTypeDefCache.TryGetItemLinkDefs(domain, out links);
                 NavDef.ItemNavId = fromType;
                 NavDef.ItemNavName = fromType;
                 NavDef.PrimaryItem = new ItemNavProp(new List<string>(), true, false);
@@ -129,6 +128,7 @@ namespace Velroren.AvocetVM.Axl
                     new ItemNavPropertyProp("DOMAIN_BASE", "NAME", "NAME",ResMgr.GetString("TYPE." + fromType),
                         "asc", false, true, null, false, null)
                 };
+                if (hasLinks && links != null)
                 foreach (var link in links.Values)
                 {
                     if (fromType == link.FromType)
