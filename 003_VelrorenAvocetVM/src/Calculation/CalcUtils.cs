@@ -46,9 +46,9 @@ namespace Velroren.AvocetVM.Calculation
 				decimal coefficient = decimal.One;
 
 				if (!string.IsNullOrEmpty(exponentialMatch.Groups[1].Value)) {
-					// The coefficient is parsed with the current culture's NumberStyles.Any rules,
-					// while the regex only recognises '.' as the decimal separator.
-					coefficient = decimal.Parse(exponentialMatch.Groups[1].Value, System.Globalization.NumberStyles.Any);
+					// The coefficient is parsed with invariant-culture NumberStyles.Any rules, matching
+					// the regex, which only recognises '.' as the decimal separator.
+					coefficient = decimal.Parse(exponentialMatch.Groups[1].Value, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
 				}
 
 				// Math.Pow promotes the computation to doubles using 64-bit floating-point arithmetic
@@ -1054,8 +1054,8 @@ namespace Velroren.AvocetVM.Calculation
 			IEnumerable<CalculatorVariable> variables,
 			bool isSafe)
 		{
-			// isSafe is not passed on; false is sent instead, so a FunctionCalculator constructor
-			// failure always propagates from this overload, and no ratios are supplied.
+			// isSafe is passed on, so with isSafe a FunctionCalculator constructor failure returns
+			// null from this overload; no ratios are supplied.
 			return _CreateCalculator(id, 
 				template, 
 				itemId,
@@ -1066,7 +1066,7 @@ namespace Velroren.AvocetVM.Calculation
 				propertyClass,
 				coefficients, 
 				variables, 
-				false, null);
+				isSafe, null);
 		}
 
         public static ICalculatorInstance CreateCalculator(string id,
@@ -1093,7 +1093,7 @@ namespace Velroren.AvocetVM.Calculation
                 propertyClass,
                 coefficients,
                 variables,
-                false, null);
+                isSafe, null);
         }
 
         public static DataSet CreateCalculatorData(DataTable calculatorData, CalculatorColRef calculatorColRef, DataTable detailData, CalculatorDetColRef detailColRef)
@@ -1387,12 +1387,12 @@ namespace Velroren.AvocetVM.Calculation
 
         #region ExpressionMatch
         /// <summary>
-        /// Groups: 1 = optional coefficient digits, 2 = exponent sign, 3 = exponent digits. A
+        /// Groups: 1 = optional signed coefficient digits, 2 = exponent sign, 3 = exponent digits. A
         /// trailing dot before E is consumed outside group 1, so "5.E3" gives coefficient "5". The
         /// match is not anchored, so any substring like "1E5" inside a longer string triggers the
         /// exponential path.
         /// </summary>
-        private static Regex _exponentExp = new Regex(@"(\d*\.?\d*)\.?E([-+]?)(\d+)", RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace | RegexOptions.CultureInvariant);
+        private static Regex _exponentExp = new Regex(@"([-+]?\d*\.?\d*)\.?E([-+]?)(\d+)", RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace | RegexOptions.CultureInvariant);
 
         #endregion
 
