@@ -58,7 +58,7 @@ namespace Velroren.AvocetVM.Calculation
         }
 
         /// <summary>
-        /// Setting a value also refreshes Text, formatted with the current culture. Null gives null
+        /// Setting a value also refreshes Text, formatted with the invariant culture. Null gives null
         /// text.
         /// </summary>
         private void _SetValue(double? value)
@@ -68,7 +68,7 @@ namespace Velroren.AvocetVM.Calculation
             {
                 throw new ArgumentOutOfRangeException("value", "NaN, Infinity, PositiveInfinity, NegativeInfinity are not valid values for a coefficient.");
             }
-            _text = (_value.HasValue ? (_value.Value).ToString() : (string)null);
+            _text = (_value.HasValue ? (_value.Value).ToString(CultureInfo.InvariantCulture) : (string)null);
         }
 
         /// <summary>
