@@ -52,13 +52,13 @@ namespace AvocetMobile.Tests.Core.Calculation
             return qm;
         }
 
-        private static AGA3CalcOutput Run(string tapType)
+        private static AGA3CalcOutput Run(string tapType, decimal? measuredTemp = 293.15m)
         {
             var calc = new AGA3Calc(UnitSystem.Metric, false);
             var input = new AGA3CalcInput(calc, "m", "m", "K", "K", "K", "Pa", "Pa", "kg/m3", "Pa.s");
             var output = new AGA3CalcOutput(calc, "kg/s");
             input.SetValues(new DateTime(2024, 1, 1), "STAIN_STEEL", "CARB_STEEL", tapType, "UP", true,
-                (decimal)Bore, (decimal)D, 293.15m, 293.15m, 293.15m, (decimal)P1, (decimal)DeltaP, (decimal)Rho, (decimal)Mu, (decimal)K);
+                (decimal)Bore, (decimal)D, measuredTemp, measuredTemp, 293.15m, (decimal)P1, (decimal)DeltaP, (decimal)Rho, (decimal)Mu, (decimal)K);
             calc.Calculate(input, output);
             return output;
         }
@@ -73,6 +73,20 @@ namespace AvocetMobile.Tests.Core.Calculation
 
             Assert.True(output.Info.IsValid);
             Assert.Equal(cd, (double)output.CoefficientOfDischarge.Value, 0.00005);
+            Assert.Equal(qm, (double)output.MassFlowRate.Value, qm * 0.0001);
+        }
+
+        // Plate and pipe measured at the 20 degC reference when no measurement temperature is
+        // given, so at a flowing 293.15 K the bores need no thermal correction.
+        [Fact]
+        public void MissingMeasurementTemperaturesDefaultToTwentyDegreesCelsius()
+        {
+            double cd;
+            double qm = HandMassFlow(out cd);
+
+            var output = Run("FLANGE", null);
+
+            Assert.True(output.Info.IsValid);
             Assert.Equal(qm, (double)output.MassFlowRate.Value, qm * 0.0001);
         }
 

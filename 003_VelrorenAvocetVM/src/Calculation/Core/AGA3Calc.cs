@@ -201,8 +201,8 @@ namespace Velroren.AvocetVM.Calculation.Core
                         break;
                     case UnitSystem.Metric:
                         converted = _calc.DoRounding
-                                        ? AGA3CalcRounding.AbsoluteRound(converted ?? 20m, 0.05m)
-                                        : converted ?? 20m;
+                                        ? AGA3CalcRounding.AbsoluteRound(converted ?? 293.15m, 0.05m)
+                                        : converted ?? 293.15m;
                         break;
                 }
                 _plateMeasurementTempCore = converted;
@@ -234,8 +234,8 @@ namespace Velroren.AvocetVM.Calculation.Core
                         break;
                     case UnitSystem.Metric:
                         converted = _calc.DoRounding
-                                        ? AGA3CalcRounding.AbsoluteRound(converted ?? 20m, 0.05m)
-                                        : converted ?? 20m;
+                                        ? AGA3CalcRounding.AbsoluteRound(converted ?? 293.15m, 0.05m)
+                                        : converted ?? 293.15m;
                         break;
                 }
                 _pipeMeasurementTempCore = converted;
