@@ -170,9 +170,8 @@ namespace Velroren.AvocetVM.Calculation.Core
                 else // corner tap
                 {
                     // Corner taps leave t and Rd at zero, so the coefficient E is zero and the
-                    // rate comes out zero; the row index 3 is past the last table row, so a beta
-                    // strictly between 0.1 and 0.75 throws out of the interpolation.
-                    orifice_type = 3;
+                    // rate comes out zero; the interpolation reads the flange row.
+                    orifice_type = 1;
                 }
 
                 // Reused below as the Reynolds-style term; Rd here is the tap-dependent constant
