@@ -31,6 +31,8 @@ namespace Velroren.AvocetVM.Calculation.Core
 			output.ClearValues();
 			output.AsOfDate = input.AsOfDate;
 			input.Validate(output.Info);
+			if (input.ComponentFractions == null)
+				output.Info.AddError(new CalcError("Component fractions are not set."));
 
 			if (output.Info.IsValid)
 			{
