@@ -198,7 +198,7 @@ public class  APIFloatRoofCalc : ICalc<APIFloatRoofCalcInput,APIFloatRoofCalcOut
                     {
                         // 1 lb/gal = 119.82 kg/m3
                         // value = weight in lb / density in lb/gal
-                        density           = (decimal?)UnitConverterCache.Convert(input.StdDensUom, "lbm/galUS", stdDensv.Value.Value, 3);
+                        density           = (decimal?)UnitConverterCache.Convert(stdDensv.Uom, "lbm/galUS", stdDensv.Value.Value, 3);
                         weight            = -input.RoofWeight.Value;
                         // tempFactor is set only on the standard-density path, so on the
                         // flowing-density path this depends on what the conversion returned
@@ -221,7 +221,7 @@ public class  APIFloatRoofCalc : ICalc<APIFloatRoofCalcInput,APIFloatRoofCalcOut
                     else
                     {
                         // value = weight in Kg (mass) / (netDens in (Kg/m3))
-                        density           = (decimal?)UnitConverterCache.Convert(input.StdDensUom, "kg/m3", stdDensv.Value.Value, 1);
+                        density           = (decimal?)UnitConverterCache.Convert(stdDensv.Uom, "kg/m3", stdDensv.Value.Value, 1);
                         weight            = -input.RoofWeight.Value;
                         height            = MathUtils.Round(tempFactor.Value, 5);
                         if (density != null && height != null)
