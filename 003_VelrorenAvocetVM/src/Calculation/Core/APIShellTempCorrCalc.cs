@@ -77,7 +77,7 @@ namespace Velroren.AvocetVM.Calculation.Core
                 {
                     // The shell temperature is rounded to a whole degree before the difference
                     // from the strap temperature is taken.
-                    CorrF = Math.Round(CorrF.Value);
+                    CorrF = MathUtils.Round(CorrF.Value, 0, MathUtils.MidpointRounding.AwayFromZero);
                 }
 
                 Decimal? deltaT = CorrF - input.StrapTemp;
