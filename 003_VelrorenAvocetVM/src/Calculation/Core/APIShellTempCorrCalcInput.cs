@@ -60,6 +60,7 @@ namespace Velroren.AvocetVM.Calculation.Core
             // Method is set before the temperatures so Validate sees the same method the values
             // were set for.
             _corrMethod = method;
+            AsOfDateInternal = asOfDate;
             LiqTemp = liqTemp;
             ExpansionFactor = expFactor;
             AmbTemp = ambTemp;
