@@ -2102,7 +2102,7 @@ namespace Velroren.AvocetVM.Calculation.Core
             // Rounds to the nearest multiple of r units in the last of numDecimal places, with
             // halves going away from zero. r = 1 gives steps of one unit in that place, and r = 5
             // gives steps of half a unit. The scale works one extra digit (numDecimal + 1), so the
-            // midpoint lands on a whole number before Floor is taken. Example with numDecimal = 1
+            // midpoint lands on a whole number before Floor or Ceiling is taken. Example with numDecimal = 1
             // and r = 1: 10.3567 * 100 = 1035.67, plus 5 gives 1040.67, Floor gives 1040, dividing
             // by 10 gives 104, and the result is 10.4.
             long rVal;
@@ -2113,7 +2113,7 @@ namespace Velroren.AvocetVM.Calculation.Core
                 // truncates toward zero. Together these give symmetric rounding. Example with
                 // numDecimal = 1 and r = 1: -2.35 becomes -235 - 5 = -240, then -24, which is
                 // -2.4. For -2.34 it becomes -239, then -23 after truncation, which is -2.3.
-                rVal = (long)Math.Floor(dValue * (decimal)Math.Pow(10.0, numDecimal + 1) - (r * 5)) / (r * 10);
+                rVal = (long)Math.Ceiling(dValue * (decimal)Math.Pow(10.0, numDecimal + 1) - (r * 5)) / (r * 10);
             }
             else
             {
