@@ -51,7 +51,7 @@ namespace Velroren.AvocetVM.Calculation.Core
                 res = this.ConvertUsingStdDensity(
                     asOf: asOf,
                     prodType: input.ProductType,
-                    stdDens: new UnitValue(input.DensityOrig, input.DensityUom),
+                    stdDens: new UnitValue(UnitConverterCache.Convert(input.DensityUom, defaultAvocetDensityUnit, input.DensityOrig), defaultAvocetDensityUnit),
                     fromTemp: new UnitValue(UnitConverterCache.Convert(input.AltTempUom, defaultAvocetTemperatureUnit, input.AltTempOrig), defaultAvocetTemperatureUnit),
                     fromPress: new UnitValue(UnitConverterCache.Convert(input.AltPressUom, defaultAvocetPressureUnit, input.AltPressOrig), defaultAvocetPressureUnit),
                     toTemp: new UnitValue(UnitConverterCache.Convert(input.TempUom, defaultAvocetTemperatureUnit, input.TempOrig), defaultAvocetTemperatureUnit),
@@ -622,7 +622,8 @@ namespace Velroren.AvocetVM.Calculation.Core
             bool isCorrFactorSpecified = expFactor_perF != null;
 
             //Make the initial guess
-            this._CTPLTo60FUsingStdDensity(prodType, ref expFactor_perF, currDensity, obsTemp_F, obsPress_psig, out ctpl, out ctl, out cpl, out Fp);
+            resultInfo.Append(this._CTPLTo60FUsingStdDensity(prodType, ref expFactor_perF, currDensity, obsTemp_F, obsPress_psig, out ctpl, out ctl, out cpl, out Fp));
+            if (!resultInfo.IsValid) { return resultInfo; }
 
             // Newton solve for the 60F density D such that D * CTPL(D) matches the observed
             // density within 0.000001 kg/m3, capped at 15 iterations. CTPL is re-evaluated at each
