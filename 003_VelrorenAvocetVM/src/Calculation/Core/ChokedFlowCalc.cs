@@ -26,8 +26,8 @@ namespace Velroren.AvocetVM.Calculation.Core {
 		private decimal m_C;
 
 		/// <summary>
-		/// The constructor overwrites this with 1.01325, so the value used is in bar, not Pa. The
-		/// field only appears in the exception text.
+		/// The constructor sets this to 101325, in Pa, matching the upstream pressure unit. It is
+		/// used in the choked check and in the exception text.
 		/// </summary>
 		private decimal m_AbsoluteDownstreamPressure = new decimal (1013250) / 10;
 
@@ -58,11 +58,11 @@ namespace Velroren.AvocetVM.Calculation.Core {
 		public decimal? UpstreamPressure {
 			set {
 				// Critical ratio ((k+1)/2)^(k/(k-1)). With the default k of 1.307 it is about
-				// 1.84. The incoming value is compared against this ratio alone, not multiplied by
-				// the downstream pressure.
+				// 1.84. The incoming value is compared against this ratio multiplied by the
+				// downstream pressure.
 				decimal a = (decimal)Math.Pow((double)((m_k +1)/2), (double)(m_k/ (m_k -1)));
 
-				if (value < a) {
+				if (value < a * m_AbsoluteDownstreamPressure) {
 					throw new Exception(@"Choked flow usually occurs when the Upstream " +
 						@"Pressure is at least " + a.ToString()+ " times as high as " 
 						+ m_AbsoluteDownstreamPressure.ToString());
@@ -143,10 +143,9 @@ namespace Velroren.AvocetVM.Calculation.Core {
 				decimal term1 = (decimal) Math.Sqrt(Math.Pow(
                                  (double)(2 / (m_k + 1)), (double)((m_k + 1) / (m_k - 1))));
 
-                // The branch uses the density form only when no density has been set, that is when
-                // it is still 0. Any nonzero density selects the ideal-gas form with M, Z, R and
-                // T.
-                if (m_row == 0)
+                // The branch uses the density form when a nonzero density has been set. When it is
+                // still 0 or null, the ideal-gas form with M, Z, R and T is used.
+                if (m_row != null && m_row != 0)
                 {
                     decimal? term2 =  m_C * m_A;
                     decimal? term3 = m_k * m_row;
@@ -167,9 +166,9 @@ namespace Velroren.AvocetVM.Calculation.Core {
 					// A compressibility factor left at 0 throws DivideByZeroException here.
 					decimal? term5 = term4 / m_Z;
 
-					decimal? term6 = term5 * m_R;
+					decimal? term6 = term5 / m_R;
 
-					decimal? term7 = term6 * m_T;
+					decimal? term7 = term6 / m_T;
 
 					decimal term8 = (decimal)Math.Sqrt((double) term7);
 
@@ -191,7 +190,7 @@ namespace Velroren.AvocetVM.Calculation.Core {
 
 			m_k = 1.3070m;
 
-			m_AbsoluteDownstreamPressure = 1.0132500m; // In bar
+			m_AbsoluteDownstreamPressure = 101325m; // In Pa
 
 		}
 	}	
