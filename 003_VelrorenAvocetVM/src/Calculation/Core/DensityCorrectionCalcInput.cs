@@ -45,10 +45,11 @@ namespace Velroren.AvocetVM.Calculation.Core
 
         /// <summary>
         /// Assigning to the private properties converts each value at once. AsOfDateInternal is
-        /// read during that conversion, so it must be set for the intended date before this call.
+        /// read during that conversion, so it is set for the given date before any assignment.
         /// </summary>
         public void SetValues(DateTime asOfDate, decimal? pressFrom, decimal? pressTo, decimal? tempFrom, decimal? tempTo, decimal? zFactorFrom, decimal? zFactorTo, decimal? density)
         {
+            AsOfDateInternal = asOfDate;
             _pressFrom = pressFrom;
             _pressTo = pressTo;
             _tempFrom = tempFrom;

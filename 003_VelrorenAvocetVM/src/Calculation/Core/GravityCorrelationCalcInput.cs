@@ -46,11 +46,11 @@ namespace Velroren.AvocetVM.Calculation.Core
         #region Public Methods
 
         /// <summary>
-        /// asOfDate is not stored here; conversions use AsOfDateInternal as it stands, which the
-        /// caller sets separately.
+        /// asOfDate is stored first, so the conversions below use the given date.
         /// </summary>
         public void SetValues(DateTime asOfDate, decimal? pressure, decimal? temp, decimal? gasDensity, decimal? airDensity)
         {
+            AsOfDateInternal = asOfDate;
             // Each assignment converts through the private setter, so the backing fields always
             // hold calc units.
             _pressure = pressure;
