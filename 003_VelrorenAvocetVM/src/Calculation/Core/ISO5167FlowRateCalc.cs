@@ -312,7 +312,7 @@ namespace Velroren.AvocetVM.Calculation.Core
 
                     decimal? tmp17 = 2.0M * dR[m_I_MINUS_1];
 
-                    decimal? tmp18 = dR[m_I] - dR[m_I_MINUS_2];
+                    decimal? tmp18 = dR[m_I] + dR[m_I_MINUS_2];
 
                     decimal? tmp19 = tmp17 - tmp18;
 
