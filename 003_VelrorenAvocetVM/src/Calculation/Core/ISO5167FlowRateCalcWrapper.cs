@@ -70,7 +70,7 @@ namespace Velroren.AvocetVM.Calculation.Core
                 item.GetPropertyDecimal(_gasMeterDef.PipeThermalExpansionCoefficient.Name, asOfDate),
                 item.GetPropertyCodeListValue(_gasMeterDef.TapType.Name, asOfDate),
                 item.GetPropertyCodeListValue(_gasMeterDef.TapLoc.Name, asOfDate),
-                row[(int)_analysisColRef.viscosity] as decimal?,
+                (analysis != null) ? analysis[(int)_analysisColRef.viscosity] as decimal? : null,
                 null,           // isentropic exponent
                 "GAS",   // fluid gas
                 null    // tolerance
