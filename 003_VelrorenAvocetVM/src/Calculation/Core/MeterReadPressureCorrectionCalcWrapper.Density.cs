@@ -22,7 +22,7 @@ namespace Velroren.AvocetVM.Calculation.Core
             _mtrReadDef = new MtrReadDef(transactionType);
             _calc = new DensityCorrectionCalc(unitSystem);
             _input = new DensityCorrectionCalcInput(_calc, 
-                _mtrReadDef.Press.Uom, _gasMeterDef.StdPress.Uom, _mtrReadDef.Temp.Uom, _gasMeterDef.StdTemp.Uom, _mtrReadDef.GasDens.Uom);
+                _gasMeterDef.StdPress.Uom, _mtrReadDef.Press.Uom, _gasMeterDef.StdTemp.Uom, _mtrReadDef.Temp.Uom, _mtrReadDef.GasDens.Uom);
             _output = new DensityCorrectionCalcOutput(_calc, _mtrReadDef.FlwGasDens.Uom);
             _colRef = colRef;
             _analysisColRef = analysisColRef;
