@@ -58,6 +58,9 @@ namespace Velroren.AvocetVM.Calculation.Core
 
             _input.SetValues(asOfDate, pressure, row[(int)_colRef.temp] as decimal?, componentFractions);
             _calc.Calculate(_input, _output);
+            // A copy, because the second Calculate clears the output's Info in place.
+            CalcResultInfo flowingInfo = new CalcResultInfo();
+            flowingInfo.Append(_output.Info);
 
             // Flowing density and Z-factor are written only when the run raised no warnings;
             // otherwise the row keeps its old values.
@@ -75,7 +78,7 @@ namespace Velroren.AvocetVM.Calculation.Core
             mtrPress = (mtrPress.HasValue) ? mtrPress : item.GetPropertyDecimal(_gasMeterDef.StdPress.Name, asOfDate);
             mtrTemp = (mtrTemp.HasValue) ? mtrTemp : item.GetPropertyDecimal(_gasMeterDef.StdTemp.Name, asOfDate);
             // Reuses the same input and output objects; the second Calculate replaces the first
-            // run's Info, so only the base-condition result is returned.
+            // run's Info, so the flowing result is kept and returned when it is not valid.
             _input.SetValues(asOfDate, mtrPress, mtrTemp, componentFractions);            
             _calc.Calculate(_input, _output);
 
@@ -85,7 +88,7 @@ namespace Velroren.AvocetVM.Calculation.Core
                 CalcUtils.TrySetValue(row, (int)_colRef.zfactor, _mtrReadDef.Zfactor, _output.CompressibilityFactor);
             }
 
-            return _output.Info;
+            return flowingInfo.IsValid ? _output.Info : flowingInfo;
         }
     }
 }
