@@ -51,10 +51,12 @@ namespace Velroren.AvocetVM.Calculation.Core
 
         #region CalcOutputBase implementation
         /// <summary>
-        /// Nothing extra to clear here; the factor fields are left as they were.
+        /// Clears the factor fields.
         /// </summary>
         protected override void ClearValuesInternal()
         {
+            _compCorrFactor = null;
+            _volCorrFactor = null;
         }
         #endregion
     }
