@@ -48,5 +48,18 @@ namespace AvocetMobile.Tests.Core.Calculation
             Assert.False(tOut.Info.IsValid);
             Assert.Null(tOut.Volume);
         }
+
+        [Fact]
+        public void ZeroPulseFactorGivesAWarningAndNoVolume()
+        {
+            var turbine = new TurbineMeterCalc(UnitSystem.Metric);
+            var tIn = new TurbineMeterCalcInput(turbine, "1/m3");
+            var tOut = new TurbineMeterCalcOutput(turbine, "m3");
+            tIn.SetValues(AsOf, 0m, 125000m);
+            turbine.Calculate(tIn, tOut);
+
+            Assert.False(tOut.Info.IsValid);
+            Assert.Null(tOut.Volume);
+        }
     }
 }

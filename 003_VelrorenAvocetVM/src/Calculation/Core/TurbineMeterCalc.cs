@@ -69,12 +69,19 @@ namespace Velroren.AvocetVM.Calculation.Core
                 //kadj
                 decimal? kadj;
                 // Volume is pulses divided by pulses per unit volume: 5000 pulses with a factor of
-                // 250 1/m3 gives 5000 × (1/250) = 20 m3. A zero factor passes validation and
-                // throws a divide-by-zero.
-                kadj = (k / input.KFactor);
-                volume = pulseCount * kadj;
+                // 250 1/m3 gives 5000 × (1/250) = 20 m3. A zero factor gives a warning and no
+                // volume.
+                if (input.KFactor != 0)
+                {
+                    kadj = (k / input.KFactor);
+                    volume = pulseCount * kadj;
 
-                output.Volume = volume;
+                    output.Volume = volume;
+                }
+                else
+                {
+                    output.Info.AddWarning(new CalcWarning(ResMgr.GetString("Calc.Generic.KFactorZero", "Pulse volume factor cannot be 0")));
+                }
             }
         }
     }
