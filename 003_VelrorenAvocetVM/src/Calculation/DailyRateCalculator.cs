@@ -78,7 +78,7 @@ namespace Velroren.AvocetVM.Calculation
             bool valuesChanged = false;
 
             // seconds are stored in decimal data type fields
-            DateTime dailyShift = (DateTime)row[(int)_datetimeColRef];
+            DateTime? dailyShift = row[(int)_datetimeColRef] as DateTime?;
 
             if (ordinalToCalculate == (int)this._quantityColRef)
             {
