@@ -280,7 +280,7 @@ namespace Velroren.AvocetVM.Calculation
 
                         decimal? rateValueForHour = row[_rateColRef].ToNullableDecimal();
                         decimal hoursInDays = new decimal(24);
-                        decimal? hourlyCalculatedValue = rateValueForHour * hoursInDays;
+                        decimal? hourlyCalculatedValue = rateValueForHour / hoursInDays;
 
                         resultInfo.ValuesChanged |= CalcUtils.TrySetValue(row, _quantityColRef, _quantityDef, hourlyCalculatedValue);
 
