@@ -33,7 +33,7 @@ namespace Velroren.AvocetVM.Calculation.Functions
 		{
             Initialize("2 variable Polynom, 2nd degree", "y=a*x^2+b*x+c*z^2+d*z+e",
 				new string[] { "a", "b", "c", "d", "e" },
-				new string[] { "x" });
+				new string[] { "x", "z" });
 		}
 
 		public override double? Calculate(CalculatorCoefficientCollection c, CalculatorVariableCollection v)
