@@ -88,9 +88,8 @@ namespace Velroren.AvocetVM.Calculation
         /// </summary>
         private DailyRateMultiRowCalculator _gasVolRateCalc;
         /// <summary>
-        /// Created once and reused. The standard-volume path re-points it at the current item each
-        /// time because the item can change between calls, while the flowing path keeps the item it
-        /// was created with.
+        /// Created once and reused. Both cumulative paths re-point it at the current item each
+        /// time because the item can change between calls.
         /// </summary>
         private CumulativeCalculator _cumulativeCalc;
         /// <summary>
@@ -269,7 +268,7 @@ namespace Velroren.AvocetVM.Calculation
             // calculated with the settings in force for each read.
             String meterType = _item.GetPropertyCodeListValue(_meterDef.Type.Name, timeOfRead);
             bool isMeter = true;
-            if (readRow != null)
+            if (readRow == null)
             {
                 isMeter = false;
             }
@@ -1115,6 +1114,10 @@ namespace Velroren.AvocetVM.Calculation
                        _readDef.IndGasVol);
 
                 }
+                else
+                {
+                    _cumulativeCalc.CumItem = _item;
+                }
                 _info.Append(_cumulativeCalc.Calculate(readRow, previousReadRow, sourceColumn));
             }
 
@@ -1273,9 +1276,10 @@ namespace Velroren.AvocetVM.Calculation
 
             decimal? massFlowRate = readRow[_readColRef.gas_vol_rate] as decimal?;
             decimal? flowTimeInSec = readRow[_readColRef.flow_time] as decimal?;
+            flowTimeInSec = UnitConverterCache.Convert(_readDef.FlowTime.Uom, UnitConstants.SECOND, flowTimeInSec);
             // The wrapper leaves a daily rate in gas_vol_rate, so it is scaled by flow time over a
             // day. For example, 500 per day over 43,200 seconds of flow gives 500 × 43200 / 86400
-            // = 250. The flow_time column is used raw here, without conversion to seconds.
+            // = 250. The flow_time column is first converted to seconds.
             decimal? mscPerDay = massFlowRate * flowTimeInSec / SECONDS_IN_DAY;
             _UpdateGasVolumeIfOverrideNotPresent(readRow, mscPerDay);
         }
