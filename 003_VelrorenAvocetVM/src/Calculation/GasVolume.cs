@@ -96,7 +96,7 @@ namespace Velroren.AvocetVM.Calculation
                 return;
 
             // When the row has no heat value, the item's DEF_HEAT_VAL at the row time is used, and
-            // -1 means none was found. That value is also written back into the row when a heat
+            // -1 means none was found. A found value is also written back into the row when a heat
             // value column exists.
             if (heatValCol < 0 || row.IsNull(heatValCol))
             {
@@ -104,7 +104,7 @@ namespace Velroren.AvocetVM.Calculation
                 {
                     DateTime atTime = (DateTime)row[timeCol];
                     heatVal = item.GetPropertyDec("DEF_HEAT_VAL", atTime, -1);
-                    if (heatValCol >= 0)
+                    if (heatValCol >= 0 && heatVal >= 0)
                         row[heatValCol] = heatVal;
                 }
             }
@@ -114,7 +114,7 @@ namespace Velroren.AvocetVM.Calculation
             }
             // Zero is accepted here, so a zero heat value gives zero energy. A heat value of -1
             // writes nothing.
-            if (heatVal >= 0)
+            if (heatVal >= 0 && !row.IsNull(volCol))
             { 
                 // Example: heat value 38 and volume 10 give 380, stored as 380000.
                 energy = (decimal)Math.Round ((double)(heatVal * (decimal)row[volCol]), decimals);
@@ -153,7 +153,7 @@ namespace Velroren.AvocetVM.Calculation
                 {
                     DateTime atTime = (DateTime)row[timeCol];
                     heatVal = item.GetPropertyDec("DEF_HEAT_VAL", atTime, -1);
-                    if (heatValCol >= 0)
+                    if (heatValCol >= 0 && heatVal >= 0)
                         row[heatValCol] = heatVal;
                 }
             }
@@ -163,7 +163,7 @@ namespace Velroren.AvocetVM.Calculation
             }
             // The test is strictly positive because the heat value is the divisor; zero would
             // throw.
-            if (heatVal > 0)
+            if (heatVal > 0 && !row.IsNull(energyCol))
             {
                 // Example: energy 380000 and heat value 38 give 10000, stored as 10.
                 volume = (decimal)Math.Round((double)((decimal)row[energyCol] / heatVal), decimals);
