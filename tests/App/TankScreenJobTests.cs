@@ -36,6 +36,22 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
+        public void TankInventory_ATemperatureEditKeepsTheStoredFractionDivisor()
+        {
+            using (var session = new LicensedSession("FIELD2", "south-2", store => DataEntryDriver.StoreOnServer(store, "INVENTORY", "T-501", "IN-TODAY", System.DateTime.Today.AddHours(7),
+                ("LEVEL_FT", 9m), ("LEVEL_IN", 6m), ("LEVEL_FRAC", 4m), ("LEVEL_FRAC_DIV", 8m), ("LEVEL", 114.5m))))
+            {
+                var entry = new DataEntryDriver(session);
+                entry.OpenScreen("Tank 501", "Tank Inventory");
+                RecordEditJobTests.OpenTheRecord(session, entry);
+                entry.Type("Temperature", "70");
+                // 9 ft 6 4/8 in stays 114.5 in.
+                Assert.Equal("114.50", entry.Text("Level"));
+                Assert.Equal("193.72", entry.Text("Flw liq vol"));
+            }
+        }
+
+        [Fact]
         public void TankInventory_InchesAboveElevenAreRefusedAndBlockTheNextSave()
         {
             using (var session = new LicensedSession("FIELD2", "south-2"))

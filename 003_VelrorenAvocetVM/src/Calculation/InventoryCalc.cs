@@ -226,9 +226,9 @@ namespace Velroren.AvocetVM.Calculation
                     calcSource = GrossNetDiffCalculator.CalcSource.Gross;
                 }
 
-                // The level fraction divisor is reset to the tank's default increment every time a
-                // level is recalculated, not only when a level field is edited.
-                if (MiscUtils.IsOneOf(sourceOrdinal, _inventoryColRef.level, _inventoryColRef.level_ft, _inventoryColRef.level_in, _inventoryColRef.level_frac) || calcLevel)
+                // The level fraction divisor is reset to the tank's default increment when a level
+                // field is edited; other recalculations only fill in a missing divisor.
+                if (MiscUtils.IsOneOf(sourceOrdinal, _inventoryColRef.level, _inventoryColRef.level_ft, _inventoryColRef.level_in, _inventoryColRef.level_frac) || (calcLevel && row[_inventoryColRef.level_frac_div] == DBNull.Value))
                 {
                     decimal newInc = GetDefaultIncrement(item, calcStartDatetime);
                     _info.ValuesChanged |= CalcUtils.TrySetValue(row, _inventoryColRef.level_frac_div.ColumnName, _inventoryDef.LevelFracDiv, newInc);
@@ -242,7 +242,7 @@ namespace Velroren.AvocetVM.Calculation
                     calcLevel = true;
                 }
 
-                if (MiscUtils.IsOneOf(sourceOrdinal, _inventoryColRef.fw_lvl, _inventoryColRef.fw_lvl_ft, _inventoryColRef.fw_lvl_in, _inventoryColRef.fw_lvl_frac) || calcLevel)
+                if (MiscUtils.IsOneOf(sourceOrdinal, _inventoryColRef.fw_lvl, _inventoryColRef.fw_lvl_ft, _inventoryColRef.fw_lvl_in, _inventoryColRef.fw_lvl_frac) || (calcLevel && row[_inventoryColRef.fw_lvl_frac_div] == DBNull.Value))
                 {
                     decimal newFwInc = GetDefaultIncrement(item, calcStartDatetime);
                     _info.ValuesChanged |= CalcUtils.TrySetValue(row, _inventoryColRef.fw_lvl_frac_div.ColumnName, _inventoryDef.LevelFracDiv, newFwInc);
@@ -528,11 +528,16 @@ namespace Velroren.AvocetVM.Calculation
                     calcMass = true;
                 }
 
-                // Edits to any mass field always solve from the BS&W mass fraction, whichever
-                // field was entered.
+                // Oil and water mass edits solve from the entered net or diff; other mass edits
+                // solve from the BS&W mass fraction.
                 if (calcMass)
                 {
-                    _info.ValuesChanged |= _massGndCalc.Calculate(row, GrossNetDiffCalculator.CalcSource.Fraction);
+                    GrossNetDiffCalculator.CalcSource massSource = MiscUtils.IsOneOf(sourceOrdinal, _inventoryColRef.oil_mass)
+                        ? GrossNetDiffCalculator.CalcSource.Net
+                        : MiscUtils.IsOneOf(sourceOrdinal, _inventoryColRef.water_mass)
+                            ? GrossNetDiffCalculator.CalcSource.Diff
+                            : GrossNetDiffCalculator.CalcSource.Fraction;
+                    _info.ValuesChanged |= _massGndCalc.Calculate(row, massSource);
                 }
 
                 string lastModifiedPropName = _item.GetPropertyCodeListValue("INVENTORY_M", calcStartDatetime.Value, "NONE");
