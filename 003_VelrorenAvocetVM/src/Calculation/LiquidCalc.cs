@@ -418,12 +418,16 @@ namespace Velroren.AvocetVM.Calculation
 			}
 			else
 			{
-				// Unlike the volume method, an existing _cumCalc keeps its original CumItem here.
+				// As in the volume method, an existing _cumCalc has its CumItem refreshed here.
 				if (_cumCalc == null)
 				{
 					_cumCalc = new CumulativeCalculator(_readColRef.ind_liq_mass.ColumnName, _readColRef.cum_mass.ColumnName,
 						_readColRef.liq_mass.ColumnName, _startDatetimeColRef.ColumnName,
 						_item, _meterDef.Rollover.Name, _meterDef.RolloverUom.Name, _readDef.IndLiqMass);
+				}
+				else
+				{
+					_cumCalc.CumItem = _item;
 				}
 				_info.Append(_cumCalc.Calculate(readRow, previousReadRow, sourceColumn));
 			}
@@ -510,8 +514,10 @@ namespace Velroren.AvocetVM.Calculation
 			}
 			#endregion
 
-			// The volume steps run on oil_vol and water_vol as they stand at this point. Volume is
-			// derived from mass only afterwards, in _CalculateVolumeFromMassAndDensity.
+			// Volume is derived from mass first, so shrinkage, overrides and the other volumes
+			// act on the derived oil_vol and water_vol.
+			_CalculateVolumeFromMassAndDensity(readRow);
+
 			_ApplyShrinkFactorOil(readRow, asOfDate);
 
 			_SetCalculatedOilAndWaterVolume(readRow, sourceColumn);
@@ -522,15 +528,14 @@ namespace Velroren.AvocetVM.Calculation
 
 			_CalculateOtherVolumes(readRow, asOfDate);
 
-			_CalculateVolumeFromMassAndDensity(readRow);
-
 			_CalculateRatesUsingNext(readRow, nextReadRow, asOfDate);
 		}
 
 		private void _SetDensity(DataRow readRow, DataRow analysisRow, DateTime asOfDate)
 		{
 			// set the LIQ DENS (density at temperature) to the density value (not at temperature) if density is empty
-			if (readRow[_readColRef.liq_dens] == null && analysisRow[_oilAnalysisColRef.density] != null)
+			if (readRow[_readColRef.liq_dens] == DBNull.Value && analysisRow != null && _oilAnalysisColRef != null
+				&& analysisRow[_oilAnalysisColRef.density] != DBNull.Value)
 				readRow[_readColRef.liq_dens] = analysisRow[_oilAnalysisColRef.density];
 
 			decimal? liqDens = readRow[_readColRef.liq_dens] as decimal?;
@@ -1063,7 +1068,7 @@ namespace Velroren.AvocetVM.Calculation
 
 			#endregion
 
-			// Volume is derived from mass before shrinkage, unlike the cumulative mass method, so
+			// Volume is derived from mass before shrinkage, as in the cumulative mass method, so
 			// here shrinkage acts on the derived oil volume.
 			_CalculateVolumeFromMassAndDensity(readRow);
 
