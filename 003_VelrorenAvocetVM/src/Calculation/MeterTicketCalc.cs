@@ -154,7 +154,7 @@ namespace Velroren.AvocetVM.Calculation
 		
 			// Gross calc needed since liq_vol might have been null.
 			calcGnd = true;
-			calcSource = GrossNetDiffCalculator.CalcSource.Gross;
+			calcSource = calcSource ?? GrossNetDiffCalculator.CalcSource.Gross;
 
 			// An invalid correction nulls liq_vol, and every value derived from it below (oil,
 			// water, sand, ticket) then works from the null.
@@ -196,9 +196,9 @@ namespace Velroren.AvocetVM.Calculation
 							fw -= sand;
 						}
 
-						CalcUtils.TrySetValue(row, (int)_ticketColRef.water_vol, _ticketDef.WaterVol, fw);
-						CalcUtils.TrySetValue(row, (int)_ticketColRef.sand, _ticketDef.Sand, sand);
-						CalcUtils.TrySetValue(row, (int)_ticketColRef.sand_vol_frac, _ticketDef.SandVolFrac, sandFrac);
+						calcInfo.ValuesChanged |= CalcUtils.TrySetValue(row, (int)_ticketColRef.water_vol, _ticketDef.WaterVol, fw);
+						calcInfo.ValuesChanged |= CalcUtils.TrySetValue(row, (int)_ticketColRef.sand, _ticketDef.Sand, sand);
+						calcInfo.ValuesChanged |= CalcUtils.TrySetValue(row, (int)_ticketColRef.sand_vol_frac, _ticketDef.SandVolFrac, sandFrac);
 					}
 
 				}
