@@ -87,6 +87,12 @@ namespace Velroren.AvocetVM.Calculation
 						calcGnd = true;
 						calcSource = GrossNetDiffCalculator.CalcSource.Fraction;
 					}
+					else if (sourceOrdinal.IsOneOf(_inventoryColRef.wet_oil_vol))
+					{
+						// An edited gross volume recomputes net and water from gross.
+						calcGnd = true;
+						calcSource = GrossNetDiffCalculator.CalcSource.Gross;
+					}
 					else if (sourceOrdinal.IsOneOf(_inventoryColRef.oil_vol))
 					{
 						// An edited oil volume recomputes gross and water from net.
