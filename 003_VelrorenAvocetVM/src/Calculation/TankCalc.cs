@@ -475,8 +475,7 @@ namespace Velroren.AvocetVM.Calculation {
 				decimal? level = TypeConvertUtils.ToNullableDecimal(row[_levelOrdinal]);
 				if (level != null) {
 					// Fractional part of a level already in inches, e.g. 37.75 in gives 0.75; with
-					// a divisor of 16 the stored fraction becomes 0.75 / 16, not the count of
-					// sixteenths.
+					// a divisor of 16 the stored fraction becomes the count of whole sixteenths, 12.
 					decimal fraction = (decimal) level - decimal.Floor((decimal)level);
 					decimal? fracDiv = TypeConvertUtils.ToNullableDecimal(row[_levelFracDivOrdinal]);
 					// A null divisor passes this check and yields a null fraction; only an
@@ -484,7 +483,7 @@ namespace Velroren.AvocetVM.Calculation {
 					if (fracDiv != 0) {
 						decimal tmpCache = fraction;
 						decimal? tmpFracDiv = fracDiv;
-						decimal? fracResult = tmpFracDiv == null ? (decimal?)null : tmpCache / (decimal)tmpFracDiv;
+						decimal? fracResult = tmpFracDiv == null ? (decimal?)null : MathUtils.Floor(tmpCache * (decimal)tmpFracDiv);
 						decimal? tmpFracResult = fracResult;
 
 						changed |= CalcUtils.TrySetValue(row, _levelFracOrdinal, _levelFracProp, tmpFracResult);
@@ -558,10 +557,10 @@ namespace Velroren.AvocetVM.Calculation {
 						+ UnitConverterCache.Convert(_levelInProp.Uom, _levelProp.Uom, inchesIn ?? 0)
 					: (decimal?)null;
 
-				// The fraction is taken as already in the level unit, so the conversion here is
-				// identity.
+				// The fraction is a part of an inch, so it is converted from the inch unit to the
+				// level unit.
 				decimal? level = (inchesTotal != null || fracTmp != null)
-					? inchesTotal + UnitConverterCache.Convert(_levelProp.Uom, _levelProp.Uom, fracTmp ?? 0)
+					? inchesTotal + UnitConverterCache.Convert(_levelInProp.Uom, _levelProp.Uom, fracTmp ?? 0)
 					: (decimal?)null;
 				changed |= CalcUtils.TrySetValue(row, _levelOrdinal, _levelProp, level);
 			}
@@ -982,7 +981,7 @@ namespace Velroren.AvocetVM.Calculation {
 							asOf)));
 						return CalcUtils.TrySetNull(row, _levelOrdinal);
 					}
-					changed |= CalcUtils.TrySetValue(row, _levelOrdinal, _levelProp, level);
+					changed |= CalcUtils.TrySetValue(row, _levelOrdinal, _levelProp, UnitConverterCache.Convert(incrUnit, _levelProp.Uom, level));
 					break;
 				}
 				case ("STRAP_INCR"):
@@ -1029,7 +1028,7 @@ namespace Velroren.AvocetVM.Calculation {
 						// Zero or missing capacity leaves the percentage null instead of dividing
 						// by zero.
 						if (capacity != null && capacity != 0) {
-							percent = UnitConverterCache.Convert(_tankDef.Capacity.Uom, _volumePropDef.Uom, volume/capacity);
+							percent = volume/capacity;
 						}
 						changed |= CalcUtils.TrySetValue(row, _levelPctOrdinal, _levelPctProp, (decimal?)(percent));
 					}
