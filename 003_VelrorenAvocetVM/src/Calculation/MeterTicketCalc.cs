@@ -171,9 +171,9 @@ namespace Velroren.AvocetVM.Calculation
 					// clears oil, water and sand instead of leaving values from an earlier pass.
 					if (calcSource == GrossNetDiffCalculator.CalcSource.Gross && (row[(int)_ticketColRef.liq_vol] == DBNull.Value || row[(int)_ticketColRef.bsw_vol_frac] == DBNull.Value))
 					{
-						CalcUtils.TrySetNull(row, (int)_ticketColRef.oil_vol);
-						CalcUtils.TrySetNull(row, (int)_ticketColRef.water_vol);
-						CalcUtils.TrySetNull(row, (int)_ticketColRef.sand);
+						calcInfo.ValuesChanged |= CalcUtils.TrySetNull(row, (int)_ticketColRef.oil_vol);
+						calcInfo.ValuesChanged |= CalcUtils.TrySetNull(row, (int)_ticketColRef.water_vol);
+						calcInfo.ValuesChanged |= CalcUtils.TrySetNull(row, (int)_ticketColRef.sand);
 					}
 					else
 					{

@@ -379,15 +379,15 @@ namespace Velroren.AvocetVM.Calculation
                         break;
                 }
 
-                // The wrapper fields live on the instance, so after one gauge run they stay set
-                // and later DE_* runs on the same instance apply them as well.
-                if (_shellWrapper != null && item.GetPropertyCodeListValue(_tankDef.ShellTempCorrM.Name, asOf.Value, "NONE") != "NONE")
+                // The wrapper fields live on the instance and stay set after a gauge run, so
+                // they are skipped for density-embedded runs.
+                if (!isDensityEmbedded && _shellWrapper != null && item.GetPropertyCodeListValue(_tankDef.ShellTempCorrM.Name, asOf.Value, "NONE") != "NONE")
                 {
                     crInfo.Append(_shellWrapper.Calculate(item, asOf.Value, row));
                     calcApi = true;
                 }
 
-                if (_roofWrapper != null && item.GetPropertyCodeListValue(_tankDef.RoofCorrM.Name, asOf.Value, "NONE") != "NONE")
+                if (!isDensityEmbedded && _roofWrapper != null && item.GetPropertyCodeListValue(_tankDef.RoofCorrM.Name, asOf.Value, "NONE") != "NONE")
                 {
                     crInfo.Append(_roofWrapper.Calculate(item, asOf.Value, row));
                     calcApi = true;
@@ -479,9 +479,9 @@ namespace Velroren.AvocetVM.Calculation
                         if (calcSource == GrossNetDiffCalculator.CalcSource.Gross &&
                             (row[(int)(DbColRef)_ticketColRef.liq_vol] == DBNull.Value || row[(int)(DbColRef)_ticketColRef.bsw_vol_frac] == DBNull.Value))
                         {
-                            CalcUtils.TrySetNull(row, (int)(DbColRef)_ticketColRef.oil_vol);
-                            CalcUtils.TrySetNull(row, (int)(DbColRef)_ticketColRef.water_vol);
-                            CalcUtils.TrySetNull(row, (int)(DbColRef)_ticketColRef.sand);
+                            crInfo.ValuesChanged |= CalcUtils.TrySetNull(row, (int)(DbColRef)_ticketColRef.oil_vol);
+                            crInfo.ValuesChanged |= CalcUtils.TrySetNull(row, (int)(DbColRef)_ticketColRef.water_vol);
+                            crInfo.ValuesChanged |= CalcUtils.TrySetNull(row, (int)(DbColRef)_ticketColRef.sand);
                         }
                         else
                         {
@@ -503,9 +503,9 @@ namespace Velroren.AvocetVM.Calculation
                                 // fraction leaves water as the GND calculator set it.
                                 bswFrac = bswFrac - sand;
                             }
-                            CalcUtils.TrySetValue(row, (int)(DbColRef)_ticketColRef.water_vol, _ticketDef.WaterVol, bswFrac);
-                            CalcUtils.TrySetValue(row, (int)(DbColRef)_ticketColRef.sand, _ticketDef.Sand, sand);
-                            CalcUtils.TrySetValue(row, (int)(DbColRef)_ticketColRef.sand_vol_frac, _ticketDef.SandVolFrac, sandThreeDecmialPlaceFrac);
+                            crInfo.ValuesChanged |= CalcUtils.TrySetValue(row, (int)(DbColRef)_ticketColRef.water_vol, _ticketDef.WaterVol, bswFrac);
+                            crInfo.ValuesChanged |= CalcUtils.TrySetValue(row, (int)(DbColRef)_ticketColRef.sand, _ticketDef.Sand, sand);
+                            crInfo.ValuesChanged |= CalcUtils.TrySetValue(row, (int)(DbColRef)_ticketColRef.sand_vol_frac, _ticketDef.SandVolFrac, sandThreeDecmialPlaceFrac);
                         }
                     }
                     else
