@@ -58,5 +58,16 @@ namespace AvocetMobile.Tests.Core
             Assert.False(ConfigCache.IsMobileFeatureEnable(App, "enableReports"));
             Assert.True(ConfigCache.IsMobileFeatureEnable(App, "enableSourceTypeColorDisplay"));
         }
+
+        [Fact]
+        public void TheCleanedConfigOfOneApplicationHasNoConnectionSettings()
+        {
+            Load("<unitSystem>metric</unitSystem><connectString>Data Source=db1</connectString><database>AVOCET</database>");
+
+            var app = Assert.Single(ConfigCache.GetCleanXmlConfig(App).Elements("application"));
+            Assert.Null(app.Element("connectString"));
+            Assert.Null(app.Element("database"));
+            Assert.Equal("metric", app.Element("unitSystem").Value);
+        }
     }
 }

@@ -110,7 +110,7 @@ namespace Velroren.AvocetVM.Config
         /// </summary>
         public static string GetApplicationsListXml()
         {
-            // The ids and descriptions are appended as they are. For two visible apps "a" and "b"
+            // The ids and descriptions are appended as escaped text. For two visible apps "a" and "b"
             // the result is
             // <root><application><id>a</id><description>..</description></application>...</root>.
             StringPair[] apps = GetApplicationsList();
@@ -120,10 +120,10 @@ namespace Velroren.AvocetVM.Config
             {
                 sb.Append(@"<application>");
                 sb.Append(@"<id>");
-                sb.Append(apps[count].Key);
+                sb.Append(new XText(apps[count].Key ?? string.Empty).ToString());
                 sb.Append(@"</id>");
                 sb.Append(@"<description>");
-                sb.Append(apps[count].Value);
+                sb.Append(new XText(apps[count].Value ?? string.Empty).ToString());
                 sb.Append(@"</description>");
                 sb.Append(@"</application>");
             }
@@ -331,11 +331,15 @@ namespace Velroren.AvocetVM.Config
                 {
                     // The copy keeps the cached tree intact while other applications are removed
                     // from it. Only application elements whose id equals appId (ordinal) remain.
-                    // NodesToClean is not applied here.
+                    // NodesToClean is then applied to the remaining application.
                     cleanRoot = new XElement(_configXml);
                     // Every application element must have an id attribute, or this throws and the
                     // method reports "Error cleaning config".
                     cleanRoot.Elements(@"application").Where(x => !x.Attribute("id").Value.Equals(appId)).Remove();
+                    foreach (XElement node in cleanRoot.Elements(@"application"))
+                    {
+                        CleanNode(node);
+                    }
                 }
 
             }
