@@ -26,7 +26,7 @@ namespace Velroren.AvocetVM.Config.UiConfig
         #region *** IXMLCloneable Implementation ***
 
         /// <summary>
-        /// ChangeInterval, TransactionType and ItemFilterDef are not copied. ScreenConfig is copied
+        /// ItemFilterDef is copied by reference. ScreenConfig is copied
         /// only on a deep clone.
         /// </summary>
         public MobileScreenDef XmlClone(bool deep)
@@ -35,6 +35,9 @@ namespace Velroren.AvocetVM.Config.UiConfig
             {
                 Id = Id,
                 ItemType = ItemType,
+                ChangeInterval = ChangeInterval,
+                TransactionType = TransactionType,
+                ItemFilterDef = ItemFilterDef,
                 ScreenAssembly = ScreenAssembly,
                 ScreenTypeName = ScreenTypeName,
                 ControllerAssembly = ControllerAssembly,
