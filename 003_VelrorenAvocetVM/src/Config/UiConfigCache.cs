@@ -114,7 +114,7 @@ namespace Velroren.AvocetVM.Config
 				{
 					return null;
 				}
-				CacheCombinedUiConfigDoc(uiConfigDocAsXml, cultureKey);
+				cachedVersion = CacheCombinedUiConfigDoc(uiConfigDocAsXml, cultureKey);
 			}
 
 			//If the cached versions are the same, don't bother returning the whole doc.
@@ -237,6 +237,7 @@ namespace Velroren.AvocetVM.Config
 				// replaced but the def and version caches keep their old values.
 				_UiConfigDefCache[cultureKey] = UiConfigParser.Parse(doc);
 				_versionCache[cultureKey] = ret;
+				_itemTemplateDataMgr.Remove(cultureKey.AppId);
 			}
 			return ret;
 		}//CacheCombinedUiConfigDoc()
@@ -384,6 +385,7 @@ namespace Velroren.AvocetVM.Config
 				_UiConfigXElementCache = new SerializableDictionary<AppIdCultureKey, XElement>(AppIdCultureKey.GetComparer());
 				_UiConfigStringCache = new SerializableDictionary<AppIdCultureKey, string>(AppIdCultureKey.GetComparer());
 				_versionCache = new SerializableDictionary<AppIdCultureKey, string>(AppIdCultureKey.GetComparer());
+				_itemTemplateDataMgr.Clear();
 			}
 		}//end:ClearMemoryCache()
 
@@ -520,20 +522,19 @@ namespace Velroren.AvocetVM.Config
 				cultureKey = new AppIdCultureKey(DataConfig.AppId);
 			}
 
-			using (new ReaderLock(cacheLock))
+			using (new WriterLock(cacheLock))
 			{
 				ItemTemplateDataManager itemTemplateDataMgr;
 				// Template managers are keyed only by app id, so the first culture to ask fixes
-				// the manager for every culture of that app. They are never rebuilt when the
-				// document is re-cached, and ClearMemoryCache does not clear them.
+				// the manager for every culture of that app. They are dropped when the
+				// document is re-cached, and ClearMemoryCache clears them.
 				if (!_itemTemplateDataMgr.TryGetValue(cultureKey.AppId, out itemTemplateDataMgr))
 				{
 					var doc = _UiConfigXElementCache.GetValueSafe(cultureKey);
 					if (doc != null)
 					{
 						itemTemplateDataMgr = new ItemTemplateDataManager(doc);
-						// This writes to the dictionary while holding only a reader lock, so
-						// concurrent readers may write at the same time.
+						// This writes to the dictionary while holding the writer lock.
 						_itemTemplateDataMgr[cultureKey.AppId] = itemTemplateDataMgr;
 					}
 				}
@@ -619,9 +620,9 @@ namespace Velroren.AvocetVM.Config
 			if (docs != null && docs.Count > 0)
 			{
 				// The last entry is the base; entries are applied from the second-to-last down to
-				// index 0, and an existing node is never replaced, only added to. With docs [v3,
-				// v2, v1], v1 is copied first, then v2, then v3 can only add children whose key is
-				// not already present.
+				// index 0, and a keyed child already present is replaced by the newer one. With
+				// docs [v3, v2, v1], v1 is copied first, then v2, then v3, so v3's keyed children
+				// win.
 				ret = new XElement(docs[docs.Count - 1].Value.Root);
 				// The loop runs zero times for a single document, so one document is returned as a
 				// copy of its root.
@@ -642,7 +643,7 @@ namespace Velroren.AvocetVM.Config
 						}
 						else
 						{
-							//Add k/v pairs that don't already exist. "key" = <Tag>keyField</Tag>
+							//Add k/v pairs, replacing ones that already exist. "key" = <Tag>keyField</Tag>
 							foreach (var node2 in node.Elements())
 							{
 								var localName2 = node2.GetLocalName();
@@ -668,11 +669,15 @@ namespace Velroren.AvocetVM.Config
 									string xpath = string.Format("{0}[@{1}='{2}']", localName2, keyField, val);
 									var findNode2 = findNode.XPathSelectElement(xpath);
 									// Only the first match decides whether the key exists; when it
-									// exists the newly visited entry is dropped.
+									// exists the newly visited entry replaces it.
 									if (findNode2 == null)
 									{
 										//Can't find it, so add it.
 										findNode.Add(new XElement(node2));
+									}
+									else
+									{
+										findNode2.ReplaceWith(new XElement(node2));
 									}
 								}
 								else
