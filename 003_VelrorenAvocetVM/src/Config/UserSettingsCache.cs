@@ -170,15 +170,17 @@ namespace Velroren.AvocetVM.Config
         }
 
         /// <summary>
-        /// NavBehaviorOnLoad never returns empty, so the app-wide fallback here is never reached.
+        /// An empty user preference defers to the app-wide setting, then to the NavBehaviorOnLoad default.
         /// </summary>
         public static string NavBehaviorOnLoadResolved
         {
             get
             {
-                string retVal = NavBehaviorOnLoad;
+                string retVal = GetPreferenceValue(UserSettingsCacheKeys.NavBehaviorOnLoad);
                 if (string.IsNullOrEmpty(retVal))
                     retVal = ConfigCache.GetNavigatorOnLoad(DataConfig.AppId);
+                if (string.IsNullOrEmpty(retVal))
+                    retVal = NavBehaviorOnLoad;
 
                 return retVal;
             }
@@ -1291,8 +1293,7 @@ namespace Velroren.AvocetVM.Config
         }
 
         /// <summary>
-        /// An unparsable value leaves months at zero, because TryParse overwrites the initial
-        /// value, so the fallback returns 0 rather than 1; a parsed negative is returned as is.
+        /// An unparsable value falls back to one month; a parsed negative is returned as is.
         /// </summary>
         public static int HistoryMonths
         {
@@ -1302,6 +1303,7 @@ namespace Velroren.AvocetVM.Config
                 if (Int32.TryParse(GetPreferenceValue("HistoryMonths"), out months))
                     return months;
 
+                months = 1;
                 return Math.Abs(months);
             }
             set
@@ -1311,15 +1313,15 @@ namespace Velroren.AvocetVM.Config
         }
 
         /// <summary>
-        /// TryParse sets the result to false on failure, so a missing value reads as false despite
-        /// the initial true.
+        /// A missing or unparsable value falls back to true.
         /// </summary>
         public static bool HistoryToEndOfMonth
         {
             get
             {
                 bool result = true;
-                Boolean.TryParse(GetPreferenceValue("HistoryToEndOfMonth"), out result);
+                if (!Boolean.TryParse(GetPreferenceValue("HistoryToEndOfMonth"), out result))
+                    result = true;
                 return result;
             }
             set
