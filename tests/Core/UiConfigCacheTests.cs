@@ -23,6 +23,7 @@ namespace AvocetMobile.Tests.Core
             "<Args Key='TitleColumn'><Value>OIL_VOL</Value></Args>" +
             "<LayoutMaps><TableLayoutMap Id='default'><TableLayoutControl Id='START_DATETIME' Column='0' />" +
             "<TableLayoutControl Id='OIL_VOL' Column='1' IsReadOnly='true' /></TableLayoutMap></LayoutMaps>" +
+            "<ControlMapOverrides><ControlMap Id='OIL_VOL' AllowUnitSelection='false' /></ControlMapOverrides>" +
             "</screenConfig></screen>" +
             "<screen id='METER_TEST' itemType='TST_METER' changeInterval='FIXED' transactionType='TST_TEST'>" +
             "<controllerType>Ns.MeterTestScreenController, Velroren</controllerType></screen>" +
@@ -75,6 +76,16 @@ namespace AvocetMobile.Tests.Core
             Assert.Equal("default", layoutMap.Id);
             Assert.Equal(new[] { "START_DATETIME", "OIL_VOL" }, layoutMap.TableLayoutControls.Select(c => c.Id));
             Assert.True(layoutMap.TableLayoutControls[1].ReadOnly);
+        }
+
+        [Fact]
+        public void AControlMapOfAScreenConfigKeepsItsUnitSelectionSetting()
+        {
+            var screen = UiConfigCache.GetScreenDefs().Single(s => s.Id == "METER_READ");
+
+            var controlMap = Assert.Single(Assert.Single(screen.ScreenConfig.ControlMapOverrideContainers).ControlMaps);
+            Assert.Equal("OIL_VOL", controlMap.Id);
+            Assert.False(controlMap.AllowUnitSelection);
         }
     }
 }

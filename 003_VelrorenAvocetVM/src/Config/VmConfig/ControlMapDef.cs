@@ -158,6 +158,18 @@ namespace Velroren.AvocetVM.Config.VmConfig
             }
         }
 
+        public string AllowUnitSelectionForXml
+        {
+            get
+            {
+                return TypeConvertUtils.ToString(_allowUnitSelection);
+            }
+            set
+            {
+                _allowUnitSelection = TypeConvertUtils.ToNullableBool(value);
+            }
+        }
+
 		[XmlIgnore]
 		public bool? IsReadOnly
         {
@@ -352,6 +364,7 @@ namespace Velroren.AvocetVM.Config.VmConfig
             var clone = new ControlMapDef
             {
                 _allowChangeOnNewOnly = _allowChangeOnNewOnly,
+                _allowUnitSelection = _allowUnitSelection,
                 _altLabelText = _altLabelText,
                 _autoBind = _autoBind,
                 _autoCreateControlIdBehavior = _autoCreateControlIdBehavior,
@@ -390,6 +403,7 @@ namespace Velroren.AvocetVM.Config.VmConfig
             xao.AppendAttributeAttributeOverride(t, "IsReadOnlyForXml", "IsReadOnly");
             xao.AppendAttributeAttributeOverride(t, "AutoCreateControlIdBehaviorForXml", "AutoCreateControlIdBehavior");
             xao.AppendAttributeAttributeOverride(t, "AllowChangeOnNewOnlyForXml", "AllowChangeOnNewOnly");
+            xao.AppendAttributeAttributeOverride(t, "AllowUnitSelectionForXml", "AllowUnitSelection");
             xao.AppendAttributeAttributeOverride(t, "WidthForXml", "Width");
             xao.AppendAttributeAttributeOverride(t, "HeightForXml", "Height");
             xao.AppendAttributeAttributeOverride(t, "IsMandatoryForXml", "IsMandatory");
