@@ -82,6 +82,10 @@ namespace Velroren.AvocetVM.Config.VmConfig
       {
         clone._layoutMaps = DeepCloneableUtils.GetXmlClones(this._layoutMaps, deep).ToList();
       }
+      else
+      {
+        clone._layoutMaps = this._layoutMaps;
+      }
       return clone;
     }
 
