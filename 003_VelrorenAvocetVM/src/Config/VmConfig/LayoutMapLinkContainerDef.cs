@@ -49,6 +49,10 @@ namespace Velroren.AvocetVM.Config.VmConfig
       {
         clone._layoutMapLinks = DeepCloneableUtils.GetXmlClones(this._layoutMapLinks, deep).ToList();
       }
+      else
+      {
+        clone._layoutMapLinks = this._layoutMapLinks;
+      }
       return clone;
     }
 
