@@ -130,6 +130,8 @@ namespace Velroren.AvocetVM.Config.VmConfig
         _componentId = this._componentId,
         _configId = this._configId,
         _extends = this._extends,
+        _mainToolbar = this._mainToolbar,
+        _screenLinkToolbars = this._screenLinkToolbars,
       };
       clone.CopyForXmlClone(this, deep);
       if (deep)
