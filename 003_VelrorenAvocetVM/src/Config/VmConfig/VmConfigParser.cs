@@ -102,7 +102,7 @@ namespace Velroren.AvocetVM.Config.VmConfig
 			var xao = new XmlAttributeOverrides();
 			EmbeddedContainerDef.AppendXmlAttributeOverrides(xao, formatVersion, true);
 
-			rslt = XUtils.Deserialize<EmbeddedContainerDef>(configNode);
+			rslt = XUtils.Deserialize<EmbeddedContainerDef>(configNode, xao);
 
 			if (rslt != null)
 				_Fixup(rslt, formatVersion);
