@@ -26,8 +26,8 @@ namespace Velroren.AvocetVM.Data.ColRef
 		}
 		
 		/// <summary>
-		/// The caller supplies the qualifier here, but the qualified prefix is still built in
-		/// _Initialize from the fixed table name.
+		/// The caller supplies the qualifier here, and _Initialize uses it to build the qualified
+		/// prefix.
 		/// </summary>
 		public CalculatorColRef(bool isQualified, string qualifier, string prefix) : base()
 		{
@@ -72,7 +72,7 @@ namespace Velroren.AvocetVM.Data.ColRef
 			{
 				// A null prefix counts as empty. For example, prefix "c." gives
 				// "c.CALCULATOR_GOR".
-				_prefix = (prefix != null ? prefix : string.Empty) + "CALCULATOR_";
+				_prefix = (prefix != null ? prefix : string.Empty) + (qualifier != null ? qualifier : _typeName + "_");
 			}
 			else
 			{
