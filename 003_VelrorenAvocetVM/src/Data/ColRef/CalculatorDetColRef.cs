@@ -59,9 +59,9 @@ namespace Velroren.AvocetVM.Data.ColRef
 
 			if (isQualified)
 			{
-				// A null prefix counts as empty. With prefix "d." and isQualified true, unique_id
-				// becomes "d.CALCULATOR_DET_UNIQUE_ID".
-				_prefix = (prefix != null ? prefix : string.Empty) + "CALCULATOR_DET_";
+				// A null prefix counts as empty. With prefix "d.", the default qualifier and
+				// isQualified true, unique_id becomes "d.CALCULATOR_DET_UNIQUE_ID".
+				_prefix = (prefix != null ? prefix : string.Empty) + qualifier;
 			}
 			else
 			{
