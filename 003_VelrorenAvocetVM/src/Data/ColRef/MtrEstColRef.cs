@@ -181,6 +181,7 @@ namespace Velroren.AvocetVM.Data.ColRef
             _AddColumnToHash(water_vol);
             _AddColumnToHash(water_vol_rate);
             _AddColumnToHash(zfactor);
+            _AddColumnToHash(eff_factor);
 
             // Binding is the last step, so it sees every registered reference. With no table, the
             // map only carries names.
