@@ -284,6 +284,7 @@ namespace Velroren.AvocetVM.Data.ColRef
             _AddColumnToHash(water_vol_rate);
             _AddColumnToHash(wgr);
             _AddColumnToHash(zfactor);
+            _AddColumnToHash(eff_factor);
             // The domain reference is registered like the plain ones, so table binding reaches it
             // as well.
             _AddColumnToHash(sales_product);
