@@ -98,9 +98,11 @@ namespace Velroren.AvocetVM.Data
 		public FilterEntry(FilterEntry other)
 		{
 			// The copy uses the same Value and DefaultValOnNull objects. A List<string> value is
-			// therefore shared with the original rather than cloned. TableAlias and Not are not
-			// copied.
+			// therefore shared with the original rather than cloned. TableAlias and Not are
+			// copied as well.
 			_Initialize(other.LogicalOperator, other.itemType, other.column, other.sqlOperator, other._value, other.defaultValOnNull);
+			_tableAlias = other._tableAlias;
+			Not = other.Not;
 		}
 		#endregion
 
