@@ -1,5 +1,6 @@
 using System;
 using Velroren.AvocetVM.ItemCore;
+using Velroren.AvocetVM.Utilities;
 using Xunit;
 
 namespace AvocetMobile.Tests.Core
@@ -101,6 +102,22 @@ namespace AvocetMobile.Tests.Core
             Assert.Equal(ObjectStatus.New, copy.Status);
             Assert.Equal(1m, copy.GetPropertyDecimal("FACTOR", Jan1.AddDays(1)));
             Assert.Equal(ObjectStatus.New, copy.GetProperty("FACTOR")[0].Status);
+        }
+
+        [Fact]
+        public void FixDatesMergesEqualValuesAroundAValueInsideThem()
+        {
+            var values = new DateBoundValueCollection<string>();
+            values.Add(new DateBoundValue<string>(Jan1, Jan1.AddDays(10), "A"));
+            values.Add(new DateBoundValue<string>(Jan1.AddDays(2), Jan1.AddDays(5), "B"));
+            values.Add(new DateBoundValue<string>(Jan1.AddDays(8), Jan1.AddDays(12), "A"));
+
+            values.FixDates();
+
+            var value = Assert.Single(values.Values);
+            Assert.Equal("A", value.Value);
+            Assert.Equal(Jan1, value.Start);
+            Assert.Equal(Jan1.AddDays(12), value.End);
         }
     }
 }

@@ -404,7 +404,8 @@ namespace Velroren.AvocetVM.ItemCore
                         // throws if next.End is not after cur.Start.
                         if ((cur.End >= next.Start) && (_IsEqualValue(cur._value, next._value, cur.AppDataType)))
                         {
-                            cur.End = next.End;
+                            if (next.End > cur.End)
+                                cur.End = next.End;
                             datedObjects.Remove(next);
 
                             // Note that in-place compression is performed. If we remove
@@ -1034,7 +1035,7 @@ namespace Velroren.AvocetVM.ItemCore
                         // Equal neighbours merge into next, which takes over cur's start and the
                         // later of the two ends. cur is the one recorded as deleted, so the later
                         // object survives.
-                        if (next.Value.Equals(cur.Value))
+                        if (EqualityComparer<T>.Default.Equals(next.Value, cur.Value))
                         {
                             // If two consecutive values are equal, merge them:
                             // the only thing that should change is the end date.
@@ -1059,6 +1060,7 @@ namespace Velroren.AvocetVM.ItemCore
                             // DUPLICATE
                             deletedList.Add(next);
                             toRemove.Add(i);
+                            continue;
                         }
                         else
                         {
@@ -1076,7 +1078,9 @@ namespace Velroren.AvocetVM.ItemCore
                 //  values that are marked for deletion from the collection.
                 //
                 // In other words, for each index in "toRemove," remove the 
-                //  associated value in the collection.
+                //  associated value in the collection. A merged value's index can
+                //  be queued after a later duplicate's, so the indexes are sorted first.
+                toRemove.Sort();
                 for (int i = toRemove.Count - 1; i >= 0; --i)
                 {
                     _list.RemoveAt(toRemove[i]);
