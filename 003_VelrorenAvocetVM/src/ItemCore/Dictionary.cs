@@ -128,8 +128,8 @@ namespace Velroren.AvocetVM.ItemCore
 		}
 
 		/// <summary>
-		/// The load factor and comparer arguments in this and the following constructors are
-		/// accepted but not passed to the Hashtable, so the default hashing and equality apply.
+		/// The load factor arguments in this and the following constructors are accepted but
+		/// not passed to the Hashtable.
 		/// </summary>
 		public ItemDefCollection(IDictionary dictionary, float loadFactor)
 		{
@@ -138,7 +138,7 @@ namespace Velroren.AvocetVM.ItemCore
 
 		public ItemDefCollection(IEqualityComparer equalityComparer) 
 		{
-			this.innerHash = new Hashtable();
+			this.innerHash = new Hashtable(equalityComparer);
         }
 
  		public ItemDefCollection(int capacity, int loadFactor) 
@@ -148,22 +148,22 @@ namespace Velroren.AvocetVM.ItemCore
 
 		public ItemDefCollection(IDictionary dictionary, IEqualityComparer equalityComparer) 
 		{
-			this.innerHash = new Hashtable(dictionary);
+			this.innerHash = new Hashtable(dictionary, equalityComparer);
         }
 
 		public ItemDefCollection(int capacity, IEqualityComparer equalityComparer) 
 		{
-			this.innerHash = new Hashtable(capacity);
+			this.innerHash = new Hashtable(capacity, equalityComparer);
         }
 
  		public ItemDefCollection(IDictionary dictionary, float loadFactor, IEqualityComparer equalityComparer) 
 		{
-			this.innerHash = new Hashtable(dictionary);
+			this.innerHash = new Hashtable(dictionary, equalityComparer);
         }
 
  		public ItemDefCollection(int capacity, float loadFactor, IEqualityComparer equalityComparer) 
 		{
-			this.innerHash = new Hashtable(capacity);
+			this.innerHash = new Hashtable(capacity, equalityComparer);
         }
 
 
