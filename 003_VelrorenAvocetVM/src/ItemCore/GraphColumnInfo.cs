@@ -76,8 +76,8 @@ namespace Velroren.AvocetVM.ItemCore
         /// </summary>
         public GraphColumnInfo XmlClone(bool deep)
         {
-            // IsAnimated, IsInverted, ShowAxisLabel and ViewModel are not in this list, so a clone
-            // gets their defaults (false or null), not the source's values.
+            // ViewModel is not in this list, so a clone gets its default (null), not the source's
+            // value.
             var clone = new GraphColumnInfo()
             {
                 AxisName = AxisName,
@@ -99,6 +99,9 @@ namespace Velroren.AvocetVM.ItemCore
                 ShowAxisLine = ShowAxisLine,
                 ShowGridlines = ShowGridlines,
                 ShowLegend = ShowLegend,
+                ShowAxisLabel = ShowAxisLabel,
+                IsInverted = IsInverted,
+                IsAnimated = IsAnimated,
                 ColumnOrder = ColumnOrder,
                 ColumnExtensions = this.ColumnExtensions,
                 Legend = Legend,
