@@ -71,6 +71,8 @@ namespace Velroren.AvocetVM.ItemCore
                 this.ExtGraphColumns.Add(ExtendedGraphColumnInfo.Create(extgci));
             }
             this.Id = other.Id;
+            this.IgnoreXAxisMinMaxUpdate = other.IgnoreXAxisMinMaxUpdate;
+            this.XColumnNameForXml = other.XColumnNameForXml;
             this.IsUserDefault = other.IsUserDefault;
             this._name = other._name;
             this.NameResourceId = other.NameResourceId;
@@ -300,10 +302,8 @@ namespace Velroren.AvocetVM.ItemCore
                     if (this._columnInfoLookup.TryGetValue(value.ColumnName, out oldInfo))
                     {
                        
-                       // The old entry is removed from the list that matches the new value's type,
-                       // so when the old and new entries are of different kinds the old one can
-                       // stay in its list.
-                       if (value.GetType().Name.Equals("ExtendedGraphColumnInfo"))
+                       // The old entry is removed from the list that matches its own type.
+                       if (oldInfo.GetType().Name.Equals("ExtendedGraphColumnInfo"))
                        {
                             ExtGraphColumns.Remove(oldInfo as ExtendedGraphColumnInfo);
                         
