@@ -62,7 +62,7 @@ namespace Velroren.AvocetVM.ItemCore
 					   TitleRes = _titleRes,
 					   Text = _text,
 					   Platform = _platform,
-					   Icon = _icon.XmlClone(deep),
+					   Icon = _icon == null ? null : _icon.XmlClone(deep),
 
 					   PluginConfig = _pluginConfig == null ? null : new XElement(_pluginConfig)
 				   };
