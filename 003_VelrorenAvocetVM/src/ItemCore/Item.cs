@@ -775,15 +775,6 @@ namespace Velroren.AvocetVM.ItemCore {
 		/// Starting / ending dates for this also range between +/- Infinity DateTime
 		/// </summary>
 		private void _LoadItemFromId(DateTime? startTime, DateTime? endTime, string[] propertyNames) {
-			// because we don't know the top-level item type.
-			this._LoadItemHeader(null);
-
-			if (propertyNames != null) {
-				this.InitProperties(propertyNames, ObjectStatus.Unchanged);
-			} else {
-				this.InitProperties(ObjectStatus.Unchanged);
-			}
-
 			DataTable table = null;
 
 			// Setup the call based on which gets passed in.
@@ -799,6 +790,15 @@ namespace Velroren.AvocetVM.ItemCore {
 
 			if (table == null) {
 				throw new MissingItemException("Item " + this.itemId + " does not exist");
+			}
+
+			// because we don't know the top-level item type.
+			this._LoadItemHeader(table.Rows.Count > 0 ? table.Rows[0] : null);
+
+			if (propertyNames != null) {
+				this.InitProperties(propertyNames, ObjectStatus.Unchanged);
+			} else {
+				this.InitProperties(ObjectStatus.Unchanged);
 			}
 
 			this._LoadItemPropertiesCore(table);
