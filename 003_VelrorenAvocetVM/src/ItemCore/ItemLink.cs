@@ -318,9 +318,9 @@ namespace Velroren.AvocetVM.ItemCore
         string toType, string toId, DateTime startTime, DateTime endTime)
     {
         var link = new ItemLink(linkType, fromType, fromId, toType, toId, startTime, endTime);
-        // The id is replaced after construction, and the properties created in the constructor are
-        // left as they are.
+        // The id is replaced after construction, and the properties are rebuilt under that id.
         link.linkId = linkId;
+        link.InitProperties(ObjectStatus.New);
 
         return link;
     }
