@@ -112,9 +112,9 @@ namespace Velroren.AvocetVM.ItemCore
 
 		public ItemDefCollection(ItemDefCollection original)
 		{
-			// Copies the entries, so the new collection's table is separate from the original's,
-			// though the ItemDef objects are shared.
-			this.innerHash = new Hashtable(original.innerHash);
+			// Copies the entries and the comparer, so the new collection's table is separate from
+			// the original's, though the ItemDef objects are shared.
+			this.innerHash = (Hashtable)original.innerHash.Clone();
 		}
 
 		public ItemDefCollection(IDictionary dictionary)

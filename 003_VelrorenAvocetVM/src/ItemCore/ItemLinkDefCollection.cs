@@ -75,7 +75,7 @@ namespace Velroren.AvocetVM.ItemCore{
 				throw new ArgumentNullException("dictionary");
 			// Copies the other instance's inner table so its comparer and entries carry over; the
 			// new table does not share storage with the source.
-			_innerHash = new Hashtable(dictionary._innerHash);
+			_innerHash = (Hashtable)dictionary._innerHash.Clone();
 		}
 
 		public ItemLinkDefCollection(IDictionary dictionary)
@@ -348,9 +348,9 @@ namespace Velroren.AvocetVM.ItemCore{
 				throw new ArgumentException("Argument cannot be multidimensional.", "array");
 			if (arrayIndex < 0)
 				throw new ArgumentOutOfRangeException("arrayIndex", arrayIndex, "Argument cannot be negative.");
-			// An empty target array is always rejected, even when the collection is empty too.
-			if (arrayIndex >= array.Length)
-				throw new ArgumentException("Argument must be less than array length.", "arrayIndex");
+			// An index past the end of the target array is rejected.
+			if (arrayIndex > array.Length)
+				throw new ArgumentException("Argument cannot exceed array length.", "arrayIndex");
 			// Example: 3 entries into a length-5 array at index 3 leaves 2 slots, so this throws.
 			if (_innerHash.Count > array.Length - arrayIndex)
 				throw new ArgumentException("Argument section must be large enough for collection.", "array");
