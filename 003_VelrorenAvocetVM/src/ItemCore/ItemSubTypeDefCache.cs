@@ -45,12 +45,18 @@ namespace Velroren.AvocetVM.ItemCore
             {
                 subTypeCache.TryGetValue(key, out subTypeDef);
             }
-            // A miss goes to the web service, and the result is added outside the lock; Add throws
-            // if the key was inserted in the meantime.
+            // A miss goes to the web service, and a non-null result is stored under the writer
+            // lock.
             if (subTypeDef == null)
             {
                 subTypeDef = await FetchSubTypeDefinition(subType);
-                subTypeCache.Add(key, subTypeDef);
+                if (subTypeDef != null)
+                {
+                    using (new WriterLock(_lock))
+                    {
+                        subTypeCache[key] = subTypeDef;
+                    }
+                }
             }
             return subTypeDef;
         }
@@ -149,7 +155,7 @@ namespace Velroren.AvocetVM.ItemCore
 
         public static void LoadSubtypeDefinitions(SubTypeDefinition[] subtypeDefinitions)
         {
-            using (new WriterLock(new System.Threading.ReaderWriterLockSlim()))
+            using (new WriterLock(_lock))
             {
                 foreach (SubTypeDefinition defInfo in subtypeDefinitions)
                 {
@@ -165,8 +171,11 @@ namespace Velroren.AvocetVM.ItemCore
             var key = new ItemTypeHashKey(DataConfig.AppId, ThreadUtils.CurrentCulture.Name, subTypeDefinition.SubTypeName);
             // Keeps an existing non-null entry, so a second definition with the same SubTypeName
             // under the same app and culture is ignored; a null entry is replaced.
-            if (!subTypeCache.ContainsKey(key) || subTypeCache[key] == null)
-                subTypeCache[key] = subTypeDefinition;
+            using (new WriterLock(_lock))
+            {
+                if (!subTypeCache.ContainsKey(key) || subTypeCache[key] == null)
+                    subTypeCache[key] = subTypeDefinition;
+            }
         }
 
         public static SubTypeDefinition[] GetSubTypeDefs(string itemType)
@@ -330,14 +339,20 @@ namespace Velroren.AvocetVM.ItemCore
                     key = new ItemTypeHashKey(DataConfig.AppId, ThreadUtils.CurrentCulture.Name, def.SubTypeName);
                     // Indexer assignment lets raw data replace an existing definition, unlike
                     // AddSubTypeDefinition, which keeps the first one it sees.
-                    subTypeCache[key] = def;
+                    using (new WriterLock(_lock))
+                    {
+                        subTypeCache[key] = def;
+                    }
                 }
             }
             // The last entry holds the version string, so a list of N entries carries N-1 XML
             // payloads; the cast throws if that value is not a string.
             string ver = (string)dataArr[dataArr.Count - 1].Value;
             AppIdCultureKey vKey = new AppIdCultureKey(DataConfig.AppId);
-            versionCache[vKey] = ver;
+            using (new WriterLock(_lock))
+            {
+                versionCache[vKey] = ver;
+            }
         }
 
         public static void SaveSubTypeDefChanges(string datasetSchema, string datasetDiff)
@@ -355,24 +370,27 @@ namespace Velroren.AvocetVM.ItemCore
             var appId = DataConfig.AppId;
             var cult = ThreadUtils.CurrentCulture.Name;
             keys = new List<ItemTypeHashKey>();
-            foreach (var v in subTypeCache)
+            using (new WriterLock(_lock))
             {
-                var k = v.Key;
-                if (k.Culture == cult
-                    && k.AppId == appId)
-                    keys.Add(v.Key);
-            }
-            foreach (var k in keys)
-            {
-                subTypeCache.Remove(k);
-            }
+                foreach (var v in subTypeCache)
+                {
+                    var k = v.Key;
+                    if (k.Culture == cult
+                        && k.AppId == appId)
+                        keys.Add(v.Key);
+                }
+                foreach (var k in keys)
+                {
+                    subTypeCache.Remove(k);
+                }
 
-            AppIdCultureKey key = new AppIdCultureKey(DataConfig.AppId);
-            try
-            {
-                versionCache.Remove(key);
+                AppIdCultureKey key = new AppIdCultureKey(DataConfig.AppId);
+                try
+                {
+                    versionCache.Remove(key);
+                }
+                catch (Exception e) { }
             }
-            catch (Exception e) { }
         }
 
         public static void ReloadCache(string existingVer)
