@@ -76,9 +76,9 @@ namespace Velroren.AvocetVM.ItemCore
 				try
 				{
 					ItemPropertyDef propDef = ItemTypeDefCache.GetPropertyDef(this._typeName, propName);
-					// The type is read from propDef before the null check below, so a null
-					// definition fails here rather than being skipped.
-					object oVal = DataUtils.ToDbPropertyValue(propValue, propDef.Type);
+					// A null definition yields no value here, so the property is
+					// skipped by the null check below.
+					object oVal = propDef != null ? DataUtils.ToDbPropertyValue(propValue, propDef.Type) : null;
 					// Values that convert to null are left out of the lookup, so such properties
 					// are neither applied nor compared.
 					if (propDef != null && oVal != null)
