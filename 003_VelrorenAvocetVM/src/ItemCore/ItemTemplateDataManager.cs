@@ -396,7 +396,7 @@ namespace Velroren.AvocetVM.ItemCore
 			}
 
 			// No template matched any property, so null is returned.
-			if (!String.IsNullOrEmpty(bestFitTemplateId))
+			if (maxMatches > 0)
 			{
 				retVal = new ItemTemplate(this._GetTemplateNodeCore(item.ItemType, bestFitTemplateId));
 			}
