@@ -108,7 +108,7 @@ namespace Velroren.AvocetVM.ItemCore
                 if (cacheResult != null)
                 {
                     ApplyTypeDefinitions(cacheResult);
-                    retVal = GetItemDef(itemType);
+                    TryGetItemDef(itemType, out retVal);
                 }
             }
 
@@ -799,7 +799,7 @@ namespace Velroren.AvocetVM.ItemCore
         public static List<ItemPropertyDef> GetPropertyDefsOrdered(bool inUse)
         {
             List<ItemPropertyDef> retval = new List<ItemPropertyDef>();
-            foreach (ItemDef itemDef in GetItemDefs())
+            foreach (ItemDef itemDef in GetItemDefs(inUse))
             {
                 retval.AddRange(GetPropertyDefsOrdered(itemDef.Type, inUse));
             }
@@ -1296,7 +1296,13 @@ namespace Velroren.AvocetVM.ItemCore
 
             if (!LinkCultureLoaded() && (FactoryContext.Tier == TierEnum.Server))
             {
-                LoadLinks(cacheFactory.GetRawLinkData());
+                using (new WriterLock(_lock))
+                {
+                    if (!LinkCultureLoaded())
+                    {
+                        LoadLinks(cacheFactory.GetRawLinkData());
+                    }
+                }
             }
 
             SerializableDictionary<LinkTypeHashKey, ItemLinkDef> retval;
@@ -1381,7 +1387,10 @@ namespace Velroren.AvocetVM.ItemCore
 
                 if (!LinkCultureLoaded() && (FactoryContext.Tier == TierEnum.Server))
                 {
-                    LoadLinks(cacheFactory.GetRawLinkData());
+                    using (new WriterLock(_lock))
+                    {
+                        LoadLinks(cacheFactory.GetRawLinkData());
+                    }
                 }
                 
                 string curCulture = ThreadUtils.CurrentCulture.Name;
@@ -1446,7 +1455,10 @@ namespace Velroren.AvocetVM.ItemCore
 
                 if (!LinkCultureLoaded() && (FactoryContext.Tier == TierEnum.Server))
                 {
-                    LoadLinks(cacheFactory.GetRawLinkData());
+                    using (new WriterLock(_lock))
+                    {
+                        LoadLinks(cacheFactory.GetRawLinkData());
+                    }
                 }
 
                 string curCulture = ThreadUtils.CurrentCulture.Name;
@@ -1511,7 +1523,10 @@ namespace Velroren.AvocetVM.ItemCore
 
                 if (!LinkCultureLoaded() && (FactoryContext.Tier == TierEnum.Server))
                 {
-                    LoadLinks(cacheFactory.GetRawLinkData());
+                    using (new WriterLock(_lock))
+                    {
+                        LoadLinks(cacheFactory.GetRawLinkData());
+                    }
                 }
 
                 string curCulture = ThreadUtils.CurrentCulture.Name;
@@ -1557,7 +1572,10 @@ namespace Velroren.AvocetVM.ItemCore
 
                 if (!LinkCultureLoaded() && (FactoryContext.Tier == TierEnum.Server))
                 {
-                    LoadLinks(cacheFactory.GetRawLinkData());
+                    using (new WriterLock(_lock))
+                    {
+                        LoadLinks(cacheFactory.GetRawLinkData());
+                    }
                 }
 
                 string curCulture = ThreadUtils.CurrentCulture.Name;
@@ -1646,7 +1664,10 @@ namespace Velroren.AvocetVM.ItemCore
 
             if (!LinkCultureLoaded() && (FactoryContext.Tier == TierEnum.Server))
             {
-                LoadLinks(cacheFactory.GetRawLinkData());
+                using (new WriterLock(_lock))
+                {
+                    LoadLinks(cacheFactory.GetRawLinkData());
+                }
             }
 
             SerializableDictionary<TransactionLinkTypeHashKey, TransactionLinkDef> retval;
@@ -1747,7 +1768,10 @@ namespace Velroren.AvocetVM.ItemCore
 
                 if (!LinkCultureLoaded() && (FactoryContext.Tier == TierEnum.Server))
                 {
-                    LoadLinks(cacheFactory.GetRawLinkData());
+                    using (new WriterLock(_lock))
+                    {
+                        LoadLinks(cacheFactory.GetRawLinkData());
+                    }
                 }
 
                 string curCulture = ThreadUtils.CurrentCulture.Name;
@@ -1817,7 +1841,10 @@ namespace Velroren.AvocetVM.ItemCore
 
                 if (!LinkCultureLoaded() && (FactoryContext.Tier == TierEnum.Server))
                 {
-                    LoadLinks(cacheFactory.GetRawLinkData());
+                    using (new WriterLock(_lock))
+                    {
+                        LoadLinks(cacheFactory.GetRawLinkData());
+                    }
                 }
 
                 string curCulture = ThreadUtils.CurrentCulture.Name;
@@ -1882,7 +1909,10 @@ namespace Velroren.AvocetVM.ItemCore
 
                 if (!LinkCultureLoaded() && (FactoryContext.Tier == TierEnum.Server))
                 {
-                    LoadLinks(cacheFactory.GetRawLinkData());
+                    using (new WriterLock(_lock))
+                    {
+                        LoadLinks(cacheFactory.GetRawLinkData());
+                    }
                 }
 
                 string curCulture = ThreadUtils.CurrentCulture.Name;
