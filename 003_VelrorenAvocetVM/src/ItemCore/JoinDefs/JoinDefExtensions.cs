@@ -38,7 +38,7 @@ namespace Velroren.AvocetVM.ItemCore.JoinDefs
             foreach (DataColumn column in table.Columns)
             {
                 // Include prefixed columns as well as DATETIME column (in case prefix is removed)
-                if (column.ColumnName.StartsWith(joinDef.Prefix + joinDef.TransactionType) || column.ColumnName.Equals("START_DATETIME"))
+                if (column.ColumnName.StartsWith(joinDef.GetFullPrefix()) || column.ColumnName.Equals("START_DATETIME"))
                 {
                     ordinals.Add(column.Ordinal);
                 }
