@@ -76,13 +76,13 @@ namespace Velroren.AvocetVM.ItemCore.JoinDefs
                         // TransactionType "WELL" and Prefix "A_" becomes "A_DEPTH"; a column
                         // without that lead gets only the prefix.
                         string transactionColumnPrefix = joinDef.TransactionType + "_";
-                        if (column.ColumnName.StartsWith(transactionColumnPrefix))
+                        if (originalColumnName.StartsWith(transactionColumnPrefix))
                         {
-                            modifiedColumnName = joinDef.Prefix + column.ColumnName.Substring(transactionColumnPrefix.Length);
+                            modifiedColumnName = joinDef.Prefix + originalColumnName.Substring(transactionColumnPrefix.Length);
                         }
                         else
                         {
-                            modifiedColumnName = joinDef.Prefix + column.ColumnName;
+                            modifiedColumnName = joinDef.Prefix + originalColumnName;
                         }
                     }
                     else
