@@ -210,7 +210,10 @@ namespace Velroren.AvocetVM.ItemCore.JoinDefs
 				ItemPropertyPairs.Select((entry) => { return new NameValuePair(entry.Key, entry.Value); }),
 				Required,
 				false, // internal flag,
-				_transLinkJoinType);
+				_transLinkJoinType)
+			{
+				LinkItemId = _linkItemId
+			};
 		}
 		#endregion Public methods
 

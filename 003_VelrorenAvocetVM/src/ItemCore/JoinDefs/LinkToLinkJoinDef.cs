@@ -359,7 +359,7 @@ namespace Velroren.AvocetVM.ItemCore.JoinDefs
 
       /// <summary>
       /// Always copies each pair into a new NameValuePair whatever the value of deep. Link item ids
-      /// are not carried over, so the clone starts with empty ids.
+      /// are carried over to the clone.
       /// </summary>
       public override TransactionJoinDefBase Clone(bool deep)
       {
@@ -380,7 +380,11 @@ namespace Velroren.AvocetVM.ItemCore.JoinDefs
             SecondaryLinkPropertyPairs.Select(entry => new NameValuePair(entry.Key, entry.Value)),
             SecondaryItemPropertyPairs.Select(entry => new NameValuePair(entry.Key, entry.Value)),
             Required,
-            false);
+            false)
+         {
+            PrimaryLinkItemId = _primaryLinkItemId,
+            SecondaryLinkItemId = _secondaryLinkItemId
+         };
       }
    }
 }
