@@ -222,8 +222,11 @@ namespace Velroren.AvocetVM.ItemCore
         {
             string otherItemId = _GetOppositeItemId(link);
 
-            // Adding a LinkId again replaces it here, but the earlier instance stays in its
-            // _lookup list.
+            // Adding a LinkId again first removes the earlier instance from both lookups.
+            if (_uniqueLookup.ContainsKey(link.LinkId))
+            {
+                Remove(link.LinkId);
+            }
             _uniqueLookup[link.LinkId] = link;
 
             List<ItemLink> links;
@@ -290,8 +293,7 @@ namespace Velroren.AvocetVM.ItemCore
         public LinkCollection DeepClone()
         {
             LinkCollection newLink = new LinkCollection();
-            // The clones in _uniqueLookup and in _lookup are made separately, so a link in the
-            // copy exists as two distinct objects and Contains on a list member returns false.
+            // The lists in the copy's _lookup hold the same clone objects as its _uniqueLookup.
             newLink._refItemId = this._refItemId == null ? null : string.Copy(this._refItemId);
             newLink._uniqueLookup = null;
             if (this._uniqueLookup != null)
@@ -313,7 +315,12 @@ namespace Velroren.AvocetVM.ItemCore
                     List<ItemLink> lst = new List<ItemLink>();
                     foreach (ItemLink link in pair.Value)
                     {
-                        lst.Add(link.Clone());
+                        ItemLink clone;
+                        if (newLink._uniqueLookup == null || !newLink._uniqueLookup.TryGetValue(link.LinkId, out clone))
+                        {
+                            clone = link.Clone();
+                        }
+                        lst.Add(clone);
                     }
                     copy.Add(pair.Key, lst);
                 }
