@@ -240,8 +240,10 @@ namespace Velroren.AvocetVM.ItemCore
             String role = reader.ReadElementContentAsString();
             roles.Add(role);
           }
+          reader.Read();
         }
         // Moves past the closing element so the caller's reader continues at the next sibling.
+        reader.MoveToContent();
         reader.Read();
       }
     }
