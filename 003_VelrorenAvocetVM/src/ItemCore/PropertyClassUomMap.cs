@@ -69,7 +69,12 @@ namespace Velroren.AvocetVM.ItemCore
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			unchecked
+			{
+				int hash = _context == null ? 0 : _context.GetHashCode();
+				hash = hash * 31 + (_uomId == null ? 0 : _uomId.GetHashCode());
+				return hash * 31 + _isDefault.GetHashCode();
+			}
 		}
 
 		/// <summary>
