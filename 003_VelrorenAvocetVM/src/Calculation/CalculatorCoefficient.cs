@@ -101,7 +101,7 @@ namespace Velroren.AvocetVM.Calculation
 
         public static implicit operator double?(CalculatorCoefficient item)
         {
-            return item.Value;
+            return item?.Value;
         }
 
         public string Name

@@ -136,12 +136,11 @@ namespace Velroren.AvocetVM.Calculation
     #region Operators
 
     /// <summary>
-    /// Throws NullReferenceException when the variable itself is null, since Value is read without
-    /// a check.
+    /// Gives null when the variable itself is null.
     /// </summary>
     public static implicit operator double?(CalculatorVariable item)
     {
-      return item.Value;
+      return item?.Value;
     }
 
     #endregion Operators

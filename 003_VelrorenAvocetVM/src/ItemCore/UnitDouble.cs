@@ -111,7 +111,7 @@ namespace Velroren.AvocetVM.ItemCore
     /// </summary>
     public static implicit operator double?(UnitDouble item)
     {
-      return item.Value;
+      return item?.Value;
     }
 #endregion
   }
