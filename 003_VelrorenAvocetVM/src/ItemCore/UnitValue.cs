@@ -102,7 +102,7 @@ namespace Velroren.AvocetVM.ItemCore
     /// </summary>
     public static implicit operator decimal?(UnitValue item)
     {
-      return item.Value;
+      return item?.Value;
     }
 #endregion
   }
