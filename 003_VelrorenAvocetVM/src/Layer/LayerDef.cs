@@ -235,15 +235,13 @@ namespace Velroren.AvocetVM.Layer
             {
                 LayerDefLink link = (LayerDefLink) obj;
 
-                // The FromItemName result is used only when both the from and the to names differ.
-                // If either name matches, the order falls to LinkType, so two links with the same
-                // from name but different to names sort by link type alone.
-                if (this.FromItemName.CompareTo(link.FromItemName) != 0
-                 && this.ToItemName.CompareTo(link.ToItemName) != 0)
+                // Orders by from name, then by to name, then by LinkType when both names match.
+                retVal = this.FromItemName.CompareTo(link.FromItemName);
+                if (retVal == 0)
                 {
-                    retVal = this.FromItemName.CompareTo(link.FromItemName);
+                    retVal = this.ToItemName.CompareTo(link.ToItemName);
                 }
-                else
+                if (retVal == 0)
                 {
                     retVal = this.LinkType.CompareTo(link.LinkType);  
                 }
@@ -667,9 +665,9 @@ namespace Velroren.AvocetVM.Layer
             }
             set
             {
-                // Only the element's concatenated text content is kept; its tag and attributes are
-                // dropped. A null value throws.
-                this.BlobText = value.Value;
+                // The whole element, including its tag and attributes, is kept as text. A null
+                // value throws.
+                this.BlobText = value.ToString();
             }
         }
 
