@@ -611,7 +611,7 @@ namespace Velroren.AvocetVM.Layer
                         {
                             // A decimal column in the layered table may have been built from a
                             // decimal, long or double source column, so the incoming cell is tried
-                            // as decimal and then as long; a double or DBNull cell leaves the slot
+                            // as decimal, then as long, then as double; a DBNull cell leaves the slot
                             // unchanged.
                             decimal? importValue = row[i] as decimal?;
                             if (importValue != null)
@@ -621,6 +621,8 @@ namespace Velroren.AvocetVM.Layer
                                 long? importLong = row[i] as long?;
                                 if (importLong != null)
                                     (newRow[i] as LayeredDecimal)[valueIndex] = Convert.ToDecimal(importLong);
+                                else if (row[i] is double)
+                                    (newRow[i] as LayeredDecimal)[valueIndex] = Convert.ToDecimal((double)row[i]);
                             }
                         }
                         else if (colType == typeof(DateTime))
@@ -660,6 +662,8 @@ namespace Velroren.AvocetVM.Layer
                                 long? importLong = row[i] as long?;
                                 if (importLong != null)
                                     layeredDec[valueIndex] = Convert.ToDecimal(importLong);
+                                else if (row[i] is double)
+                                    layeredDec[valueIndex] = Convert.ToDecimal((double)row[i]);
                             }
                             newRow[i] = layeredDec;
                         }
