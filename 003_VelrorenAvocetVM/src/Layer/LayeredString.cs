@@ -20,8 +20,25 @@ namespace Velroren.AvocetVM.Layer
         }
 
         public LayeredString(int size, params string[] values)
-            :base(size, values)
+            :base(size, _NormalizeValues(values))
         {
+        }
+
+        private static string[] _NormalizeValues(string[] values)
+        {
+            if (values == null)
+            {
+                return null;
+            }
+
+            string[] result = new string[values.Length];
+            for (int i = 0; i < values.Length; i++)
+            {
+                //Change empty strings to null
+                result[i] = values[i] == string.Empty ? null : values[i];
+            }
+
+            return result;
         }
 
         public LayeredString(LayeredString other)
