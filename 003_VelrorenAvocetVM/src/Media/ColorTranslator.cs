@@ -101,7 +101,7 @@ namespace Velroren.AvocetVM.Media
             CacheColor("LawnGreen", "#FF7CFC00");
             CacheColor("LemonChiffon", "#FFFFFACD");
             CacheColor("LightBlue", "#FFADD8E6");
-            CacheColor("LightCoral", "#FFF88080");
+            CacheColor("LightCoral", "#FFF08080");
             CacheColor("LightCyan", "#FFE0FFFF");
             CacheColor("LightGoldenrodYellow", "#FFFAFAD2");
             CacheColor("LightGray", "#FFD3D3D3");
@@ -109,7 +109,7 @@ namespace Velroren.AvocetVM.Media
             CacheColor("LightPink", "#FFFFB6C1");
             CacheColor("LightSalmon", "#FFFFA07A");
             CacheColor("LightSeaGreen", "#FF20B2AA");
-            CacheColor("LightSkyBlue", "#FF98CEFA");
+            CacheColor("LightSkyBlue", "#FF87CEFA");
             CacheColor("LightSlateGray", "#FF778899");
             CacheColor("LightSteelBlue", "#FFB0C4DE");
             CacheColor("LightYellow", "#FFFFFFE0");
@@ -145,7 +145,7 @@ namespace Velroren.AvocetVM.Media
             CacheColor("PaleVioletRed", "#FFDB7093");
             CacheColor("PapayaWhip", "#FFFFEFD5");
             CacheColor("PeachPuff", "#FFFFDAB9");
-            CacheColor("Peru", "#FFCD953F");
+            CacheColor("Peru", "#FFCD853F");
             CacheColor("Pink", "#FFFFC0CB");
             CacheColor("Plum", "#FFDDA0DD");
             CacheColor("PowderBlue", "#FFB0E0E6");
