@@ -162,17 +162,16 @@ namespace Velroren.AvocetVM.Navigation
 		[DataMember]
 		public string SizeInPointsString
 		{
-			// Uses the current culture, unlike WidthString. A size of 10.5 written where the comma
-			// is the decimal separator becomes "10,5", which float.Parse may not read back under
-			// another culture.
-			get { return this.SizeInPoints.ToString(); }
+			// Uses the invariant culture, like WidthString, so 10.5 is always written as "10.5".
+			get { return this.SizeInPoints.ToString( CultureInfo.InvariantCulture ); }
 			set
 			{
 				try
 				{
-					// Default NumberStyles for float.Parse plus the current culture, so "-1"
-					// round-trips but a value written under another culture may fail to parse.
-					this.SizeInPoints = float.Parse( value );
+					// Reads the invariant form first; a value that does not parse that way is
+					// read with the current culture, as earlier data was written.
+					float size;
+					this.SizeInPoints = float.TryParse( value, NumberStyles.Float, CultureInfo.InvariantCulture, out size ) ? size : float.Parse( value );
 				}
 				catch (Exception)
 				{
