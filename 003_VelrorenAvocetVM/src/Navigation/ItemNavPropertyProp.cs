@@ -39,11 +39,14 @@ namespace Velroren.AvocetVM.Navigation
             this(ptype, pname, pname, pname, string.Empty, false, true, null, false, null)
         {
             // Reads the fields already set by the chained constructor; a missing definition makes
-            // propDef null and the next line throws.
+            // propDef null and the defaults are kept.
             ItemPropertyDef propDef = ItemTypeDefCache.GetPropertyDef(type, name);
 
-            this.columnName = propDef.ExtendedName;
-            this.columnHeader = propDef.Label;
+            if (propDef != null)
+            {
+                this.columnName = propDef.ExtendedName;
+                this.columnHeader = propDef.Label;
+            }
         }
 
         public ItemNavPropertyProp(string ptype, string pname, string pcolumnName, string pcolumnHeader, string psortBy, bool pgroupBy, bool pvisible,
