@@ -36,11 +36,12 @@ namespace Velroren.AvocetVM.Portable
 		}
 
 		public Hashtable(IEqualityComparer equalityComparer)
+			: base(Wrap(equalityComparer))
 		{
 		}
 
 		public Hashtable(int capacity, IEqualityComparer equalityComparer)
-			: base(capacity)
+			: base(capacity, Wrap(equalityComparer))
 		{
 		}
 
@@ -50,19 +51,23 @@ namespace Velroren.AvocetVM.Portable
 		}
 
 		public Hashtable(int capacity, float loadFactor, IEqualityComparer equalityComparer)
-			: base(capacity)
+			: base(capacity, Wrap(equalityComparer))
 		{
 		}
 
-		public Hashtable(IDictionary dictionary, IEqualityComparer equalityComparer) : this(dictionary)
+		public Hashtable(IDictionary dictionary, IEqualityComparer equalityComparer) : this(equalityComparer)
 		{
+			foreach (var item in dictionary.Keys)
+			{
+				this.Add(item, dictionary[item]);
+			}
 		}
 
 		public Hashtable(IDictionary dictionary, float loadFactor): this (dictionary) 
 		{
 		}
 
-		public Hashtable(IDictionary dictionary, float loadFactor, IEqualityComparer equalityComparer):this(dictionary)
+		public Hashtable(IDictionary dictionary, float loadFactor, IEqualityComparer equalityComparer):this(dictionary, equalityComparer)
 		{
 		}
 		/// <summary>
@@ -76,6 +81,31 @@ namespace Velroren.AvocetVM.Portable
 		public bool Contains(object key)
 		{
 			return this.ContainsKey(key);
+		}
+
+		private static IEqualityComparer<object> Wrap(IEqualityComparer comparer)
+		{
+			return comparer == null ? null : new ComparerAdapter(comparer);
+		}
+
+		private sealed class ComparerAdapter : IEqualityComparer<object>
+		{
+			readonly IEqualityComparer comparer;
+
+			public ComparerAdapter(IEqualityComparer comparer)
+			{
+				this.comparer = comparer;
+			}
+
+			bool IEqualityComparer<object>.Equals(object x, object y)
+			{
+				return comparer.Equals(x, y);
+			}
+
+			int IEqualityComparer<object>.GetHashCode(object obj)
+			{
+				return comparer.GetHashCode(obj);
+			}
 		}
 	}
 }
