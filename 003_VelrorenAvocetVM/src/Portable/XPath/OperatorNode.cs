@@ -189,6 +189,9 @@ namespace Velroren.AvocetVM.Portable.XPath
 			} else if (obj1 is XText)
 			{
 				value1 = (obj1 as XText).Value;
+			} else if (obj1 is XElement)
+			{
+				value1 = (obj1 as XElement).Value;
 			}
 			return value1;
 		}
