@@ -42,7 +42,9 @@ namespace Velroren.AvocetVM.Portable.XPath
 
 			// Otherwise try to get a number out of what it represents
 			double d;
-			if (double.TryParse (a.Value.ToString (), NumberStyles.Float, CultureInfo.InvariantCulture, out d))
+			XObject v = a.Value;
+			string s = v is XElement ? ((XElement)v).Value : v is XAttribute ? ((XAttribute)v).Value : v is XText ? ((XText)v).Value : v.ToString ();
+			if (double.TryParse (s, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
 			{
 				num = new XNumberAbstractor (d);
 			}
