@@ -209,15 +209,15 @@ namespace Velroren.AvocetVM.Portable.XPath
             if (other is XTextAbstractor)
             {
                 XTextAbstractor txt = (XTextAbstractor)other;
-                // This compares XText references, not their contents, so two separate XText
-                // objects holding the same characters are unequal.
-                ret = txt.String == this.String;
+                // This compares the contents of the XText values, so two separate XText
+                // objects holding the same characters are equal.
+                ret = txt.String == this.String || (txt.String != null && this.String != null && txt.String.Value == this.String.Value);
             }
             else if (other is XNumberAbstractor)
             {
                 XNumberAbstractor num = (XNumberAbstractor)other;
-                // A number is compared by wrapping its ToString text in a new XText. Given the
-                // reference comparison above, this comes out false.
+                // A number is compared by wrapping its ToString text in a new XText and
+                // comparing contents as above.
                 ret = this.Equals(new XTextAbstractor(num.Value.ToString()));
             }
 
