@@ -137,9 +137,10 @@ namespace Velroren.AvocetVM.ProcessCore
                          Item appServerItem,
                          params object[] parameters)
         {
-            // AppServer is set to empty and the item is stored in the field directly, so the
-            // setter that derives AppServer from NAME is skipped and AppServer stays empty.
+            // AppServer starts empty, then the item is assigned through the setter,
+            // which derives AppServer from NAME.
             _Initialize(processItem, startDate, endDate, string.Empty, string.Empty, description, navItemIds, processGroupId, string.Empty, debug, string.Empty, appServerItem, parameters);
+            ApplicationServerItem = appServerItem;
         }
 
         /// <summary>
