@@ -122,7 +122,13 @@ namespace Velroren.AvocetVM.Screens
             GetResolvedList(List<ParentChildRelationInfo> pcInfo, DataTable parent, DataTable child)
         {
             List<ParentChildRelationWithResolvedOrds> retVal = new List<ParentChildRelationWithResolvedOrds>();
-            pcInfo.ForEach(x => retVal.Add(new ParentChildRelationWithResolvedOrds(x, parent, child)));
+            pcInfo.ForEach(x =>
+            {
+                if (parent.Columns.Contains(x.ParentColumnName) && child.Columns.Contains(x.ChildColumnName))
+                {
+                    retVal.Add(new ParentChildRelationWithResolvedOrds(x, parent, child));
+                }
+            });
             return retVal;
         }
 
@@ -138,13 +144,13 @@ namespace Velroren.AvocetVM.Screens
             bool retVal = true;
             foreach (ParentChildRelationWithResolvedOrds pcInfo in pcInfos)
             {
-                // The DateTime branch is chosen from the parent value's runtime type; the child
-                // value is cast directly, so a child column of another type throws.
+                // The DateTime branch is chosen from the parent value's runtime type; a child
+                // value of another type counts as a mismatch.
                 if (parentRow[pcInfo.ParentColumnOrdinal].GetType().Name == "DateTime")
                 {
                     DateTime parentVal = (DateTime) parentRow[pcInfo.ParentColumnOrdinal];
-                    DateTime childVal = (DateTime) childRow[pcInfo.ChildColumnOrdinal];
-                    if (parentVal != childVal)
+                    object childVal = childRow[pcInfo.ChildColumnOrdinal];
+                    if (!(childVal is DateTime) || parentVal != (DateTime) childVal)
                     {
                         retVal = false;
                     }
