@@ -46,8 +46,8 @@ namespace Velroren.AvocetVM.Serialization
         }
     }
     /// <summary>
-    /// Builds multipart form-data with a fresh random boundary per call. No closing "--boundary--"
-    /// line is written.
+    /// Builds multipart form-data with a fresh random boundary per call. A closing "--boundary--"
+    /// line ends the body.
     /// </summary>
     public class FormsParamsEncoder : IClientParameterEncoder
     {
@@ -83,6 +83,7 @@ namespace Velroren.AvocetVM.Serialization
                             }
                             ws.Write(newLine);
                         }
+                        ws.Write("--" + boundary + "--" + newLine);
                     }
 
                     retBuffer = ms.ToArray();
