@@ -56,8 +56,9 @@ namespace Velroren.AvocetVM.Serialization
                     result.Add(item);
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                throw new JsonSerializationException("Could not read item property '" + propertyName + "'.", ex);
             }
             return result;
         }
