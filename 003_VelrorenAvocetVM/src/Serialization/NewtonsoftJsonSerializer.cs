@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
 using Velroren.AvocetVM.Web;
 using System;
 using System.Collections.Generic;
@@ -85,6 +86,7 @@ namespace Velroren.AvocetVM.Serialization
                 serializer.DefaultValueHandling = DefaultValueHandling.IgnoreAndPopulate;
                 serializer.DateTimeZoneHandling = DateTimeZoneHandling.Local;
                 serializer.TypeNameHandling = TypeNameHandling.Auto;
+                serializer.SerializationBinder = new AvocetSerializationBinder();
 
                 var converters = new List<JsonConverter>
                            {
@@ -105,6 +107,33 @@ namespace Velroren.AvocetVM.Serialization
                      _jsonSerializer = serializer;
             }
             return _jsonSerializer;
+        }
+
+        private class AvocetSerializationBinder : DefaultSerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                var type = base.BindToType(assemblyName, typeName);
+                if (!IsAllowed(type))
+                    throw new JsonSerializationException("Type not permitted: " + typeName);
+                return type;
+            }
+
+            private static bool IsAllowed(Type type)
+            {
+                if (type.IsArray) return IsAllowed(type.GetElementType());
+                if (type.IsPrimitive || type == typeof(string) || type == typeof(decimal) || type == typeof(DateTime) || type == typeof(Guid)) return true;
+                var ns = type.Namespace ?? string.Empty;
+                bool ownNamespace = ns == "Velroren" || ns.StartsWith("Velroren.", StringComparison.Ordinal);
+                if (type.IsGenericType)
+                {
+                    if (!ownNamespace && ns != "System.Collections.Generic" && type.GetGenericTypeDefinition() != typeof(Nullable<>)) return false;
+                    foreach (var arg in type.GetGenericArguments())
+                        if (!IsAllowed(arg)) return false;
+                    return true;
+                }
+                return ownNamespace;
+            }
         }
     }
 }
