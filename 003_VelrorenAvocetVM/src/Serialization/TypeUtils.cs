@@ -95,13 +95,19 @@ namespace Velroren.AvocetVM.Serialization
                 case "System.UInt16":
                 case "System.UInt32":
                 case "System.UInt64":
-                case "System.Double":
-                case "System.Decimal":
                     csInitializer = obj.ToString();
                     break;
 
+                case "System.Double":
+                    csInitializer = ((double)obj).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                    break;
+
+                case "System.Decimal":
+                    csInitializer = ((decimal)obj).ToString(System.Globalization.CultureInfo.InvariantCulture) + "m";
+                    break;
+
                 case "System.Single":
-                    csInitializer = obj.ToString() + "f";
+                    csInitializer = ((float)obj).ToString(System.Globalization.CultureInfo.InvariantCulture) + "f";
                     break;
 
                 case "System.Byte":
