@@ -14,6 +14,8 @@ namespace Velroren.AvocetVM.Serialization
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
+            if (reader.TokenType == JsonToken.Null)
+                return null;
             return XElement.Parse(JObject.Load(reader)["XML-String"].ToObject<string>());
         }
 
