@@ -1296,7 +1296,7 @@ namespace Velroren.AvocetVM.UI
                 {
                     _formatPropDef = value;
                     _Resolve_formatPropDefResolved(this, this._propDef, this._formatPropDef);
-                    _Resolve_uom(this, this._formatPropDef);
+                    _Resolve_uom(this, this._formatPropDefResolved);
                 }
             }
         }
