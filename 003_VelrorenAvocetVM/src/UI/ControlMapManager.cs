@@ -371,14 +371,15 @@ namespace Velroren.AvocetVM.UI
                     {
                         rowStatusOrdinal_Primary = rowStatusOrdinal;
                     }
+                    int joinRowStatusOrdinal = rowStatusOrdinal;
 
                     List<int> joinDefOrdinals = joinDef.GetJoinDefOrdinals(table);
 
                     foreach (DataRow row in table.Rows)
                     {
-                        // The reassignment persists for the rows that follow in this join def, not
-                        // just the current row.
-                        if (row.IsNull(rowStatusOrdinal) && rowStatusOrdinal_Primary > -1)
+                        // The reassignment applies to the current row only.
+                        rowStatusOrdinal = joinRowStatusOrdinal;
+                        if (row.RowState != DataRowState.Deleted && row.IsNull(joinRowStatusOrdinal) && rowStatusOrdinal_Primary > -1)
                         {
                             rowStatusOrdinal = rowStatusOrdinal_Primary;
                         }
