@@ -135,7 +135,7 @@ namespace Velroren.AvocetVM.UI
         /// Gets or sets the item order.
         /// </summary>
         /// <value>The item order.</value>
-        [System.Xml.Serialization.XmlAttribute()]
+        [System.Xml.Serialization.XmlElement()]
         [SQLite.Ignore()]
         public decimal? ItemOrder
         {
