@@ -156,17 +156,15 @@ namespace Velroren.AvocetVM.UI.Layout
         /// <param name="layoutMap"></param>
         public void AddLayoutMap(ILayoutMap layoutMap)
         {
-            // Here the caller's instance becomes the original and the clone becomes the working
-            // copy, the reverse of maps loaded from nodes; later selection must use the instance
-            // from the lookup.
-            _originalLookup[layoutMap.Id] = layoutMap;
-            _modifiedLookup[layoutMap.Id] = layoutMap.DeepClone();
+            // As with maps loaded from nodes, the caller's instance becomes the working copy and
+            // the clone becomes the original.
+            _originalLookup[layoutMap.Id] = layoutMap.DeepClone();
+            _modifiedLookup[layoutMap.Id] = layoutMap;
         }
 
         /// <summary>
-        /// Rebuilds the working copies from the originals. Link lookups are cleared and not
-        /// rebuilt, while _links and _defaultLink are kept, so GetDefaultLayout falls back to the
-        /// default rules until links are loaded again.
+        /// Rebuilds the working copies from the originals. Link lookups are rebuilt from _links,
+        /// and _defaultLink is kept.
         /// </summary>
         public void Reset(ILayoutMapFactory factory)
         {
@@ -174,6 +172,18 @@ namespace Velroren.AvocetVM.UI.Layout
             _mapIdLookupBySubTypeId.Clear();
             _mapIdLookupByItemTemplateId.Clear();
             _modifiedLookup.Clear();
+
+            foreach (LayoutMapLink link in _links)
+            {
+                if (!String.IsNullOrEmpty(link.SubTypeId))
+                {
+                    _mapIdLookupBySubTypeId[link.SubTypeId] = link;
+                }
+                else if (!String.IsNullOrEmpty(link.ItemTemplateId))
+                {
+                    _mapIdLookupByItemTemplateId[link.ItemTemplateId] = link;
+                }
+            }
 
             // Null originals are skipped, so their Ids disappear from the working lookup.
             foreach (ILayoutMap layoutMap in _originalLookup.Values)
@@ -311,9 +321,8 @@ namespace Velroren.AvocetVM.UI.Layout
                 }
             }
 
-            // The default link is used only when a map with the Id "default" exists; the link's
-            // own Id is not checked against the lookup.
-            if (retVal == null && _defaultLink != null && _modifiedLookup.ContainsKey("default"))
+            // The default link is used only when the map it points to exists.
+            if (retVal == null && _defaultLink != null && _modifiedLookup.ContainsKey(_defaultLink.Id))
             {
                 retVal = _defaultLink.Id;
             }
