@@ -8,7 +8,7 @@ namespace Velroren.AvocetVM.UI
     /// that read creates the colour with Color.FromArgb and stores it, and every later read returns
     /// the stored value. Nothing here takes a lock, so two threads reading the same colour for the
     /// first time may both run the creation step; each passes the same constants, so both store the
-    /// same components. Every colour built here passes 0xFF as its first argument. The remaining
+    /// same components. Every colour built here except Transparent passes 0xFF as its first argument. The remaining
     /// three arguments are the red, green and blue bytes, each between 0x00 and 0xFF (0 to 255).
     /// </summary>
     public static class NamedColors
@@ -1822,7 +1822,7 @@ namespace Velroren.AvocetVM.UI
             {
                 if (!_transparent.HasValue)
                 {
-                    _transparent = Color.FromArgb(0xFF, 0xFF, 0xFF, 0xFF);
+                    _transparent = Color.FromArgb(0x00, 0xFF, 0xFF, 0xFF);
                 }
                 return _transparent.Value;
             }
