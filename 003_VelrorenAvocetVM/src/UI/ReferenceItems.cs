@@ -88,9 +88,14 @@ namespace Velroren.AvocetVM.UI
                 object filterVal;
 
                 // The stored value's runtime type picks the conversion, so the filter value is
-                // converted to that type before the Equals comparison; a null stored value throws
-                // here.
-                string propType = refItem.Properties[filterEntry.Column].GetType().Name;
+                // converted to that type before the Equals comparison; a null stored value uses
+                // the type of DefaultValOnNull, and with no default there is no match.
+                object typeSource = refItem.Properties[filterEntry.Column] ?? filterEntry.DefaultValOnNull;
+                if (typeSource == null)
+                {
+                    return false;
+                }
+                string propType = typeSource.GetType().Name;
 
                 switch (propType)
                 {
@@ -98,8 +103,7 @@ namespace Velroren.AvocetVM.UI
                         filterVal = TypeConvertUtils.ToNullableBool(filterEntry.Value);
                         object nullBool = TypeConvertUtils.ToNullableBool(filterEntry.DefaultValOnNull);
 	                    bool? boolVal = refItem.Properties[filterEntry.Column] as bool?;
-						// Because the type name was taken from a non-null value, the fallback to
-						// DefaultValOnNull cannot be reached in this branch.
+						// A null stored value falls back to DefaultValOnNull in this branch.
 						refVal = boolVal.HasValue ? boolVal.Value : nullBool;
                         break;
                     case "String":
