@@ -108,11 +108,8 @@ namespace Velroren.AvocetVM.Utilities
     public int CompareTo(object obj)
     {
       var tp = obj as AppIdCultureKey;
-      // Equality only: the result is 0 or -1, and null or foreign arguments throw.
-      if (tp.AppId == appId && tp.Culture == culture)
-        return 0;
-
-      return -1;
+      // Orders by app id and then culture; null or foreign arguments sort first.
+      return Compare(this, tp);
     }
 
     /// <summary>
@@ -126,11 +123,8 @@ namespace Velroren.AvocetVM.Utilities
       var xtp = x as AppIdCultureKey;
       var ytp = y as AppIdCultureKey;
       
-      // Also used by both Equals overloads, so a null key passed to them throws.
-      if (xtp.AppId == ytp.appId && xtp.Culture== ytp.culture)
-        return 0;
-
-      return -1;
+      // Also used by both Equals overloads; null or foreign keys sort first.
+      return Compare(xtp, ytp);
     }
 
     bool IEqualityComparer.Equals(object x, object y)
