@@ -131,6 +131,11 @@ namespace Velroren.AvocetVM.Utilities
     [Serializable]
     public class TripleKey : IComparable<TripleKey>, IEqualityComparer<TripleKey>
     {
+        public TripleKey()
+            : this(null, null, null)
+        {
+        }
+
         public TripleKey(string first, string second, string third)
         {
             _internalKey = new Triple<string, string, string>(first, second, third);
