@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using Velroren.AvocetVM.Utilities;
@@ -78,6 +80,43 @@ namespace AvocetMobile.Tests.Core
             Assert.False(sqlLevel.IsDirty(key));
             Assert.Equal("SAVED", await memoryLevel.GetValue(key));
             Assert.Equal(0, source.Fetches);
+        }
+
+        private class ListKey : CacheKeyBase, ICacheDataKeyGenerator<ListKey, string>
+        {
+            public ListKey CreateKey(string value)
+            {
+                return this;
+            }
+        }
+
+        private class ListSource : ICacheDataProvider<ListKey, string>
+        {
+            public Task<IEnumerable<string>> GetValues(ListKey key, IEqualityComparer<ListKey> equalityComparer, bool forceRefresh = false)
+            {
+                return Task.FromResult<IEnumerable<string>>(new[] { "SERVER" });
+            }
+
+            public Task<string> GetValue(ListKey key, bool forceRefresh = false)
+            {
+                return Task.FromResult("SERVER");
+            }
+
+            public void Dispose()
+            {
+            }
+        }
+
+        [Fact]
+        public async Task ACancelledListFetchThrowsAndTheNextFetchStillWorks()
+        {
+            var cache = new CacheManager<ListKey, string>(new ListSource(), new MemoryCacheStorage<ListKey, string>(), "lists");
+            var cts = new CancellationTokenSource();
+            cts.Cancel();
+
+            Exception error = Record.Exception(() => { cache.GetValues(new ListKey(), EqualityComparer<ListKey>.Default, cts); });
+            Assert.IsType<OperationCanceledException>(error);
+            Assert.Equal(new[] { "SERVER" }, await cache.GetValues(new ListKey(), EqualityComparer<ListKey>.Default));
         }
 
         [Fact]

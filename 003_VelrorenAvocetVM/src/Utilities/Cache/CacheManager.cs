@@ -46,10 +46,10 @@ namespace Velroren.AvocetVM.Utilities.Cache
 		{
 			var cancellationToken = cts?.Token ?? CancellationToken.None;
 			TaskCompletionSource<IEnumerable<TValue>> tcs;
+			cancellationToken.ThrowIfCancellationRequested();
+			_semaphoreSlim.Wait();
 			try
 			{
-				cancellationToken.ThrowIfCancellationRequested();
-				_semaphoreSlim.Wait();
 
 				// With forceRefresh the stored values are skipped, but a fetch already in flight
 				// is still shared rather than restarted.
@@ -116,7 +116,7 @@ namespace Velroren.AvocetVM.Utilities.Cache
 						Task<IEnumerable<TValue>> lastTask;
 						_dataProviderGetValuesTask.TryRemove(key, out lastTask);
 					}
-				}, cancellationToken);
+				});
 				return tcs.Task;
 			}
 			catch
@@ -168,7 +168,7 @@ namespace Velroren.AvocetVM.Utilities.Cache
 				{
 					tcs.TrySetException(ex);
 				}
-			}, cancellationToken);
+			});
 			return tcs.Task;
 		}
 
