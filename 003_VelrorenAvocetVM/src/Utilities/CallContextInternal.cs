@@ -98,8 +98,8 @@ namespace Velroren.AvocetVM.Utilities
 				return threadDatastore;
 			}
 
-			// The global store is one dictionary shared by every thread with no locking, so
-			// concurrent writers share and race on it.
+			// The global store is one dictionary shared by every thread, so callers lock on
+			// it around each access.
 			return datastore;
 		}
 
@@ -123,7 +123,10 @@ namespace Velroren.AvocetVM.Utilities
 			if (name != null)
 			{
 				Dictionary<string, object> ds = GetDataStore(useThread);
-				ds.Remove(name);
+				lock (ds)
+				{
+					ds.Remove(name);
+				}
 			}
 		}
 
@@ -133,9 +136,13 @@ namespace Velroren.AvocetVM.Utilities
 
 			// A missing key yields null, so a stored null and an absent slot look the same to
 			// callers.
-			if (!GetDataStore(useThread).TryGetValue(name, out data))
+			Dictionary<string, object> ds = GetDataStore(useThread);
+			lock (ds)
 			{
-				data = null;
+				if (!ds.TryGetValue(name, out data))
+				{
+					data = null;
+				}
 			}
 
 			return data;
@@ -145,7 +152,11 @@ namespace Velroren.AvocetVM.Utilities
 			bool useThread = false)
 		{
 			// Overwrites any value already stored under the name.
-			GetDataStore(useThread)[name] = data;
+			Dictionary<string, object> ds = GetDataStore(useThread);
+			lock (ds)
+			{
+				ds[name] = data;
+			}
 		}
 	}
 }
