@@ -142,6 +142,21 @@ namespace AvocetMobile.Tests.Core
         }
 
         [Fact]
+        public void ObjectMatrixHoldsEachCellByColumnAndRow()
+        {
+            var table = new DataTable("TST_READ");
+            table.Columns.Add("ROW_ID", typeof(string));
+            table.Columns.Add("OIL_VOL", typeof(decimal));
+            table.Rows.Add("R1", 1m);
+            table.Rows.Add("R2", 2m);
+
+            object[,] matrix = DataSetUtils.GetObjectMatrix(table);
+
+            Assert.Equal("R2", matrix[0, 1]);
+            Assert.Equal(2m, matrix[1, 1]);
+        }
+
+        [Fact]
         public void CopiedRecordLeavesTheExcludedColumnsEmpty()
         {
             var table = new DataTable("TST_READ");

@@ -876,7 +876,10 @@ namespace Velroren.AvocetVM.Utilities
 			object[,] matrix = new object[dt.Columns.Count, dt.Rows.Count];
             for (int r = 0; r < dt.Rows.Count; ++r)
             {
-                matrix[0, r] = dt.Rows[r].ItemArray;
+                for (int c = 0; c < dt.Columns.Count; ++c)
+                {
+                    matrix[c, r] = dt.Rows[r][c];
+                }
             }
 			return matrix;
 		}
