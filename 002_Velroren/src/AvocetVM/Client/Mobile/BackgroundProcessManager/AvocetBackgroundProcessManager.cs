@@ -110,7 +110,7 @@ namespace Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager
         /// An assembly that partly fails to load still gives up the types that did load; the failed
         /// entries come back null and are dropped.
         /// </summary>
-        IEnumerable<Type> GetLoadableTypes(Assembly assembly)
+        internal static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
         {
             try
             {

@@ -85,7 +85,7 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenUtils
             {
                 // Types that fail to load are skipped, so one such assembly does not abort the
                 // scan and leave the map partly filled.
-                foreach (var type in asss.SelectMany(GetLoadableTypes).Where(t => Attribute.IsDefined(t, typeof(AvocetScreen))))
+                foreach (var type in asss.SelectMany(BackgroundProcessManager.AvocetBackgroundProcessManager.GetLoadableTypes).Where(t => Attribute.IsDefined(t, typeof(AvocetScreen))))
                 {
                     foreach (var attrib in type.GetCustomAttributes(typeof(AvocetScreen), true))
                     {
@@ -108,18 +108,6 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenUtils
             finally
             {
                 asss = null;
-            }
-        }
-
-        private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
-        {
-            try
-            {
-                return assembly.GetTypes();
-            }
-            catch (ReflectionTypeLoadException e)
-            {
-                return e.Types.Where(t => t != null);
             }
         }
     }
