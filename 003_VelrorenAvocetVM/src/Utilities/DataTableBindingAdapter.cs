@@ -258,6 +258,7 @@ namespace Velroren.AvocetVM.Utilities
 						}
 
 						_nameComparisonLookup[dataColumn.ColumnName] = compareBy;
+						_ordinalComparisonLookup[dataColumn.Ordinal] = compareBy;
 					}
 
 					foreach (DataRow row in _table.Rows)
@@ -276,6 +277,8 @@ namespace Velroren.AvocetVM.Utilities
 					_table.TableNewRow += this._table_TableNewRow;
 					_table.RowDeleted += this._table_RowDeleted;
 					_table.ColumnChanged += this._table_ColumnChanged;
+
+					RaisePropertyChanged("RowBindingAdapters");
 				}
 
 				RaisePropertyChanged("Table");
