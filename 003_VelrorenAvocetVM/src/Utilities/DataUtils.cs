@@ -385,7 +385,7 @@ namespace Velroren.AvocetVM.Utilities
         /// </remarks>
         public static void AddPropertyColumn(DataTable table, string typeName, string propertyName, bool useLongName)
         {
-            // The column type comes from propDef.Type.GetType(), not from a mapped data type name.
+            // The column type is the data type mapped from the property definition's type name.
             ItemPropertyDef propDef = ItemTypeDefCache.GetPropertyDef(typeName, propertyName);
             string name = propertyName;
             // Long name is type name, underscore and property name; e.g. type WELL with property
@@ -393,7 +393,7 @@ namespace Velroren.AvocetVM.Utilities
             if (useLongName)
                 name = typeName + "_" + propDef.Name;
 
-            DataColumn col = table.Columns.Add(name, propDef.Type.GetType());
+            DataColumn col = table.Columns.Add(name, ItemPropertyDef.GetDataType(propDef.Type));
 
             // The extended properties keep the original names so a later rename can still be
             // traced back.
