@@ -224,7 +224,7 @@ namespace Velroren.AvocetVM.Utilities
 
 		public static DateTime? ResolveUTCDateTime(object input)
 		{
-			Type pdt = input.GetType();
+			Type pdt = input == null ? null : input.GetType();
 			DateTime? dt = null;
 
 			if (pdt == typeof(DateTime) && input!=null)
@@ -953,9 +953,9 @@ namespace Velroren.AvocetVM.Utilities
 			{
 				DateTime tempEndTime = endTime;
 
-				if (endTime >= ItemDates.End)
+				if (endTime >= ItemDates.End && startTime < endBoundary)
 				{
-					tempEndTime = endTime;
+					tempEndTime = endBoundary;
 				}
 				// Span of the whole period. The factor is the share of it that falls inside
 				// startBoundary..endBoundary. Example: period 10:00-14:00 with boundaries
