@@ -44,7 +44,7 @@ namespace Velroren.AvocetVM.Utilities
         {
             get
             {
-                return data;
+                return data ?? (data = new Dictionary<object, object>());
             }
         }
 
