@@ -35,14 +35,14 @@ namespace Velroren.AvocetVM.Utilities
         {
             using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
             {
-                // This FileInfo is built from the raw path, not from the store, so the size
-                // reflects a file at that path outside the isolated store. It returns -1 when no
-                // such file exists.
-                var f = new FileInfo(path);
-
-                if (f.Exists)
+                // The size is read from the file at that path inside the isolated store. It
+                // returns -1 when no such file exists.
+                if (store.FileExists(path))
                 {
-                    return f.Length;
+                    using (IsolatedStorageFileStream stream = store.OpenFile(path, FileMode.Open, FileAccess.Read))
+                    {
+                        return stream.Length;
+                    }
                 }
                 else
                 {
