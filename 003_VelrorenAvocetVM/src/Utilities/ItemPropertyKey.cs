@@ -179,8 +179,8 @@ namespace Velroren.AvocetVM.Utilities
       var xpk = x as ItemPropertyKey;
       var ypk = y as ItemPropertyKey;
       
-      // ToString on Item throws if x has a null Item. A null or non-key argument also throws.
-      if (xpk.Item.ToString() == ypk.item && xpk.Property == ypk.property)
+      // A null Item on x compares like any other value. A null or non-key argument throws.
+      if (xpk.Item == ypk.item && xpk.Property == ypk.property)
         return 0;
 
       return -1;
