@@ -149,9 +149,9 @@ namespace Velroren.AvocetVM.Utilities
     /// <returns>A hash code for this item.</returns>
     public override int GetHashCode()
     {
-      // The hash is per reference while equality is by content. Two equal entries can therefore
-      // hash differently, and hashed lookups may miss content-equal entries.
-      return base.GetHashCode();
+      // The hash uses key and text, the same fields that equality compares.
+      return unchecked((m_key == null ? 0 : m_key.GetHashCode()) * 31
+          + (m_text == null ? 0 : m_text.GetHashCode()));
     }
 
     private static bool _InnerMatch(ListBoxEntry a, ListBoxEntry b)
