@@ -99,9 +99,10 @@ namespace Velroren.AvocetVM.Utilities
 						try
 						{
 							// The return skips the fallback assignment below. A file that holds
-							// JSON null would still leave the dictionary null.
+							// JSON null, or nothing, falls through to it instead.
 							LoadFile("StringData.txt", LoadMemoryStringDictionary);
-							return;
+							if (memoryStringDictionary != null)
+								return;
 						}
 						catch( Exception )
 						{
