@@ -171,7 +171,7 @@ namespace Velroren.AvocetVM.Utilities
                     // insignificant even for decimal values this small or large - but decimal.Parse("0.5") is safe because
                     // it cannot overflow
                     var nodata = Math.Abs(d) * factor + decimal.Parse("0.5", CultureInfo.InvariantCulture);
-                    var temp = Convert.ToDecimal(Math.Floor(Convert.ToDouble(nodata, CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
+                    var temp = Math.Floor(nodata);
                     result = sign * temp;
                     result /= factor;
                 }
@@ -216,7 +216,7 @@ namespace Velroren.AvocetVM.Utilities
             }
 
             // Rounds toward positive infinity: 2.1 gives 3 and -2.1 gives -2.
-            return Convert.ToDecimal(Math.Ceiling(Convert.ToDouble(d.Value, CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
+            return Math.Ceiling(d.Value);
         }
 
         /// <summary>
@@ -226,7 +226,7 @@ namespace Velroren.AvocetVM.Utilities
         /// <returns></returns>
         public static decimal Ceiling(decimal d)
         {
-            return Convert.ToDecimal(Math.Ceiling(Convert.ToDouble(d, CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
+            return Math.Ceiling(d);
         }
 
         /// <summary>
@@ -236,7 +236,7 @@ namespace Velroren.AvocetVM.Utilities
         /// <returns></returns>
         public static decimal Floor(decimal d)
         {
-            return Convert.ToDecimal(Math.Floor(Convert.ToDouble(d, CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
+            return Math.Floor(d);
         }
 
         /// <summary>
@@ -251,7 +251,7 @@ namespace Velroren.AvocetVM.Utilities
                 return d;
             }
 
-            return Convert.ToDecimal(Math.Floor(Convert.ToDouble(d.Value, CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
+            return Math.Floor(d.Value);
         }
 
         /// <summary>
