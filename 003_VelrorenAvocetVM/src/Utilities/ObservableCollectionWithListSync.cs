@@ -37,5 +37,12 @@ namespace Velroren.AvocetVM.Utilities
             base.SetItem(index, item);
             listToSyncWith[index] = item;
         }
+        protected override void MoveItem(int oldIndex, int newIndex)
+        {
+            base.MoveItem(oldIndex, newIndex);
+            T movedItem = listToSyncWith[oldIndex];
+            listToSyncWith.RemoveAt(oldIndex);
+            listToSyncWith.Insert(newIndex, movedItem);
+        }
     }
 }
