@@ -22,6 +22,18 @@ namespace Velroren.AvocetVM.Utilities
 			//	Event is always initialised. This way there can be no null checks when it is invoked.
 			PropertyChanged = delegate { };
 		}
+
+		/// <summary>
+		/// The data contract serializer skips constructors and field initializers, so the event and
+		/// the dictionaries are set up here before the members are read.
+		/// </summary>
+		[OnDeserializing]
+		private void InitializeOnDeserializing(StreamingContext context)
+		{
+			PropertyChanged = delegate { };
+			_propertyDependencies = new Dictionary<string, List<string>>();
+			_propertyActions = new Dictionary<string, List<Action<ObservableObject, string>>>();
+		}
 		# endregion
 
 		/// <summary>
@@ -70,12 +82,12 @@ namespace Velroren.AvocetVM.Utilities
 		/// Maps a source property name to the dependent property names raised after it; filled
 		/// through WhenPropertyChanges.
 		/// </summary>
-		private readonly Dictionary<string, List<string>> _propertyDependencies = new Dictionary<string, List<string>>();
+		private Dictionary<string, List<string>> _propertyDependencies = new Dictionary<string, List<string>>();
 		/// <summary>
 		/// Maps a source property name to actions run after its change event, in the order they
 		/// were added.
 		/// </summary>
-		private readonly Dictionary<string, List<Action<ObservableObject, string>>> _propertyActions = new Dictionary<string, List<Action<ObservableObject, string>>>();
+		private Dictionary<string, List<Action<ObservableObject, string>>> _propertyActions = new Dictionary<string, List<Action<ObservableObject, string>>>();
 
 		//if propertyName is null then we will assume that all property have changed
 		public void RaisePropertyChanged([CallerMemberName] string propertyName = null)
