@@ -140,9 +140,11 @@ namespace Velroren.AvocetVM.Utilities
 		{
 			if (_errorsChanged == null) return;
 
-			// Copies the keys first so that handlers may change the dictionary without breaking
-			// the loop.
-			_validationLookup.Value.Keys.ToList().ForEach(RaiseErrorsChanged);
+			// Copies the keys and empties the dictionary first, so that handlers see the cleared
+			// state and may change the dictionary without breaking the loop.
+			var keys = _validationLookup.Value.Keys.ToList();
+			_validationLookup.Value.Clear();
+			keys.ForEach(RaiseErrorsChanged);
 		}
 		private void RemoveErrorsChangedHandlers()
 		{
