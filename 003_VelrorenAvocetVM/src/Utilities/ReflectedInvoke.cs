@@ -50,10 +50,9 @@ namespace Velroren.AvocetVM.Utilities
         /// <returns></returns>       
         public static object DynamicInvoke(string assembly, string typeToInvoke, string methodToInvoke, params object[] parms)
         {
-            // Dispose is found by name among all runtime methods, including non-public ones and
-            // any overload. If the first method named Dispose takes parameters, invoking it with
-            // null throws TargetParameterCountException. If the invoked method throws, Dispose is
-            // not called.
+            // Dispose is found by name among all runtime methods, including non-public ones,
+            // taking the first overload that has no parameters. If the invoked method throws,
+            // Dispose is not called.
             object targetObject = AssemblyUtils.CreateInstance(typeToInvoke, assembly);
             Type[] parameterTypes = new Type[] { };
             if (parms != null)
@@ -72,7 +71,7 @@ namespace Velroren.AvocetVM.Utilities
             }
             object returnValue = doit.Invoke(targetObject, parms);
 
-            var dispose = targetObject.GetType().GetRuntimeMethods().FirstOrDefault(x => x.Name == "Dispose");
+            var dispose = targetObject.GetType().GetRuntimeMethods().FirstOrDefault(x => x.Name == "Dispose" && x.GetParameters().Length == 0);
             if (dispose != null)
             {
                 dispose.Invoke(targetObject, null);
