@@ -20,6 +20,21 @@ namespace Velroren.AvocetVM.Utilities
     {
 		private static DataContractSerializerCache _dataContractSerializerCache = new DataContractSerializerCache();
         private static Type[] _xmlSerializerTypes = new Type[] { typeof(CodeListRequest), typeof(List<CodeListRequest>), typeof(NameValuePair), typeof(List<NameValuePair>), typeof(List<string>) };
+        private static readonly Dictionary<Type, XmlSerializer> _xmlSerializerCache = new Dictionary<Type, XmlSerializer>();
+
+        private static XmlSerializer GetXmlSerializer(Type type)
+        {
+            lock (_xmlSerializerCache)
+            {
+                XmlSerializer serializer;
+                if (!_xmlSerializerCache.TryGetValue(type, out serializer))
+                {
+                    serializer = new XmlSerializer(type, _xmlSerializerTypes);
+                    _xmlSerializerCache[type] = serializer;
+                }
+                return serializer;
+            }
+        }
 
         public static void SerializeToFile<T>(T value, string fileName, bool compressFile = false)
             where T : class
@@ -361,7 +376,7 @@ namespace Velroren.AvocetVM.Utilities
 				{
 					try
 					{
-						var serializer = new XmlSerializer(obj.GetType(), _xmlSerializerTypes);
+						var serializer = GetXmlSerializer(obj.GetType());
 						using (Utf8StringWriter textWriter = new Utf8StringWriter())
 						{
 							serializer.Serialize(textWriter, obj);
@@ -388,7 +403,7 @@ namespace Velroren.AvocetVM.Utilities
 				{
 					try
 					{
-						var serializer = new XmlSerializer(obj.GetType(), _xmlSerializerTypes);
+						var serializer = GetXmlSerializer(obj.GetType());
 						using (var textWriter = new StreamWriter(stream, Encoding.UTF8))
 						{
 							serializer.Serialize(textWriter, obj);
@@ -413,7 +428,7 @@ namespace Velroren.AvocetVM.Utilities
 		{
 			return Task.Factory.StartNew(() =>
 				{
-					XmlSerializer serializer = new XmlSerializer(new T().GetType(), _xmlSerializerTypes);
+					XmlSerializer serializer = GetXmlSerializer(new T().GetType());
 					XmlReaderSettings settings = new XmlReaderSettings();
 					settings.IgnoreWhitespace = true;
 					settings.XmlResolver = null;
