@@ -55,7 +55,7 @@ namespace Velroren.AvocetVM.Utilities
 		{
 			if (row.RowState != DataRowState.Deleted)
 			{
-				string val = row[_ordinal] as string;
+				string val = Convert.ToString(row[_ordinal]);
 				List<DataRow> rows;
 
 				if (!_lookup.TryGetValue(val, out rows))
