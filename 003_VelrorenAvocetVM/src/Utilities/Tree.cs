@@ -109,6 +109,7 @@ namespace Velroren.AvocetVM.Utilities
         public void RemoveChild(Tree<T> childTree)
         {
             _RemoveChild(childTree);
+            IsLeaf = !_childTrees.Any();
         }
 
         /// <summary>
