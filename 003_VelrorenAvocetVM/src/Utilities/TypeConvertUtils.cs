@@ -493,7 +493,7 @@ namespace Velroren.AvocetVM.Utilities
 
 			if (o is DateTime || o is DateTimeOffset)
 			{
-				ret = o as DateTimeOffset?;
+				ret = o is DateTime ? (DateTimeOffset)(DateTime)o : (DateTimeOffset)o;
 			}
 
 			string temp = o as string;
