@@ -661,9 +661,10 @@ namespace Velroren.AvocetVM.Utilities
 
 			if (remainingVal != null && remainingVal != 0)
 			{
-				// Null entries sort first because they are keyed as decimal.MinValue. The walk
+				// Null entries receive no share, so they are left out of the walk. The walk
 				// starts from the smallest values, or from the largest in Descending mode.
 				List<K> sortedKeys = IndexesSortedByValue();
+				sortedKeys.RemoveAll(k => this[k] == null);
 
 				if (sortedKeys.Count > 0)
 				{
