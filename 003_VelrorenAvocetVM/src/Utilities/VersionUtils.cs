@@ -17,6 +17,10 @@ namespace Velroren.AvocetVM.Utilities
 
         public static Version Clone(this Version version, bool deep)
         {
+            if (version.Build < 0)
+                return new Version(version.Major, version.Minor);
+            if (version.Revision < 0)
+                return new Version(version.Major, version.Minor, version.Build);
             return new Version(version.Major, version.Minor, version.Build, version.Revision);
         }
 
@@ -42,7 +46,7 @@ namespace Velroren.AvocetVM.Utilities
 				string buildYear = sBuild.Substring(0, sBuild.Length - yearDigits);
 				string buildDay = sBuild.Substring(sBuild.Length - yearDigits, yearDigits);
 				// Pads the time digits to six, so 140509 splits into 14, 05, 09.
-				string sTimeVersionProperty = version.Minor.ToString().PadLeft(4, '0').PadRight(6, '0');
+				string sTimeVersionProperty = version.Revision.ToString().PadLeft(6, '0');
 
 				#region
 				//---- To change any parts of this, make sure to change the formatting call in _GetTimeVersionProperty()!!
