@@ -390,19 +390,31 @@ namespace Velroren.AvocetVM.Utilities
 			// remove key from x1 index
 			if (_idxX1Keys.ContainsKey(key.X1))
 			{
-				_idxX1Keys.Remove(key.X1);
+				_idxX1Keys[key.X1].Remove(key);
+				if (_idxX1Keys[key.X1].Count == 0)
+				{
+					_idxX1Keys.Remove(key.X1);
+				}
 			}
 
 			// remove key from x2 index
 			if (_idxX2Keys.ContainsKey(key.X2))
 			{
-				_idxX2Keys.Remove(key.X2);
+				_idxX2Keys[key.X2].Remove(key);
+				if (_idxX2Keys[key.X2].Count == 0)
+				{
+					_idxX2Keys.Remove(key.X2);
+				}
 			}
 
 			// remove key from x3 index
 			if (_idxX3Keys.ContainsKey(key.X3))
 			{
-				_idxX3Keys.Remove(key.X3);
+				_idxX3Keys[key.X3].Remove(key);
+				if (_idxX3Keys[key.X3].Count == 0)
+				{
+					_idxX3Keys.Remove(key.X3);
+				}
 			}
 		}
 
