@@ -69,7 +69,7 @@ namespace Velroren.AvocetVM.Utilities
         }
 
         /// <summary>
-        /// Each element read at this level is taken as a wrapper, and its child elements are
+        /// The first element read at this level is taken as a wrapper, and its child elements are
         /// appended to the list.
         /// </summary>
         public void ReadXml(XmlReader reader)
@@ -85,9 +85,10 @@ namespace Velroren.AvocetVM.Utilities
                         // the wrapper are dropped.
                         var list = root.Nodes().OfType<XElement>().Where(x => x != null);
                         _list.AddRange(list);
-                        // Rebuilds the index from the whole list after each wrapper is read.
+                        // Rebuilds the index from the whole list after the wrapper is read.
                         UpdateDict();
                     }
+                    break;
                 }
                 else if (!reader.Read())
                     break;
@@ -114,8 +115,7 @@ namespace Velroren.AvocetVM.Utilities
             // of the index.
             if (!String.IsNullOrEmpty(key))
             {
-                // Throws on a duplicate key, and the element has already been added to the list by
-                // that point.
+                // Throws on a duplicate key.
                 _dict.Add(key, elem);
             }
         }
@@ -157,8 +157,8 @@ namespace Velroren.AvocetVM.Utilities
 
         public void Add(XElement item)
         {
-            _list.Add(item);
             AddKeyAndValueToDict(item);
+            _list.Add(item);
         }
 
         public void Clear()
@@ -211,7 +211,15 @@ namespace Velroren.AvocetVM.Utilities
         public void Insert(int index, XElement item)
         {
             _list.Insert(index, item);
-            AddKeyAndValueToDict(item);
+            try
+            {
+                AddKeyAndValueToDict(item);
+            }
+            catch
+            {
+                _list.RemoveAt(index);
+                throw;
+            }
         }
 
         public void RemoveAt(int index)
@@ -233,11 +241,21 @@ namespace Velroren.AvocetVM.Utilities
             set
             {
                 string oldKey = GetIdKey(_list[index]);
-                if (!String.IsNullOrEmpty(oldKey) && _dict.ContainsKey(oldKey))
+                XElement oldEntry = null;
+                if (!String.IsNullOrEmpty(oldKey) && _dict.TryGetValue(oldKey, out oldEntry))
                     _dict.Remove(oldKey);
 
+                try
+                {
+                    AddKeyAndValueToDict(value);
+                }
+                catch
+                {
+                    if (oldEntry != null)
+                        _dict[oldKey] = oldEntry;
+                    throw;
+                }
                 _list[index] = value;
-                AddKeyAndValueToDict(value);
             }
         }
 
