@@ -114,7 +114,7 @@ namespace Velroren.AvocetVM.Web
             if (config == null)
                 config = Config;
 
-            return Request<List<ApplicationDef>>("get-applications", config);
+            return Request<List<ApplicationDef>>("get-applications", null, config);
 
         }
 
@@ -237,7 +237,7 @@ namespace Velroren.AvocetVM.Web
         /// <returns></returns>
         public static async Task<List<ApplicationDef>> GetApplicationsAsync(ServiceRequestConfig config = null)
         {
-            return await RequestAsync<List<ApplicationDef>>("get-applications", config);
+            return await RequestAsync<List<ApplicationDef>>("get-applications", null, config);
         }
 
         /// <summary>
