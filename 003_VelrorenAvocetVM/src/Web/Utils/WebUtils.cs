@@ -101,7 +101,7 @@ namespace Velroren.AvocetVM.Web.Utils
 			string credentialsString = System.Text.Encoding.ASCII.GetString(Convert.FromBase64String(base64Credentials));
 
 			// Split
-			string[] credentials = credentialsString.Split(':');
+			string[] credentials = credentialsString.Split(new[] { ':' }, 2);
 			if (credentials.Length != 2 || string.IsNullOrEmpty(credentials[0]) || string.IsNullOrEmpty(credentials[1]))
 			{
 				return null;
