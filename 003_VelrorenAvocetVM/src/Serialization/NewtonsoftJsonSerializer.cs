@@ -109,7 +109,7 @@ namespace Velroren.AvocetVM.Serialization
             return _jsonSerializer;
         }
 
-        private class AvocetSerializationBinder : DefaultSerializationBinder
+        internal class AvocetSerializationBinder : DefaultSerializationBinder
         {
             public override Type BindToType(string assemblyName, string typeName)
             {

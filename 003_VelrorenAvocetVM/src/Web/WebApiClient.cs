@@ -51,7 +51,8 @@ namespace Velroren.AvocetVM.Web
                 new JsonSerializerSettings
                 {
                     DateTimeZoneHandling = DateTimeZoneHandling.Local,
-                    TypeNameHandling = TypeNameHandling.Auto
+                    TypeNameHandling = TypeNameHandling.Auto,
+                    SerializationBinder = new NewtonsoftJsonSerializer.AvocetSerializationBinder()
                 };
             // Making it the default, so that Templates / Results that are serialized using the base methods
             //      can be directly deserialized wv the serviceapi client
@@ -65,6 +66,7 @@ namespace Velroren.AvocetVM.Web
             var jsSettings = new JsonSerializerSettings();
             jsSettings.DateTimeZoneHandling = DateTimeZoneHandling.Local;
             jsSettings.TypeNameHandling = TypeNameHandling.Auto;
+            jsSettings.SerializationBinder = new NewtonsoftJsonSerializer.AvocetSerializationBinder();
             foreach (var converter in converters)
                 jsSettings.Converters.Add(converter);
             MimeTypeToSerializerDict[mimeType] = JsonSerializer.Create(jsSettings);
