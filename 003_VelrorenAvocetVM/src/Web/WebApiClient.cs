@@ -162,9 +162,9 @@ namespace Velroren.AvocetVM.Web
             await CallMethod(_logoutApi, null, null, JsonMime, JsonMime, true).ConfigureAwait(false);
         }
 
-        private string _getAuthTypeApi = WebApiClientService.AvocetUriPrefix + "/Authentication/AuthenticationInfo";
-        private string _loginApi = WebApiClientService.AvocetUriPrefix + "/Authentication/Login";
-        private string _logoutApi = WebApiClientService.AvocetUriPrefix + "/Authentication/Logout";
+        private string _getAuthTypeApi { get { return WebApiClientService.AvocetUriPrefix + "/Authentication/AuthenticationInfo"; } }
+        private string _loginApi { get { return WebApiClientService.AvocetUriPrefix + "/Authentication/Login"; } }
+        private string _logoutApi { get { return WebApiClientService.AvocetUriPrefix + "/Authentication/Logout"; } }
         private const string _getSwaggerDocApi = "/Swagger/swaggerDocument";
         private const string _azureAuthType = "AzureAD";
         private const string _azureLoginUrl = "https://login.windows.net/{0}";

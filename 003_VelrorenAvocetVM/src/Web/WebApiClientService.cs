@@ -21,7 +21,7 @@ namespace Velroren.AvocetVM.Web
 	{
 		public static string AvocetUriPrefix = "/avocet/v1";
 		public static string AvocetMobileUriPrefix = "/avocet/mobile/v1";
-		static string GetAuthInfo = AvocetUriPrefix + "/Authentication/AuthenticationInfo";
+		static string GetAuthInfo { get { return AvocetUriPrefix + "/Authentication/AuthenticationInfo"; } }
 		private const string WindowsAuthentication = "Windows";
 		private const string AzureADAuthentication = "AzureAD";
 		static readonly TimeSpan RequestTimeout = TimeSpan.FromMinutes(2);
