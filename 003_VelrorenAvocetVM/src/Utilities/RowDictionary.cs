@@ -172,30 +172,4 @@ namespace Velroren.AvocetVM.Utilities
             return _lookup.TryGetValue(key, out rows);
         }
     }
-
-    /// <summary>
-    /// The part of RowDictionary&lt;T&gt; that files a row under its key (RowDictionary.2.cs holds
-    /// the rest).
-    /// </summary>
-    public partial class RowDictionary<T> where T : struct
-    {
-        /// <summary>
-        /// Files the row under its value in the key column. Deleted rows and rows whose key is
-        /// null are not filed.
-        /// </summary>
-        private void _AddRow(DataRow row)
-        {
-            if (row.RowState != DataRowState.Deleted && !row.IsNull(_ordinal))
-            {
-                T? key = (T)row[_ordinal];
-                List<DataRow> rows;
-                if (_lookup.TryGetValue(key, out rows) == false)
-                {
-                    rows = new List<DataRow>();
-                    _lookup.Add(key, rows);
-                }
-                rows.Add(row);
-            }
-        }
-    }
 }

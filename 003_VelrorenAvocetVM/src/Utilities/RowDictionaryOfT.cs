@@ -110,5 +110,24 @@ namespace Velroren.AvocetVM.Utilities
 				return rows;
 			}
 		}
+
+		/// <summary>
+		/// Files the row under its value in the key column. Deleted rows and rows whose key is
+		/// null are not filed.
+		/// </summary>
+		private void _AddRow(DataRow row)
+		{
+			if (row.RowState != DataRowState.Deleted && !row.IsNull(_ordinal))
+			{
+				T? key = (T)row[_ordinal];
+				List<DataRow> rows;
+				if (_lookup.TryGetValue(key, out rows) == false)
+				{
+					rows = new List<DataRow>();
+					_lookup.Add(key, rows);
+				}
+				rows.Add(row);
+			}
+		}
 	}
 }
