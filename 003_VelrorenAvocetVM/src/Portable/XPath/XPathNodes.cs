@@ -10,7 +10,7 @@ namespace Velroren.AvocetVM.Portable.XPath
 {
     public static class XPathExtensions
     {
-        public const double SocialEbolaXPathVersion = 1.0;
+        public const double XPathVersion = 1.0;
 
         /// <summary>
         /// Returns nothing when the node is not a container. Parsing and running happen lazily on
