@@ -777,8 +777,8 @@ namespace Velroren.AvocetVM.Utilities
         /// </summary>
         public static T Clone<T>(T item) where T : class
         {
-            XElement navelgazingclone = SerializeToElement<T>(item);
-            return Deserialize<T>(navelgazingclone);
+            XElement element = SerializeToElement<T>(item);
+            return Deserialize<T>(element);
         }
 
         /// <summary>
