@@ -136,12 +136,12 @@ namespace Velroren.AvocetVM.Utilities
     /// <returns>True is the same.</returns>
     public override bool Equals(object obj)
     {
-      bool yep = false;
+      bool equal = false;
 
       ItemPropertyKey ipk = obj as ItemPropertyKey;
       if (ipk != null && item == ipk.item && property == ipk.property)
-        yep = true;
-      return yep;
+        equal = true;
+      return equal;
     }
 
     /// <summary>
