@@ -221,7 +221,7 @@ namespace Velroren.AvocetVM.Utilities
                     List<KeyValuePair<TKey, TValue>> other,
                     bool matchKeyOnly)
         {
-            List<KeyValuePair<TKey, TValue>> plan = new List<KeyValuePair<TKey, TValue>>();
+            List<KeyValuePair<TKey, TValue>> intersection = new List<KeyValuePair<TKey, TValue>>();
             if (other != null)
             {
                 if (matchKeyOnly)
@@ -237,7 +237,7 @@ namespace Velroren.AvocetVM.Utilities
                     {
                         if (hs.Contains(pv.Key))
                         {
-                            plan.Add(pv);
+                            intersection.Add(pv);
                         }
                     }
 
@@ -250,14 +250,14 @@ namespace Velroren.AvocetVM.Utilities
                         // comparisons.
                         if (other.Contains(pv))
                         {
-                            plan.Add(pv);
+                            intersection.Add(pv);
                         }
                     }
                 }
             }
 
             // A null other gives an empty result rather than a copy of current.
-            return plan;
+            return intersection;
         }
 
         public static List<TKey> GetKeys<TKey, TValue>(this List<KeyValuePair<TKey, TValue>> pairs)
