@@ -525,18 +525,18 @@ namespace Velroren.AvocetVM.Security
         {
 
             bool permission = false;
-            List<string> threeNodes = ConfigCache.GetTreeNodesByScreenConfig(id);
+            List<string> treeNodes = ConfigCache.GetTreeNodesByScreenConfig(id);
             List<ConfigCache.ScreenLinkData> screenLinks = ConfigCache.GetScreenLinksByScreenConfig(id);
 
             // No threenodes or toolbaritems assigned
-            if ((threeNodes == null || threeNodes.Count <= 0) && (screenLinks == null || screenLinks.Count <= 0))
+            if ((treeNodes == null || treeNodes.Count <= 0) && (screenLinks == null || screenLinks.Count <= 0))
             {
                 return true;
             }
-            if (threeNodes != null && threeNodes.Any())
+            if (treeNodes != null && treeNodes.Any())
             {
                 // CHECK TREENODES first
-                permission = _HasAnyTreeNodePermission(threeNodes, crudEnum, principal);
+                permission = _HasAnyTreeNodePermission(treeNodes, crudEnum, principal);
             }
 
             if (!permission && screenLinks != null && screenLinks.Any())
