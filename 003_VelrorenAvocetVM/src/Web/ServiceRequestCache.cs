@@ -398,7 +398,7 @@ namespace Velroren.AvocetVM.Web
                 {
                     using (System.IO.MemoryStream memoryStream = new System.IO.MemoryStream(bytes))
                     {
-                        var obj2 = (object)serializer.DeserializeFromStream(memoryStream, type);
+                        var obj2 = serializer.DeserializeFromStream(memoryStream, type);
                         return obj2;
                     }
                 }
@@ -446,7 +446,7 @@ namespace Velroren.AvocetVM.Web
                 bytes = System.Text.Encoding.UTF8.GetBytes(objStr);
                 using (System.IO.MemoryStream memoryStream = new System.IO.MemoryStream(bytes))
                 {
-                    obj2 = (object)serializer.DeserializeFromStream(memoryStream, type);
+                    obj2 = serializer.DeserializeFromStream(memoryStream, type);
                 }
                 return obj2;
             }

@@ -291,7 +291,7 @@ namespace Velroren.AvocetVM.Portable.XPath
 			var arg1 = Args[0].GetRelevant(context).FirstOrDefault();
 			int v = 0;
 			if (arg1 != null)
-				v = (int)arg1.Value.ToString().Length;
+				v = arg1.Value.ToString().Length;
 			yield return new XNumberAbstractor(v);
 		}
 
