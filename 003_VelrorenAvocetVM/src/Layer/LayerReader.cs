@@ -12,14 +12,12 @@ namespace Velroren.AvocetVM.Layer
         /// </summary>
         public static Version GetVersion(XElement metaDataNode)
         {
-            Version version = new Version(metaDataNode.SafeAttr("version"));
-            return version;
+            return new Version(metaDataNode.SafeAttr("version"));
         }
 
         public static Version GetFormatVersion(XElement metaDataNode)
         {
-            Version version = new Version(metaDataNode.SafeAttr("formatVersion"));
-            return version;
+            return new Version(metaDataNode.SafeAttr("formatVersion"));
         }
 
         /// <summary>
@@ -27,8 +25,7 @@ namespace Velroren.AvocetVM.Layer
         /// </summary>
         public static string GetLayerName(XElement metaDataNode)
         {
-            string layerName = metaDataNode.SafeAttr("layerName");
-            return layerName;
+            return metaDataNode.SafeAttr("layerName");
         }
     }
 }

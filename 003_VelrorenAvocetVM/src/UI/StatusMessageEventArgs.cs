@@ -131,8 +131,7 @@ namespace Velroren.AvocetVM.UI
         {
             // Sends IndeterminateProgress through the progress constructor, so ReportingProgress
             // is true and KeepLastScreenMsg is false.
-            StatusMessageEventArgs esmp = new StatusMessageEventArgs(IndeterminateProgress);
-            return esmp;
+            return new StatusMessageEventArgs(IndeterminateProgress);
         }
 
         #region Constructors for MainMessage events

@@ -220,8 +220,7 @@ namespace Velroren.AvocetVM.Utilities
         {
             get
             {
-                string appPath = "";
-                return appPath;
+                return "";
             }
         }
 

@@ -939,8 +939,7 @@ namespace Velroren.AvocetVM.Utilities
 				yearDiff--;
 			}
 
-			int monthsDiff = yearDiff * 12 + monthDiff;
-			return monthsDiff;
+			return yearDiff * 12 + monthDiff;
 
 		}
 

@@ -213,8 +213,7 @@ namespace Velroren.AvocetVM.Utilities
 
         public static SolidColorBrush CreateSolidBrushFromHex(string hexaColor)
         {
-            SolidColorBrush aBrush = new SolidColorBrush(GetColorFromHex(hexaColor));
-            return aBrush;
+            return new SolidColorBrush(GetColorFromHex(hexaColor));
         }
 
         /// <summary>

@@ -1121,8 +1121,7 @@ namespace Velroren.AvocetVM.Utilities
                 MiscUtils.MergeXElements(configFile, combinedConfig, null, replaceNodesById);
             }
 
-            var clone = new XDocument(combinedConfig);
-            return clone;
+            return new XDocument(combinedConfig);
         }
     }
 }

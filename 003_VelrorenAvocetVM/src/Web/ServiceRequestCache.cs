@@ -398,8 +398,7 @@ namespace Velroren.AvocetVM.Web
                 {
                     using (System.IO.MemoryStream memoryStream = new System.IO.MemoryStream(bytes))
                     {
-                        var obj2 = serializer.DeserializeFromStream(memoryStream, type);
-                        return obj2;
+                        return serializer.DeserializeFromStream(memoryStream, type);
                     }
                 }
             }
@@ -470,8 +469,7 @@ namespace Velroren.AvocetVM.Web
         {
             // Inverse of GetTypeString: the quotes are put back and the text is parsed as a JSON
             // string.
-            var type = Newtonsoft.Json.JsonConvert.DeserializeObject<Type>("\"" + str + "\"");
-            return type;
+            return Newtonsoft.Json.JsonConvert.DeserializeObject<Type>("\"" + str + "\"");
         }
         
         /// <summary>
