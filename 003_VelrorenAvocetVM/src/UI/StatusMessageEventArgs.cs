@@ -30,7 +30,7 @@ namespace Velroren.AvocetVM.UI
         /// Equal to int.MaxValue. A progress value this high is the marker for an indeterminate
         /// indicator, not a percentage, so real progress values must stay below it.
         /// </summary>
-        public const int IndeterminateProgress = 2147483647;
+        public const int IndeterminateProgress = int.MaxValue;
 
         ValidationLevel _validationLevel;
         int? _progress;
