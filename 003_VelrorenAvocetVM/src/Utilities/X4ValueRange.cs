@@ -592,7 +592,7 @@ namespace Velroren.AvocetVM.Utilities
             // A null range leaves this instance unchanged. Keys in the quantity with no matching
             // first-index value are ignored, and so are this range's keys whose first-index value
             // the quantity lacks.
-            if ((X1ValueRange<S>)quantity == null)
+            if (quantity == null)
                 return;
 
             foreach (X1Key<S> key in quantity.Indexes())
@@ -625,7 +625,7 @@ namespace Velroren.AvocetVM.Utilities
         /// <param name="quantity">The value range containing X2 axis values to add to the current instance.</param>
         public void AddBy(X1ValueRange<T> quantity)
         {
-            if ((X1ValueRange<T>)quantity == null)
+            if (quantity == null)
                 return;
 
             foreach (X1Key<T> key in quantity.Indexes())
@@ -657,7 +657,7 @@ namespace Velroren.AvocetVM.Utilities
         /// <param name="quantity">The value range containing X3 axis values to add to the current instance.</param>
         public void AddBy(X1ValueRange<U> quantity)
         {
-            if ((X1ValueRange<U>)quantity == null)
+            if (quantity == null)
                 return;
 
             foreach (X1Key<U> key in quantity.Indexes())
@@ -689,7 +689,7 @@ namespace Velroren.AvocetVM.Utilities
         /// <param name="quantity">The value range containing X4 axis values to add to the current instance.</param>
         public void AddBy(X1ValueRange<V> quantity)
         {
-            if ((X1ValueRange<V>)quantity == null)
+            if (quantity == null)
                 return;
 
             foreach (X1Key<V> key in quantity.Indexes())
@@ -722,7 +722,7 @@ namespace Velroren.AvocetVM.Utilities
         /// <param name="quantity">The value range containing X1 axis values to multiply the current instance by.</param>
         public void MultiplyBy(X1ValueRange<S> quantity)
         {
-            if ((X1ValueRange<S>)quantity == null)
+            if (quantity == null)
                 return;
 
             foreach (X1Key<S> key in quantity.Indexes())
@@ -748,7 +748,7 @@ namespace Velroren.AvocetVM.Utilities
         /// <param name="quantity">The value range containing X2 axis values to multiply the current instance by.</param>
         public void MultiplyBy(X1ValueRange<T> quantity)
         {
-            if ((X1ValueRange<T>)quantity == null)
+            if (quantity == null)
                 return;
 
             foreach (X1Key<T> key in quantity.Indexes())
@@ -772,7 +772,7 @@ namespace Velroren.AvocetVM.Utilities
         /// <param name="quantity">The value range containing X3 axis values to multiply the current instance by.</param>
         public void MultiplyBy(X1ValueRange<U> quantity)
         {
-            if ((X1ValueRange<U>)quantity == null)
+            if (quantity == null)
                 return;
 
             foreach (X1Key<U> key in quantity.Indexes())
@@ -797,7 +797,7 @@ namespace Velroren.AvocetVM.Utilities
         /// <param name="quantity">The value range containing X4 axis values to multiply the current instance by.</param>
         public void MultiplyBy(X1ValueRange<V> quantity)
         {
-            if ((X1ValueRange<V>)quantity == null)
+            if (quantity == null)
                 return;
 
             foreach (X1Key<V> key in quantity.Indexes())
@@ -822,7 +822,7 @@ namespace Velroren.AvocetVM.Utilities
         /// <param name="quantity">The value range containing X1 axis values to divide the current instance by.</param>
         public void DivideBy(X1ValueRange<S> quantity)
         {
-            if ((X1ValueRange<S>)quantity == null)
+            if (quantity == null)
                 return;
 
             foreach (X1Key<S> key in quantity.Indexes())
@@ -854,7 +854,7 @@ namespace Velroren.AvocetVM.Utilities
         /// <param name="quantity">The value range containing X2 axis values to divide the current instance by.</param>
         public void DivideBy(X1ValueRange<T> quantity)
         {
-            if ((X1ValueRange<T>)quantity == null)
+            if (quantity == null)
                 return;
 
             foreach (X1Key<T> key in quantity.Indexes())
@@ -884,7 +884,7 @@ namespace Velroren.AvocetVM.Utilities
         /// <param name="quantity">The value range containing X3 axis values to divide the current instance by.</param>
         public void DivideBy(X1ValueRange<U> quantity)
         {
-            if ((X1ValueRange<U>)quantity == null)
+            if (quantity == null)
                 return;
 
             foreach (X1Key<U> key in quantity.Indexes())
@@ -914,7 +914,7 @@ namespace Velroren.AvocetVM.Utilities
         /// <param name="quantity">The value range containing X4 axis values to divide the current instance by.</param>
         public void DivideBy(X1ValueRange<V> quantity)
         {
-            if ((X1ValueRange<V>)quantity == null)
+            if (quantity == null)
                 return;
 
             foreach (X1Key<V> key in quantity.Indexes())
