@@ -80,12 +80,12 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenUtils
             // since AllowMultiple is true.
             _screens = _screens ?? new Dictionary<string, Type>();
 
-            var asss = AppDomain.CurrentDomain.GetAssemblies();
+            var assemblies = AppDomain.CurrentDomain.GetAssemblies();
             try
             {
                 // Types that fail to load are skipped, so one such assembly does not abort the
                 // scan and leave the map partly filled.
-                foreach (var type in asss.SelectMany(BackgroundProcessManager.AvocetBackgroundProcessManager.GetLoadableTypes).Where(t => Attribute.IsDefined(t, typeof(AvocetScreen))))
+                foreach (var type in assemblies.SelectMany(BackgroundProcessManager.AvocetBackgroundProcessManager.GetLoadableTypes).Where(t => Attribute.IsDefined(t, typeof(AvocetScreen))))
                 {
                     foreach (var attrib in type.GetCustomAttributes(typeof(AvocetScreen), true))
                     {
@@ -107,7 +107,7 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenUtils
             }
             finally
             {
-                asss = null;
+                assemblies = null;
             }
         }
     }
