@@ -154,7 +154,7 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
         /// </summary>
         protected override void BeforeGetFormData(object sender, BeforeGetFormDataArgs e)
         {
-            GasMeterReadReturnInterpreter gmrGeci = new GasMeterReadReturnInterpreter();
+            GasMeterReadReturnInterpreter interpreter = new GasMeterReadReturnInterpreter();
 
             // The completion column reference is created before its table is loaded, so the prefix
             // given here must match the columns returned by GetGasCompData.
@@ -162,7 +162,7 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
             _compLookup = new DatedRowDictionary();
 
             //b. Loading gas analysis data
-            DataTable tblGasAnalysisData = DataSetUtils.LoadDataTableFromResults(gmrGeci.GetGasAnalysisData(e.Entries));
+            DataTable tblGasAnalysisData = DataSetUtils.LoadDataTableFromResults(interpreter.GetGasAnalysisData(e.Entries));
             // The gas analysis column reference is bound to the loaded table before Initialize
             // reads its start and end datetime columns.
             _analysisColRef = new GasAnalysisColRef(true);
@@ -171,11 +171,11 @@ namespace Velroren.AvocetVM.OGStandard.Client.Mobile.ScreenControllers
             _analysisLookup.Initialize(tblGasAnalysisData, _analysisColRef.start_datetime, _analysisColRef.end_datetime);
 
             //c. Loading well completion analysis data
-            DataTable tblCompAnalysisData = DataSetUtils.LoadDataTableFromResults(gmrGeci.GetGasCompData(e.Entries));
+            DataTable tblCompAnalysisData = DataSetUtils.LoadDataTableFromResults(interpreter.GetGasCompData(e.Entries));
             _compColRef.SetColumnReferences(tblCompAnalysisData);
             _compLookup.Initialize(tblCompAnalysisData, _compColRef.start_datetime,_compColRef.end_datetime);
 
-            _linkedCompletionItems = gmrGeci.GetLinkedCompletionItems(e.Entries);
+            _linkedCompletionItems = interpreter.GetLinkedCompletionItems(e.Entries);
         }
         /// <summary>
         /// The read column reference and GasCalc are rebuilt from ScreenTable after the local save.
