@@ -67,10 +67,10 @@ namespace MobileClientObjectsShared.Utilities
             List<ModelBase> months = new List<ModelBase>();
             foreach (string month in filteredMonths)
             {
-                var monthite = month?.Split('/', '-');
-                if (monthite != null && monthite.Length == 2)
+                var monthParts = month?.Split('/', '-');
+                if (monthParts != null && monthParts.Length == 2)
                 {
-                    months.Add(new ModelBase { Key = monthite[0], Text = monthite[1] });
+                    months.Add(new ModelBase { Key = monthParts[0], Text = monthParts[1] });
                 }
             }
 
