@@ -53,7 +53,7 @@ namespace Velroren.Avocet.Android.ClientObjects.Controls
 
         private void buttonOK_Click(object sender, EventArgs e)
         {
-            var selectedItem = _spinner.SelectedItemPosition;
+            var selectedItemPosition = _spinner.SelectedItemPosition;
 
             // The handler runs before Dismiss, so the dialog and its spinner are still showing
             // while it runs.
