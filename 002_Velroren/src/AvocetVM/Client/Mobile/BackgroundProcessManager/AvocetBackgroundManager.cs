@@ -198,8 +198,8 @@ namespace Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager
                 }
                 else
                 {
-                    var exx = $"ProcessBatchOperation Background task failed {taskEx.Message}";
-                    SetResult(activeProcessId, false, false, new Exception(exx), true);
+                    var message = $"ProcessBatchOperation Background task failed {taskEx.Message}";
+                    SetResult(activeProcessId, false, false, new Exception(message), true);
                     return;
                 }
             }
