@@ -72,7 +72,7 @@ namespace MobileClientObjectsShared.Caching
         {
           applicationName = applicationIdAndFeature.Key;
         }
-        _applicationIds.Add((StringPair)new KeyValuePair<string, string>(applicationIdAndFeature.Key, applicationName));
+        _applicationIds.Add(new KeyValuePair<string, string>(applicationIdAndFeature.Key, applicationName));
       }
     }
 

@@ -203,7 +203,7 @@ namespace Velroren.Avocet.Android.ClientObjects.Controls
                 Resource.Layout.SimpleListBoxEntry, _entries);
             // Keeps the current position by index, not by key. If the new list has fewer items, or
             // the same keys in a different order, the row shown can change.
-            var index = (int)_spinnerView.SelectedItemPosition;
+            var index = _spinnerView.SelectedItemPosition;
             // When Value is already set and has an entry in the new list, that entry is selected.
             var valueIndex = Value != null ? _entries.FindIndex(x => x.Key == Value) : -1;
             if (valueIndex >= 0) index = valueIndex;

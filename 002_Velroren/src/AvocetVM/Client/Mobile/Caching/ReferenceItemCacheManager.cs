@@ -67,7 +67,7 @@ namespace Velroren.AvocetVM.Client.Mobile.Caching
             var key = new ReferenceItemCacheKey(null, routeId, null);
             // The false flag is passed through unchanged. Its meaning belongs to
             // CacheManager.GetValues.
-            var items = await this.ReferenceItemSqlCache.GetValues(key, (IEqualityComparer<ReferenceItemCacheKey>)new ReferenceItemRouteKeyComparer(), false);
+            var items = await this.ReferenceItemSqlCache.GetValues(key, new ReferenceItemRouteKeyComparer(), false);
 
             return items;
         }
@@ -88,7 +88,7 @@ namespace Velroren.AvocetVM.Client.Mobile.Caching
             // of an exception.
             try
             {
-                referenceItems = await this.ReferenceItemSqlCache.GetValues(key, (IEqualityComparer<ReferenceItemCacheKey>)new ReferenceItemRouteKeyComparer(), false);
+                referenceItems = await this.ReferenceItemSqlCache.GetValues(key, new ReferenceItemRouteKeyComparer(), false);
             }
             catch(Exception)
             {

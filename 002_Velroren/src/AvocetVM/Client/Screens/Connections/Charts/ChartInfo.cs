@@ -245,7 +245,7 @@ namespace Velroren.AvocetVM.Client.Screens.Connections.Charts
                 }
                 for (var j = 1; j < table.Columns.Count; ++j)
                 {
-                    var keyName = (string)table.Columns[j].ColumnName;
+                    var keyName = table.Columns[j].ColumnName;
                     string key = keyName;
                     if (keyLookup != null)
                     {
