@@ -303,8 +303,7 @@ namespace Velroren.AvocetVM.Client.Screens
             {
                 new ItemSelection(MiscUtils.NewId(), "", "", DateTime.Today, DateTime.Today, null),
             };
-            var nav = new NavigationParams(inputFormHost, null, itemSelections, DateTime.Now);
-            return nav;
+            return new NavigationParams(inputFormHost, null, itemSelections, DateTime.Now);
         }
 
         #endregion Constructors

@@ -35,13 +35,11 @@ namespace Velroren.AvocetVM.Client.Shell
 
 			// Keys are tried in order. The first key that resolves to non-empty text wins, and an
 			// empty string is returned if none of them do.
-			var r = keys.Where(key => !String.IsNullOrEmpty(key))
+			return keys.Where(key => !String.IsNullOrEmpty(key))
 				   .Select(key => new { key = key, result = ResMgr.GetString(key, String.Empty) })
 				   .Where(a => !String.IsNullOrEmpty(a.result))
 				   .Select(a => a.result)
 				   .FirstOrDefault() ?? String.Empty;
-
-			return r;
 		}
 	}
 }

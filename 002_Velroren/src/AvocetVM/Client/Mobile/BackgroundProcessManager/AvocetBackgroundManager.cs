@@ -175,8 +175,7 @@ namespace Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager
                             // inner message, or with its status when it has no exception.
                             var task = failedTask.First();
                             var inner = $"ProcessBatchOperation Background task failed { task.Exception?.InnerException?.Message ?? task.Status.ToString()}";
-                            var exx = $"{inner}";
-                            SetResult(activeProcessId, false, false, new Exception(exx), true, factory);
+                            SetResult(activeProcessId, false, false, new Exception(inner), true, factory);
                         }
                         else if (isStopped)
                         {

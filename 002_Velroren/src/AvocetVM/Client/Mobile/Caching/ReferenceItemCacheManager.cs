@@ -67,9 +67,7 @@ namespace Velroren.AvocetVM.Client.Mobile.Caching
             var key = new ReferenceItemCacheKey(null, routeId, null);
             // The false flag is passed through unchanged. Its meaning belongs to
             // CacheManager.GetValues.
-            var items = await this.ReferenceItemSqlCache.GetValues(key, new ReferenceItemRouteKeyComparer(), false);
-
-            return items;
+            return await this.ReferenceItemSqlCache.GetValues(key, new ReferenceItemRouteKeyComparer(), false);
         }
 
 		/// <summary>

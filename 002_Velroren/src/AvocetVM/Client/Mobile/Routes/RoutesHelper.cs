@@ -524,9 +524,7 @@ namespace Velroren.AvocetVM.Client.Mobile.Routes
             // May choose and save a default route and stop if the saved route is gone, and then
             // return no route because the saved id no longer matches.
             var routes = await LoadRoutesAndStops(false, true);
-            var route = routes?.FirstOrDefault(r => r.Id == settingsService.LastSelectedRouteId);
-
-            return route;
+            return routes?.FirstOrDefault(r => r.Id == settingsService.LastSelectedRouteId);
         }
 
         public static Stop GetCurrentStop(Route route)
@@ -538,9 +536,7 @@ namespace Velroren.AvocetVM.Client.Mobile.Routes
             if (string.IsNullOrEmpty(settingsService.LastSelectedStopId))
                 return null;
 
-            var stop = route.Stops?.FirstOrDefault(s => s.Id == settingsService.LastSelectedStopId);
-
-            return stop;
+            return route.Stops?.FirstOrDefault(s => s.Id == settingsService.LastSelectedStopId);
         }
     }
 }

@@ -920,9 +920,7 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenControllers
                 DatetimeColumnName,
                 DateUtils.NextInterval(date, "DAY"));
 
-            var rowIdString = _NewDataRowInternal(sourceRow, date);
-
-            return rowIdString;
+            return _NewDataRowInternal(sourceRow, date);
 
         }
 

@@ -77,8 +77,7 @@ namespace Velroren.AvocetVM.Client.UI.Layout
 
         public List<ILayoutMap> CreateLayoutMaps(XElement containerNode, int dataContext, LayoutMapSource source, ILayoutForm layoutForm)
         {            
-            List<ILayoutMap> layoutMaps = new List<ILayoutMap>();
-            return layoutMaps;
+            return new List<ILayoutMap>();
         }
 
         /// <summary>
