@@ -327,9 +327,9 @@ namespace Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager
             if (validationDataTable == null || validationDataTable.Rows.Count <= 0)
                 return;
 
-            var canContinue = GetValidationLogStatus(validationDataTable, startDateTime);
+            var validationLevel = GetValidationLogStatus(validationDataTable, startDateTime);
 
-            switch (canContinue)
+            switch (validationLevel)
             {
                 case ValidationLevel.Error:
                     hasErrors = true;
