@@ -4,7 +4,7 @@ using Xunit;
 
 namespace AvocetMobile.Tests.App
 {
-    /// <summary>The compressor read screen (J12/J13): run time from the cumulative run time.</summary>
+    /// <summary>The compressor read screen: run time from the cumulative run time.</summary>
     public class CompressorReadJobTests
     {
         /// <summary>Yesterday's reading of compressor 201, stored on the server by someone else.</summary>

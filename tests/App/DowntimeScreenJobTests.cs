@@ -4,7 +4,7 @@ using Xunit;
 
 namespace AvocetMobile.Tests.App
 {
-    /// <summary>The downtime screens (J12/J13): generic downtime of a well, hierarchy downtime of a facility.</summary>
+    /// <summary>The downtime screens: generic downtime of a well, hierarchy downtime of a facility.</summary>
     public class DowntimeScreenJobTests
     {
         [Fact]

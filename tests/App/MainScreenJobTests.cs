@@ -14,7 +14,7 @@ using Xunit;
 namespace AvocetMobile.Tests.App
 {
     /// <summary>
-    /// The main screen's jobs (J08-J11, J15-J18, J21-J27), behind the licence gate, through the app's
+    /// The main screen's jobs, behind the licence gate, through the app's
     /// own screens against the server replacement.
     /// </summary>
     public class MainScreenJobTests
@@ -104,7 +104,7 @@ namespace AvocetMobile.Tests.App
         /// <summary>A well reading of W-101 someone else stored on the server.</summary>
         static void ServerReading(DataStore store, DateTime start) => DataEntryDriver.StoreOnServer(store, "WELL_READ", "W-101", null, start);
 
-        // ---- J08 my stops ----
+        // ---- my stops ----
 
         [Fact]
         public void J08_MyStopsListsTheRouteStopsInOrderEachWithItsDownloadState()
@@ -156,7 +156,7 @@ namespace AvocetMobile.Tests.App
             }
         }
 
-        // ---- J09 open a stop ----
+        // ---- open a stop ----
 
         [Fact]
         public void J09_AStopWhoseDownloadFailedIsDownloadedAndOpened()
@@ -177,7 +177,7 @@ namespace AvocetMobile.Tests.App
             }
         }
 
-        // ---- J10 equipment list ----
+        // ---- equipment list ----
 
         [Fact]
         public void J10_TheEquipmentListShowsARowPerEquipmentAndScreenAndARowRefreshFetchesItsData()
@@ -205,7 +205,7 @@ namespace AvocetMobile.Tests.App
             }
         }
 
-        // ---- J11 record list ----
+        // ---- record list ----
 
         [Fact]
         public void J11_TheRecordListShowsTheDatesRecordWithTheAddButtonOnlyWithoutOneAndRefreshes()
@@ -248,7 +248,7 @@ namespace AvocetMobile.Tests.App
             }
         }
 
-        // ---- J15 navigation date ----
+        // ---- navigation date ----
 
         [Fact]
         public void J15_TheNavigationDateStaysWithinTheChangeIntervalAndCarriesToTheStopsScreens()
@@ -267,7 +267,7 @@ namespace AvocetMobile.Tests.App
             }
         }
 
-        // ---- J16 switch route ----
+        // ---- switch route ----
 
         static void Drawer(LicensedSession s, int item)
         {
@@ -328,7 +328,7 @@ namespace AvocetMobile.Tests.App
             }
         }
 
-        // ---- J17 refresh ----
+        // ---- refresh ----
 
         [Fact]
         public void J17_RefreshReloadsTheRouteItsStopsAndTheirData()
@@ -350,7 +350,7 @@ namespace AvocetMobile.Tests.App
             }
         }
 
-        // ---- J18 proximity filter ----
+        // ---- proximity filter ----
 
         [Fact]
         public void J18_TheProximityFilterKeepsTheStopsCloserThanTheChosenDistance()
@@ -404,7 +404,7 @@ namespace AvocetMobile.Tests.App
             }
         }
 
-        // ---- J21 search ----
+        // ---- search ----
 
         [Fact]
         public void J21_SearchFindsStopsAndEquipmentAndOpensTheFoundOne()
@@ -434,7 +434,7 @@ namespace AvocetMobile.Tests.App
             }
         }
 
-        // ---- J22 map ----
+        // ---- map ----
 
         [Fact]
         public void J22_TheMapHasAMarkerPerLocatedStopAndAMarkersWindowOpensTheStop()
@@ -461,7 +461,7 @@ namespace AvocetMobile.Tests.App
             }
         }
 
-        // ---- J23 settings ----
+        // ---- settings ----
 
         [Fact]
         public void J23_TheDefaultNavigationDateSettingDecidesTheDateOfTheNextLogin()
@@ -485,7 +485,7 @@ namespace AvocetMobile.Tests.App
             }
         }
 
-        // ---- J24, J25 help, FAQ and about ----
+        // ---- help, FAQ and about ----
 
         [Fact]
         public void J24_HelpShowsTheAppAndItsVersionAndOpensTheFaqPage()
@@ -524,7 +524,7 @@ namespace AvocetMobile.Tests.App
             }
         }
 
-        // ---- J26 reports ----
+        // ---- reports ----
 
         [Fact]
         public void J26_ReportsOpensTheReportUrlOfTheConfigInTheBrowser()
@@ -540,7 +540,7 @@ namespace AvocetMobile.Tests.App
             }
         }
 
-        // ---- J27 sign out ----
+        // ---- sign out ----
 
         [Fact]
         public void J27_SignOutReturnsToLoginAndKeepsTheQueuedSaves()

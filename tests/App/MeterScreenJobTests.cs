@@ -6,7 +6,7 @@ using Xunit;
 namespace AvocetMobile.Tests.App
 {
     /// <summary>
-    /// The meter data-entry screens (J12): gas meter read and month, liquid meter read and seal. A new
+    /// The meter data-entry screens: gas meter read and month, liquid meter read and seal. A new
     /// record from the equipment's record list, values entered on the screen, the calculated fields,
     /// Save, and what the server then stores.
     /// </summary>

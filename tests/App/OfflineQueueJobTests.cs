@@ -9,7 +9,7 @@ using Xunit;
 namespace AvocetMobile.Tests.App
 {
     /// <summary>
-    /// J20, the offline queue: saves made without a connection wait on the device, the status bar
+    /// The offline queue: saves made without a connection wait on the device, the status bar
     /// counts them ("Offline (n)"), the pending-changes list shows them and their errors, they
     /// upload when the connection is back, and Delete All drops them.
     /// </summary>

@@ -7,8 +7,8 @@ using Xunit;
 namespace AvocetMobile.Tests.App
 {
     /// <summary>
-    /// An existing record of the liquid meter screen, read from the server: edited and saved (J13),
-    /// deleted (J14).
+    /// An existing record of the liquid meter screen, read from the server: edited and saved,
+    /// deleted.
     /// </summary>
     public class RecordEditJobTests
     {

@@ -15,7 +15,7 @@ using Xunit;
 namespace AvocetMobile.Tests.App
 {
     /// <summary>
-    /// Start, server settings and login (J01-J07, J28), driven through the app's screens from
+    /// Start, server settings and login, driven through the app's screens from
     /// SplashActivity against the server replacement.
     /// </summary>
     public class StartAndLoginJobTests

@@ -4,7 +4,7 @@ using Xunit;
 namespace AvocetMobile.Tests.App
 {
     /// <summary>
-    /// The tank data-entry screens (J12): inventory, seal and liquid ticket of tank 501, whose strap
+    /// The tank data-entry screens: inventory, seal and liquid ticket of tank 501, whose strap
     /// table holds 1.67 bbl an inch up to 10 ft and 1.66 above, over 2.5 bbl below the plate; and an
     /// entry the inventory screen refuses, which blocks the next save.
     /// </summary>

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace AvocetMobile.Tests.App
 {
-    /// <summary>J19: leaving a stop with unsaved changes asks Save, Discard or Cancel.</summary>
+    /// <summary>Leaving a stop with unsaved changes asks Save, Discard or Cancel.</summary>
     public class UnsavedChangesJobTests
     {
         static void EditWithoutSaving(DataEntryDriver entry, string tubingPressure)

@@ -6,7 +6,7 @@ using Xunit;
 namespace AvocetMobile.Tests.App
 {
     /// <summary>
-    /// The well data-entry screens (J12/J13): a new record from the equipment's record list, values
+    /// The well data-entry screens: a new record from the equipment's record list, values
     /// entered on the screen, the calculated fields, Save, and what the server then stores.
     /// </summary>
     public class WellScreenJobTests

@@ -14,7 +14,7 @@ namespace AvocetMobile.Tests.Core
         }
 
         /// <summary>
-        /// A code list token as the server sends it (E12); rows are CODE, CODE_TEXT, PARENT.
+        /// A code list token as the server sends it; rows are CODE, CODE_TEXT, PARENT.
         /// </summary>
         private static DataTable LoadList(string listType, params string[][] rows)
         {

@@ -7,7 +7,7 @@ using Xunit;
 namespace AvocetMobile.Tests.Core
 {
     /// <summary>
-    /// The config document as the client applies it after download (E08): ConfigCache.SetConfig.
+    /// The config document as the client applies it after download: ConfigCache.SetConfig.
     /// </summary>
     public class ConfigCacheTests
     {

@@ -5,7 +5,7 @@ using Velroren.AvocetVM.ItemCore;
 namespace AvocetMobile.Tests.Core
 {
     /// <summary>
-    /// Type definitions as the server sends them (E10): a meter type and a reading transaction.
+    /// Type definitions as the server sends them: a meter type and a reading transaction.
     /// </summary>
     public static class CoreTestTypes
     {

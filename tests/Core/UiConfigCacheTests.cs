@@ -8,7 +8,7 @@ using Xunit;
 namespace AvocetMobile.Tests.Core
 {
     /// <summary>
-    /// The UI config as the client caches it after download (E09). The equipment list (J10) lists,
+    /// The UI config as the client caches it after download. The equipment list lists,
     /// per stop item, the screens configured for its item type.
     /// </summary>
     public class UiConfigCacheTests

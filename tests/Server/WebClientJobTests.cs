@@ -22,7 +22,7 @@ namespace AvocetMobile.Tests.Server
 {
     /// <summary>
     /// The app's own WebApiClientService against the server replacement started in-process on
-    /// 127.0.0.1 (issue 10): login, licence gate, caches, routes, stop data and saving.
+    /// 127.0.0.1: login, licence gate, caches, routes, stop data and saving.
     /// </summary>
     public class WebClientJobTests : IDisposable
     {
@@ -46,7 +46,7 @@ namespace AvocetMobile.Tests.Server
 
         static string Mobile => WebApiClientService.AvocetMobileUriPrefix;
 
-        /// <summary>What ServerConfigActivity does with a new server URL (E01, E02).</summary>
+        /// <summary>What ServerConfigActivity does with a new server URL.</summary>
         Task InitializeAsync()
         {
             WebApiClientService.ResetAuthInfoAndSwaggerModel();
