@@ -23,8 +23,8 @@ namespace AvocetMobile.Shell.Adapters
             // GetColumnIndex returns -1 when the cursor has no such column, and GetString then
             // fails.
             int suggestionNamePosition = cursor.GetColumnIndex("suggest_text_1");
-            string xx = cursor.GetString(suggestionNamePosition);
-            suggestionTextView.Text = xx;
+            string suggestionName = cursor.GetString(suggestionNamePosition);
+            suggestionTextView.Text = suggestionName;
         }
 
         public override View NewView(Context context, ICursor cursor, ViewGroup parent)
