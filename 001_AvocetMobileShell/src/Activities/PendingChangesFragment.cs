@@ -68,8 +68,7 @@ namespace AvocetMobile.Shell.Activities
     public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
     {
       base.OnCreate(savedInstanceState);
-      var newView = inflater.Inflate(Resource.Layout.fragment_pending_changes, container, false);
-      return newView;
+      return inflater.Inflate(Resource.Layout.fragment_pending_changes, container, false);
     }
 
     /// <summary>

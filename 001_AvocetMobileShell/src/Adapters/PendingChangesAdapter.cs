@@ -152,9 +152,7 @@ namespace AvocetMobile.Shell.Adapters
         {
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.pendingchanges_item, parent, false);
 
-            var vh = new PendingChangesViewHolder(itemView, OnClick);
-
-            return vh;
+            return new PendingChangesViewHolder(itemView, OnClick);
         }
 
         /// <summary>

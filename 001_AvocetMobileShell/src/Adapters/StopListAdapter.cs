@@ -283,9 +283,7 @@ namespace AvocetMobile.Shell.Adapters
             View itemView = LayoutInflater.From(parent.Context).
                     Inflate(Resource.Layout.stop_item, parent, false);
 
-            var vh = new StopViewHolder(itemView, OnStopClick);
-
-            return vh;
+            return new StopViewHolder(itemView, OnStopClick);
         }
 
         public class StopViewHolder : RecyclerView.ViewHolder

@@ -371,8 +371,7 @@ namespace AvocetMobile.ScreenHosts
                 _controller.StatusMessage -= _controller_StatusMessage;
                 _controller.StatusMessage += _controller_StatusMessage;
 
-                bool applySucceeded = await _controller.ApplyScreenData(_screenParams, initialTransactionKey);
-                return applySucceeded;
+                return await _controller.ApplyScreenData(_screenParams, initialTransactionKey);
             }
             catch (Exception)
             {
@@ -428,9 +427,7 @@ namespace AvocetMobile.ScreenHosts
 
         private ViewStates GetViewState(bool showView)
         {
-            ViewStates viewState = showView ? ViewStates.Visible : ViewStates.Gone;
-
-            return viewState;
+            return showView ? ViewStates.Visible : ViewStates.Gone;
         }
 
         public void RaiseStatusMessage(object sender, Velroren.AvocetVM.UI.StatusMessageEventArgs args)
