@@ -134,7 +134,7 @@ namespace AvocetMobile.Shell.Fragments
                     catch (VmLogicalException exp)
                     {
                         _customProgressDialog.DismissProgressDialog();
-                        await ((Activity)Activity).GetMessageBoxWrapper().ShowAsync(exp.Message, string.Empty, DialogButtonActionList.OK, MessageBoxWrapperImage.None);
+                        await Activity.GetMessageBoxWrapper().ShowAsync(exp.Message, string.Empty, DialogButtonActionList.OK, MessageBoxWrapperImage.None);
                         // If the new row is rejected, the half-created record is deleted. That
                         // also closes the screen when the delete succeeds with nothing to send.
                         await _Delete();
@@ -227,9 +227,9 @@ namespace AvocetMobile.Shell.Fragments
             var avocetHost = screenHost as IScreenHostAndroid;
             if (avocetHost.IsDeleteEnabled)
             {
-                ((Activity)Activity).HideSoftKeyboard();
+                Activity.HideSoftKeyboard();
                 var msgHeading = string.Format(ResMgr.GetString("MOBILE.DELETE_TRANSACTION_CONFIRMATION_ALERT", "Delete current transaction record for {0} on {1}? This cannot be undone."), _fragmentCoordinator.AppData.CurrentRoute.CurrentStop.CurrentScreenModel.ScreenParams?.ItemSelection?.Name, _navigationDate.ToShortDateString());
-                var msgResult = await ((Activity)Activity).GetMessageBoxWrapper().ShowAsync(msgHeading, ResMgr.GetString("MOBILE.Delete", "Delete"), DialogButtonActionList.OKCancel, MessageBoxWrapperImage.None);
+                var msgResult = await Activity.GetMessageBoxWrapper().ShowAsync(msgHeading, ResMgr.GetString("MOBILE.Delete", "Delete"), DialogButtonActionList.OKCancel, MessageBoxWrapperImage.None);
                 if (msgResult == DialogButtonAction.OK)
                 {
                     await _Delete();
@@ -309,12 +309,12 @@ namespace AvocetMobile.Shell.Fragments
         {
             // Returns null when there is no message box wrapper. Awaiting that null task would
             // throw.
-            return ((Activity)Activity).GetMessageBoxWrapper()?.ShowAsync(ResMgr.GetString("MOBILE.FailedToDeleteCurrentRecord", "Failed to delete current record"), ResMgr.GetString("MOBILE.Delete", "Delete"), DialogButtonActionList.OK, MessageBoxWrapperImage.Error);
+            return Activity.GetMessageBoxWrapper()?.ShowAsync(ResMgr.GetString("MOBILE.FailedToDeleteCurrentRecord", "Failed to delete current record"), ResMgr.GetString("MOBILE.Delete", "Delete"), DialogButtonActionList.OK, MessageBoxWrapperImage.Error);
         }
 
         private void GoBackToRecordListScreen()
         {
-            ((Activity)Activity)?.RunOnUiThread(() =>
+            Activity?.RunOnUiThread(() =>
             {
                 (Activity as IActivityNavigator)?.NavigateBack(true);
             });
@@ -322,7 +322,7 @@ namespace AvocetMobile.Shell.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            ((Activity)Activity).Window.SetSoftInputMode(SoftInput.AdjustResize);
+            Activity.Window.SetSoftInputMode(SoftInput.AdjustResize);
             var recordDetailsScreenView = GetRecordDetailsScreenView(inflater, container);
             // The record key is exposed in the content description so the screen can be identified
             // by accessibility tools.
@@ -333,7 +333,7 @@ namespace AvocetMobile.Shell.Fragments
 
         public void InflateScreenHostLayout(ViewGroup viewContainer)
         {
-            ((Activity)Activity).LayoutInflater.Inflate(Resource.Layout.RecordDetailsScrollView, viewContainer, true);
+            Activity.LayoutInflater.Inflate(Resource.Layout.RecordDetailsScrollView, viewContainer, true);
         }
 
         public T RetriveControlViewById<T>(ViewGroup viewContainer, int viewId) where T : View
