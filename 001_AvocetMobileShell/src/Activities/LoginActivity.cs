@@ -38,7 +38,7 @@ namespace AvocetMobile.Shell.Activities
       Utilities.ThemeUtils.LoadTheme(this);
 
       // System bar background drawing requires API level 21 or later.
-      if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+      if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
       {
         Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);
       }
