@@ -107,7 +107,7 @@ namespace AvocetMobile.Tests.App
         // ---- my stops ----
 
         [Fact]
-        public void J08_MyStopsListsTheRouteStopsInOrderEachWithItsDownloadState()
+        public void MyStopsListsTheRouteStopsInOrderEachWithItsDownloadState()
         {
             using (var s = new LicensedSession(open: false))
             {
@@ -127,7 +127,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J08_ARouteWithoutStopsShowsNoStops()
+        public void ARouteWithoutStopsShowsNoStops()
         {
             using (var s = new LicensedSession("FIELD3", "west-3"))
             {
@@ -137,7 +137,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J08_AUserWithoutRoutesIsToldAndTheMainScreenCloses()
+        public void AUserWithoutRoutesIsToldAndTheMainScreenCloses()
         {
             using (var app = new AppHarness())
             {
@@ -159,7 +159,7 @@ namespace AvocetMobile.Tests.App
         // ---- open a stop ----
 
         [Fact]
-        public void J09_AStopWhoseDownloadFailedIsDownloadedAndOpened()
+        public void AStopWhoseDownloadFailedIsDownloadedAndOpened()
         {
             using (var s = new LicensedSession(open: false))
             {
@@ -180,7 +180,7 @@ namespace AvocetMobile.Tests.App
         // ---- equipment list ----
 
         [Fact]
-        public void J10_TheEquipmentListShowsARowPerEquipmentAndScreenAndARowRefreshFetchesItsData()
+        public void TheEquipmentListShowsARowPerEquipmentAndScreenAndARowRefreshFetchesItsData()
         {
             using (var s = new LicensedSession())
             {
@@ -208,7 +208,7 @@ namespace AvocetMobile.Tests.App
         // ---- record list ----
 
         [Fact]
-        public void J11_TheRecordListShowsTheDatesRecordWithTheAddButtonOnlyWithoutOneAndRefreshes()
+        public void TheRecordListShowsTheDatesRecordWithTheAddButtonOnlyWithoutOneAndRefreshes()
         {
             var yesterday = DateTime.Today.AddDays(-1);
             using (var s = new LicensedSession(server: store => ServerReading(store, yesterday)))
@@ -237,7 +237,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J11_WithoutCreatePermissionTheAddButtonStaysOff()
+        public void WithoutCreatePermissionTheAddButtonStaysOff()
         {
             using (var s = new LicensedSession(server: store => store.Security.Descendants("sysRole").First().Element("entityType")
                 .Add(new System.Xml.Linq.XElement("type", new System.Xml.Linq.XAttribute("type", "WELL_READ"), new System.Xml.Linq.XAttribute("rowStatus", "RAW"), new System.Xml.Linq.XAttribute("c", "0"), new System.Xml.Linq.XAttribute("r", "1"), new System.Xml.Linq.XAttribute("u", "1"), new System.Xml.Linq.XAttribute("d", "1")))))
@@ -251,7 +251,7 @@ namespace AvocetMobile.Tests.App
         // ---- navigation date ----
 
         [Fact]
-        public void J15_TheNavigationDateStaysWithinTheChangeIntervalAndCarriesToTheStopsScreens()
+        public void TheNavigationDateStaysWithinTheChangeIntervalAndCarriesToTheStopsScreens()
         {
             using (var s = new LicensedSession())
             {
@@ -277,7 +277,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J16_SwitchingRouteShowsTheOtherRoutesStopsAfterTheUnsavedChangesPrompt()
+        public void SwitchingRouteShowsTheOtherRoutesStopsAfterTheUnsavedChangesPrompt()
         {
             using (var s = new LicensedSession())
             {
@@ -303,7 +303,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J16_ARoutePickedOfflineIsNotAppliedAndTheCurrentRouteKeepsWorking()
+        public void ARoutePickedOfflineIsNotAppliedAndTheCurrentRouteKeepsWorking()
         {
             using (var s = new LicensedSession())
             {
@@ -331,7 +331,7 @@ namespace AvocetMobile.Tests.App
         // ---- refresh ----
 
         [Fact]
-        public void J17_RefreshReloadsTheRouteItsStopsAndTheirData()
+        public void RefreshReloadsTheRouteItsStopsAndTheirData()
         {
             using (var s = new LicensedSession())
             {
@@ -353,7 +353,7 @@ namespace AvocetMobile.Tests.App
         // ---- proximity filter ----
 
         [Fact]
-        public void J18_TheProximityFilterKeepsTheStopsCloserThanTheChosenDistance()
+        public void TheProximityFilterKeepsTheStopsCloserThanTheChosenDistance()
         {
             using (var s = new LicensedSession())
             {
@@ -380,7 +380,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J18_AFilteredStopShowsItsOwnDownloadState()
+        public void AFilteredStopShowsItsOwnDownloadState()
         {
             using (var s = new LicensedSession(open: false))
             {
@@ -407,7 +407,7 @@ namespace AvocetMobile.Tests.App
         // ---- search ----
 
         [Fact]
-        public void J21_SearchFindsStopsAndEquipmentAndOpensTheFoundOne()
+        public void SearchFindsStopsAndEquipmentAndOpensTheFoundOne()
         {
             using (var s = new LicensedSession())
             {
@@ -437,7 +437,7 @@ namespace AvocetMobile.Tests.App
         // ---- map ----
 
         [Fact]
-        public void J22_TheMapHasAMarkerPerLocatedStopAndAMarkersWindowOpensTheStop()
+        public void TheMapHasAMarkerPerLocatedStopAndAMarkersWindowOpensTheStop()
         {
             using (var s = new LicensedSession())
             {
@@ -464,7 +464,7 @@ namespace AvocetMobile.Tests.App
         // ---- settings ----
 
         [Fact]
-        public void J23_TheDefaultNavigationDateSettingDecidesTheDateOfTheNextLogin()
+        public void TheDefaultNavigationDateSettingDecidesTheDateOfTheNextLogin()
         {
             using (var s = new LicensedSession())
             {
@@ -488,7 +488,7 @@ namespace AvocetMobile.Tests.App
         // ---- help, FAQ and about ----
 
         [Fact]
-        public void J24_HelpShowsTheAppAndItsVersionAndOpensTheFaqPage()
+        public void HelpShowsTheAppAndItsVersionAndOpensTheFaqPage()
         {
             using (var s = new LicensedSession())
             {
@@ -506,7 +506,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J25_AboutShowsTheAppNameVersionBuildAndCopyright()
+        public void AboutShowsTheAppNameVersionBuildAndCopyright()
         {
             using (var s = new LicensedSession())
             {
@@ -527,7 +527,7 @@ namespace AvocetMobile.Tests.App
         // ---- reports ----
 
         [Fact]
-        public void J26_ReportsOpensTheReportUrlOfTheConfigInTheBrowser()
+        public void ReportsOpensTheReportUrlOfTheConfigInTheBrowser()
         {
             using (var s = new LicensedSession())
             {
@@ -543,7 +543,7 @@ namespace AvocetMobile.Tests.App
         // ---- sign out ----
 
         [Fact]
-        public void J27_SignOutReturnsToLoginAndKeepsTheQueuedSaves()
+        public void SignOutReturnsToLoginAndKeepsTheQueuedSaves()
         {
             var yesterday = DateTime.Today.AddDays(-1);
             using (var s = new LicensedSession(server: store => ServerReading(store, yesterday)))
@@ -574,7 +574,7 @@ namespace AvocetMobile.Tests.App
         // ---- the rules and error paths these jobs rest on ----
 
         [Fact]
-        public void J09_OfflineAStopWhoseDataIsNotOnTheDeviceDoesNotOpen()
+        public void OfflineAStopWhoseDataIsNotOnTheDeviceDoesNotOpen()
         {
             using (var s = new LicensedSession(open: false))
             {
@@ -595,7 +595,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J16_J17_J26_OfflineTheJobsThatNeedTheServerAreRefused()
+        public void OfflineTheJobsThatNeedTheServerAreRefused()
         {
             using (var s = new LicensedSession())
             {
@@ -618,7 +618,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J17_ARouteGoneFromTheServerLeadsToRouteSelection()
+        public void ARouteGoneFromTheServerLeadsToRouteSelection()
         {
             using (var s = new LicensedSession())
             {
@@ -635,7 +635,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J16_WithNoRoutesLeftRouteSelectionSaysSoAndForgetsTheRoute()
+        public void WithNoRoutesLeftRouteSelectionSaysSoAndForgetsTheRoute()
         {
             using (var s = new LicensedSession())
             {
@@ -652,7 +652,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J18_WithoutALocationFixTheProximityFilterStaysOff()
+        public void WithoutALocationFixTheProximityFilterStaysOff()
         {
             using (var s = new LicensedSession())
             {

@@ -35,7 +35,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J20_AnOfflineSaveWaitsIsCountedAndListedAndUploadsWhenTheConnectionIsBack()
+        public void AnOfflineSaveWaitsIsCountedAndListedAndUploadsWhenTheConnectionIsBack()
         {
             using (var session = new LicensedSession("FIELD2", "south-2"))
             {
@@ -59,7 +59,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J20_AnUploadTheServerRefusesStaysPendingWithItsError()
+        public void AnUploadTheServerRefusesStaysPendingWithItsError()
         {
             using (var session = new LicensedSession("FIELD2", "south-2", RecordEditJobTests.TodaysReading))
             {
@@ -95,7 +95,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J20_DeleteAllDropsThePendingChanges()
+        public void DeleteAllDropsThePendingChanges()
         {
             using (var session = new LicensedSession("FIELD2", "south-2"))
             {

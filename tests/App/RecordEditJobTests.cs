@@ -25,7 +25,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J13_AnEditedRecordIsRecalculatedAndTheServerUpdatesItsRow()
+        public void AnEditedRecordIsRecalculatedAndTheServerUpdatesItsRow()
         {
             using (var session = new LicensedSession("FIELD2", "south-2", TodaysReading))
             {
@@ -49,7 +49,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J14_ADeletedRecordLeavesTheServerAndTheRecordList()
+        public void ADeletedRecordLeavesTheServerAndTheRecordList()
         {
             using (var session = new LicensedSession("FIELD2", "south-2", TodaysReading))
             {

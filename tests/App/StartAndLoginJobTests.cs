@@ -37,7 +37,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J01_TheStartOpensServerSettingsAndOnceAUrlIsStoredTheLogin()
+        public void TheStartOpensServerSettingsAndOnceAUrlIsStoredTheLogin()
         {
             using (var app = new AppHarness())
             {
@@ -52,7 +52,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J02_AGoodUrlOpensTheLoginAndUpdateUrlStartsAfreshAfterTheConfirmation()
+        public void AGoodUrlOpensTheLoginAndUpdateUrlStartsAfreshAfterTheConfirmation()
         {
             using (var app = new AppHarness())
             using (var other = ServerHost.Start(0, Path.Combine(AppContext.BaseDirectory, "ServerData")))
@@ -94,7 +94,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J02_AnEmptyAUrlWithoutNetworkAndAnUnreachableUrlAreRefused()
+        public void AnEmptyAUrlWithoutNetworkAndAnUnreachableUrlAreRefused()
         {
             string unreachable;
             using (var gone = ServerHost.Start(0, Path.Combine(AppContext.BaseDirectory, "ServerData")))
@@ -125,7 +125,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J03_TheDatabaseListComesFromTheServerAndOfflineFromTheStoredList()
+        public void TheDatabaseListComesFromTheServerAndOfflineFromTheStoredList()
         {
             using (var app = new AppHarness())
             {
@@ -140,7 +140,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J03_AServerGoneAtTheStartLeadsBackToServerSettings()
+        public void AServerGoneAtTheStartLeadsBackToServerSettings()
         {
             using (var app = new AppHarness())
             {
@@ -157,7 +157,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J04_OnlineLoginRefusesAWrongPasswordAndEndsAtTheLicenceGate()
+        public void OnlineLoginRefusesAWrongPasswordAndEndsAtTheLicenceGate()
         {
             using (var app = new AppHarness())
             {
@@ -177,7 +177,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J05_OfflineOnlyTheLastUserLogsInAndTheMainScreenOpensFromTheLocalCaches()
+        public void OfflineOnlyTheLastUserLogsInAndTheMainScreenOpensFromTheLocalCaches()
         {
             using (var app = new AppHarness())
             {
@@ -202,7 +202,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J05_TheStartProgramAsANewProcessLogsInOfflineFromTheStoredData()
+        public void TheStartProgramAsANewProcessLogsInOfflineFromTheStoredData()
         {
             using (var app = new AppHarness())
             {
@@ -225,7 +225,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J06_WorkOfflineDecidesWhetherTheAppIsOnline()
+        public void WorkOfflineDecidesWhetherTheAppIsOnline()
         {
             using (var app = new AppHarness())
             {
@@ -250,7 +250,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J06_TheDrawersWorkOfflineSwitchTakesTheMainScreenOnline()
+        public void TheDrawersWorkOfflineSwitchTakesTheMainScreenOnline()
         {
             using (var app = new AppHarness())
             {
@@ -277,7 +277,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J07_TheLastUserNameIsFilledInAndASavedPasswordComesBack()
+        public void TheLastUserNameIsFilledInAndASavedPasswordComesBack()
         {
             using (var app = new AppHarness())
             {
@@ -297,7 +297,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J28_ANewerServerOffersTheUpdateAndLaterLogsIn()
+        public void ANewerServerOffersTheUpdateAndLaterLogsIn()
         {
             using (var app = new AppHarness(serverApiVersion: "2"))
             {
@@ -319,7 +319,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J28_AnOlderServerIsWarnedAboutAndLoginGoesOn()
+        public void AnOlderServerIsWarnedAboutAndLoginGoesOn()
         {
             // The features of VersionInfo.xml need API 1, so an older server has none of them.
             using (var app = new AppHarness(serverApiVersion: "0.9", serverFeatures: new string[0]))

@@ -18,7 +18,7 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void J19_LeavingAStopWithUnsavedChangesOffersSaveDiscardAndCancel()
+        public void LeavingAStopWithUnsavedChangesOffersSaveDiscardAndCancel()
         {
             using (var session = new LicensedSession())
             {
