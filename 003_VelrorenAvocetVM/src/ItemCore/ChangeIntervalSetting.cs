@@ -51,7 +51,7 @@ namespace Velroren.AvocetVM.ItemCore
     [XmlAttribute(AttributeName = "StartOffset")]
     public string StartOffsetForXml
     {
-      get { return TypeConvertUtils.ToString((object)_startOffset); }
+      get { return TypeConvertUtils.ToString(_startOffset); }
       set { _startOffset = TypeConvertUtils.ToNullableInt(value); }
     }
     [XmlAttribute]
@@ -69,7 +69,7 @@ namespace Velroren.AvocetVM.ItemCore
     [XmlAttribute(AttributeName = "EndOffset")]
     public string EndOffsetForXml
     {
-      get { return TypeConvertUtils.ToString((object)_endOffset); }
+      get { return TypeConvertUtils.ToString(_endOffset); }
       set { _endOffset = TypeConvertUtils.ToNullableInt(value); }
     }
 
@@ -82,7 +82,7 @@ namespace Velroren.AvocetVM.ItemCore
     [Obsolete]
     public string EndOffsetForXml_Legacy
     {
-      get { return TypeConvertUtils.ToString((object)_endOffsetForXml_Legacy); }
+      get { return TypeConvertUtils.ToString(_endOffsetForXml_Legacy); }
       set { _endOffsetForXml_Legacy = TypeConvertUtils.ToNullableInt(value); }
     }
 

@@ -185,7 +185,7 @@ namespace Velroren.AvocetVM.ItemCore
     {
       // Converts to and from the nullable bool through a string, for the same reason as the enum
       // attributes.
-      get { return TypeConvertUtils.ToString((object)_showScrollScale); }
+      get { return TypeConvertUtils.ToString(_showScrollScale); }
       set { _showScrollScale = TypeConvertUtils.ToNullableBool(value); }
     }
 
@@ -223,7 +223,7 @@ namespace Velroren.AvocetVM.ItemCore
     [XmlAttribute(AttributeName = "ZeroAlign")]
     public string ZeroAlignForXml
     {
-      get { return TypeConvertUtils.ToString((object)_zeroAlign); }
+      get { return TypeConvertUtils.ToString(_zeroAlign); }
       set { _zeroAlign = TypeConvertUtils.ToNullableBool(value); }
     }
   }

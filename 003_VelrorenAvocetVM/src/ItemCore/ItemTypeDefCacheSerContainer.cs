@@ -38,9 +38,7 @@ namespace Velroren.AvocetVM.ItemCore
                 linkCache = new SerializableDictionary<ItemTypeHashKey, SerializableDictionary<LinkTypeHashKey, ItemLinkDef>>(ItemTypeHashKey.GetComparer());
                 refCache = new SerializableDictionary<ItemTypeHashKey, SerializableDictionary<string, ItemReferenceDef>>(ItemTypeHashKey.GetComparer());
                 transLinkCache = new SerializableDictionary<ItemTypeHashKey, SerializableDictionary<TransactionLinkTypeHashKey, TransactionLinkDef>>(ItemTypeHashKey.GetComparer());
-                // The explicit cast is needed because GetComparer is not typed as the generic
-                // comparer.
-                versionCache = new SerializableDictionary<AppIdCultureKey, string>((IEqualityComparer<AppIdCultureKey>)AppIdCultureKey.GetComparer());
+                versionCache = new SerializableDictionary<AppIdCultureKey, string>(AppIdCultureKey.GetComparer());
             }
         }
 
