@@ -40,8 +40,7 @@ namespace Velroren.AvocetVM.ItemCore
         /// </summary>
         public static CodeListEntry CreateNullEntry()
         {
-            CodeListEntry cle = new CodeListEntry(null, string.Empty, null);
-            return cle;
+            return new CodeListEntry(null, string.Empty, null);
         }
 
         [DataMember]

@@ -164,8 +164,7 @@ namespace Velroren.AvocetVM.ItemCore
         /// </summary>
         private static GraphDefinition _CreateTimeSeries(IEnumerable<GraphColumnInfo> columnInfos)
         {
-            GraphDefinition result = new GraphDefinition(null, null, columnInfos);
-            return result;
+            return new GraphDefinition(null, null, columnInfos);
         }
 
         /// <summary>
@@ -333,8 +332,7 @@ namespace Velroren.AvocetVM.ItemCore
         public bool ContainsColumn(string columnName)
         {
             _EnsureDictionaryResolved();
-            bool result = this._columnInfoLookup.ContainsKey(columnName);
-            return result;
+            return this._columnInfoLookup.ContainsKey(columnName);
         }
 
         public bool RemoveColumn(string columnName)

@@ -53,9 +53,7 @@ namespace Velroren.AvocetVM.ItemCore
 
         public virtual System.Data.DataTable GetDataTable(string listType, string culture)
         {
-            System.Data.DataTable dt = null;
-
-            return dt;
+            return null;
         }
 
         public virtual string GetListVersion(string listType, string culture)
