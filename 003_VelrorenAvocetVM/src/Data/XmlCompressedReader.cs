@@ -13,7 +13,7 @@ namespace Velroren.AvocetVM.Data
     /// </summary>
     public class XmlCompressedReader : XmlReader
     {
-        XNamespace _ns = (XNamespace)"http://www.w3.org/2001/XMLSchema";
+        XNamespace _ns = "http://www.w3.org/2001/XMLSchema";
         XElement _schema;
         Dictionary<string, string> _translation;
         XElement _curRow;

@@ -7,7 +7,7 @@ namespace Velroren.AvocetVM.Data
 {
     class XmlCompressedWriter
     {
-        static XNamespace _ns = (XNamespace)"http://www.w3.org/2001/XMLSchema";
+        static XNamespace _ns = "http://www.w3.org/2001/XMLSchema";
 
         /// <summary>
         /// Renames row attributes in place to "_0", "_1", ... in schema order and records each
