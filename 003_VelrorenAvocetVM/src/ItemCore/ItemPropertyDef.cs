@@ -346,7 +346,7 @@ namespace Velroren.AvocetVM.ItemCore
         {
             get
             {
-                var len = 0;
+                var decimals = 0;
                 // An unset value takes the type default of 2 for money and numbers or 4 for
                 // percent, or 0 otherwise, and that default is then stored.
                 if (!_decimals.HasValue)
@@ -355,22 +355,22 @@ namespace Velroren.AvocetVM.ItemCore
                     {
                         case "NUMBER":
                         case "CURRENCY":
-                            len = 2;
+                            decimals = 2;
                             break;
                         case "PERCENT":
-                            len = 4;
+                            decimals = 4;
                             break;
                         default:
-                            len = 0;
+                            decimals = 0;
                             break;
                     }
-                    _decimals = len;
+                    _decimals = decimals;
                 }
                 else
                 {
-                    len = _decimals.Value;
+                    decimals = _decimals.Value;
                 }
-                return len;
+                return decimals;
             }
             set { _decimals = TypeConvertUtils.ToNullableInt(value); }
         }
