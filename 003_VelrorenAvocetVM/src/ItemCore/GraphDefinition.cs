@@ -479,13 +479,13 @@ namespace Velroren.AvocetVM.ItemCore
         {
             get
             {
-                string ht = null;
+                string stringValue = null;
 
                 if (this.AdjustLayout != null)
                 {
-                    ht = this.AdjustLayout.Value.ToString();
+                    stringValue = this.AdjustLayout.Value.ToString();
                 }
-                return ht;
+                return stringValue;
             }
             set
             {
@@ -570,13 +570,13 @@ namespace Velroren.AvocetVM.ItemCore
         {
             get
             {
-                string itv = null;
+                string stringValue = null;
 
                 if (this.IsErrorMarkersVisible != null)
                 {
-                    itv = this.IsErrorMarkersVisible.Value.ToString();
+                    stringValue = this.IsErrorMarkersVisible.Value.ToString();
                 }
-                return itv;
+                return stringValue;
             }
             set
             {
