@@ -454,9 +454,9 @@ namespace Velroren.AvocetVM.Config
             // Missing or invalid values read as true, the opposite of AutoLoadScreen.
             get
             {
-                var findw = GetPreferenceValue(UserSettingsCacheKeys.AutoRefreshNavItemEditor);
+                var prefValue = GetPreferenceValue(UserSettingsCacheKeys.AutoRefreshNavItemEditor);
                 bool retVal;
-                if (!bool.TryParse(findw, out retVal))
+                if (!bool.TryParse(prefValue, out retVal))
                 {
                     retVal = true;
                 } 
