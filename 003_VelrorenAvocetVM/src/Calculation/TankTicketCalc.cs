@@ -260,13 +260,13 @@ namespace Velroren.AvocetVM.Calculation
                 }
 
                 string calculationMethod;
-                string BSandWMethod;
+                string strapType;
 
                 // Default method is DE_VOL for ticket items and GAUGE_VOL for tanks, and the item
                 // property for the as-of date overrides either one.
                 calculationMethod = "DE_VOL";
 
-                BSandWMethod = "NONE";
+                strapType = "NONE";
 
                 if (item.ItemType == "TANK")
                 {
@@ -274,11 +274,11 @@ namespace Velroren.AvocetVM.Calculation
                 }
 
                 calculationMethod = item.GetPropertyCodeListValue(_tankDef.TicketM.Name, asOf.Value, calculationMethod);
-                BSandWMethod = item.GetPropertyCodeListValue(_tankDef.StrapType.Name, asOf.Value, BSandWMethod);
+                strapType = item.GetPropertyCodeListValue(_tankDef.StrapType.Name, asOf.Value, strapType);
 
                 // Gauge methods read volumes from strapping tables, so a strap type of NONE is
                 // reported as a configuration error; calculation still goes on.
-                if (BSandWMethod == "NONE")
+                if (strapType == "NONE")
                 {
                     if (calculationMethod == "GAUGE_VOL" || calculationMethod == "GAUGE_MASS")
                     {
