@@ -52,7 +52,7 @@ namespace Velroren.AvocetVM.Calculation
 		}
 		private CalcResultInfo _Calculate(Item item, int sourceOrdinal, string sourceColumn, DataRow row, bool calcDiff, bool calcGnd, bool calcFactors, bool calcTicket, GrossNetDiffCalculator.CalcSource? calcSource)
 		{
-			const int on = 1;
+			const int one = 1;
 			CalcResultInfo calcInfo = new CalcResultInfo();
 			
 			// dt.Value is used below without a null check, so the row must have a value in the
@@ -208,7 +208,7 @@ namespace Velroren.AvocetVM.Calculation
 					decimal? bswFrac = row[(int)_ticketColRef.bsw_vol_frac] as decimal?;
                     // In this branch oil is liq_vol * (1 - bsw_vol_frac); a null in either input
                     // gives a null oil volume.
-                    calcInfo.ValuesChanged |= CalcUtils.TrySetValue(row, (int)_ticketColRef.oil_vol, _ticketDef.OilVol, liqVol * (on - bswFrac));
+                    calcInfo.ValuesChanged |= CalcUtils.TrySetValue(row, (int)_ticketColRef.oil_vol, _ticketDef.OilVol, liqVol * (one - bswFrac));
 
 					// Only a PRODUCTION meter gets a water volume here; other meter types have
 					// water_vol cleared.
