@@ -1011,7 +1011,7 @@ namespace Velroren.AvocetVM.Calculation
 
                     decimal valCalc = BOEVolume.GasE3M3ToBOE(_gasVol) + BOEVolume.LiquidM3ToBOE(_oilVol);
 
-                    outBoeVol = (object)(MathUtils.Round(valCalc, decimals, MathUtils.MidpointRounding.AwayFromZero));
+                    outBoeVol = MathUtils.Round(valCalc, decimals, MathUtils.MidpointRounding.AwayFromZero);
                 }
                 else
                 {

@@ -443,10 +443,10 @@ namespace Velroren.AvocetVM.Calculation
                             crInfo.ValuesChanged |= CalcUtils.TryCopyValue(row, (int)(DbColRef)_ticketColRef.close_f_liq_vol, (int)(DbColRef)_ticketColRef.close_liq_vol, _ticketDef.CloseLiqVol);
                             crInfo.ValuesChanged |= CalcUtils.TryCopyValue(row, (int)(DbColRef)_ticketColRef.flw_density, (int)(DbColRef)_ticketColRef.density, _ticketDef.Density);
                             crInfo.ValuesChanged |= CalcUtils.TryCopyValue(row, (int)(DbColRef)_ticketColRef.flw_liq_vol, (int)(DbColRef)_ticketColRef.liq_vol, _ticketDef.LiqVol);
-                            crInfo.ValuesChanged |= CalcUtils.TrySetValue(row, (int)(DbColRef)_ticketColRef.open_temp_cf, _ticketDef.OpenTempCf, (decimal)1M);
-                            crInfo.ValuesChanged |= CalcUtils.TrySetValue(row, (int)(DbColRef)_ticketColRef.open_press_cf, _ticketDef.OpenPressCf, (decimal)1M);
-                            crInfo.ValuesChanged |= CalcUtils.TrySetValue(row, (int)(DbColRef)_ticketColRef.close_temp_cf, _ticketDef.CloseTempCf, (decimal)1M);
-                            crInfo.ValuesChanged |= CalcUtils.TrySetValue(row, (int)(DbColRef)_ticketColRef.close_press_cf, _ticketDef.ClosePressCf, (decimal)1M);
+                            crInfo.ValuesChanged |= CalcUtils.TrySetValue(row, (int)(DbColRef)_ticketColRef.open_temp_cf, _ticketDef.OpenTempCf, 1M);
+                            crInfo.ValuesChanged |= CalcUtils.TrySetValue(row, (int)(DbColRef)_ticketColRef.open_press_cf, _ticketDef.OpenPressCf, 1M);
+                            crInfo.ValuesChanged |= CalcUtils.TrySetValue(row, (int)(DbColRef)_ticketColRef.close_temp_cf, _ticketDef.CloseTempCf, 1M);
+                            crInfo.ValuesChanged |= CalcUtils.TrySetValue(row, (int)(DbColRef)_ticketColRef.close_press_cf, _ticketDef.ClosePressCf, 1M);
 
                             break;
                     }

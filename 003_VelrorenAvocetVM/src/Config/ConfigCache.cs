@@ -2863,7 +2863,7 @@ namespace Velroren.AvocetVM.Config
         {
             // Whether the configured directory or the set one is returned depends on
             // _enablePerformanceTrace, not on _performanceTraceDir.
-            get { return (_enablePerformanceTrace == null) ? GetPerformanceTraceDirectory() : (string)_performanceTraceDir; }
+            get { return (_enablePerformanceTrace == null) ? GetPerformanceTraceDirectory() : _performanceTraceDir; }
             set { _performanceTraceDir = value; }
         }
 

@@ -168,7 +168,7 @@ namespace Velroren.AvocetVM.Validation
         {
             if (CheckValidationReturn(validReturn)) return string.Empty;
             string validRowId = GetValidationLogRowId(validReturn);
-            return MiscUtils.GetKey(new string[] { (string)validRowId, (string)validReturn.Validation.UniqueId });
+            return MiscUtils.GetKey(new string[] { validRowId, validReturn.Validation.UniqueId });
         }
 
         /// <summary>
