@@ -192,7 +192,7 @@ namespace Velroren.AvocetVM.Calculation.Core
                 // throws.
                 decimal diff_t = 27.0m * (co2 - co2 * co2) + 7.5m * ((decimal)Math.Sqrt((double)h2s) - h2s * h2s);
 
-                for (i = 0; i < 19; i++)
+                for (i = 0; i < m_NumComponents; i++)
                 {
                     aa[i] = m_Comp[i].crit_temp - diff_t;
                     // Floors the corrected critical temperature at 1 so heavy acid-gas shifts
