@@ -59,7 +59,7 @@ namespace Velroren.AvocetVM.OGStandard.Screens.LiquidMeter
         {
             var bl = CollectionUtils.CreateList(Length, baseReturn);
             bl.ExtendTo(Length);
-            bl[(base.Length) + 0] = new NameValuePair(LiquidMeterReadBLReturnNames.ANALYSIS.Name, analysisData);
+            bl[(base.Length) + _analysisOffset] = new NameValuePair(LiquidMeterReadBLReturnNames.ANALYSIS.Name, analysisData);
             return bl;
         }
 
@@ -71,8 +71,8 @@ namespace Velroren.AvocetVM.OGStandard.Screens.LiquidMeter
         {
             var bl = CollectionUtils.CreateList(Length, baseReturn);
             bl.ExtendTo(Length);
-            bl[(base.Length) + 0] = new NameValuePair(LiquidMeterReadBLReturnNames.ANALYSIS.Name, analysisData);
-            bl[(base.Length) + 1] = new NameValuePair(LiquidMeterReadBLReturnNames.LINKEDCOMPLETIONITEMS.Name, linkedCompletionItems);
+            bl[(base.Length) + _analysisOffset] = new NameValuePair(LiquidMeterReadBLReturnNames.ANALYSIS.Name, analysisData);
+            bl[(base.Length) + _linkedToCompletionOffset] = new NameValuePair(LiquidMeterReadBLReturnNames.LINKEDCOMPLETIONITEMS.Name, linkedCompletionItems);
             return bl;
         }
 

@@ -57,8 +57,8 @@ namespace Velroren.AvocetVM.OGStandard.Screens.Tank
             // AnalysisPoint to index 9.
             var bl = CollectionUtils.CreateList(Length, baseReturn);
             bl.ExtendTo(Length);
-            bl[(base.Length) + 0] = new NameValuePair(TankInventoryBLReturnNames.ANALYSIS.Name, analysisData);
-            bl[(base.Length) + 1] = new NameValuePair(TankInventoryBLReturnNames.ANALYSIS_POINT.Name, analysisPointData);
+            bl[(base.Length) + _analysisOffset] = new NameValuePair(TankInventoryBLReturnNames.ANALYSIS.Name, analysisData);
+            bl[(base.Length) + _analysisPointOffset] = new NameValuePair(TankInventoryBLReturnNames.ANALYSIS_POINT.Name, analysisPointData);
             return bl;
         }
     }

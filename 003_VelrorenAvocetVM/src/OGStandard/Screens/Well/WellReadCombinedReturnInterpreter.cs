@@ -96,10 +96,10 @@ namespace Velroren.AvocetVM.OGStandard.Screens.Well
             object liqAnalysisData, object liqCompData)
         {
             var bl = CollectionUtils.CreateList(Length, baseReturn);
-            bl[(base.Length) + 0] = new NameValuePair("GasAnalysis", gasAnalysisData);
-            bl[(base.Length) + 1] = new NameValuePair("GasComp", gasCompData);
-            bl[(base.Length) + 2] = new NameValuePair("OilAnalysis", liqAnalysisData);
-            bl[(base.Length) + 3] = new NameValuePair("OilComp", liqCompData);
+            bl[(base.Length) + _gasAnalysisOffset] = new NameValuePair("GasAnalysis", gasAnalysisData);
+            bl[(base.Length) + _gasCompOffset] = new NameValuePair("GasComp", gasCompData);
+            bl[(base.Length) + _liqAnalysisOffset] = new NameValuePair("OilAnalysis", liqAnalysisData);
+            bl[(base.Length) + _liqCompOffset] = new NameValuePair("OilComp", liqCompData);
             return bl;
         }
 

@@ -41,7 +41,7 @@ namespace Velroren.AvocetVM.OGStandard.Screens.Well
         {
             var bl = new List<NameValuePair>(baseReturn);
             bl.ExtendTo(Length);
-            bl[(base.Length) + 0] = new NameValuePair("StrokesPerMinute", strokesPerMinute);
+            bl[(base.Length) + _spmOffset] = new NameValuePair("StrokesPerMinute", strokesPerMinute);
             return bl;
         }
 
