@@ -163,7 +163,7 @@ namespace Velroren.AvocetVM.Calculation.Core
                     double FF = 0.25 - beta;
                     if (FF <= 0.0) { FF = 0.0; }
                     else
-                    { FF = (double)System.Math.Pow((double)FF, 2.5); }
+                    { FF = System.Math.Pow(FF, 2.5); }
                     t = AA + BB + CC + DD + EE * FF;
                     Rd = 875.0 / System.Math.Sqrt((double)input.PipeSize.Value) + 75.0;
                 }
@@ -242,10 +242,10 @@ namespace Velroren.AvocetVM.Calculation.Core
                         switch (input.TapType.ToUpper())
                         {
                             case "FLANGE":
-                                Ea = System.Math.Pow(1.0 + Ro, 0.5) - (0.41 + 0.35 * System.Math.Pow((double)beta, 4.0)) * (Ro / t) * System.Math.Pow(1.0 + Ro, -0.5);
+                                Ea = System.Math.Pow(1.0 + Ro, 0.5) - (0.41 + 0.35 * System.Math.Pow(beta, 4.0)) * (Ro / t) * System.Math.Pow(1.0 + Ro, -0.5);
                                 break;
                             case "PIPE":
-                                Ea = (double)System.Math.Pow(1.0 + Ro, 0.5) - (0.333 + 1.145 * ((double)System.Math.Pow((double)beta, 2.0) + 0.7 * (double)System.Math.Pow((double)beta, 5.0) + 12.0 * (double)System.Math.Pow((double)beta, 13.0))) * (Ro / t) * System.Math.Pow(1.0 + Ro, -0.5);
+                                Ea = System.Math.Pow(1.0 + Ro, 0.5) - (0.333 + 1.145 * (System.Math.Pow(beta, 2.0) + 0.7 * System.Math.Pow(beta, 5.0) + 12.0 * System.Math.Pow(beta, 13.0))) * (Ro / t) * System.Math.Pow(1.0 + Ro, -0.5);
                                 break;
                         }
                         break;
@@ -263,7 +263,7 @@ namespace Velroren.AvocetVM.Calculation.Core
                     g = 978.01855 - 0.0028247 * System.Math.Abs((int)input.Latitude.Value) + 0.0020299 * System.Math.Pow((double)System.Math.Abs((int)input.Latitude.Value), 2.0) - 0.000015085 * System.Math.Pow((double)System.Math.Abs((int)input.Latitude.Value), 3.0) - 0.000094 * (double)input.Elevation.Value;
                 }
                 // t now holds the square root of local over standard gravity.
-                t = (double)System.Math.Pow((double)(g / 980.665), 0.5);
+                t = System.Math.Pow((g / 980.665), 0.5);
 
                 // An orifice material outside the three cases leaves Fl at zero and so a zero
                 // rate.
@@ -285,22 +285,22 @@ namespace Velroren.AvocetVM.Calculation.Core
                 // zero.
                 if ((double)input.FlowingDensity.Value > 0.0)
                 {
-                    Fpv = (double)System.Math.Pow((double)(1.0 / (double)input.FlowingDensity.Value), 0.5);
+                    Fpv = System.Math.Pow((1.0 / (double)input.FlowingDensity.Value), 0.5);
                 }
                 else { Fpv = 1; }
                 double Fb = 14.73 / (double)input.BasePressure.Value;
                 double Ftf = (double)input.BaseTemp.Value / 519.67;
-                double Ftb = (double)System.Math.Pow(519.67 / (double)input.FlowingTemp.Value, 0.5);
+                double Ftb = System.Math.Pow(519.67 / (double)input.FlowingTemp.Value, 0.5);
                 double Fpvb = 0.0;
 
                 // Fpvb is the square root of base over flowing compressibility; it stays zero, and
                 // so does the rate, when the method is neither RK nor GRAVITY.
                 if (a != 0.0)
                 {
-                    Fpvb = (double)System.Math.Sqrt(b / a);
+                    Fpvb = System.Math.Sqrt(b / a);
                 }
 
-                double Qg = K1 * Fa * Ea * Fb * Ftf * Ftb * Fpv * Fpvb * Fl * t / 1000.0 * (double)System.Math.Pow((double)input.DifferentialPressure.Value * Pf1, 0.5);
+                double Qg = K1 * Fa * Ea * Fb * Ftf * Ftb * Fpv * Fpvb * Fl * t / 1000.0 * System.Math.Pow((double)input.DifferentialPressure.Value * Pf1, 0.5);
 
                 // Multiplied in, then multiplied by 24 hours.
                 double abc = 28.31695;
