@@ -303,9 +303,7 @@ namespace Velroren.AvocetVM.Calculation.Core
                 double Qg = K1 * Fa * Ea * Fb * Ftf * Ftb * Fpv * Fpvb * Fl * t / 1000.0 * System.Math.Pow((double)input.DifferentialPressure.Value * Pf1, 0.5);
 
                 // Multiplied in, then multiplied by 24 hours.
-                double abc = 28.31695;
-
-                Qg *= abc;
+                Qg *= 28.31695;
 
                 Qg *= 24.0; //MCF/D
 
