@@ -116,14 +116,14 @@ namespace Velroren.AvocetVM.Config
             StringPair[] apps = GetApplicationsList();
             StringBuilder sb = new StringBuilder();
             sb.Append(@"<root>");
-            for (int count = 0; count < apps.Length; count++)
+            for (int i = 0; i < apps.Length; i++)
             {
                 sb.Append(@"<application>");
                 sb.Append(@"<id>");
-                sb.Append(new XText(apps[count].Key ?? string.Empty).ToString());
+                sb.Append(new XText(apps[i].Key ?? string.Empty).ToString());
                 sb.Append(@"</id>");
                 sb.Append(@"<description>");
-                sb.Append(new XText(apps[count].Value ?? string.Empty).ToString());
+                sb.Append(new XText(apps[i].Value ?? string.Empty).ToString());
                 sb.Append(@"</description>");
                 sb.Append(@"</application>");
             }
@@ -188,15 +188,15 @@ namespace Velroren.AvocetVM.Config
                 using (new ReaderLock(_lock))
                 {
                     List<XElement> elements = new List<XElement>(_configXml.XPathSelectElements(xpath));
-                    for (int count = 0; count < elements.Count; count++)
+                    for (int i = 0; i < elements.Count; i++)
                     {
                         // Only the exact text "true" hides an app. Apps added at runtime through
                         // the Add*AppId helpers are hidden.
-                        if (elements[count].SafeAttr("hidden", "") != "true")
+                        if (elements[i].SafeAttr("hidden", "") != "true")
                         {
                             list.Add(new StringPair(
-                                    elements[count].Attribute("id").Value,
-                                    XUtils.SafeSelectSingle(elements[count], "description", elements[count].Attribute("id").Value)));
+                                    elements[i].Attribute("id").Value,
+                                    XUtils.SafeSelectSingle(elements[i], "description", elements[i].Attribute("id").Value)));
                         }
                     }
                 }
@@ -219,17 +219,17 @@ namespace Velroren.AvocetVM.Config
                 using (new ReaderLock(_lock))
                 {
                     List<XElement> elements = new List<XElement>(_configXml.XPathSelectElements(xpath));
-                    for (int count = 0; count < elements.Count; count++)
+                    for (int i = 0; i < elements.Count; i++)
                     {
                         // Per app the list holds description, allowSavePassword (default "true")
                         // and then every child of mobileFeatures, in document order, under its
                         // element name.
                         List<KeyValuePair<string, string>> inner = new List<KeyValuePair<string, string>>();
-                        if (elements[count].SafeAttr("hidden", "") != "true")
+                        if (elements[i].SafeAttr("hidden", "") != "true")
                         {
-                            inner.Add(new KeyValuePair<string, string>("description", XUtils.SafeSelectSingle(elements[count], "description", elements[count].Attribute("id").Value)));
-                            inner.Add(new KeyValuePair<string, string>("allowSavePassword", XUtils.SafeSelectSingle(elements[count], "allowSavePassword", "true")));
-                            XElement features = elements[count].XPathSelectElement("mobileFeatures");
+                            inner.Add(new KeyValuePair<string, string>("description", XUtils.SafeSelectSingle(elements[i], "description", elements[i].Attribute("id").Value)));
+                            inner.Add(new KeyValuePair<string, string>("allowSavePassword", XUtils.SafeSelectSingle(elements[i], "allowSavePassword", "true")));
+                            XElement features = elements[i].XPathSelectElement("mobileFeatures");
                             if (features != null)
                             {
                                 foreach (var feature in features.Elements())
@@ -240,7 +240,7 @@ namespace Velroren.AvocetVM.Config
                                 }
                             }
                             list.Add(new KeyValuePair<string, List<KeyValuePair<string, string>>>(
-                                    elements[count].Attribute("id").Value, inner));
+                                    elements[i].Attribute("id").Value, inner));
                         }
                     }
                 }
