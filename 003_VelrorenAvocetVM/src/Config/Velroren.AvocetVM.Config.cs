@@ -761,23 +761,23 @@ namespace Velroren.AvocetVM.Config
             var smcnode = _GetMenuConfigNode(vmConfig, doThrowOnMissing);
 
             // Get everything that might contain a <screenConfig> element.
-            var sourcesOfDots = new List<IEnumerable<XElement>>();
+            var screenConfigSources = new List<IEnumerable<XElement>>();
             if (tpnode != null)
             {
-                foreach (var xSourceOfDots in tpnode.XPathSelectElements(".//node"))
+                foreach (var treeNode in tpnode.XPathSelectElements(".//node"))
                 {
-                    var screenConfigs = xSourceOfDots.XPathSelectElements("config/screenConfigs/screenConfig");
-                    if (screenConfigs != null) { sourcesOfDots.Add(screenConfigs); }
+                    var screenConfigs = treeNode.XPathSelectElements("config/screenConfigs/screenConfig");
+                    if (screenConfigs != null) { screenConfigSources.Add(screenConfigs); }
                 }
             }
             if (smcnode != null)
             {
                 var treeScreenConfigs = smcnode.XPathSelectElements(".//screenConfig");
-                if (treeScreenConfigs != null) { sourcesOfDots.Add(treeScreenConfigs); }
+                if (treeScreenConfigs != null) { screenConfigSources.Add(treeScreenConfigs); }
             }
-            foreach (var xSourcesOfDots in sourcesOfDots)
+            foreach (var screenConfigSource in screenConfigSources)
             {
-                foreach (var screenConfig in xSourcesOfDots)
+                foreach (var screenConfig in screenConfigSource)
                 {
                     var screenConfigId = screenConfig.Value;
                     if (!string.IsNullOrEmpty(screenConfigId)) { referencedScreenConfigIds.Add(screenConfigId); }
