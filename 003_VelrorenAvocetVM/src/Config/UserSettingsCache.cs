@@ -435,8 +435,7 @@ namespace Velroren.AvocetVM.Config
                 // True only when the stored value converts to true; missing or invalid values read
                 // as false.
                 var outPutVal = TypeConvertUtils.ToNullableBool(GetPreferenceValue(UserSettingsCacheKeys.AutoLoadScreen));
-                bool defTrue = true;
-                return (outPutVal == defTrue) && outPutVal.HasValue;
+                return (outPutVal == true) && outPutVal.HasValue;
             }
             set
             {
