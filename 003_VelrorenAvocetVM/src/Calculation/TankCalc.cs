@@ -481,12 +481,9 @@ namespace Velroren.AvocetVM.Calculation {
 					// A null divisor passes this check and yields a null fraction; only an
 					// explicit zero skips the write.
 					if (fracDiv != 0) {
-						decimal tmpCache = fraction;
-						decimal? tmpFracDiv = fracDiv;
-						decimal? fracResult = tmpFracDiv == null ? (decimal?)null : MathUtils.Floor(tmpCache * (decimal)tmpFracDiv);
-						decimal? tmpFracResult = fracResult;
+						decimal? fracResult = fracDiv == null ? (decimal?)null : MathUtils.Floor(fraction * (decimal)fracDiv);
 
-						changed |= CalcUtils.TrySetValue(row, _levelFracOrdinal, _levelFracProp, tmpFracResult);
+						changed |= CalcUtils.TrySetValue(row, _levelFracOrdinal, _levelFracProp, fracResult);
 					}
 				}
 			}
