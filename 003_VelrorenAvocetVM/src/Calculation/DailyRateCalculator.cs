@@ -91,8 +91,7 @@ namespace Velroren.AvocetVM.Calculation
 
                 var durDays = dur / day;
                 var rateDay = rate * durDays;
-                decimal? qty = rateDay;
-                valuesChanged |= CalcUtils.TrySetValue(row, (int)this._quantityColRef, this._quantityScale, qty);
+                valuesChanged |= CalcUtils.TrySetValue(row, (int)this._quantityColRef, this._quantityScale, rateDay);
             }
             else if (ordinalToCalculate == (int)this._durationColRef)
             {
@@ -108,8 +107,7 @@ namespace Velroren.AvocetVM.Calculation
                     // Duration in seconds = quantity / rate × seconds per day; e.g. 120 / 240 =
                     // 0.5 day = 43200 s.
                     var durSeconds = durDays * day;
-                    decimal? dur = durSeconds;
-                    valuesChanged |= CalcUtils.TrySetValue(row, (int)this._durationColRef, this._durationScale, dur);
+                    valuesChanged |= CalcUtils.TrySetValue(row, (int)this._durationColRef, this._durationScale, durSeconds);
                 }
                 else
                 {
@@ -123,12 +121,11 @@ namespace Velroren.AvocetVM.Calculation
                 decimal? dur = TypeConvertUtils.ToNullableDecimal(row[(int)this._durationColRef]);
                 decimal day = DateUtils.SecondsInDay();
                 var durDays = dur / day;
-                decimal? durDay = durDays;
                 // A zero duration clears the rate instead of dividing by zero; a null duration
                 // gives a null rate.
-                if (durDay != 0)
+                if (durDays != 0)
                 {
-                    var rate = qty / durDay;
+                    var rate = qty / durDays;
                     valuesChanged |= CalcUtils.TrySetValue(row, (int)this._rateColRef, this._rateScale, rate);
                 }
                 else
