@@ -452,7 +452,7 @@ namespace Velroren.AvocetVM.Calculation
                             break;
                     }
 
-                    // AVDEV-1372 : Forcing to recalculate after wet oil volume (either manually or automatic) changes
+                    // Forcing to recalculate after wet oil volume (either manually or automatic) changes
                     calcGnd |= _info.ValuesChanged;
                     // After a correction the split always restarts from gross, which overrides any
                     // fraction, net or diff source picked earlier.

@@ -92,7 +92,7 @@ namespace Velroren.AvocetVM.Config
         /// <summary>
         /// A mechanism for clearing the loaded config.
         /// </summary>
-        /// <remarks>This is not widely used and was added in TFS 22170 to cover situations where the app.config was
+        /// <remarks>This is not widely used and was added to cover situations where the app.config was
         /// being changed behind the scenes and updated config needed to be loaded.  Typically this is being used in
         /// a console app that updates license information and then tries to work with that license</remarks>
         public static void ResetConfig()
