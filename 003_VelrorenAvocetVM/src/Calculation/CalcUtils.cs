@@ -1140,7 +1140,7 @@ namespace Velroren.AvocetVM.Calculation
 
         public static ICalculatorInstance CreateCalculator(DataRow calculatorRow, CalculatorColRef calculatorColRef, IEnumerable<DataRow> detailRows, CalculatorDetColRef detailColRef, bool isSafe)
         {
-            ICalculatorInstance calulator = null;
+            ICalculatorInstance calculator = null;
             try
             {
 
@@ -1254,7 +1254,7 @@ namespace Velroren.AvocetVM.Calculation
                 }
                 calcRatios.OIWValue = calculatorRow.GetNullableDecimal(calculatorColRef.oiw);
 
-                calulator = _CreateCalculator(id, template, itemId, start, end, outputUom, product, propertyClass, coefficients, variables, isSafe, calcRatios);
+                calculator = _CreateCalculator(id, template, itemId, start, end, outputUom, product, propertyClass, coefficients, variables, isSafe, calcRatios);
             }
             catch (Exception)
             {
@@ -1263,14 +1263,14 @@ namespace Velroren.AvocetVM.Calculation
                 if (isSafe)
                 {
                     // Calculator can't be created - move on.
-                    calulator = null;
+                    calculator = null;
                 }
                 else
                 {
                     throw;
                 }
             }
-            return calulator;
+            return calculator;
         }
 
         private static ICalculatorInstance _CreateCalculator(string id,
@@ -1285,24 +1285,24 @@ namespace Velroren.AvocetVM.Calculation
             IEnumerable<CalculatorVariable> variables,
             bool isSafe, CalculatorRatios calRatios = null)
         {
-            ICalculatorInstance calulator = null;
+            ICalculatorInstance calculator = null;
             try
             {
-                calulator = new FunctionCalculator(template, id, itemId, start, end, outputUom, product, propertyClass, coefficients, variables, calRatios);
+                calculator = new FunctionCalculator(template, id, itemId, start, end, outputUom, product, propertyClass, coefficients, variables, calRatios);
             }
             catch (Exception)
             {
                 if (isSafe)
                 {
                     // Calculator can't be created - move on.
-                    calulator = null;
+                    calculator = null;
                 }
                 else
                 {
                     throw;
                 }
             }
-            return calulator;
+            return calculator;
         }
 
         public static Dictionary<string, ICalculatorTemplate> GetCalculators(IEnumerable<string> calcFunctions)
