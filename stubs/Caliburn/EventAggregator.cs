@@ -1,4 +1,4 @@
-// A small replacement of the Caliburn.Micro (v1) event aggregator behind the vendored IEventAggregator in 002_Velroren/src/Caliburn:
+// A small replacement of the Caliburn.Micro (v1) event aggregator behind the vendored IEventAggregator in Velroren/src/Caliburn:
 // the served Caliburn.Micro.Core has another (async) API, so only what the app calls is written here.
 using System;
 using System.Collections.Generic;

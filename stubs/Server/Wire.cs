@@ -1,5 +1,5 @@
 // Replacement of the app's server, for running and testing the app here: the JSON wire format.
-// It is the app's own: the converter list and settings that 001_AvocetMobileShell/src/BootStrap.cs
+// It is the app's own: the converter list and settings that AvocetMobileShell/src/BootStrap.cs
 // registers for application/json in the web client, so the client reads what this server writes.
 using System.IO;
 using System.Text;
