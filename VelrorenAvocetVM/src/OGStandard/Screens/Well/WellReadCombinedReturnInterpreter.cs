@@ -87,9 +87,7 @@ namespace Velroren.AvocetVM.OGStandard.Screens.Well
         }
 
         /// <summary>
-        /// Writes by fixed index rather than through the offset constants, so this order must match
-        /// _gasAnalysisOffset through _liqCompOffset. The names are labels only, because the
-        /// getters read by position.
+        /// The names are labels only, because the getters read by position.
         /// </summary>
         public List<NameValuePair> CreateReturn(List<NameValuePair> baseReturn,
             object gasAnalysisData, object gasCompData,
