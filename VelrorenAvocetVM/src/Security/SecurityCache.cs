@@ -528,7 +528,7 @@ namespace Velroren.AvocetVM.Security
             List<string> treeNodes = ConfigCache.GetTreeNodesByScreenConfig(id);
             List<ConfigCache.ScreenLinkData> screenLinks = ConfigCache.GetScreenLinksByScreenConfig(id);
 
-            // No threenodes or toolbaritems assigned
+            // No tree nodes or toolbaritems assigned
             if ((treeNodes == null || treeNodes.Count <= 0) && (screenLinks == null || screenLinks.Count <= 0))
             {
                 return true;
