@@ -334,5 +334,22 @@ namespace AvocetMobile.Tests.App
                 Assert.IsType<LoginActivity>(app.Host.CurrentActivity);
             }
         }
+
+        [Fact]
+        public void AnAppVersionWrittenWithATrailingZeroStillFindsItsApiVersion()
+        {
+            using (var app = new AppHarness(serverApiVersion: "2"))
+            {
+                app.OpenLogin();
+                var file = Path.Combine(app.DataDirectory, "VersionInfo2.xml");
+                File.WriteAllText(file, "<versionInfo><appInfo appVersion=\"2.0\" supportedAPIVersion=\"2\" /></versionInfo>");
+                var versionManager = new MobileClientObjectsShared.Versioning.VersionManager(file);
+
+                versionManager.SetWebAPIVersion().Wait();
+
+                Assert.Equal(MobileClientObjectsShared.Versioning.Compatibility.Compatible, versionManager.CheckCompatibility());
+                Assert.Equal("/avocet/mobile/v2", WebApiClientService.AvocetMobileUriPrefix);
+            }
+        }
     }
 }

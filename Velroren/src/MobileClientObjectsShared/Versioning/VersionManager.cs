@@ -260,9 +260,9 @@ namespace MobileClientObjectsShared.Versioning
 
         protected double GetSupportedAPIVersion(double appVersion) {
             double apiVersion;
-            // The file's appVersion must read as the double prints, e.g. "2" rather than "2.0", or
-            // no entry matches and 0 is returned.
-            double.TryParse(VersionInfo.AppInfoList.Where(app => app.Version.Equals(appVersion.ToString(CultureInfo.InvariantCulture), StringComparison.OrdinalIgnoreCase)).FirstOrDefault()?.SupportedAPIVersion, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out apiVersion);
+            // The file's appVersion is compared as a number, so "2.0" matches 2; 0 is returned when
+            // no entry matches.
+            double.TryParse(VersionInfo.AppInfoList.Where(app => Convert.ToDouble(app.Version, CultureInfo.InvariantCulture) == appVersion).FirstOrDefault()?.SupportedAPIVersion, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out apiVersion);
             return apiVersion;
         }
 
