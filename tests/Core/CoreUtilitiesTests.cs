@@ -4,6 +4,7 @@ using System.Data;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using Velroren.AvocetVM.Client.Utilities;
 using Velroren.AvocetVM.Utilities;
 using Velroren.AvocetVM.Utilities.Cache;
 using Wintellect.PowerCollections;
@@ -169,6 +170,16 @@ namespace AvocetMobile.Tests.Core
 
             Assert.True(copy.IsNull("ROW_ID"));
             Assert.Equal(4m, copy["OIL_VOL"]);
+        }
+
+        [Fact]
+        public void TheHourMinuteDurationStyleHidesTheSecondsAndTheHourMinuteSecondStyleShowsThem()
+        {
+            var converter = new DurationToTextConverter(false, Velroren.AvocetVM.UI.UIStyle.HourMin);
+            Assert.Equal("01:02", converter.ConvertToText(3725m));
+
+            converter.UIStyle = Velroren.AvocetVM.UI.UIStyle.HourMinSec;
+            Assert.Equal("01:02:05", converter.ConvertToText(3725m));
         }
     }
 }

@@ -246,12 +246,12 @@ namespace Velroren.AvocetVM.Client.Utilities
 		}
 
 		/// <summary>
-		/// Only HourMinSec sets _noSec, and nothing clears it, so after that style is set, changing
-		/// to another style still hides seconds.
+		/// Only HourMin hides the seconds; each style set decides it afresh.
 		/// </summary>
 		void _SetUIStyle(UIStyle? uiStyle)
 		{
 			_uiStyle = uiStyle;
+			_noSec = uiStyle == Velroren.AvocetVM.UI.UIStyle.HourMin;
 			UIStyle? style = _uiStyle;
 			if (style.HasValue)
 			{
@@ -262,7 +262,6 @@ namespace Velroren.AvocetVM.Client.Utilities
 						break;
 					case Velroren.AvocetVM.UI.UIStyle.HourMinSec:
 						_hoursMask = "00";
-						_noSec = true;
 						break;
 					default:
 						_hoursMask = "000";
