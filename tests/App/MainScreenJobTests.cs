@@ -434,6 +434,35 @@ namespace AvocetMobile.Tests.App
             }
         }
 
+        [Fact]
+        public void ClearingTheSearchPutsEveryRowBackOnTheUiThread()
+        {
+            using (var s = new LicensedSession())
+            {
+                Assert.True(s.Host.SelectOptionsMenuItem(Resource.Id.search_equipments_action));
+                Assert.True(s.Host.WaitForIdle());
+                s.Host.TypeText(Resource.Id.searchView, "PAD 2");
+                Assert.True(s.Host.WaitForIdle());
+                ShowsRows(s, Resource.Id.rv_searchList, Resource.Id.Title, "North pad 2");
+
+                // The filter runs on a worker thread; the list the view counts stays as it is
+                // while the UI thread is busy.
+                var counts = s.Host.RunOnUi(() =>
+                {
+                    var list = s.Host.FindView<ViewGroup>(Resource.Id.searchPager).GetChildAt(0).FindViewById<RecyclerView>(Resource.Id.rv_searchList);
+                    var adapter = (RecyclerView.Adapter)typeof(RecyclerView).GetField("_adapter", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list);
+                    s.Host.TypeText(Resource.Id.searchView, "");
+                    var before = adapter.ItemCount;
+                    var end = DateTime.UtcNow + TimeSpan.FromSeconds(2);
+                    while (adapter.ItemCount == before && DateTime.UtcNow < end) System.Threading.Thread.Sleep(10);
+                    return new[] { before, adapter.ItemCount };
+                });
+                Assert.Equal(new[] { 1, 1 }, counts);
+                Assert.True(s.Host.WaitForIdle());
+                ShowsRows(s, Resource.Id.rv_searchList, Resource.Id.Title, "North pad 1", "North pad 2");
+            }
+        }
+
         // ---- map ----
 
         [Fact]

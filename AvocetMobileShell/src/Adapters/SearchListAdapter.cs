@@ -116,15 +116,15 @@ namespace AvocetMobile.Shell.Adapters
         }
 
         /// <summary>
-        /// Shows the full unfiltered list again; the redraw is posted to the UI thread because
-        /// PerformFiltering calls this off that thread.
+        /// Shows the full unfiltered list again; the swap and the redraw are posted to the UI thread
+        /// because PerformFiltering calls this off that thread.
         /// </summary>
         public void ResetSearch()
         {
             try
             {
-                SearchableItemList = _itemResults;
                 _context?.RunOnUiThread(() => {
+                    SearchableItemList = _itemResults;
                     NotifyDataSetChanged();
                 });
             }
