@@ -4,7 +4,9 @@ using System.Data;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using Velroren.AvocetVM.Calculation;
 using Velroren.AvocetVM.Client.Utilities;
+using Velroren.AvocetVM.Data;
 using Velroren.AvocetVM.Utilities;
 using Velroren.AvocetVM.Utilities.Cache;
 using Wintellect.PowerCollections;
@@ -180,6 +182,57 @@ namespace AvocetMobile.Tests.Core
 
             converter.UIStyle = Velroren.AvocetVM.UI.UIStyle.HourMinSec;
             Assert.Equal("01:02:05", converter.ConvertToText(3725m));
+        }
+
+        /// <summary>
+        /// Server side of the unit catalogue: units (slot 0) carry "UNITS", every other slot only
+        /// its version.
+        /// </summary>
+        private class UnitSource : UnitConverterCacheFactoryBase
+        {
+            public List<string> Versions = new List<string> { "U1", "T1", "M1", "S1", "P1", "I1" };
+
+            public override List<NameValuePair> GetData(bool[] doGet)
+            {
+                var data = new List<NameValuePair>();
+                for (int i = 0; i < UnitConverterCache.ComponentCount; i++)
+                {
+                    data.Add(new NameValuePair("Data" + i, doGet[i] && i == UnitConverterCache.ComponentIndices.Main ? "UNITS" : null));
+                    data.Add(new NameValuePair("Version" + i, Versions[i]));
+                }
+                return data;
+            }
+
+            public override List<string> GetVersion()
+            {
+                return Versions;
+            }
+        }
+
+        [Fact]
+        public void UnitsTheServerAlreadyHoldsStillReachAClientThatLacksThem()
+        {
+            DataConfig.AppId = CoreTestTypes.AppId;
+            var previous = UnitConverterCache.UnitConverterCacheFactory;
+            var source = new UnitSource();
+            UnitConverterCache.UnitConverterCacheFactory = source;
+            try
+            {
+                UnitConverterCache.ClearMemoryCache();
+                UnitConverterCache.LoadFromMobileData(source.GetData(new bool[UnitConverterCache.ComponentCount]));
+                source.Versions[UnitConverterCache.ComponentIndices.Text] = "T2";
+
+                var sent = UnitConverterCache.GetDataIfVersionMismatch(new List<string> { "", "T1", "M1", "S1", "P1", "I1" });
+
+                Assert.Equal("UNITS", sent[UnitConverterCache.DataIndices.MainData].Value);
+                Assert.Equal("U1", sent[UnitConverterCache.DataIndices.MainVersion].Value);
+                Assert.Equal("T2", UnitConverterCache.Version[UnitConverterCache.ComponentIndices.Text]);
+            }
+            finally
+            {
+                UnitConverterCache.UnitConverterCacheFactory = previous;
+                UnitConverterCache.ClearMemoryCache();
+            }
         }
     }
 }

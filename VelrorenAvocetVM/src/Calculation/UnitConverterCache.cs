@@ -360,8 +360,8 @@ namespace Velroren.AvocetVM.Calculation
         /// </summary>
         private static List<NameValuePair> _GetFilterFactoryData(List<NameValuePair> factoryData, bool[] indicators)
         {
-            // The list is copied but the NameValuePair entries are shared, so nulling a Value here
-            // also changes the pairs in factoryData and in any other filtered copy made from it.
+            // The list is copied and each skipped slot gets a new empty pair, so the pairs shared
+            // with factoryData and with any other filtered copy made from it keep their values.
             var result = new List<NameValuePair>(factoryData);
             for (int i = 0; i < indicators.Length; i++)
             {
@@ -396,8 +396,8 @@ namespace Velroren.AvocetVM.Calculation
                             dataIndexB = DataIndices.TextVersion;
                             break;
                     }
-                    result[dataIndexA].Value = null;
-                    result[dataIndexB].Value = null;
+                    result[dataIndexA] = new NameValuePair(result[dataIndexA].Key, result[dataIndexA].ContentType, null);
+                    result[dataIndexB] = new NameValuePair(result[dataIndexB].Key, result[dataIndexB].ContentType, null);
                 }
             }
             return result;
@@ -532,9 +532,8 @@ namespace Velroren.AvocetVM.Calculation
             // Filter data for what the client doesn't need to save memory on network traffic
             if (_HasTrueIndicator(currentIndicators))
             {
-                // Because the filtered copies share entries, the process-side filter above may
-                // already have nulled a component the caller needs; the data is requested with
-                // both sides combined to make up for that.
+                // The process-side filter above leaves factoryData as it was, so a component the
+                // process already holds still reaches a caller that lacks it.
                 result = _GetFilterFactoryData(factoryData, currentIndicators);
             }
             return result;
