@@ -31,5 +31,13 @@ namespace AvocetMobile.Tests.Core
             Assert.Equal(new[] { "START_DATETIME", "OIL_VOL" }, map.Elements("TableLayoutControl").Select(c => (string)c.Attribute("Id")));
             Assert.True(bool.Parse((string)map.Elements("TableLayoutControl").Last().Attribute("IsReadOnly")));
         }
+
+        [Fact]
+        public void ANavigatorOverrideContainerCloneKeepsItsLayer()
+        {
+            var container = new DefaultNavigatorOverrideContainerDef { ConfigId = "NAV", LayerTag = "SITE" };
+
+            Assert.Equal("SITE", container.XmlClone(true).LayerTag);
+        }
     }
 }

@@ -96,8 +96,8 @@ namespace Velroren.AvocetVM.Config.VmConfig
         }
 
 		/// <summary>
-		/// Unlike the profile and item-template clones, this never calls CopyForXmlClone. A shallow
-		/// clone carries only ConfigId and Extends and has no profiles.
+		/// Base fields are copied by CopyForXmlClone, as in the profile and item-template clones. A
+		/// shallow clone carries ConfigId, Extends and the base fields and has no profiles.
 		/// </summary>
 		public DefaultNavigatorOverrideContainerDef XmlClone(bool deep)
         {
@@ -106,6 +106,7 @@ namespace Velroren.AvocetVM.Config.VmConfig
                 _configId = this._configId,
                 _extends = this._extends
             };
+            result.CopyForXmlClone(this, deep);
             if (deep)
             {
                 result._defaultNavigatorProfiles = this._defaultNavigatorProfiles.GetXmlClones(deep).ToList();
