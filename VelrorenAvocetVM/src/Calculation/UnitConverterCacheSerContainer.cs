@@ -212,9 +212,9 @@ namespace Velroren.AvocetVM.Calculation
         }
 
         /// <summary>
-        /// Adds the stored entries to the given dictionaries, rewriting each key's AppId first. The
-        /// key objects are changed in place, so the container's own keys end up carrying the new id
-        /// too. Add throws if the target already holds an equal key.
+        /// Adds the stored entries to the given dictionaries under new keys that carry the given
+        /// AppId; the container's own keys and any earlier target's keys stay as they were. Add
+        /// throws if the target already holds an equal key.
         /// </summary>
         internal void RestoreByAppId(
             SerializableDictionary<UnitConverterKey, List<UnitOfMeasure>> _uomLookup,
@@ -229,20 +229,17 @@ namespace Velroren.AvocetVM.Calculation
         {
             foreach (KeyValuePair<UnitConverterKey, List<UnitOfMeasure>> kvp in this._uomLookup)
             {
-                kvp.Key.AppId = appId;
-                _uomLookup.Add(kvp.Key, kvp.Value);
+                _uomLookup.Add(new UnitConverterKey(appId, kvp.Key.UomId), kvp.Value);
             }
 
             foreach (KeyValuePair<UnitConverterBaseUomKey, List<UnitConverterKey>> kvp in this._relatedLookup)
             {
-                kvp.Key.AppId = appId;
-                _relatedLookup.Add(kvp.Key, kvp.Value);
+                _relatedLookup.Add(new UnitConverterBaseUomKey(appId, kvp.Key.BaseUomId), kvp.Value.ConvertAll(key => new UnitConverterKey(appId, key.UomId)));
             }
 
             foreach (KeyValuePair<UnitConverterCultureKey, string> kvp in this._textLookup)
             {
-                kvp.Key.AppId = appId;
-                _textLookup.Add(kvp.Key, kvp.Value);
+                _textLookup.Add(new UnitConverterCultureKey(appId, kvp.Key.UomId, kvp.Key.Culture), kvp.Value);
             }
 
             // The application id is the whole key here, so it is replaced outright; more than one
@@ -254,26 +251,22 @@ namespace Velroren.AvocetVM.Calculation
 
             foreach (KeyValuePair<UnitConverterSetKey, UomSet> kvp in this._uomSetLookup)
             {
-                kvp.Key.AppId = appId;
-                _uomSetLookup.Add(kvp.Key, kvp.Value);
+                _uomSetLookup.Add(new UnitConverterSetKey(appId, kvp.Key.Name), kvp.Value);
             }
 
             foreach (KeyValuePair<UnitConverterVersionKey, string> kvp in this._versionCache)
             {
-                kvp.Key.AppId = appId;
-                _versionCache.Add(kvp.Key, kvp.Value);
+                _versionCache.Add(new UnitConverterVersionKey(appId, kvp.Key.VersionContext), kvp.Value);
             }
 
             foreach (KeyValuePair<UnitConverterPropertyClassKey, PropertyClass> kvp in this._propertyClassLookup)
             {
-                kvp.Key.AppId = appId;
-                _propertyClassLookup.Add(kvp.Key, kvp.Value);
+                _propertyClassLookup.Add(new UnitConverterPropertyClassKey(appId, kvp.Key.PropertyClass, kvp.Key.Culture), kvp.Value);
             }
 
             foreach (KeyValuePair<UnitConverterItemKey, List<ItemUomMap>> kvp in this._itemUomMapLookup)
             {
-                kvp.Key.AppId = appId;
-                _itemUomMapLookup.Add(kvp.Key, kvp.Value);
+                _itemUomMapLookup.Add(new UnitConverterItemKey(appId, kvp.Key.ItemId, kvp.Key.TypeName, kvp.Key.PropertyName), kvp.Value);
             }
         }
     }
