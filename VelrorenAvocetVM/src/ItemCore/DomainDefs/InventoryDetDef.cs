@@ -85,7 +85,7 @@ namespace Velroren.AvocetVM.ItemCore.DomainDefs
             {
                 if (_description == null)
                 {
-                    _description = ItemTypeDefCache.GetPropertyDef(ItemTypeId.INVENTORY_DET_DESCRIPTION, ItemInventoryDetDescPropertyId.DB_ID);
+                    _description = ItemTypeDefCache.GetPropertyDef(ItemTypeId.INVENTORY_DET, "DESCRIPTION");
                 }
                 return _description;
             }
