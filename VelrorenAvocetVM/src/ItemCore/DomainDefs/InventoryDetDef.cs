@@ -85,7 +85,7 @@ namespace Velroren.AvocetVM.ItemCore.DomainDefs
             {
                 if (_description == null)
                 {
-                    _description = ItemTypeDefCache.GetPropertyDef(ItemTypeId.INVENTORY_DET, "DESCRIPTION");
+                    _description = ItemTypeDefCache.GetPropertyDef(ItemTypeId.INVENTORY_DET, ItemInventoryDetPropertyId.DESCRIPTION);
                 }
                 return _description;
             }

@@ -9,7 +9,6 @@ namespace Velroren.AvocetVM.ItemCore.DomainDefs
     {
         public const string INVENTORY = TransactionName.Inventory;
         public const string INVENTORY_DET = TransactionName.InventoryDet;
-        public const string INVENTORY_DET_DESCRIPTION = "INVENTORY_DET_DESCRIPTION";
     }
 
     /// <summary>
@@ -100,6 +99,7 @@ namespace Velroren.AvocetVM.ItemCore.DomainDefs
         public const string BSW_VOL_FRAC = "BSW_VOL_FRAC";
         public const string CREATE_SOURCE = "CREATE_SOURCE";
         public const string DB_ID = "DB_ID";
+        public const string DESCRIPTION = "DESCRIPTION";
         public const string END_DATETIME = "END_DATETIME";
         public const string EVENT_GROUP_ID = "EVENT_GROUP_ID";
         public const string EVENT_TYPE = "EVENT_TYPE";
@@ -117,13 +117,5 @@ namespace Velroren.AvocetVM.ItemCore.DomainDefs
         public const string START_DATETIME = "START_DATETIME";
         public const string UPDATE_SOURCE = "UPDATE_SOURCE";
         public const string VERSION = "VERSION";
-    }
-
-    /// <summary>
-    /// Property codes of the INVENTORY_DET_DESCRIPTION type; each value is its name.
-    /// </summary>
-    public static class ItemInventoryDetDescPropertyId
-    {
-        public const string DB_ID = "DB_ID";
     }
 }
