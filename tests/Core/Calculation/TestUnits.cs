@@ -11,6 +11,8 @@ namespace AvocetMobile.Tests.Core.Calculation
     /// <summary>
     /// Loads a few units into the unit converter the way the client loads the server's unit
     /// catalogue: rows of (id, base id, A, B, C, D) with value in base = (A + B x) / (C + D x).
+    /// Each unit is given as (id, base id, B), or as (id, base id, B, A, C, D) when it is not a
+    /// plain factor of its base.
     /// </summary>
     public static class TestUnits
     {
@@ -23,7 +25,7 @@ namespace AvocetMobile.Tests.Core.Calculation
             foreach (var column in columns)
                 table.Columns.Add(column, typeof(string)).ColumnMapping = MappingType.Attribute;
             foreach (var u in units)
-                table.Rows.Add(u[0], u[0], "POSC", "Metric", u[1], u[1], "1900-01-01T00:00:00", "9000-01-01T00:00:00", "0", u[2], "1", "0");
+                table.Rows.Add(u[0], u[0], "POSC", "Metric", u[1], u[1], "1900-01-01T00:00:00", "9000-01-01T00:00:00", u.Length > 3 ? u[3] : "0", u[2], u.Length > 3 ? u[4] : "1", u.Length > 3 ? u[5] : "0");
             var set = new DataSet("uoms");
             set.Tables.Add(table);
             var doc = new XDocument();

@@ -245,7 +245,7 @@ public class  APIFloatRoofCalc : ICalc<APIFloatRoofCalcInput,APIFloatRoofCalcOut
                     {
                         // Both densities are rounded to one decimal before and after conversion,
                         // so the difference is taken at that precision.
-                        decimal? roofRefDensity             = (decimal?)(UnitConverterCache.Convert(_tankDef.RoofRefDens.Uom, "dAPI", MathUtils.Round(input.RoofDensity.Value, 1),1));
+                        decimal? roofRefDensity             = (decimal?)(UnitConverterCache.Convert(RoofDensityUom, "dAPI", MathUtils.Round(input.RoofDensity.Value, 1),1));
                         decimal? flwDensity                 = (decimal?)(UnitConverterCache.Convert(flwDensv.Uom, "dAPI", MathUtils.Round(flwDensv.Value.Value, 1),1));
                         decimal? changeVol                  = null;
                         if ( roofRefDensity.HasValue && flwDensity.HasValue)
@@ -274,7 +274,7 @@ public class  APIFloatRoofCalc : ICalc<APIFloatRoofCalcInput,APIFloatRoofCalcOut
                     }
                     else
                     {
-                        decimal? roofRefDensity             = (decimal?)(UnitConverterCache.Convert(_tankDef.RoofRefDens.Uom, "kg/m3", MathUtils.Round(input.RoofDensity.Value, 1),1));
+                        decimal? roofRefDensity             = (decimal?)(UnitConverterCache.Convert(RoofDensityUom, "kg/m3", MathUtils.Round(input.RoofDensity.Value, 1),1));
                         decimal? flwDensity                 = (decimal?)(UnitConverterCache.Convert(flwDensv.Uom, "kg/m3", MathUtils.Round(flwDensv.Value.Value, 1),1));
                         decimal? changeMass                  = null;
                         if ( roofRefDensity.HasValue && flwDensity.HasValue)
