@@ -55,6 +55,7 @@ namespace AvocetMobile.Tests.Core.Calculation
 
             Assert.True(output.Info.IsValid);
             Assert.Equal(0.6m, output.CorrectionVolume);
+            Assert.Equal(Jan1, output.AsOfDate);
         }
     }
 }

@@ -78,8 +78,9 @@ public class  APIFloatRoofCalcInput : CalcInputBase
                             decimal? liqLevel, decimal? minRoofLevel, decimal? roofWeight, decimal? roofDensity, decimal? changeVolBelowRefDens, decimal? changeVolAboveRefDens, string method)
     {
         _corrMethod            = method;
-        // Each assignment goes through a converting setter, so AsOfDateInternal must already be
-        // set before this is called.
+        // Each assignment goes through a converting setter, so AsOfDateInternal is set before
+        // them.
+        this.AsOfDateInternal  = asOfDate;
         this.StdDensity        = stdDensity;
         this.FlowingDensity    = liqDensity;
         this.LiqTemp           = liqTemp;
