@@ -57,5 +57,15 @@ namespace AvocetMobile.Tests.Core.Calculation
             Assert.Equal(0.6m, output.CorrectionVolume);
             Assert.Equal(Jan1, output.AsOfDate);
         }
+
+        // 849 kg/m3 observed at 60 degF is 35.0 API.
+        [Fact]
+        public void FlowingDensityEnteredInKgM3IsCorrectedAsApiGravity()
+        {
+            var output = DensityDifference("kg/m3", null, 849m);
+
+            Assert.True(output.Info.IsValid);
+            Assert.Equal(0.6m, output.CorrectionVolume);
+        }
     }
 }

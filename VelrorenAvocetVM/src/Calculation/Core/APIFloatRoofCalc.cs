@@ -104,9 +104,9 @@ public class  APIFloatRoofCalc : ICalc<APIFloatRoofCalcInput,APIFloatRoofCalcOut
             // way, from the flowing density.
             if (input.StdDensity != null)
             {
-                stdDensv = new UnitValue(input.StdDensity, input.StdDensUom);
-                obsDensv = new UnitValue(input.StdDensity, input.StdDensUom);
-                espTempv = new UnitValue(input.LiqTemp, input.LiqTempUom);
+                stdDensv = new UnitValue(input.StdDensity, DensityUom);
+                obsDensv = new UnitValue(input.StdDensity, DensityUom);
+                espTempv = new UnitValue(input.LiqTemp, TempUom);
                 // This branch checks the app's configured unit system, not the one passed to the
                 // constructor.
                 if (ConfigCache.GetUnitSystem(DataConfig.AppId) == UnitSystem.Imperial)
@@ -146,10 +146,10 @@ public class  APIFloatRoofCalc : ICalc<APIFloatRoofCalcInput,APIFloatRoofCalcOut
             }
             else
             { 
-                flwDensv = new UnitValue(input.FlowingDensity, input.FlowingDensityUom);
-                liqTempv = new UnitValue(input.LiqTemp,  input.LiqTempUom);
-                obsTempv = new UnitValue(input.LiqTemp, input.LiqTempUom);
-                obsDensv = new UnitValue(input.FlowingDensity, input.FlowingDensityUom);
+                flwDensv = new UnitValue(input.FlowingDensity, DensityUom);
+                liqTempv = new UnitValue(input.LiqTemp,  TempUom);
+                obsTempv = new UnitValue(input.LiqTemp, TempUom);
+                obsDensv = new UnitValue(input.FlowingDensity, DensityUom);
                 if (ConfigCache.GetUnitSystem(DataConfig.AppId) == UnitSystem.Imperial)
                 {
                     espTempv = new UnitValue(60,  "degF");
