@@ -324,8 +324,8 @@ namespace Velroren.AvocetVM.Calculation.Core
 							    item.GetPropertyDecimal(_gasMeterDef.StdPress.Name, asOfDate),
 							    item.GetPropertyDecimal(_gasMeterDef.MtrTemp.Name, asOfDate),
 							    item.GetPropertyDecimal(_gasMeterDef.StdTemp.Name, asOfDate),
-							    row[(int)_colRef.zfactor] as decimal?,
 							    row[(int)_colRef.mtr_zfactor] as decimal?,
+							    row[(int)_colRef.zfactor] as decimal?,
 							    row[(int)_colRef.mtr_gas_vol] as decimal?,
 							    row[(int)_colRef.gas_energy] as decimal?,
 							    row[(int)_colRef.mtr_gas_heat] as decimal?);
