@@ -79,5 +79,23 @@ namespace AvocetMobile.Tests.Core.Calculation
             Assert.True(info.IsValid);
             Assert.Equal(1111.1111m, row["GAS_VOL"]);
         }
+
+        // 0.8 kg/m3 over the 1.225 kg/m3 of air is a relative density of 0.653.
+        [Fact]
+        public void GravityCorrelationStillCalculatesAReadingAfterARejectedOne()
+        {
+            var reads = Readings("PRESS", "TEMP", "FLW_GAS_DENS", "ZFACTOR", "FLW_ZFACTOR");
+            var rejected = reads.Rows.Add(500m, null, 0.8m, null, null);
+            var valid = reads.Rows.Add(500m, 520m, 0.8m, null, null);
+            var alone = reads.Rows.Add(500m, 520m, 0.8m, null, null);
+            var colRef = new MtrReadColRef(reads, false, string.Empty);
+            var wrapper = new MeterReadGravityCorrelationCalcWrapper("MTR_READ", colRef, null);
+
+            Assert.False(wrapper.Calculate(Meter(), Jan1, rejected, null).IsValid);
+            Assert.True(wrapper.Calculate(Meter(), Jan1, valid, null).IsValid);
+            new MeterReadGravityCorrelationCalcWrapper("MTR_READ", colRef, null).Calculate(Meter(), Jan1, alone, null);
+            Assert.IsType<decimal>(alone["ZFACTOR"]);
+            Assert.Equal(alone["ZFACTOR"], valid["ZFACTOR"]);
+        }
     }
 }

@@ -107,8 +107,9 @@ namespace Velroren.AvocetVM.Calculation.Core
                         flwGasDens,
                         airDens
                         );
-            // Validate also runs inside Calculate; Info is not cleared between readings here, so
-            // earlier messages remain until Calculate clears them.
+            // Validate also runs inside Calculate; Info is cleared first so that messages from an
+            // earlier reading through this wrapper do not block this one.
+            _output.Info.Clear();
             _input.Validate(_output.Info);
             if (_output.Info.IsValid)
             {
