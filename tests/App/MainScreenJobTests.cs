@@ -9,6 +9,8 @@ using Android.Widget;
 using AndroidStandIn;
 using AvocetMobile.Server;
 using AvocetMobile.Shell.Activities;
+using Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager;
+using Velroren.AvocetVM.Client.Mobile.DataModels.RoutesAndStops;
 using Xunit;
 
 namespace AvocetMobile.Tests.App
@@ -154,6 +156,12 @@ namespace AvocetMobile.Tests.App
                 Assert.True(app.Host.WaitForIdle());
                 Assert.IsNotType<MainActivity>(app.Host.CurrentActivity);
             }
+        }
+
+        [Fact]
+        public void AStopsBackgroundProcessStoppedBeforeItRunsHasNothingToCancel()
+        {
+            new ValidationProcess(new Route("R-N", "North"), new Stop("S-N1", "North pad 1", 1), DateTime.Today).Stop();
         }
 
         // ---- open a stop ----

@@ -417,7 +417,7 @@ namespace Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager
         public void Stop()
         {
             // Stop before RunAsync has stored a source has nothing to cancel.
-            _cts.Cancel();
+            _cts?.Cancel();
         }
     }
 }
