@@ -11,6 +11,7 @@ using AvocetMobile.Server;
 using AvocetMobile.Shell.Activities;
 using Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager;
 using Velroren.AvocetVM.Client.Mobile.DataModels.RoutesAndStops;
+using Velroren.AvocetVM.Client.Mobile.Offline;
 using Xunit;
 
 namespace AvocetMobile.Tests.App
@@ -159,9 +160,10 @@ namespace AvocetMobile.Tests.App
         }
 
         [Fact]
-        public void AStopsBackgroundProcessStoppedBeforeItRunsHasNothingToCancel()
+        public void ABackgroundProcessStoppedBeforeItRunsHasNothingToCancel()
         {
             new ValidationProcess(new Route("R-N", "North"), new Stop("S-N1", "North pad 1", 1), DateTime.Today).Stop();
+            AvocetBackgroundProcess.Create(new SaveBackgroundProcess()).Stop();
         }
 
         // ---- open a stop ----

@@ -72,7 +72,7 @@ namespace Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager
         {
             // Cancelling also interrupts the pending delay, which then ends the loop through the
             // OperationCanceledException handler.
-            _cts.Cancel();
+            _cts?.Cancel();
         }
 
         /// <summary>
