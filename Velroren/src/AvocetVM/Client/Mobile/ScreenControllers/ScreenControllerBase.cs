@@ -210,10 +210,8 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenControllers
                     OnSetNavigationParameterInternal(this, new OnSetNavigationParameterArgs(navigationParams, _isFirstSetNavigationParameter));
                     OnSetNavigationParameter(this, new OnSetNavigationParameterArgs(navigationParams, _isFirstSetNavigationParameter));
 
-                    // The after-arguments are built from LastNavigationParams, not from the
-                    // current navigationParams, so on later calls they carry the first
-                    // navigation's parameters.
-                    AfterSetNavigationParameterArgs afterArgs = new AfterSetNavigationParameterArgs(LastNavigationParams);
+                    // The after-arguments carry the current navigationParams, like the hooks' above.
+                    AfterSetNavigationParameterArgs afterArgs = new AfterSetNavigationParameterArgs(navigationParams);
                     AfterSetNavigationParameter(this, afterArgs);
 
                     // If callback event is not handled, use the internal virtual method.
