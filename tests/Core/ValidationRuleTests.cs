@@ -61,5 +61,16 @@ namespace AvocetMobile.Tests.Core
             Assert.Equal(ValidationResultType.Passed, rule.Validate(Reading(Jan1, 5m, 5m)).ResultType);
             Assert.Equal(ValidationResultType.Indeterminate, rule.Validate(Reading(Jan1, 5m, null)).ResultType);
         }
+
+        [Fact]
+        public void LimitRuleAppliesToItsTargetProperty()
+        {
+            var rule = new LimitValidation();
+            rule.Configure(new TableHost(_readings), "M1", CoreTestTypes.Meter, "L1",
+                CoreTestTypes.Read, "OIL_VOL", ValidationLevel.Error, Jan1, Jan1.AddDays(10));
+
+            Assert.True(rule.AppliesToTargetProperty("OIL_VOL"));
+            Assert.False(rule.AppliesToTargetProperty("HIGH"));
+        }
     }
 }

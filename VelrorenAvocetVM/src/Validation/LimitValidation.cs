@@ -56,7 +56,7 @@ namespace Velroren.AvocetVM.Validation
         public override bool AppliesToTargetProperty(string propertyName)
         {
             bool appliesTo = false;
-            if (propertyName == "HIGH" || propertyName == "LOW")
+            if (propertyName == TargetPropertyName)
             {
                 appliesTo = true;
             }
