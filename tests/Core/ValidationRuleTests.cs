@@ -72,5 +72,16 @@ namespace AvocetMobile.Tests.Core
             Assert.True(rule.AppliesToTargetProperty("OIL_VOL"));
             Assert.False(rule.AppliesToTargetProperty("HIGH"));
         }
+
+        [Fact]
+        public void RulesAreFoundByItemTransactionTypeAndProperty()
+        {
+            var manager = new ValidationManager(new TableHost(_readings));
+            manager.Add(new ExistsValidation(new TableHost(_readings), "M1", CoreTestTypes.Meter,
+                CoreTestTypes.Read, "OIL_VOL", ValidationLevel.Error, Jan1, Jan1.AddDays(10)));
+
+            Assert.Single(manager.GetValidations("M1", CoreTestTypes.Read));
+            Assert.Single(manager.GetValidations("M1", CoreTestTypes.Read, "OIL_VOL"));
+        }
     }
 }

@@ -678,7 +678,7 @@ namespace Velroren.AvocetVM.Validation
                     {
                         validationMap.Remove(uniqueId);
                     }
-                    key = MiscUtils.GetKey(validation.ItemId, validation.TargetPropertyDef.Type, validation.TargetPropertyDef.Name);
+                    key = MiscUtils.GetKey(validation.ItemId, validation.TargetPropertyDef.Datatype, validation.TargetPropertyDef.Name);
                     if (_itemTypePropertyLookup.TryGetValue(key, out validationMap))
                     {
                         validationMap.Remove(uniqueId);
@@ -713,7 +713,7 @@ namespace Velroren.AvocetVM.Validation
                 }
                 validationMap[validation.UniqueId] = validation;
 
-                key = MiscUtils.GetKey(validation.ItemId, validation.TargetPropertyDef.Type, validation.TargetPropertyDef.Name);
+                key = MiscUtils.GetKey(validation.ItemId, validation.TargetPropertyDef.Datatype, validation.TargetPropertyDef.Name);
                 if (!_itemTypePropertyLookup.TryGetValue(key, out validationMap))
                 {
                     validationMap = new Dictionary<string, IValidation>();
