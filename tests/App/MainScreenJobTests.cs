@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using Android.Graphics;
 using Android.Support.V7.Widget;
 using Android.Views;
@@ -10,8 +12,11 @@ using AndroidStandIn;
 using AvocetMobile.Server;
 using AvocetMobile.Shell.Activities;
 using Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager;
+using Velroren.AvocetVM.Client.Mobile.Caching;
+using Velroren.AvocetVM.Client.Mobile.Caching.CacheDataKeys;
 using Velroren.AvocetVM.Client.Mobile.DataModels.RoutesAndStops;
 using Velroren.AvocetVM.Client.Mobile.Offline;
+using Velroren.AvocetVM.Utilities.Cache;
 using Xunit;
 
 namespace AvocetMobile.Tests.App
@@ -164,6 +169,27 @@ namespace AvocetMobile.Tests.App
         {
             new ValidationProcess(new Route("R-N", "North"), new Stop("S-N1", "North pad 1", 1), DateTime.Today).Stop();
             AvocetBackgroundProcess.Create(new SaveBackgroundProcess()).Stop();
+        }
+
+        /// <summary>Transaction data whose SQL cache holds nothing (the rest is unused).</summary>
+        public class EmptySqlCache : DispatchProxy
+        {
+            protected override object Invoke(MethodInfo method, object[] args)
+                => new CacheManagerSlim<TransactionDataCacheKey, DataTable>(null, new MemoryCacheStorage<TransactionDataCacheKey, DataTable>());
+        }
+
+        [Fact]
+        public void AScreenWithUnsavedRowsIsReadFromItsRawDataAfterAnEarlierScreenWarned()
+        {
+            var process = new ValidationProcess(new Route("R-N", "North"), new Stop("S-N1", "North pad 1", 1), DateTime.Today);
+            typeof(ValidationProcess).GetField("_cts", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(process, new CancellationTokenSource());
+            var table = new DataTable();
+            table.Columns.Add("START_DATETIME", typeof(DateTime));
+            table.Rows.Add(DateTime.Today);
+            // The screen's row is new and clean; isCompleted, hasErrors and hasWarnings as an earlier screen left them.
+            var args = new object[] { table, DispatchProxy.Create<ITransactionDataManager, EmptySqlCache>(), new TransactionDataCacheKey("WELL", "W-101"), "START_DATETIME", DateTime.Today, true, false, true };
+
+            Assert.False((bool)typeof(ValidationProcess).GetMethod("ConfirmValidationStatusUsingTransactionDataSqlCache", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(process, args));
         }
 
         // ---- open a stop ----

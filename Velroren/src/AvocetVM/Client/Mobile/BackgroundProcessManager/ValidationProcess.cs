@@ -367,6 +367,8 @@ namespace Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager
             // back to the raw data.
             var hasUnsavedChanges = transactionManager.TransactionDataSqlCache.IsDirty(transactionDataCacheKey);
             var tableRows = _GetRowsForDateIgnoringTime(screenTable, dateColumnName, startDateTime);
+            // Set only by this screen's rows; the shared flags may come from earlier screens.
+            var hasScreenErrorsOrWarnings = false;
 
             if (tableRows.Any())
             {
@@ -375,18 +377,18 @@ namespace Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager
                 // Reads each row's RowError; a row error that is neither text leaves the row
                 // counted as clean.
                 if (tableRows.Any(row => row.RowError.Equals(ValidationLevel.Error.ToString())))
-                    hasErrors = true;
+                    hasErrors = hasScreenErrorsOrWarnings = true;
                 else if (tableRows.Any(row => row.RowError.Equals(ValidationLevel.Warning.ToString())))
-                    hasWarnings = true;
+                    hasWarnings = hasScreenErrorsOrWarnings = true;
                 else if (!hasUnsavedChanges)
                     hasUnsavedChanges = tableRows.Any(row => row.RowState == DataRowState.Added);
             }
             else
                 hasUnsavedChanges = false;
 
-            // True means the SQL cache result is final; errors or warnings are final even with
-            // unsaved changes.
-            return !hasUnsavedChanges || hasErrors || hasWarnings;
+            // True means the SQL cache result is final; this screen's errors or warnings are final
+            // even with unsaved changes.
+            return !hasUnsavedChanges || hasScreenErrorsOrWarnings;
         }
 
         /// <summary>
