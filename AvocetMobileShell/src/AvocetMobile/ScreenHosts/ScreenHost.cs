@@ -353,7 +353,8 @@ namespace AvocetMobile.ScreenHosts
             }
             catch (Exception)
             {
-                // On an exception the UI is left blocked and the host stays uninitialized.
+                // On an exception the UI is unblocked and the host stays uninitialized.
+                _recordDetailsHostFragment.UnBlockUI();
                 return false;
             }
             _recordDetailsHostFragment.UnBlockUI();
