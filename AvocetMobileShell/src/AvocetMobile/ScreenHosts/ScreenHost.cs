@@ -515,23 +515,25 @@ namespace AvocetMobile.ScreenHosts
                         // the view work below is sent back with RunOnUiThread.
                         await _controller.UpdateScreenData(false, false, _controller.CurrentRowKey).ConfigureAwait(false);
                     }
-                    _context.RunOnUiThread(() =>
-                    {
-                        SetHostViewConstraints();
-                        IsDeleteEnabled = true;
-                        // A delete completes through the same message as a save, so the flag tells
-                        // the container to finish the delete before OnSaved.
-                        if (_isDeleteOperationInProgress)
-                        {
-                            _isDeleteOperationInProgress = false;
-                            _recordDetailsHostFragment.OnDeleteComplete();
-                        }
-                        _recordDetailsHostFragment.OnSaved();
-                    });
                 }
                 catch (Exception)
                 {
                 }
+                // The save has completed even when the refresh above failed, so the container
+                // always leaves its saving state.
+                _context.RunOnUiThread(() =>
+                {
+                    SetHostViewConstraints();
+                    IsDeleteEnabled = true;
+                    // A delete completes through the same message as a save, so the flag tells
+                    // the container to finish the delete before OnSaved.
+                    if (_isDeleteOperationInProgress)
+                    {
+                        _isDeleteOperationInProgress = false;
+                        _recordDetailsHostFragment.OnDeleteComplete();
+                    }
+                    _recordDetailsHostFragment.OnSaved();
+                });
             }
         }
 
