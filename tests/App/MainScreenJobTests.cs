@@ -11,6 +11,7 @@ using Android.Widget;
 using AndroidStandIn;
 using AvocetMobile.Server;
 using AvocetMobile.Shell.Activities;
+using Velroren.Avocet.Android.ClientObjects.Controls;
 using Velroren.AvocetVM.Client.Mobile.BackgroundProcessManager;
 using Velroren.AvocetVM.Client.Mobile.Caching;
 using Velroren.AvocetVM.Client.Mobile.Caching.CacheDataKeys;
@@ -190,6 +191,24 @@ namespace AvocetMobile.Tests.App
             var args = new object[] { table, DispatchProxy.Create<ITransactionDataManager, EmptySqlCache>(), new TransactionDataCacheKey("WELL", "W-101"), "START_DATETIME", DateTime.Today, true, false, true };
 
             Assert.False((bool)typeof(ValidationProcess).GetMethod("ConfirmValidationStatusUsingTransactionDataSqlCache", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(process, args));
+        }
+
+        [Fact]
+        public void BlockingAScreenThatIsBlockedAlreadyShowsNoSecondDialog()
+        {
+            using (var app = new AppHarness())
+            {
+                var dialog = app.Host.RunOnUi(() => app.Host.CurrentActivity.GetProgressBar());
+                app.Host.RunOnUi(() =>
+                {
+                    dialog.BlockUI();
+                    app.Host.CurrentActivity.TryBlockUI(dialog);
+                });
+                Assert.True(app.Host.WaitForIdle());
+                dialog.UnBlockUI();
+                Assert.True(app.Host.WaitForIdle());
+                Assert.Null(app.Host.CurrentDialog);
+            }
         }
 
         // ---- open a stop ----

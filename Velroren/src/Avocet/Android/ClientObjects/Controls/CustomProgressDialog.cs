@@ -168,8 +168,9 @@ namespace Velroren.Avocet.Android.ClientObjects.Controls
         }
 
         /// <summary>
-        /// When the given dialog is null or already showing, a new default "Loading" dialog is
-        /// created and shown instead. The caller's reference is not updated.
+        /// When the given dialog is already showing, the UI is blocked already and nothing more is
+        /// shown. When it is null, a new default "Loading" dialog is created and shown instead; the
+        /// caller's reference is not updated.
         /// </summary>
         public static void TryBlockUI(this Activity context, CustomProgressDialog progressDialog)
         {
@@ -180,8 +181,8 @@ namespace Velroren.Avocet.Android.ClientObjects.Controls
                     if (!progressDialog.IsShowing.Value)
                     {
                         progressDialog.BlockUI();
-                        return;
                     }
+                    return;
                 }
             }
 
