@@ -1,14 +1,21 @@
 using System;
+using System.Data;
 using System.Linq;
+using System.Reflection;
 using TinyIoC;
 using Velroren.AvocetVM.Client.Mobile.Offline;
+using Velroren.AvocetVM.Client.Mobile.ScreenControllers;
+using Velroren.AvocetVM.Client.Screens;
+using Velroren.AvocetVM.ItemCore;
+using Velroren.AvocetVM.UI;
 using Xunit;
 
 namespace AvocetMobile.Tests.App
 {
     /// <summary>
     /// Rules the data-entry jobs rest on: a number picked from a list goes into the calculation,
-    /// offline saves of one record upload as one change, and a save the server refuses is reported.
+    /// offline saves of one record upload as one change, a save the server refuses is reported, and
+    /// the validation of a screen without an item still gets its screen data.
     /// </summary>
     public class DataEntryRuleTests
     {
@@ -87,6 +94,19 @@ namespace AvocetMobile.Tests.App
                 Assert.Contains("MR-TODAY was changed by another user", screen);
                 Assert.Equal(90m, entry.ServerRows("MTR_READ", "LM-401", day).Single()["IND_LIQ_VOL"]);
             }
+        }
+
+        [Fact]
+        public void TheScreenDataOfAScreenWithoutAnItemCarriesNoItem()
+        {
+            // The data validation scripts get on save, as TransInputScreenController builds it for a screen whose item list is empty.
+            var getScreenData = typeof(InputScreenController).GetMethod("GetScreenData", BindingFlags.Static | BindingFlags.NonPublic);
+            var data = getScreenData.Invoke(null, new object[] { new ControlMapManager(0, UiContext.Android), new Item[] { null },
+                Enumerable.Empty<DataRow>(), null, null, new NavigationParams { ScreenId = "WELL_DOWNTIME", SelectedDate = DateTime.Today }, null });
+
+            Assert.NotNull(data);
+            Assert.Equal("WELL_DOWNTIME", data.GetType().GetProperty("ScreenId").GetValue(data));
+            Assert.Null(data.GetType().GetProperty("ItemId").GetValue(data));
         }
     }
 }

@@ -565,7 +565,7 @@ namespace Velroren.AvocetVM.Client.Mobile.ScreenControllers
                     ScreenId = navigationParams.ScreenId,
                     ScreenSubType = currentSubType,
                     ItemId =
-                        itemsList.FirstOrDefault().ItemId,
+                        itemList.FirstOrDefault()?.ItemId,
                     CurrentDate = currentDate // Used for grids
 
                 };
