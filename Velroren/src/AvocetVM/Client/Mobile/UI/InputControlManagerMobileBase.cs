@@ -286,9 +286,10 @@ namespace Velroren.AvocetVM.Client.Mobile.UI
                             case "NUMBER":
                             case "CURRENCY":
                             case "INT":
-                                // A numeric property in the Code style is edited in a selector,
-                                // whose value is text, as _UnhookManagerEvents expects.
-                                if (map.UIStyle == UIStyle.Code)
+                                // A numeric property whose style resolves to Code (as a code
+                                // list makes it) is edited in a selector, whose value is text, as
+                                // the control factory and _UnhookManagerEvents expect.
+                                if (map.UiStyleResolved == UIStyle.Code)
                                 {
                                     editable.EditEnded += this._StringEditEnded;
                                 }
@@ -946,7 +947,7 @@ namespace Velroren.AvocetVM.Client.Mobile.UI
                         case "NUMBER":
                         case "CURRENCY":
                         case "INT":
-                            if (map.UIStyle == UIStyle.Code)
+                            if (map.UiStyleResolved == UIStyle.Code)
                             {
                                 editableControl.EditEnded -= this._StringEditEnded;
                             }
