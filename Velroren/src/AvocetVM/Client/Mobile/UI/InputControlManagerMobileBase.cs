@@ -698,6 +698,8 @@ namespace Velroren.AvocetVM.Client.Mobile.UI
                 case "TEXT":
                 case "CODE":
                 case "GUID":
+                case "TYPE_REF":
+                case "PROP_REF":
                     // Hard casts throw if the control does not match the value type, while the
                     // value itself falls back to null when it is not of the expected type.
                     IInputControlValue<string> strControl = (IInputControlValue<string>)control;
