@@ -27,6 +27,17 @@ namespace AvocetMobile.Tests.Core.Calculation
             Assert.Equal(Math.Round(expected, 4), (double)vcfp, 0.00005);
         }
 
+        // 30.0 API observed at 60 F is 30.0 API at 60 F; at 100 F its density is the 60 F density
+        // times the Table 6A factor 0.9821, so API = 161.5 / 0.9821 - 131.5 = 32.9.
+        [Fact]
+        public void GravityIsCorrectedToTheTargetTemperature()
+        {
+            decimal gravity;
+            new APIVolumeCorrectionFactorCalc().APIGravityCorrectedtoTemp(ProductTypes.CRUDE_OIL, 30.0m, 60.0m, false, out gravity, 100.0m);
+
+            Assert.Equal(32.9m, gravity);
+        }
+
         [Fact]
         public void GravityOutsideTheTableIsRejected()
         {

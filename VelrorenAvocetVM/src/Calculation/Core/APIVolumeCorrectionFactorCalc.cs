@@ -271,8 +271,8 @@ namespace Velroren.AvocetVM.Calculation.Core
                                               out decimal std_gravity,
                                               decimal toTemp)
         {
-            // isSuccess turns true only when the table reports iflag 1. A value of -1 throws
-            // below, and any other flag value returns false with std_gravity left as the table set
+            // isSuccess turns true only when a table reports iflag 1. A value of -1 throws
+            // below, and any other flag value returns false with std_gravity left as the tables set
             // it.
             bool isSuccess = false;
             int iFlag = m_FailFlag;
@@ -308,8 +308,8 @@ namespace Velroren.AvocetVM.Calculation.Core
             switch (PrType)
             {
                 case ProductTypes.CRUDE_OIL:
-                    // Only this table receives toTemp. The 5B and 5D paths take no target
-                    // temperature.
+                    // Only this table receives toTemp, and it does not use it. All three give the
+                    // gravity at 60 F, which is corrected to toTemp below.
                     this.Table5a(obs_gravity, observed_temp, hydroFlag, out std_gravity, out iFlag, toTemp);
                     break;
                 case ProductTypes.GENERALIZED_PRODUCT:
@@ -328,6 +328,40 @@ namespace Velroren.AvocetVM.Calculation.Core
                 throw new Exception(ResMgr.GetStringFormat(
                                                            "Calc.API.APIGravityOutOfRange",
                                                            "API volume correction error: Input or Calculated Gravity not within limits of correlation"));
+            }
+
+            // The tables give the gravity at 60 F. Any other target takes the product's Table 6
+            // factor from 60 F to toTemp: the density there is the 60 F density times that factor,
+            // so API + 131.5 is divided by it.
+            if (toTemp != 60.0M)
+            {
+                decimal vcfc = 1.0M, vcfp;
+                int vcfFlag = m_FailFlag;
+                switch (PrType)
+                {
+                    case ProductTypes.CRUDE_OIL:
+                        this.Table6a(std_gravity, toTemp, out vcfc, out vcfp, out vcfFlag);
+                        break;
+                    case ProductTypes.GENERALIZED_PRODUCT:
+                        this.Table6b(std_gravity, toTemp, out vcfc, out vcfp, out vcfFlag);
+                        break;
+                    case ProductTypes.LUBRICATING_OIL:
+                        this.Table6d(std_gravity, toTemp, out vcfc, out vcfp, out vcfFlag);
+                        break;
+                }
+
+                if (vcfFlag == m_FailFlag)
+                {
+                    throw new Exception(ResMgr.GetStringFormat(
+                                                               "Calc.API.VcfOutOfRange",
+                                                               "API volume correction error: Calculated volume correction factor not within limits of correlation"));
+                }
+
+                std_gravity = this.Round((std_gravity + 131.5M) / vcfc - 131.5M, 1, 1);
+                if (vcfFlag == 1)
+                {
+                    iFlag = 1;
+                }
             }
 
             // end if
