@@ -101,6 +101,24 @@ namespace AvocetMobile.Tests.Core.Calculation
             Assert.Null(output.MassFlowRate);
         }
 
+        private static AGA3_85CalcOutput RunAGA3_85(double plate, double pipe, double pf, double hw)
+        {
+            TestUnits.Load(new[] { "psi", "Pa", "6894.757" }, new[] { "inH2O(60F)", "Pa", "248.84" },
+                new[] { "SpGrvG", "kg/m3", "1.225" }, new[] { "lbm/ft3", "kg/m3", "16.018463" });
+            ItemTypeDefCache.ApplyTypeDefinitions(new TypeDefinitions
+            {
+                ItemDefs = new List<ItemDef> { new ItemDef { Type = "MTR_READ" } },
+                ItemPropertyDefs = new List<ItemPropertyDef> { new ItemPropertyDef { Datatype = "MTR_READ", Name = "FLW_GAS_DENS", Type = "NUMBER", PropertyColumn = "FLW_GAS_DENS", Uom = "SpGrvG" } },
+            });
+            var calc = new AGA3_85Calc("MTR_READ", null, null, null);
+            var input = new AGA3_85CalcInput(calc, "in", "in", "degR", "psi", "degR", "psi", "inH2O(60F)", "SpGrvG", "SpGrvG", "in");
+            var output = new AGA3_85CalcOutput(calc, "m3/d");
+            input.SetValues(new DateTime(2024, 1, 1), "CARB_STEEL", "PIPE", "UP", (decimal)pipe, (decimal)plate, 519.67m, 14.73m, 519.67m,
+                (decimal)pf, (decimal)hw, 0.6m, 1m, 0m, 45m, "GRAVITY", null);
+            calc.Calculate(input, output);
+            return output;
+        }
+
         // AGA3 (1985) pipe taps: Fr = 1 + b / sqrt(hw Pf), b = E / (12835 d K),
         // E = d (830 - 5000 beta + 9000 beta^2 - 4200 beta^3 + 875 / sqrt(D) + 75). Two readings of
         // one meter differ only in Fr, Y and sqrt(hw), so their ratio gives b and so the tabled K,
@@ -110,30 +128,26 @@ namespace AvocetMobile.Tests.Core.Calculation
         [InlineData(1.875)]
         public void AGA3_85PipeTapsAboveBeta07UseTheRisingTableValue(double d)
         {
-            TestUnits.Load(new[] { "psi", "Pa", "6894.757" }, new[] { "inH2O(60F)", "Pa", "248.84" },
-                new[] { "SpGrvG", "kg/m3", "1.225" }, new[] { "lbm/ft3", "kg/m3", "16.018463" });
-            ItemTypeDefCache.ApplyTypeDefinitions(new TypeDefinitions
-            {
-                ItemDefs = new List<ItemDef> { new ItemDef { Type = "MTR_READ" } },
-                ItemPropertyDefs = new List<ItemPropertyDef> { new ItemPropertyDef { Datatype = "MTR_READ", Name = "FLW_GAS_DENS", Type = "NUMBER", PropertyColumn = "FLW_GAS_DENS", Uom = "SpGrvG" } },
-            });
             double pipe = 2.5, beta = d / pipe, pf = 50;
             Func<double, double> rateOverYRootHw = hw =>
             {
-                var calc = new AGA3_85Calc("MTR_READ", null, null, null);
-                var input = new AGA3_85CalcInput(calc, "in", "in", "degR", "psi", "degR", "psi", "inH2O(60F)", "SpGrvG", "SpGrvG", "in");
-                var output = new AGA3_85CalcOutput(calc, "m3/d");
-                input.SetValues(new DateTime(2024, 1, 1), "CARB_STEEL", "PIPE", "UP", (decimal)pipe, (decimal)d, 519.67m, 14.73m, 519.67m,
-                    (decimal)pf, (decimal)hw, 0.6m, 1m, 0m, 45m, "GRAVITY", null);
-                calc.Calculate(input, output);
                 double y = 1 - (0.333 + 1.145 * (beta * beta + 0.7 * Math.Pow(beta, 5) + 12 * Math.Pow(beta, 13))) * hw / (27.7 * pf) / 1.3;
-                return (double)output.VolumeFlowRate.Value / (y * Math.Sqrt(hw));
+                return (double)RunAGA3_85(d, pipe, pf, hw).VolumeFlowRate.Value / (y * Math.Sqrt(hw));
             };
 
             double r = rateOverYRootHw(4) / rateOverYRootHw(100);
             double b = (r - 1) / (1 / Math.Sqrt(pf * 4) - r / Math.Sqrt(pf * 100));
             double e = d * (830 - 5000 * beta + 9000 * beta * beta - 4200 * Math.Pow(beta, 3) + 875 / Math.Sqrt(pipe) + 75);
             Assert.InRange(e / (12835 * d * b), 0.988, 1.11);
+        }
+
+        [Fact]
+        public void AGA3_85ZeroDifferentialGivesNoFlow()
+        {
+            var output = RunAGA3_85(1.0, 2.0, 50, 0);
+
+            Assert.True(output.Info.IsValid);
+            Assert.Equal(0m, output.VolumeFlowRate);
         }
     }
 }

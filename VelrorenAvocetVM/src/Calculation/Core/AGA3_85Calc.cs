@@ -214,9 +214,10 @@ namespace Velroren.AvocetVM.Calculation.Core
                 //Yb*30
                 Rd = pp / (12835.0 * (double)input.PlateSize.Value * t);
 
-                // A zero flowing pressure or differential gives a division by zero and an infinite
-                // factor.
-                double Fa = 1.0 + Rd / System.Math.Pow((double)input.FlowingPressure.Value * (double)input.DifferentialPressure.Value, 0.5);
+                // A zero flowing pressure or differential would divide by zero; the factor then
+                // stays 1, so a zero differential gives a zero rate.
+                double Fa = (double)input.FlowingPressure.Value * (double)input.DifferentialPressure.Value > 0.0
+                    ? 1.0 + Rd / System.Math.Pow((double)input.FlowingPressure.Value * (double)input.DifferentialPressure.Value, 0.5) : 1.0;
                 // specific heat ratio
                 // suggested in AGA3 2012
                 t = 1.3;
