@@ -9,7 +9,7 @@ namespace AvocetMobile.Tests.Core.Calculation
 {
     /// <summary>
     /// Orifice gas flow by AGA Report No. 3 (flange taps, SI units), through the calc the orifice
-    /// meter read screen runs.
+    /// meter read screen runs, and by the AGA3 (1985) and ISO 5167 calcs it can run instead.
     /// </summary>
     public class AGA3CalcTests
     {
@@ -148,6 +148,21 @@ namespace AvocetMobile.Tests.Core.Calculation
 
             Assert.True(output.Info.IsValid);
             Assert.Equal(0m, output.VolumeFlowRate);
+        }
+
+        [Fact]
+        public void ISO5167ZeroDifferentialGivesNoFlow()
+        {
+            var calc = new ISO5167FlowRateCalc();
+            var input = new ISO5167FlowRateCalcInput(calc, "K", "K", "Pa", "Pa", "kg/m3", "m", "K", "1/K", "m", "K", "1/K", "Pa.s");
+            var output = new ISO5167FlowRateCalcOutput(calc, "kg/s", "m3/s");
+            input.SetValues(new DateTime(2024, 1, 1), null, 293.15m, (decimal)P1, 0m, (decimal)Rho, "STAIN_STEEL", (decimal)Bore, 293.15m, null,
+                "CARB_STEEL", (decimal)D, 293.15m, null, "FLANGE", "UP", (decimal)Mu, (decimal)K, "GAS", null);
+
+            calc.Calculate(input, output);
+
+            Assert.True(output.Info.IsValid);
+            Assert.Equal(0m, output.MassRate);
         }
     }
 }

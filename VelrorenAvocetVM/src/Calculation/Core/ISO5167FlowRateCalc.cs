@@ -96,9 +96,9 @@ namespace Velroren.AvocetVM.Calculation.Core
 
             Y = 0.0M;
 
-            // With no Reynolds number, the A term is 0. The first-pass coefficient then drops
-            // every Reynolds-dependent term.
-            if (dReynoldsNumber.HasValue)
+            // With no Reynolds number, or a zero one from a zero differential, the A term is 0.
+            // The coefficient then drops every Reynolds-dependent term.
+            if (dReynoldsNumber > 0.0M)
             {
                 X = 19000.0M * betaRatio;
                 Y = X / dReynoldsNumber;
@@ -142,7 +142,7 @@ namespace Velroren.AvocetVM.Calculation.Core
                 AM = AM + X * Z;
             }
 
-            if (dReynoldsNumber.HasValue)
+            if (dReynoldsNumber > 0.0M)
             {
                 B = 1000000.0M * betaRatio / dReynoldsNumber;
                 B = 0.000521M * (decimal)Math.Pow((double)B.Value, 0.7f);
@@ -292,8 +292,9 @@ namespace Velroren.AvocetVM.Calculation.Core
 
                 // Repeats until the Aitken-style estimate of the remaining error, relative to the
                 // latest mass rate, is at or below input.Tolerance. There is no iteration limit,
-                // so a tolerance that is never met keeps the loop running.
-                while (true)
+                // so a tolerance that is never met keeps the loop running. A zero differential
+                // gives Q0 = 0 and skips it, leaving the mass rate at zero.
+                while (Q0 > 0.0M)
                 {
                     decimal? tmp12 = 4.0M * dR[m_I_MINUS_1];
                     decimal? tmp13 = m_PI * pipeDiameterAdjust;
