@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using AvocetMobile.Tests.Core.Calculation;
+using Velroren.AvocetVM;
 using Velroren.AvocetVM.Calculation;
 using Velroren.AvocetVM.Client.Utilities;
 using Velroren.AvocetVM.Data;
@@ -232,6 +235,30 @@ namespace AvocetMobile.Tests.Core
             {
                 UnitConverterCache.UnitConverterCacheFactory = previous;
                 UnitConverterCache.ClearMemoryCache();
+            }
+        }
+
+        [Fact]
+        public void ReloadingOneAppsUnitsOnTheServerLeavesAnotherAppsRelatedUnitsSingle()
+        {
+            var tier = FactoryContext.Tier;
+            var appId = DataConfig.AppId;
+            FactoryContext.Tier = TierEnum.Server;
+            try
+            {
+                UnitConverterCache.ClearMemoryCache();
+                TestUnits.LoadFor("APP_A", new[] { "m", "m", "1" }, new[] { "ft", "m", "0.3048" });
+                TestUnits.LoadFor("APP_B", new[] { "m", "m", "1" }, new[] { "ft", "m", "0.3048" });
+                TestUnits.LoadFor("APP_A", new[] { "m", "m", "1" }, new[] { "km", "m", "1000" });
+
+                DataConfig.AppId = "APP_B";
+                Assert.Equal(new[] { "ft", "m" }, UnitConverterCache.GetRelatedUoms("ft").ConvertAll(u => u.Id).OrderBy(id => id));
+            }
+            finally
+            {
+                FactoryContext.Tier = tier;
+                UnitConverterCache.ClearMemoryCache();
+                DataConfig.AppId = appId;
             }
         }
     }

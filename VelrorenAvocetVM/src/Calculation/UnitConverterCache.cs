@@ -765,8 +765,8 @@ namespace Velroren.AvocetVM.Calculation
         }
 
         /// <summary>
-        /// Groups unit keys by base unit, taken from the first record of each list. It only
-        /// appends, so callers must clear _relatedLookup first or entries are duplicated.
+        /// Groups unit keys by base unit, taken from the first record of each list. A key already
+        /// listed is not added again, so entries of an AppId that was not cleared stay single.
         /// </summary>
         private static void _BuildRelatedLookup()
         {
@@ -782,7 +782,10 @@ namespace Velroren.AvocetVM.Calculation
                         relatedUoms = new List<UnitConverterKey>();
                         _relatedLookup.Add(baseId, relatedUoms);
                     }
-                    relatedUoms.Add(uomKVP.Key);
+                    if (!relatedUoms.Contains(uomKVP.Key))
+                    {
+                        relatedUoms.Add(uomKVP.Key);
+                    }
                 }
             }
         }

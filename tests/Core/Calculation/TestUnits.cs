@@ -18,7 +18,12 @@ namespace AvocetMobile.Tests.Core.Calculation
     {
         public static void Load(params string[][] units)
         {
-            DataConfig.AppId = CoreTestTypes.AppId;
+            LoadFor(CoreTestTypes.AppId, units);
+        }
+
+        public static void LoadFor(string appId, params string[][] units)
+        {
+            DataConfig.AppId = appId;
             var table = new DataTable("uom");
             string[] columns = { "SYSTEM_UOM_UOM_ID", "SYSTEM_UOM_NAME", "SYSTEM_UOM_CATALOG_NAME", "SYSTEM_UOM_UNIT_SYSTEM", "SYSTEM_UOM_DIMENSION_CLASS",
                 "SYSTEM_UOM_BASE_UOM_ID", "SYSTEM_UOM_START_DATETIME", "SYSTEM_UOM_END_DATETIME", "SYSTEM_UOM_A", "SYSTEM_UOM_B", "SYSTEM_UOM_C", "SYSTEM_UOM_D" };
