@@ -9,6 +9,7 @@ using AvocetMobile.Server;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Velroren.AvocetVM.BusinessInvoker;
+using Velroren.AvocetVM.Calculation;
 using Velroren.AvocetVM.Client.Mobile.Offline;
 using Velroren.AvocetVM.Data;
 using Velroren.AvocetVM.ItemCore;
@@ -177,6 +178,20 @@ namespace AvocetMobile.Tests.Core
 
             var entry = Assert.IsType<FilterEntry>(back.SubTypeDefinitions.Single().FilterDefinition.FilterElements.Single());
             Assert.Equal(500m, entry.Value);
+        }
+
+        [Fact]
+        public void UnitSetKeepsItsUnitsThroughXml()
+        {
+            var set = new UomSet("METRIC");
+            set.LoadValue("LENGTH", "m");
+            set.LoadValue("VOLUME", "m3");
+
+            var back = XUtils.Deserialize<UomSet>(XUtils.SerializeToString(set));
+
+            Assert.Equal("METRIC", back.Name);
+            Assert.Equal("m", back["LENGTH"]);
+            Assert.Equal("m3", back["VOLUME"]);
         }
     }
 }

@@ -17,19 +17,19 @@ namespace Velroren.AvocetVM.Calculation
         }
 
         /// <summary>
-        /// Lets the dictionary serialize as a two-column array of property class and unit id. The
-        /// setter adds to the existing entries and throws on a duplicate property class.
+        /// Lets the dictionary serialize as an array of (property class, unit id) pairs; a jagged
+        /// array, as the XML serializer does not take multidimensional ones. The setter adds to the
+        /// existing entries and throws on a duplicate property class.
         /// </summary>
-        public string[,] __XML_Mapping
+        public string[][] __XML_Mapping
         {
             get
             {
-                var uoms = new string[_lookup.Count, 2];
+                var uoms = new string[_lookup.Count][];
                 int i = 0;
                 foreach (KeyValuePair<string, string> kvp in _lookup)
                 {
-                    uoms[i, 0] = kvp.Key;
-                    uoms[i, 1] = kvp.Value;
+                    uoms[i] = new string[] { kvp.Key, kvp.Value };
                     i++;
                 }
 
@@ -38,9 +38,9 @@ namespace Velroren.AvocetVM.Calculation
 
             set
             {
-                for (int i = 0; i <= value.GetUpperBound(0); i++)
+                for (int i = 0; i < value.Length; i++)
                 {
-                    _lookup.Add(value[i, 0], value[i, 1]);
+                    _lookup.Add(value[i][0], value[i][1]);
                 }
             }
         }
