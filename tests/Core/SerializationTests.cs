@@ -193,5 +193,15 @@ namespace AvocetMobile.Tests.Core
             Assert.Equal("m", back["LENGTH"]);
             Assert.Equal("m3", back["VOLUME"]);
         }
+
+        [Fact]
+        public void LinkChainReadsEachLowerCaseLinkAttribute()
+        {
+            var xml = XElement.Parse("<itemLinkChain><linkType id=\"WELL_METER\" sourceIdLocation=\"FROM\" targetIdLocation=\"TO\" /></itemLinkChain>");
+
+            var link = XUtils.Deserialize<ItemLinkChain>(xml, ItemLinkChain.CreateItemLinkChainXmlAttributeOverrides()).LinkTypes.Single();
+
+            Assert.Equal(new[] { "WELL_METER", "FROM", "TO" }, new[] { link.Id, link.SourceIdLocation, link.TargetIdLocation });
+        }
     }
 }

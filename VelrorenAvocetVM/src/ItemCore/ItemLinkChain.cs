@@ -103,8 +103,7 @@ namespace Velroren.AvocetVM.ItemCore
 		}
 
 		/// <summary>
-		/// Overrides give lower-case XML names. TargetIdLocation gets no override and keeps its own
-		/// name.
+		/// Overrides give lower-case XML names.
 		/// </summary>
 		public static XmlAttributeOverrides CreateItemLinkChainXmlAttributeOverrides()
 		{
@@ -115,6 +114,7 @@ namespace Velroren.AvocetVM.ItemCore
 			XUtils.AppendElementAttributeOverride(outXmlAttributes, typeof(ItemLinkChain), "LinkTypes", "linkType");
 			XUtils.AppendAttributeAttributeOverride(outXmlAttributes, typeof(ItemLinkChainLinkType), "Id", "id");
 			XUtils.AppendAttributeAttributeOverride(outXmlAttributes, typeof(ItemLinkChainLinkType), "SourceIdLocation", "sourceIdLocation");
+			XUtils.AppendAttributeAttributeOverride(outXmlAttributes, typeof(ItemLinkChainLinkType), "TargetIdLocation", "targetIdLocation");
 			return outXmlAttributes;
 		}
 	}
