@@ -10,6 +10,7 @@ using Velroren.AvocetVM;
 using Velroren.AvocetVM.Calculation;
 using Velroren.AvocetVM.Client.Utilities;
 using Velroren.AvocetVM.Data;
+using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.Utilities;
 using Velroren.AvocetVM.Utilities.Cache;
 using Wintellect.PowerCollections;
@@ -260,6 +261,20 @@ namespace AvocetMobile.Tests.Core
                 UnitConverterCache.ClearMemoryCache();
                 DataConfig.AppId = appId;
             }
+        }
+
+        [Fact]
+        public void RepeatedReadsWithTheSameOverridesGenerateNoNewSerializerAssemblies()
+        {
+            var overrides = ItemLinkChain.CreateItemLinkChainXmlAttributeOverrides();
+            var xml = XElement.Parse("<itemLinkChain><linkType id=\"WELL_METER\" /></itemLinkChain>");
+            XUtils.Deserialize<ItemLinkChain>(xml, overrides);
+            int assemblies = AppDomain.CurrentDomain.GetAssemblies().Length;
+
+            for (int i = 0; i < 10; i++)
+                XUtils.Deserialize<ItemLinkChain>(xml, overrides);
+
+            Assert.True(AppDomain.CurrentDomain.GetAssemblies().Length - assemblies < 5);
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Runtime.Serialization.Json;
 using System.Text;
 using System.Xml;
@@ -69,8 +70,13 @@ namespace Velroren.AvocetVM.Utilities
             return xsdType;
         }
 
+        private static readonly ConditionalWeakTable<XmlAttributeOverrides, Dictionary<Type, XmlSerializer>> _overrideSerializers =
+            new ConditionalWeakTable<XmlAttributeOverrides, Dictionary<Type, XmlSerializer>>();
+
         /// <summary>
-        /// A null xao builds a plain serializer for the type.
+        /// A null xao builds a plain serializer for the type. A serializer with overrides generates
+        /// an assembly that is never unloaded, so it is built once per overrides instance and type
+        /// and given again while that instance lives.
         /// </summary>
         public static XmlSerializer CreateSerializer(Type type, XmlAttributeOverrides attributeOverrides)
         {
@@ -79,7 +85,15 @@ namespace Velroren.AvocetVM.Utilities
             {
                 try
                 {
-                    serializer = new XmlSerializer(type, attributeOverrides);
+                    Dictionary<Type, XmlSerializer> serializers = _overrideSerializers.GetOrCreateValue(attributeOverrides);
+                    lock (serializers)
+                    {
+                        if (!serializers.TryGetValue(type, out serializer))
+                        {
+                            serializer = new XmlSerializer(type, attributeOverrides);
+                            serializers.Add(type, serializer);
+                        }
+                    }
                 }
                 catch (Exception)
                 {
@@ -529,9 +543,9 @@ namespace Velroren.AvocetVM.Utilities
         }
 
         /// <summary>
-        /// With a cache, the serializer comes from cache[type, xao]. Without one, a new
-        /// XmlSerializer is built on each call. XmlWriter.Create on a StringBuilder writes an XML
-        /// declaration naming UTF-16.
+        /// With a cache, the serializer comes from cache[type, xao]. Without one, it comes from
+        /// CreateSerializer. XmlWriter.Create on a StringBuilder writes an XML declaration naming
+        /// UTF-16.
         /// </summary>
         private static string _SerializeToString<T>(T item, XmlAttributeOverrides xao, XmlSerializerCache cache, XmlSerializerNamespaces ns)
         {
