@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Velroren.AvocetVM;
 using Velroren.AvocetVM.Data;
 using Velroren.AvocetVM.ItemCore;
 using Xunit;
@@ -69,6 +70,34 @@ namespace AvocetMobile.Tests.Core
 
             Assert.False(SubType("ANY_METER").IsItemOfSubType(reading, Jan1.AddDays(1)));
             Assert.True(SubType("ANY_METER").IsItemOfSubType(new Item(Jan1, Feb1, CoreTestTypes.Meter), Jan1.AddDays(1)));
+        }
+
+        private class FailingSubTypeSource : ItemSubTypeDefCacheFactoryBase
+        {
+            public override void LoadSubTypes(string appId)
+            {
+                throw new InvalidOperationException("sub types unavailable");
+            }
+        }
+
+        [Fact]
+        public void AFailedSubTypeLoadOnTheServerIsReportedNotAnsweredEmpty()
+        {
+            var tier = FactoryContext.Tier;
+            var factory = ItemSubTypeDefCache.ItemSubTypeDefCacheFactory;
+            FactoryContext.Tier = TierEnum.Server;
+            ItemSubTypeDefCache.ItemSubTypeDefCacheFactory = new FailingSubTypeSource();
+            DataConfig.AppId = "APP_WITHOUT_SUB_TYPES";
+            try
+            {
+                Assert.Throws<InvalidOperationException>(() => ItemSubTypeDefCache.GetSubTypeDefs(CoreTestTypes.Meter));
+            }
+            finally
+            {
+                FactoryContext.Tier = tier;
+                ItemSubTypeDefCache.ItemSubTypeDefCacheFactory = factory;
+                DataConfig.AppId = CoreTestTypes.AppId;
+            }
         }
     }
 }

@@ -247,7 +247,7 @@ namespace Velroren.AvocetVM.ItemCore
                             cacheFactory.LoadSubTypes(DataConfig.AppId);
                         }
                     }
-                    catch (Exception e) { }
+                    catch (Exception e) { throw; }
                 }
             }
         }
