@@ -69,5 +69,21 @@ namespace AvocetMobile.Tests.Core
             Assert.Null(app.Element("database"));
             Assert.Equal("metric", app.Element("unitSystem").Value);
         }
+
+        [Fact]
+        public void AScreenConfigOpenedFromAScreenLinkToolbarListsTheToolbarItemThatOpensIt()
+        {
+            Load("<unitSystem>metric</unitSystem>");
+            ConfigCache.SetVmConfigForScreenConfigLookups(XElement.Parse(
+                "<vmConfig><treeRoot><node id='wells'><config><screenConfigs><screenConfig>WELL_SC</screenConfig></screenConfigs></config></node></treeRoot>" +
+                "<screens><screen id='WellScreen'><screenConfig><screenLinkToolbar>WELL_LINKS</screenLinkToolbar></screenConfig></screen><screen id='TestScreen'/></screens>" +
+                "<screenConfigs><screenConfig id='WELL_SC'><screen>WellScreen</screen></screenConfig><screenConfig id='TEST_SC'><screen>TestScreen</screen></screenConfig></screenConfigs>" +
+                "<menuConfig><screenLinkToolbar type='WELL_LINKS'><toolbar id='links'><menuItem id='openTests'><tag><action><type>SCREEN_LINK</type>" +
+                "<config><screenConfig>TEST_SC</screenConfig></config></action></tag></menuItem></toolbar></screenLinkToolbar></menuConfig></vmConfig>"));
+
+            var link = Assert.Single(ConfigCache.GetScreenLinksByScreenConfig("TEST_SC"));
+            Assert.Equal(("WellScreen", "WELL_SC", "openTests"), (link.ScreenId, link.ScreenConfigId, link.ToolbarItemId));
+            Assert.Equal(new[] { "wells" }, ConfigCache.GetTreeNodesByScreenConfig("WELL_SC"));
+        }
     }
 }

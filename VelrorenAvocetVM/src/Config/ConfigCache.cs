@@ -1871,6 +1871,50 @@ namespace Velroren.AvocetVM.Config
             public string ToolbarItemId { get; set; }
         }
 
+        private static void _LoadScreenLinksLookup(XElement vmRoot)
+        {
+            // Maps each screen link toolbar id to the (screen id, screen config id) pairs that show
+            // it, resolved as SecurityConfigUtils resolves the screen link toolbar item keys.
+            Dictionary<string, List<KeyValuePair<string, string>>> screenLinkToolbars = new Dictionary<string, List<KeyValuePair<string, string>>>();
+            VmConfig.ScreenContainerDef screenContainer = vmRoot.GetScreenContainerDef();
+            VmConfig.ScreenConfigContainerDef screenConfigContainer = vmRoot.GetScreenConfigContainerDef();
+            if ((screenContainer != null) && (screenConfigContainer != null))
+            {
+                foreach (VmConfig.ScreenConfigDef screenConfigDef in vmRoot.GetReferencedScreenConfigIds().Select(id => screenConfigContainer.GetScreenConfig(id)).Where(def => def != null))
+                {
+                    IEnumerable<VmConfig.CoreConfigDef> coreConfigDefs = screenConfigDef.IsTypeScreenContainer ? screenConfigDef.TypeScreens.Select(typeScreen => (VmConfig.CoreConfigDef)typeScreen.Config) : new VmConfig.CoreConfigDef[] { screenConfigDef };
+                    foreach (VmConfig.CoreConfigDef coreConfigDef in coreConfigDefs.Where(def => def != null))
+                    {
+                        VmConfig.ScreenDef screenDef = screenContainer.GetScreen(coreConfigDef.ScreenId);
+                        if (screenDef != null)
+                        {
+                            string linkToolbarId = !string.IsNullOrEmpty(coreConfigDef.ScreenLinkToolbarId) ? coreConfigDef.ScreenLinkToolbarId : ((screenDef.Config != null) ? screenDef.Config.ScreenLinkToolbarId : null);
+                            if (!string.IsNullOrEmpty(linkToolbarId))
+                            {
+                                CollectionUtils.AppendToDictList(screenLinkToolbars, linkToolbarId, new KeyValuePair<string, string>(screenDef.Id, screenConfigDef.Id));
+                            }
+                        }
+                    }
+                }
+            }
+            _screenLinksLookup = new Dictionary<string, List<ScreenLinkData>>();
+            XElement menuConfig = vmRoot.GetMenuConfigNodeSafe();
+            if (menuConfig != null)
+            {
+                foreach (XElement linkToolbar in menuConfig.Elements(@"screenLinkToolbar"))
+                {
+                    string linkToolbarId = linkToolbar.SafeAttr(@"type");
+                    if (!string.IsNullOrEmpty(linkToolbarId) && screenLinkToolbars.ContainsKey(linkToolbarId))
+                    {
+                        foreach (XElement menuItem in linkToolbar.XPathSelectElements(@"./toolbar/menuItem"))
+                        {
+                            _LoadScreenLinksFromMenuItem(screenLinkToolbars, linkToolbarId, menuItem);
+                        }
+                    }
+                }
+            }
+        }
+
         private static void _LoadScreenLinksFromMenuItem(Dictionary<string, List<KeyValuePair<string, string>>> screenLinkToolbars, string linkToolbarId, XElement menuItem)
         {
             string itemId = menuItem.SafeAttr(@"id");
@@ -1919,6 +1963,7 @@ namespace Velroren.AvocetVM.Config
             if (vmRoot != null)
             {
                 _LoadTreeNodesLookup(vmRoot);
+                _LoadScreenLinksLookup(vmRoot);
             }
         }
 
@@ -1934,6 +1979,10 @@ namespace Velroren.AvocetVM.Config
             if (_treeNodesLookup == null)
             {
                 _LoadTreeNodesLookup(vmRootComplete);
+            }
+            if (_screenLinksLookup == null)
+            {
+                _LoadScreenLinksLookup(vmRootComplete);
             }
         }
 
