@@ -1,4 +1,5 @@
 using System;
+using System.Xml.Linq;
 using Velroren.AvocetVM.ItemCore;
 using Velroren.AvocetVM.Utilities;
 using Xunit;
@@ -118,6 +119,20 @@ namespace AvocetMobile.Tests.Core
             Assert.Equal("A", value.Value);
             Assert.Equal(Jan1, value.Start);
             Assert.Equal(Jan1.AddDays(12), value.End);
+        }
+
+        [Fact]
+        public void ADeepClonedGraphColumnHasItsOwnExtensionSettings()
+        {
+            var column = new GraphColumnInfo("Value1", "Oil")
+            {
+                ColumnExtensions = new ColumnExtensions(new[] { XElement.Parse("<extension id='band' color='Red'/>") })
+            };
+
+            var clone = GraphColumnInfo.DeepClone(column);
+            clone.ColumnExtensions["band"].SetAttributeValue("color", "Blue");
+
+            Assert.Equal("Red", (string)column.ColumnExtensions["band"].Attribute("color"));
         }
     }
 }

@@ -6,6 +6,7 @@ using Velroren.AvocetVM.Utilities;
 using System;
 using System.Runtime.Serialization;
 using System.Collections.Generic;
+using System.Linq;
 
  
 
@@ -71,8 +72,8 @@ namespace Velroren.AvocetVM.ItemCore
             return clone;
         }
         /// <summary>
-        /// The deep flag is not used: every member is copied the same way, and ColumnExtensions,
-        /// Legend and Conversion are shared by reference with the source.
+        /// A deep clone gets its own copy of the ColumnExtensions elements; a shallow one shares
+        /// them. Legend and Conversion are always shared by reference with the source.
         /// </summary>
         public GraphColumnInfo XmlClone(bool deep)
         {
@@ -103,7 +104,7 @@ namespace Velroren.AvocetVM.ItemCore
                 IsInverted = IsInverted,
                 IsAnimated = IsAnimated,
                 ColumnOrder = ColumnOrder,
-                ColumnExtensions = this.ColumnExtensions,
+                ColumnExtensions = (deep && this.ColumnExtensions != null) ? new ColumnExtensions(this.ColumnExtensions.Select(element => new XElement(element))) : this.ColumnExtensions,
                 Legend = Legend,
                 ReferenceKey = ReferenceKey, 
                 ReferencedDataExist = ReferencedDataExist,
