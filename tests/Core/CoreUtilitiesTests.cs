@@ -188,6 +188,14 @@ namespace AvocetMobile.Tests.Core
             Assert.Equal("01:02:05", converter.ConvertToText(3725m));
         }
 
+        [Fact]
+        public void ADurationConverterWithNoStyleShowsThreeHourDigits()
+        {
+            var converter = new DurationToTextConverter();
+            Assert.Equal("000:05:03", converter.ConvertToText(303m));
+            Assert.Equal("025:01:01", converter.ConvertToText(90061m));
+        }
+
         /// <summary>
         /// Server side of the unit catalogue: units (slot 0) carry "UNITS", every other slot only
         /// its version.

@@ -274,7 +274,7 @@ namespace Velroren.AvocetVM.Client.Utilities
 				_hoursMask = "000";
 			}
 		}
-		string _hoursMask;
+		string _hoursMask = "000";
 		bool _noSec;
 
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
