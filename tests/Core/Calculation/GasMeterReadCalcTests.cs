@@ -80,6 +80,20 @@ namespace AvocetMobile.Tests.Core.Calculation
             Assert.Equal(1111.1111m, row["GAS_VOL"]);
         }
 
+        // The density correction divides by the to Z factor, so a zero one is an input error.
+        [Fact]
+        public void DensityCorrectionRejectsAZeroToZFactor()
+        {
+            var calc = new DensityCorrectionCalc(UnitSystem.Imperial);
+            var input = new DensityCorrectionCalcInput(calc, "psi", "psi", "degR", "degR", "lbm/ft3");
+            var output = new DensityCorrectionCalcOutput(calc, "lbm/ft3");
+            input.SetValues(Jan1, 14.73m, 500m, 519.67m, 520m, 1.0m, 0m, 0.05m);
+
+            calc.Calculate(input, output);
+
+            Assert.False(output.Info.IsValid);
+        }
+
         // 0.8 kg/m3 over the 1.225 kg/m3 of air is a relative density of 0.653.
         [Fact]
         public void GravityCorrelationStillCalculatesAReadingAfterARejectedOne()

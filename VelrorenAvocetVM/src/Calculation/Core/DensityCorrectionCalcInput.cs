@@ -73,8 +73,9 @@ namespace Velroren.AvocetVM.Calculation.Core
         }
 
         /// <summary>
-        /// Missing inputs are reported as warnings rather than errors. Only a zero from pressure or
-        /// a zero to temperature is an error, because each is a divisor in the formula.
+        /// Missing inputs are reported as warnings rather than errors. Only a zero from pressure, a
+        /// zero to temperature or a zero to compressibility is an error, because each is a divisor
+        /// in the formula.
         /// </summary>
         public override void Validate(CalcResultInfo info)
         {
@@ -96,6 +97,8 @@ namespace Velroren.AvocetVM.Calculation.Core
                 info.AddWarning(new MissingInputCalcWarning(ResMgr.GetString("Calc.Generic.FromCompressibility", "from compressibility")));
             if (ZfactorTo == null)
                 info.AddWarning(new MissingInputCalcWarning(ResMgr.GetString("Calc.Generic.ToCompressibility", "to compressibility")));
+            if (ZfactorTo == 0)
+                info.AddError(new CalcError(ResMgr.GetString("Calc.Generic.ToCompressibilityZero", "To compressibility cannot be 0")));
             if (Density == null)
                 info.AddWarning(new MissingInputCalcWarning(ResMgr.GetString("Calc.Generic.Density", "density")));
         }
