@@ -335,30 +335,10 @@ namespace Velroren.AvocetVM.Calculation.Core
             // so API + 131.5 is divided by it.
             if (toTemp != 60.0M)
             {
-                decimal vcfc = 1.0M, vcfp;
-                int vcfFlag = m_FailFlag;
-                switch (PrType)
-                {
-                    case ProductTypes.CRUDE_OIL:
-                        this.Table6a(std_gravity, toTemp, out vcfc, out vcfp, out vcfFlag);
-                        break;
-                    case ProductTypes.GENERALIZED_PRODUCT:
-                        this.Table6b(std_gravity, toTemp, out vcfc, out vcfp, out vcfFlag);
-                        break;
-                    case ProductTypes.LUBRICATING_OIL:
-                        this.Table6d(std_gravity, toTemp, out vcfc, out vcfp, out vcfFlag);
-                        break;
-                }
-
-                if (vcfFlag == m_FailFlag)
-                {
-                    throw new Exception(ResMgr.GetStringFormat(
-                                                               "Calc.API.VcfOutOfRange",
-                                                               "API volume correction error: Calculated volume correction factor not within limits of correlation"));
-                }
-
+                decimal vcfc, vcfp;
+                bool vcfFlagged = this.VolumeCorrectionFactorUsingAPIGravity(PrType, std_gravity, toTemp, out vcfc, out vcfp);
                 std_gravity = this.Round((std_gravity + 131.5M) / vcfc - 131.5M, 1, 1);
-                if (vcfFlag == 1)
+                if (vcfFlagged)
                 {
                     iFlag = 1;
                 }
