@@ -82,6 +82,17 @@ namespace AvocetMobile.Tests.Core.Calculation
 
         // The density correction divides by the to Z factor, so a zero one is an input error.
         [Fact]
+        public void CorderoFlowRateRisesWithThePlateSizeInAFourInchPipe()
+        {
+            var gas = new GasVolume();
+            decimal smaller = gas.CorderoFlowRate(85m, 100m, 4m, 2.125m);
+            decimal plate = gas.CorderoFlowRate(85m, 100m, 4m, 2.25m);
+            decimal larger = gas.CorderoFlowRate(85m, 100m, 4m, 2.375m);
+
+            Assert.True(smaller < plate && plate < larger, smaller + " " + plate + " " + larger);
+        }
+
+        [Fact]
         public void DensityCorrectionRejectsAZeroToZFactor()
         {
             var calc = new DensityCorrectionCalc(UnitSystem.Imperial);
