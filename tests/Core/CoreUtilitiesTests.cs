@@ -164,6 +164,27 @@ namespace AvocetMobile.Tests.Core
         }
 
         [Fact]
+        public void ATableIsWrittenAsXmlForTheDesktopDataEngine()
+        {
+            var table = new DataTable("TST_READ");
+            table.Columns.Add("ROW_ID", typeof(string));
+            table.Rows.Add("R1");
+            var clientType = DataConfig.ClientType;
+            DataConfig.ClientType = ClientTypeEnum.WinFormsDataEngine;
+            try
+            {
+                var read = new DataSet();
+                read.ReadXml(DataSetUtils.GetXml(table).CreateReader());
+
+                Assert.Equal("R1", read.Tables["TST_READ"].Rows[0]["ROW_ID"]);
+            }
+            finally
+            {
+                DataConfig.ClientType = clientType;
+            }
+        }
+
+        [Fact]
         public void CopiedRecordLeavesTheExcludedColumnsEmpty()
         {
             var table = new DataTable("TST_READ");

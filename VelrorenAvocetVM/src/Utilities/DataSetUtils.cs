@@ -98,7 +98,19 @@ namespace Velroren.AvocetVM.Utilities
         {
             DataSet tempDs = new DataSet();
             tempDs.Tables.Add(table);
-            return _GetWireDataSet(tempDs) as XElement;
+            XElement xml = _GetWireDataSet(tempDs) as XElement;
+            if (xml == null)
+            {
+                // The desktop data engine and the regular serialization pass the DataSet itself on
+                // the wire, so its XML is written here.
+                XDocument docXml = new XDocument();
+                using (System.Xml.XmlWriter writer = docXml.CreateWriter())
+                {
+                    tempDs.WriteXml(writer, XmlWriteMode.WriteSchema);
+                }
+                xml = docXml.Root;
+            }
+            return xml;
         }
 
         public static DataSet LowerColumnNames(DataSet ds)
