@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
@@ -265,6 +267,53 @@ namespace AvocetMobile.Tests.Core
             {
                 UnitConverterCache.UnitConverterCacheFactory = previous;
                 UnitConverterCache.ClearMemoryCache();
+            }
+        }
+
+        /// <summary>A unit catalogue served whole, with the version of each slot.</summary>
+        private class UnitPackageSource : UnitConverterCacheFactoryBase
+        {
+            public List<NameValuePair> Package = TestUnits.Package(new[] { "m", "m", "1" }, new[] { "ft", "m", "0.3048" });
+
+            public override List<NameValuePair> GetData(bool[] doGet)
+            {
+                return Package;
+            }
+
+            public override List<string> GetVersion()
+            {
+                return Enumerable.Range(0, UnitConverterCache.ComponentCount).Select(i => (string)Package[2 * i + 1].Value).ToList();
+            }
+        }
+
+        [Fact]
+        public void AVersionCheckAfterTheMemoryIsClearedReloadsUnitsThatTheVersionFileStillNames()
+        {
+            DataConfig.AppId = CoreTestTypes.AppId;
+            var previous = UnitConverterCache.UnitConverterCacheFactory;
+            var home = Environment.GetEnvironmentVariable("HOME");
+            var storage = typeof(StorageUtils).GetField("storage", BindingFlags.Static | BindingFlags.NonPublic);
+            var folder = Directory.CreateTempSubdirectory().FullName;
+            var source = new UnitPackageSource();
+            UnitConverterCache.UnitConverterCacheFactory = source;
+            Environment.SetEnvironmentVariable("HOME", folder);
+            storage.SetValue(null, null);
+            try
+            {
+                StorageUtils.SaveString(Constants.UnitConverterCacheVersionFile, string.Join(",", source.GetVersion()));
+                UnitConverterCache.ClearMemoryCache();
+
+                UnitConverterCache.GetDataIfVersionMismatch(source.GetVersion());
+
+                Assert.Equal(new[] { "ft", "m" }, UnitConverterCache.GetRelatedUoms("ft").ConvertAll(u => u.Id).OrderBy(id => id));
+            }
+            finally
+            {
+                UnitConverterCache.UnitConverterCacheFactory = previous;
+                UnitConverterCache.ClearMemoryCache();
+                Environment.SetEnvironmentVariable("HOME", home);
+                storage.SetValue(null, null);
+                Directory.Delete(folder, true);
             }
         }
 

@@ -68,14 +68,15 @@ namespace Velroren.AvocetVM.Calculation
     /// <summary>
     /// Multiple threads.
     /// </summary>
-    private static string _GetVersion(string appId)
+    private static string _GetVersion(string appId, bool useVersionFile = true)
     {
-      // When the app id has no cached version, the version file is read; a missing key gives an
-      // empty string, never null.
+      // When the app id has no cached version, the version file is read, except for the version
+      // check, since the file does not say what this process holds; a missing key gives an empty
+      // string, never null.
       string outVal = null;
       using (new ReaderLock(_lock))
       {
-        if (!_versionCache.TryGetValue(appId, out outVal))
+        if (!_versionCache.TryGetValue(appId, out outVal) && useVersionFile)
         {
           try
           {
@@ -117,7 +118,7 @@ namespace Velroren.AvocetVM.Calculation
       //Return refreshed client payload if matching version != Client Version
 
       string appId = _TryGetValidAppId("GetDataIfVersionMismatch");
-      string serverVersion = _GetVersion(appId);
+      string serverVersion = _GetVersion(appId, false);
       // The factory's version is the reference both sides are compared to; the base factory
       // returns null.
       string clientVersion = _factory.GetVersion();

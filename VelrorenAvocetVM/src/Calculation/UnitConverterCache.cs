@@ -277,15 +277,16 @@ namespace Velroren.AvocetVM.Calculation
             return result;
         }
 
-        private static List<string> _GetVersion(string appId)
+        private static List<string> _GetVersion(string appId, bool useVersionFile = true)
         {
             // First check whether the cache file already has the Version file
-            if (_versionCache.Count == 0)
+            if (useVersionFile && _versionCache.Count == 0)
             {
                 try
                 {
                     // A saved version file wins while the in-memory version cache is empty, so
-                    // versions are known before the cache itself is loaded.
+                    // versions are known before the cache itself is loaded. The version check
+                    // skips it, since the file does not say what this process holds.
                     string versionStr = StorageUtils.LoadString(Constants.UnitConverterCacheVersionFile);
                     if (versionStr != null)
                     {
@@ -499,7 +500,7 @@ namespace Velroren.AvocetVM.Calculation
             }
             else
             {
-                var contextVersions = _GetVersion(appId);
+                var contextVersions = _GetVersion(appId, false);
                 var factoryVersions = _factory.GetVersion();
 
                 contextIndicators = _GetLoadIndicators(contextVersions, factoryVersions);

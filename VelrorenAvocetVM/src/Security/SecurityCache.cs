@@ -459,14 +459,15 @@ namespace Velroren.AvocetVM.Security
             get { return _GetVersion(_TryGetValidAppId("Version")); }
         }
 
-        private static string _GetVersion(string appId)
+        private static string _GetVersion(string appId, bool useVersionFile = true)
         {
             string version = null;
             using (new ReaderLock(SecurityCache._lock))
             {
                 // Falls back to the stored version file only when this app has no in-memory
-                // version. A missing file (KeyNotFoundException) yields an empty string.
-                if (SecurityCache._versionLookup != null && !SecurityCache._versionLookup.TryGetValue(appId, out version))
+                // version and the caller allows it. A missing file (KeyNotFoundException) yields
+                // an empty string.
+                if (SecurityCache._versionLookup != null && !SecurityCache._versionLookup.TryGetValue(appId, out version) && useVersionFile)
                 {
                     try
                     {
@@ -1309,9 +1310,9 @@ namespace Velroren.AvocetVM.Security
 
         public static void EnsureCacheLoadedWeb()
         {
-            // Loads only when the current app has no version, neither in memory nor in the stored
-            // version file.
-            if (!string.IsNullOrEmpty(DataConfig.AppId) && string.IsNullOrEmpty(Version))
+            // Loads only when the current app has no version in memory; the stored version file
+            // does not say what this process holds.
+            if (!string.IsNullOrEmpty(DataConfig.AppId) && string.IsNullOrEmpty(_GetVersion(DataConfig.AppId, false)))
             {
                 LoadFromData(GetDataIfVersionMismatch(Version));
             }

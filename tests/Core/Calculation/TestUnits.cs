@@ -24,6 +24,12 @@ namespace AvocetMobile.Tests.Core.Calculation
         public static void LoadFor(string appId, params string[][] units)
         {
             DataConfig.AppId = appId;
+            UnitConverterCache.LoadFromMobileData(Package(units));
+        }
+
+        /// <summary>The unit catalogue package as the server sends it, units and their version in the main slots.</summary>
+        public static List<NameValuePair> Package(params string[][] units)
+        {
             var table = new DataTable("uom");
             string[] columns = { "SYSTEM_UOM_UOM_ID", "SYSTEM_UOM_NAME", "SYSTEM_UOM_CATALOG_NAME", "SYSTEM_UOM_UNIT_SYSTEM", "SYSTEM_UOM_DIMENSION_CLASS",
                 "SYSTEM_UOM_BASE_UOM_ID", "SYSTEM_UOM_START_DATETIME", "SYSTEM_UOM_END_DATETIME", "SYSTEM_UOM_A", "SYSTEM_UOM_B", "SYSTEM_UOM_C", "SYSTEM_UOM_D" };
@@ -42,7 +48,7 @@ namespace AvocetMobile.Tests.Core.Calculation
                 data.Add(new NameValuePair(i.ToString(), null));
             data[UnitConverterCache.DataIndices.MainData].Value = doc.Root;
             data[UnitConverterCache.DataIndices.MainVersion].Value = string.Join(";", units.Select(u => u[0] + "=" + u[2]));
-            UnitConverterCache.LoadFromMobileData(data);
+            return data;
         }
     }
 }
